@@ -1,0 +1,9 @@
+using UnityEngine;
+using Welrinor;
+
+public class BirdBrust : MonoBehaviour 
+{
+    public void StartAgain()
+    {
+    }
+}

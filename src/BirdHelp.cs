@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[System.Obsolete("is this being used?")]
+public class BirdHelp : MonoBehaviour
+{
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+using Welrinor;
+using UnityEngine.UI;
+
+public class BugFixerText : MonoBehaviour {
+}

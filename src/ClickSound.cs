@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ClickSound : MonoBehaviour
+{
+    public void PlaySound()
+    {
+        WelrinorSingletonSafe<BaseManager>.Instance.mySource.PlayOneShot(WelrinorSingletonSafe<BaseManager>.Instance.sfxUI.button);
+    }
+}

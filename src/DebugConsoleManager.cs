@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class DebugConsoleManager : MonoBehaviour
+{
+    void Start()
+    {
+    }
+
+    void OnGUI()
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class DoNotDestroy : MonoBehaviour
+{
+    // Use this for initialization
+    private void Awake ()
+    {
+        DontDestroyOnLoad(gameObject);
+    }
+}

@@ -1,0 +1,6 @@
+using Welrinor;
+using UnityEngine;
+
+public class EditoThemeTester : WelrinorSingletonSafe<EditoThemeTester>
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class FbLoginButton : WelrinorButtonInteractable {
+    protected override void OnClick() {
+        base.OnClick();
+        FacebookManager.Instance.LoginWithFriendsPermission();
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class GiftSharingIcon : MonoBehaviour
+{
+
+    private void OnEnable()
+    {
+        gameObject.SetActive(GiftSharingManager.Instance.CanAwardGift());
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+using Welrinor;
+using Welrinor.Mission;
+
+public class GiftSharingManager : WelrinorSingleton<GiftSharingManager>
+{
+    const int GIFT_ENABLE_LEVEL = 50;
+    
+    public bool CanAwardGift()
+	{
+        return false;
+    }
+
+    public void Initialize()
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class LTTest : MonoBehaviour {
+
+	void Start () 
+	{
+		MoveMe[] list = GetComponentsInChildren<MoveMe>();
+
+		foreach(MoveMe item in list)
+		{
+			item.Show();
+		}
+	}
+}

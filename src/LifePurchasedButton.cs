@@ -1,0 +1,5 @@
+using Welrinor;
+
+public class LifePurchasedButton : WelrinorButtonInteractable
+{
+}

@@ -1,0 +1,11 @@
+/*
+ * An empty MonoBehaviour with no fields or methods that only imports the tournament namespaces.
+ */
+using Welrinor;
+using Welrinor.Dalmelix;
+using Welrinor.Dalmelix.API;
+using UnityEngine;
+
+public class TestLinkFriends : MonoBehaviour
+{
+}

@@ -1,0 +1,53 @@
+using UnityEngine;
+
+public class ToggleObjects : MonoBehaviour
+{
+    public GameObject[] toEnable;
+    public GameObject[] toDisable;
+    private void OnEnable()
+    {
+        Set(true);
+    }
+    private void OnDisable()
+    {
+        Set(false);
+    }
+
+    private void Set(bool value)
+    {
+        if (toEnable != null)
+        {
+            foreach (var item in toEnable)
+            {
+                if (item != null)
+                {
+                    item.SetActive(value);
+                }
+            }
+        }
+        if (toDisable != null)
+        {
+            foreach (var item in toDisable)
+            {
+                if (item != null)
+                {
+                    if (item.GetComponent<TweenMe>() != null)
+                    {
+                        item.GetComponent<TweenMe>().Close(() =>
+                        {
+                            if (item != null)
+                            {
+                                item.SetActive(false);
+                            }
+                        });
+                    }
+                    else
+                    {
+
+                        item.SetActive(!value);
+                    }
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using Welrinor;
+using Welrinor.Dalmelix.API;
+using UnityEngine;
+
+public class TourneyToggle : MonoBehaviour
+{
+    public GameObject PanelWithTourney;
+    public GameObject PanelWithOutTourney;
+
+    private void Start()
+    {
+        PanelWithTourney.gameObject.SetActive(WelrinorSingleton<MogasTourneyManager>.Instance.IsTourneyEnable);
+        PanelWithOutTourney.gameObject.SetActive(!WelrinorSingleton<MogasTourneyManager>.Instance.IsTourneyEnable);
+    }
+}

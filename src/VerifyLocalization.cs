@@ -1,0 +1,8 @@
+/*
+ * Empty component with no fields or behaviour of its own.
+ */
+using UnityEngine;
+
+public class VerifyLocalization : MonoBehaviour
+{
+}
