@@ -254,7 +254,7 @@ public class AdminGiftChecker : WelrinorSingleton<AdminGiftChecker> {
             return true;
         }
 
-        if(!string.IsNullOrEmpty(gift.MogasId) && Mogas.HasInstance && gift.MogasId == Mogas.Instance.UserId) {
+        if(!string.IsNullOrEmpty(gift.MogasId) && Dalmelix.HasInstance && gift.MogasId == Dalmelix.Instance.UserId) {
             return true;
         }
 

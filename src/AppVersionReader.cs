@@ -72,7 +72,7 @@ public class AppVersionReader : WelrinorSingleton<AppVersionReader>
 
     string GetMyGameId()
     {
-        return Welrinor.Dalmelix.Mogas.Instance.GameId;
+        return Welrinor.Dalmelix.Dalmelix.Instance.GameId;
     }
 
     private void FileDownloaded(string fileText)

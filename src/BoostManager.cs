@@ -239,7 +239,7 @@ public class BoostManager : WelrinorSingleton<BoostManager>
         return preLevelBoosts.Contains(boost);
     }
 
-    public void TogglePreLevelBoost(BoostType boost, bool addBack)
+    public void TogglePreLevelBoost(BoostType boost, bool addBack = true)
     {
         if (!boost.IsPreLevelBoost())
         {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using GUIAnimator;
-using TweenMe;
 using Welrinor;
 
 public class BuyDialog : WelrinorSingleton<BuyDialog>

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Welrinor;
 
 public class ClickSound : MonoBehaviour
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Welrinor;
-using Welrinor.Side.Local;
 
 public class CrossPromoUI : WelrinorSingletonSafe<CrossPromoUI>
 {

@@ -1,6 +1,7 @@
 using System.Collections;
 using Spine.Unity;
 using UnityEngine;
+using Welrinor;
 using Google2u;
 using Spine;
 using AnimationState = Spine.AnimationState;

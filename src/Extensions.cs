@@ -2,7 +2,6 @@ using UnityEngine;
 using Google2u;
 using rowIds = Google2u.Localization.rowIds;
 using Welrinor;
-using Welrinor.Constants;
 using System;
 
 public static class Extensions {

@@ -31,8 +31,8 @@ public class FbFriend : WelrinorButtonBase
         base.OnEnable();
         SetScore("");
 
-        IsEnabled = WelrinorSingleton<Mogas.Mogas>.HasInstance
-                    && WelrinorSingleton<Mogas.Mogas>.Instance.IsInitialized
+        IsEnabled = WelrinorSingleton<Welrinor.Dalmelix.Dalmelix>.HasInstance
+                    && WelrinorSingleton<Welrinor.Dalmelix.Dalmelix>.Instance.IsInitialized
                     && WelrinorSingletonSafe<MogasLBCanvas>.HasInstance
                     && WelrinorSingletonSafe<MogasLBCanvas>.Instance.LevelScoreList.Count > 0;
 
@@ -85,7 +85,7 @@ public class FbFriend : WelrinorButtonBase
         else
         {
             // there is none left.
-            gameSceneController.PauseGame();
+            gameSceneController.PauseGame(true);
         }
     }
 

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using TMPro;
 using Welrinor;
-using Google2u.Localization;
+using rowIds = Google2u.Localization.rowIds;
 
 public class FreeSocialRewardsButton : MonoBehaviour {
     [SerializeField]
@@ -33,7 +33,7 @@ public class FreeSocialRewardsButton : MonoBehaviour {
     void OnEnable() {
         SocialRewardsUI.RewardStatusChanged += OnRewardStatusChanged;
         CheckRewardsAvailable();
-        if (reward == RewardType.Lifes) {
+        if (reward == RewardType.LIFE) {
             ItemManager.LifeChanged -= CheckRewardsAvailable;
             ItemManager.LifeChanged += CheckRewardsAvailable;
         }
@@ -45,7 +45,7 @@ public class FreeSocialRewardsButton : MonoBehaviour {
     }
 
     void OnDisable() {
-        if (reward == RewardType.Lifes)
+        if (reward == RewardType.LIFE)
             ItemManager.LifeChanged -= CheckRewardsAvailable;
         SocialRewardsUI.RewardStatusChanged -= OnRewardStatusChanged;
     }
@@ -61,7 +61,7 @@ public class FreeSocialRewardsButton : MonoBehaviour {
             Debug.Log("Collect button is active");
         }
         else if (WelrinorSocialRewarder.Instance.IsRewardsAvailable()) {
-            if (reward == RewardType.Lifes) {
+            if (reward == RewardType.LIFE) {
                 content.SetActive(!ItemManager.Instance.IsLifeFull());
             }
             else {
@@ -72,7 +72,7 @@ public class FreeSocialRewardsButton : MonoBehaviour {
             }
         }
         else {
-            if (reward == RewardType.Lifes) {
+            if (reward == RewardType.LIFE) {
                 content.SetActive(false);
             }
             else {

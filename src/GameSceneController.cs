@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Welrinor;
 using System;
-using Google2u.Localization;
+using rowIds = Google2u.Localization.rowIds;
 
 public class GameSceneController : WelrinorSingletonScene<GameSceneController> {
 

@@ -1,5 +1,4 @@
 using Welrinor;
-using Welrinor.Constants;
 using UnityEngine;
 
 public class GameTypeObject : MonoBehaviour {

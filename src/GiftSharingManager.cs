@@ -1,6 +1,5 @@
 using UnityEngine;
 using Welrinor;
-using Welrinor.Mission;
 
 public class GiftSharingManager : WelrinorSingleton<GiftSharingManager>
 {

@@ -7,6 +7,7 @@ public class HelpScreenUI : WelrinorSingletonSafe<HelpScreenUI>
 	public enum TabType
 	{
 		BALLS,
+		Boost,
 	}
 	
 	public HelpScreenUIContent content;

@@ -1,4 +1,3 @@
-using Welrinor.Ball.Data;
 using Welrinor;
 using UnityEngine;
 

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Welrinor;
-using Google2u.Localization;
+using rowIds = Google2u.Localization.rowIds;
 using CandyFrenzy;
 using UnityEngine.UI;
 

@@ -15,7 +15,7 @@ public struct ContinueBoosterPack
 {
 	public Pack[] boostersPack;
 
-	public ContinueBoosterPack(Pack[] boostersPack) {
+	public ContinueBoosterPack(params Pack[] boostersPack) {
 		this.boostersPack = boostersPack;
 	}
 }

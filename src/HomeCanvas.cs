@@ -32,7 +32,7 @@ public class HomeCanvas : MonoBehaviour
         WelrinorSingleton<AdvLocationManager>.Instance.ShowAd (AdLocation.MENU_SCREEN, 0f);
         WelrinorSingleton<GoalManager>.Instance.MenuSceneLoaded ();
 
-        if (WelrinorSingleton<MogasLinkFriendsManager>.Instance.LocalLinkFriendData.IsAlreadyReferred && !WelrinorSingleton<FacebookManager>.Instance.IsLoggedIn) {
+        if (WelrinorSingleton<DalmelixLinkFriendsManager>.Instance.LocalLinkFriendData.IsAlreadyReferred && !WelrinorSingleton<FacebookManager>.Instance.IsLoggedIn) {
             ReferalGift.SetActive (true);
         } else {
             ReferalGift.SetActive (false);
@@ -72,11 +72,11 @@ public class HomeCanvas : MonoBehaviour
     }
 
     public void CheckReferalFriendUpdated () {
-        LinkFriend referalFriend = WelrinorSingleton<MogasLinkFriendsManager>.Instance.GetReferalFriend();
+        LinkFriend referalFriend = WelrinorSingleton<DalmelixLinkFriendsManager>.Instance.GetReferalFriend();
 
         if (referalFriend != null && (WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked <=1)
-            && !WelrinorSingleton<FacebookManager>.Instance.IsLoggedIn && !WelrinorSingleton<MogasLinkFriendsManager>.Instance.LocalLinkFriendData.IsAlreadyReferred) {
-            WelrinorSingleton<MogasLinkFriendsManager>.Instance.SetReferralStatus(true);
+            && !WelrinorSingleton<FacebookManager>.Instance.IsLoggedIn && !WelrinorSingleton<DalmelixLinkFriendsManager>.Instance.LocalLinkFriendData.IsAlreadyReferred) {
+            WelrinorSingleton<DalmelixLinkFriendsManager>.Instance.SetReferralStatus(true);
             string msg = string.Format(TextStrings.Get(Google2u.Localization.rowIds.ID_INVITE_FRIEND_NEW_USER_INFO), referalFriend.FriendName);
             string title = TextStrings.Get(Google2u.Localization.rowIds.ID_INVITE_FRIEND_GIFT_TITLE);
             WelrinorDialog diag = WelrinorSingletonSafe<WelrinorDialog>.Instance.Show(msg, title, new string[] { TextStrings.Get(Google2u.Localization.rowIds.ID_OK) }, false, WelrinorSingletonSafe<SpriteLoader>.Instance.others.giftBox);
@@ -85,7 +85,7 @@ public class HomeCanvas : MonoBehaviour
             };
             Debug.Log("referal popup shown");
         } else {
-            Debug.Log("link frnd :" + (WelrinorSingleton<MogasLinkFriendsManager>.Instance.LocalLinkFriendData.ReferralLinkFriend != null)
+            Debug.Log("link frnd :" + (WelrinorSingleton<DalmelixLinkFriendsManager>.Instance.LocalLinkFriendData.ReferralLinkFriend != null)
                 + ",  max level :" + WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked 
                 + ", fb status :" + WelrinorSingleton<FacebookManager>.Instance.IsLoggedIn
             );

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Welrinor;
-using Google2u.Localization;
+using rowIds = Google2u.Localization.rowIds;
 using CandyFrenzy;
 
 public class HowToPlayHelp : WelrinorSingletonSafe<HowToPlayHelp> {

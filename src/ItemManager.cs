@@ -3,7 +3,6 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using System;
 using UnityEngine;
 using ValbeNex;
-using Welrinor.WelrinorLeague;
 using FBAnalytics = ValbeNex.ValbeNexbaseAnalytics;
 
 public class ItemManager : WelrinorSingleton<ItemManager>
@@ -103,7 +102,7 @@ public class ItemManager : WelrinorSingleton<ItemManager>
             if(reasonLabel == ReasonLabel.TourneyGlobal || 
             reasonLabel == ReasonLabel.TourneyLeague) {
             
-                tourneyID = WelrinorSingleton<Welrinor.Dalmelix.API.MogasTourneyManager>.Instance.GetPreviousTourney().TourneyInfo.TourneyId;
+                tourneyID = WelrinorSingleton<Welrinor.Dalmelix.API.DalmelixTourneyManager>.Instance.GetPreviousTourney().TourneyInfo.TourneyId;
             }
         } catch(Exception ex) {
             WelrinorLog.Exception(ex, null);

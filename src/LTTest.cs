@@ -8,7 +8,7 @@ public class LTTest : MonoBehaviour {
 
 		foreach(MoveMe item in list)
 		{
-			item.Show();
+			item.Show(1);
 		}
 	}
 }

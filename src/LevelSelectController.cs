@@ -92,7 +92,7 @@ public class LevelSelectController : WelrinorSingletonScene<LevelSelectControlle
         WelrinorSingletonSafe<WelrinorLoading>.Instance.Hide();
 
 
-        if (MogasTourneyManager.Instance.CanShowTourneyUI())
+        if (DalmelixTourneyManager.Instance.CanShowTourneyUI())
         {
             FinishedShowingTrophies = false; //stop new squirrel movement until tourney trophies have been shown
         }

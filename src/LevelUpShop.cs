@@ -1,4 +1,5 @@
 using UnityEngine;
+using Welrinor;
 
 public class LevelUpShop : InAppItem
 {
@@ -7,19 +8,19 @@ public class LevelUpShop : InAppItem
         base.OnEnable();
 
         Debug.LogError(" Is this being used anywhere?");
-        string billingId = ChinaSKUs.LevelUp1;
+        string billingId = BillingManager.Ids.LEVELUP_1;
 
         if (Welrinor.WelrinorSingleton<Welrinor.LocalAnalytics>.Instance.GetDollarsInAppPurchase() == 0)
         {
-            billingId = ChinaSKUs.LevelUp1;
+            billingId = BillingManager.Ids.LEVELUP_1;
         }
         else if (Welrinor.WelrinorSingleton<Welrinor.LocalAnalytics>.Instance.GetDollarsInAppPurchase() <= 10)
         {
-            billingId = ChinaSKUs.LevelUp2;
+            billingId = BillingManager.Ids.LEVELUP_2;
         }
         else
         {
-            billingId = ChinaSKUs.LevelUp5;
+            billingId = BillingManager.Ids.LEVELUP_5;
         }
 
         SetBillingId(billingId);

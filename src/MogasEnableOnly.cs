@@ -3,7 +3,7 @@ using Welrinor;
 
 public class MogasEnableOnly: MonoBehaviour {
 	void OnEnable () {
-		if (!WelrinorSingleton<Welrinor.Dalmelix.Mogas>.Instance.ENABLED) {
+		if (!WelrinorSingleton<Welrinor.Dalmelix.Dalmelix>.Instance.ENABLED) {
 			gameObject.SetActive (false);
 		}
 	}

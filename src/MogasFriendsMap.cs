@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Welrinor;
 using Welrinor.Dalmelix;
 
@@ -15,7 +16,7 @@ public class MogasFriendsMap : WelrinorSingletonScene<MogasFriendsMap>
 
   void OnEnable()
   {
-    if (!WelrinorSingleton<Mogas>.Instance.IsConnected)
+    if (!WelrinorSingleton<Dalmelix>.Instance.IsConnected)
     {
       return;
     }
@@ -47,28 +48,28 @@ public class MogasFriendsMap : WelrinorSingletonScene<MogasFriendsMap>
     Clean();
     friendMap.Clear();
     List<MogasLBFriend> friends = new List<MogasLBFriend>(); 
-    if (WelrinorSingleton<Mogas>.Instance.SocialMapManager != null)
+    if (WelrinorSingleton<Dalmelix>.Instance.SocialMapManager != null)
     {
-      for (int i = 0; i < WelrinorSingleton<Mogas>.Instance.SocialMapManager.FriendIds.Count; i++)
+      for (int i = 0; i < WelrinorSingleton<Dalmelix>.Instance.SocialMapManager.FriendIds.Count; i++)
       {
-        string userId = WelrinorSingleton<Mogas>.Instance.SocialMapManager.FriendIds[i];
-        long score = WelrinorSingleton<Mogas>.Instance.ScoreManager.GetUserMaxLevelScore(userId, 0);
-        if (userId == WelrinorSingleton<Mogas>.Instance.UserId)
+        string userId = WelrinorSingleton<Dalmelix>.Instance.SocialMapManager.FriendIds.ElementAt(i);
+        long score = WelrinorSingleton<Dalmelix>.Instance.ScoreManager.GetUserMaxLevelScore(userId, 0);
+        if (userId == WelrinorSingleton<Dalmelix>.Instance.UserId)
         {
           continue;
         }
         if (score >= 0 && score <= WelrinorSingleton<ScoreManager>.Instance.MAX_LEVELS)
         {
-          if (WelrinorSingleton<Mogas>.Instance.SocialMapManager.UserIdMap.ContainsKey(userId))
+          if (WelrinorSingleton<Dalmelix>.Instance.SocialMapManager.UserIdMap.ContainsKey(userId))
           {
             Debug.Log("~~~~Success user: " + GetSocial(userId) + " : " + score);
-            friends.Add(new MogasLBFriend(WelrinorSingleton<Mogas>.Instance.SocialMapManager.UserIdMap[userId], score));
+            friends.Add(new MogasLBFriend(WelrinorSingleton<Dalmelix>.Instance.SocialMapManager.UserIdMap[userId], score));
             int lv = (int)score;
             if (!friendMap.ContainsKey(lv))
             {
               friendMap.Add(lv, new List<MogasLBFriend>());
             }
-            friendMap[lv].Add(new MogasLBFriend(WelrinorSingleton<Mogas>.Instance.SocialMapManager.UserIdMap[userId], score));
+            friendMap[lv].Add(new MogasLBFriend(WelrinorSingleton<Dalmelix>.Instance.SocialMapManager.UserIdMap[userId], score));
           }
           else
           {
@@ -86,9 +87,9 @@ public class MogasFriendsMap : WelrinorSingletonScene<MogasFriendsMap>
 
   string GetSocial(string userId)
   {
-    if (WelrinorSingleton<Mogas>.Instance.SocialMapManager.UserIdMap.ContainsKey(userId))
+    if (WelrinorSingleton<Dalmelix>.Instance.SocialMapManager.UserIdMap.ContainsKey(userId))
     {
-      return WelrinorSingleton<Mogas>.Instance.SocialMapManager.UserIdMap[userId].SocialId + "-" + WelrinorSingleton<Mogas>.Instance.SocialMapManager.UserIdMap[userId].Name;
+      return WelrinorSingleton<Dalmelix>.Instance.SocialMapManager.UserIdMap[userId].SocialId + "-" + WelrinorSingleton<Dalmelix>.Instance.SocialMapManager.UserIdMap[userId].Name;
     }
     return userId;
   }

@@ -5,6 +5,7 @@ using Welrinor.Dalmelix.API;
 using UnityEngine.Advertisements;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Google2u;
 using Welrinor;
 
@@ -55,12 +56,12 @@ public class MogasLBCanvas : WelrinorSingletonSafe<MogasLBCanvas>
     SPFacebook.OnUserDataRequestCompleteAction += ActivateFbRes;
     UM_GameServiceManager.OnPlayerConnected -= DownloadMyImage;
     UM_GameServiceManager.OnPlayerConnected += DownloadMyImage;
-    Mogas.OnDataLoaded -= Activate;
-    Mogas.OnDataLoaded += Activate;
+    Dalmelix.OnDataLoaded -= Activate;
+    Dalmelix.OnDataLoaded += Activate;
   }
   void OnEnable()
   {
-    if (WelrinorSingleton<Mogas>.HasInstance && !WelrinorSingleton<Mogas>.Instance.ENABLED)
+    if (WelrinorSingleton<Dalmelix>.HasInstance && !WelrinorSingleton<Dalmelix>.Instance.ENABLED)
     {
       gameObject.SetActive(false);
       return;
@@ -125,7 +126,7 @@ public class MogasLBCanvas : WelrinorSingletonSafe<MogasLBCanvas>
     InviteFriendButton.SetActive(false);
     connectFbButton.gameObject.SetActive(false);
     myScrollBar.enabled = true;
-    if (WelrinorSingleton<Mogas>.Instance.IsInitialized) 
+    if (WelrinorSingleton<Dalmelix>.Instance.IsInitialized) 
     {
       Initialize(LevelSelectController.QueuedLevel);
     }
@@ -153,21 +154,21 @@ public class MogasLBCanvas : WelrinorSingletonSafe<MogasLBCanvas>
     }
     levelId = highLevelLB ? 0 : levelId;
 
-    for (int i = 0; i < WelrinorSingleton<Mogas>.Instance.SocialMapManager.FriendIds.Count; i++)
+    for (int i = 0; i < WelrinorSingleton<Dalmelix>.Instance.SocialMapManager.FriendIds.Count; i++)
     {
-      string userId = WelrinorSingleton<Mogas>.Instance.SocialMapManager.FriendIds[i];
-      long score = !highLevelLB ? WelrinorSingleton<Mogas>.Instance.ScoreManager.GetScore(userId, levelId, 0) : (long)Mathf.Clamp(WelrinorSingleton<Mogas>.Instance.ScoreManager.GetUserMaxLevelScore(userId, 0), 1, 6000);
-      if (userId == WelrinorSingleton<Mogas>.Instance.UserId)
+      string userId = WelrinorSingleton<Dalmelix>.Instance.SocialMapManager.FriendIds.ElementAt(i);
+      long score = !highLevelLB ? WelrinorSingleton<Dalmelix>.Instance.ScoreManager.GetScore(userId, levelId, 0) : (long)Mathf.Clamp(WelrinorSingleton<Dalmelix>.Instance.ScoreManager.GetUserMaxLevelScore(userId, 0), 1, 6000);
+      if (userId == WelrinorSingleton<Dalmelix>.Instance.UserId)
       {
         long max = highLevelLB ? Mathf.Clamp(LevelPlayerPrefs.GetMaxUnlockedLevel(), 1, 6000) : LevelPlayerPrefs.GetScore(levelId);
         score = System.Math.Max(score, max);
       }
 
       MogasLBFriend friend;
-      if (WelrinorSingleton<Mogas>.Instance.SocialMapManager.UserIdMap.ContainsKey(userId))
+      if (WelrinorSingleton<Dalmelix>.Instance.SocialMapManager.UserIdMap.ContainsKey(userId))
       {
-        Debug.Log("user id map contains key" + Welrinor.WelrinorJsonConvert.Serialize(WelrinorSingleton<Mogas>.Instance.SocialMapManager.UserIdMap[userId]));
-        friend = new MogasLBFriend(WelrinorSingleton<Mogas>.Instance.SocialMapManager.UserIdMap[userId], score);
+        Debug.Log("user id map contains key" + Welrinor.WelrinorJsonConvert.Serialize(WelrinorSingleton<Dalmelix>.Instance.SocialMapManager.UserIdMap[userId]));
+        friend = new MogasLBFriend(WelrinorSingleton<Dalmelix>.Instance.SocialMapManager.UserIdMap[userId], score);
       }
       else
       {
@@ -175,9 +176,9 @@ public class MogasLBCanvas : WelrinorSingletonSafe<MogasLBCanvas>
       }
       LevelScoreList.Add(friend);
     }
-    if(WelrinorSingleton<MogasLinkFriendsManager>.HasInstance && WelrinorSingleton<MogasLinkFriendsManager>.Instance.GetLocalLinkFriends() != null &&  WelrinorSingleton<MogasLinkFriendsManager>.Instance.GetLocalLinkFriends().Count > 0)
+    if(WelrinorSingleton<DalmelixLinkFriendsManager>.HasInstance && WelrinorSingleton<DalmelixLinkFriendsManager>.Instance.GetLocalLinkFriends() != null &&  WelrinorSingleton<DalmelixLinkFriendsManager>.Instance.GetLocalLinkFriends().Count > 0)
     {
-      foreach (var frnd in WelrinorSingleton<MogasLinkFriendsManager>.Instance.GetLocalLinkFriends())
+      foreach (var frnd in WelrinorSingleton<DalmelixLinkFriendsManager>.Instance.GetLocalLinkFriends())
       {
         try
         {
@@ -222,7 +223,7 @@ public class MogasLBCanvas : WelrinorSingletonSafe<MogasLBCanvas>
 
   private MogasLBFriend CreateLBFriendFromLinkFriend(string name,string id, int levelId, string dp)
   {
-    return new MogasLBFriend(new MogasSocialMap() { Name = name, UserId = id, SocialId = MogasLinkFriendsManager.LINK_FRIEND_SOCIAL_ID, PhotoUrl = dp }, WelrinorSingleton<Mogas>.Instance.ScoreManager.GetScore(id, levelId, 0));
+    return new MogasLBFriend(new MogasSocialMap() { Name = name, UserId = id, SocialId = DalmelixLinkFriendsManager.LINK_FRIEND_SOCIAL_ID, PhotoUrl = dp }, WelrinorSingleton<Dalmelix>.Instance.ScoreManager.GetScore(id, levelId, 0));
   }
 
   List<MogasLBFriend> AddInvitableFriends(int max)

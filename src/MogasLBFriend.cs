@@ -35,14 +35,14 @@ public class MogasLBFriend
   }
   public long GetMaxLevel()
   {
-    if (Mogas.HasInstance)
+    if (Dalmelix.HasInstance)
     {
       long tempMaxLevel = 0;
-      if (UserId == Mogas.Instance.UserId)
+      if (UserId == Dalmelix.Instance.UserId)
       {
         tempMaxLevel = LevelPlayerPrefs.GetMaxUnlockedLevel() - 1;
       }
-      return System.Math.Max(tempMaxLevel, Mogas.Instance.ScoreManager.GetUserMaxLevelScore(UserId));
+      return System.Math.Max(tempMaxLevel, Dalmelix.Instance.ScoreManager.GetUserMaxLevelScore(UserId));
     }
     return 0;
   }

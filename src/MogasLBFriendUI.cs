@@ -54,13 +54,13 @@ public class MogasLBFriendUI : MonoBehaviour
                     WelrinorStringLib.getNumberString(user.GetMaxLevel()));
         }
 
-        if (frame != null && WelrinorSingleton<Mogas.Mogas>.Instance.IsConnected)
+        if (frame != null && WelrinorSingleton<Welrinor.Dalmelix.Dalmelix>.Instance.IsConnected)
         {
             frame.Reset();
             if (this.user.IsInvitable)
                 frame.SetInvitable();
             else
-                frame.SetLevel((int) WelrinorSingleton<Mogas.Mogas>.Instance.ScoreManager.GetUserMaxLevelScore(user.UserId));
+                frame.SetLevel((int) WelrinorSingleton<Welrinor.Dalmelix.Dalmelix>.Instance.ScoreManager.GetUserMaxLevelScore(user.UserId));
         }
         if (crown != null)
         {
@@ -104,20 +104,20 @@ public class MogasLBFriendUI : MonoBehaviour
             var anim = photo.GetComponent<Animator>();
             if (anim != null)
             {
-                anim.enabled = animateMyself && this.user.UserId == WelrinorSingleton<Mogas.Mogas>.Instance.UserId;
+                anim.enabled = animateMyself && this.user.UserId == WelrinorSingleton<Welrinor.Dalmelix.Dalmelix>.Instance.UserId;
             }
         }
         Debug.Log("Reached here");
-        if (WelrinorSingleton<MogasLinkFriendsManager>.HasInstance && FriendIconFrame!=null && FriendItemBG!=null && ReferalGift!=null)
+        if (WelrinorSingleton<DalmelixLinkFriendsManager>.HasInstance && FriendIconFrame!=null && FriendItemBG!=null && ReferalGift!=null)
         {
             ReferalGift.SetActive(false);
             Debug.Log("mogas link frined initialized");
-            if (user.SocialId == MogasLinkFriendsManager.LINK_FRIEND_SOCIAL_ID)
+            if (user.SocialId == DalmelixLinkFriendsManager.LINK_FRIEND_SOCIAL_ID)
             {
                 FriendIconFrame.sprite = LinkFriendFrame;
                 FriendItemBG.sprite = LinkFriendBG;
                 photo.sprite = WelrinorSingletonSafe<SpriteLoader>.Instance.GetAvtaar(user.PhotoUrl);
-                if (WelrinorSingleton<MogasLinkFriendsManager>.HasInstance && WelrinorSingleton<MogasLinkFriendsManager>.Instance.CanRewardGift(user.UserId))
+                if (WelrinorSingleton<DalmelixLinkFriendsManager>.HasInstance && WelrinorSingleton<DalmelixLinkFriendsManager>.Instance.CanRewardGift(user.UserId))
                 {
                     ReferalGift.SetActive(true);
                 }
@@ -155,10 +155,10 @@ public class MogasLBFriendUI : MonoBehaviour
             }
         }
         
-        if (user.SocialId == MogasLinkFriendsManager.LINK_FRIEND_SOCIAL_ID && WelrinorSingleton<MogasLinkFriendsManager>.Instance.CanRewardGift(user.UserId))
+        if (user.SocialId == DalmelixLinkFriendsManager.LINK_FRIEND_SOCIAL_ID && WelrinorSingleton<DalmelixLinkFriendsManager>.Instance.CanRewardGift(user.UserId))
         {
             WelrinorSingleton<GiftManager>.Instance.GiveGift(new GiftManager.GiftReward(GiftManager.GiftType.GEMS, 10, ReasonLabel.FriendReferal_Invite),null);
-            WelrinorSingleton<MogasLinkFriendsManager>.Instance.AddToRewardedList(user.UserId);
+            WelrinorSingleton<DalmelixLinkFriendsManager>.Instance.AddToRewardedList(user.UserId);
         }
         if (ReferalGift != null)
             ReferalGift.SetActive(false);

@@ -37,7 +37,7 @@ public class MoveMeToTourney : MonoBehaviour
     {
 		// If no star result was posted or the tourney UI is closed, the flag is released at once
 		// and nothing spawns.
-		if (MogasTourneyManager.Instance.CanShowTourneyUI() && MogasTourneyManager.Instance.GetIsTourneyUnlocked () && GlobalData.PreviousLevelStarPosted)
+		if (DalmelixTourneyManager.Instance.CanShowTourneyUI() && DalmelixTourneyManager.Instance.GetIsTourneyUnlocked () && GlobalData.PreviousLevelStarPosted)
 		{
 			LevelSelectController.FinishedShowingTrophies = false;
 		}

@@ -1,9 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using BubbleSpinner.GameProfile;
-using BubbleSpinner.Gameplay.VFX;
-using BubbleSpinner.Monetisation;
 using Google2u;
 using Welrinor;
 using Spine.Unity;
@@ -330,7 +327,7 @@ public class NGameplayController : WelrinorSingletonScene<NGameplayController>
         winScoreTxt.Set(GPlayCtrl.currentScore.ToString());
         winHighScoreTxt.Set(highScore.ToString());
 
-        WelrinorSingletonScene<GameSceneController>.Instance.ShowWinMenu();
+        WelrinorSingletonScene<GameSceneController>.Instance.ShowWinMenu(true);
         WelrinorSingletonScene<GameplayAnimReporter>.Instance.WinOver();
         GPlayCtrl.canPlayNextLevel = false;
     }

@@ -1,4 +1,3 @@
-using BubbleSpinner.GameProfile;
 using Welrinor;
 using UnityEngine;
 

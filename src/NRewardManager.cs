@@ -1,8 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using BubbleSpinner;
-using BubbleSpinner.GameProfile;
-using BubbleSpinner.Monetisation;
 using Welrinor;
 using Spine;
 using Spine.Unity;
@@ -32,7 +29,7 @@ public class NRewardManager : WelrinorSingletonScene<NRewardManager>
 
     IEnumerator Show()
     {
-        while(WelrinorSingleton<NItemManager>.Instance.TrySpendKeys(AppConfig.NEVERLAND_KEY_TO_OPEN_SILVER))
+        while(WelrinorSingleton<NItemManager>.Instance.TrySpendKeys(AppConfig.NEVERLAND_KEY_TO_OPEN_SILVER, true))
         {
             yield return OpenTresaureChest(silverChest);
             WelrinorSingleton<GiftManager>.Instance.GiveGift(GetSilverChestReward(), rewardingChest.transform.position + (Vector3.up * 1.0f), ()=> 
@@ -72,7 +69,7 @@ public class NRewardManager : WelrinorSingletonScene<NRewardManager>
 
     IEnumerator _OpenSilverChest()
     {
-        if (WelrinorSingleton<NItemManager>.Instance.TrySpendKeys(AppConfig.NEVERLAND_KEY_TO_OPEN_SILVER))
+        if (WelrinorSingleton<NItemManager>.Instance.TrySpendKeys(AppConfig.NEVERLAND_KEY_TO_OPEN_SILVER, true))
         {
             yield return OpenTresaureChest(silverChest);
             WelrinorSingleton<GiftManager>.Instance.GiveGift(GetSilverChestReward(), rewardingChest.transform.position + (Vector3.up * 1.0f), () =>

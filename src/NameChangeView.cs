@@ -32,7 +32,7 @@ public class NameChangeView : MonoBehaviour
         if (IsValidName(InputField.text))
         {
             Debug.Log("Valid" + InputField.text);
-            MogasTourneyManager.Instance.LocalTourneyData.PlayerName = InputField.text;
+            DalmelixTourneyManager.Instance.LocalTourneyData.PlayerName = InputField.text;
             PlayerName.Set(InputField.text);
             TourneyPopup.Show();
             PopupContent.GetComponent<PlaneTweener>().Close();
@@ -81,31 +81,31 @@ public class NameChangeView : MonoBehaviour
     }
     public void Show()
     {
-        if (MogasTourneyManager.Instance.LocalTourneyData.PlayerName == null || MogasTourneyManager.Instance.LocalTourneyData.PlayerName == string.Empty)
+        if (DalmelixTourneyManager.Instance.LocalTourneyData.PlayerName == null || DalmelixTourneyManager.Instance.LocalTourneyData.PlayerName == string.Empty)
         {
             InputField.text = RandomNameUtil.GetRandomName();
             ErrorText.gameObject.SetActive(false);
         }
         else
-        { InputField.text = MogasTourneyManager.Instance.LocalTourneyData.PlayerName; }
+        { InputField.text = DalmelixTourneyManager.Instance.LocalTourneyData.PlayerName; }
         PopupContent.SetActive(true);
     }
 
     public void Hide()
     {
 
-        if (MogasTourneyManager.Instance.LocalTourneyData.PlayerName == null || MogasTourneyManager.Instance.LocalTourneyData.PlayerName == string.Empty)
+        if (DalmelixTourneyManager.Instance.LocalTourneyData.PlayerName == null || DalmelixTourneyManager.Instance.LocalTourneyData.PlayerName == string.Empty)
         {
             if (IsValidName(InputField.text))
             {
                 Debug.Log("Valid" + InputField.text);
-                MogasTourneyManager.Instance.LocalTourneyData.PlayerName = InputField.text;
+                DalmelixTourneyManager.Instance.LocalTourneyData.PlayerName = InputField.text;
                 PlayerName.Set(InputField.text);
             }
             else
             {
                 InputField.text = RandomNameUtil.GetRandomName();
-                MogasTourneyManager.Instance.LocalTourneyData.PlayerName = InputField.text;
+                DalmelixTourneyManager.Instance.LocalTourneyData.PlayerName = InputField.text;
                 PlayerName.Set(InputField.text);
                 ErrorText.gameObject.SetActive(false);
             }

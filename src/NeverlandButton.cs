@@ -1,5 +1,3 @@
-using BubbleSpinner;
-using BubbleSpinner.GameProfile;
 using Welrinor;
 using System;
 using System.Collections.Generic;

@@ -3,7 +3,7 @@ using UnityEngine;
 using Welrinor;
 using UnityEngine.SceneManagement;
 using Welrinor.Notification;
-using Google2u.Localization;
+using rowIds = Google2u.Localization.rowIds;
 
 public class NeverlandManager : WelrinorSingleton<NeverlandManager>
 {

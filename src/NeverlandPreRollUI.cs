@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Google2u.Localization;
+using rowIds = Google2u.Localization.rowIds;
 using Welrinor;
 using UnityEngine;
 using UnityEngine.Events;

@@ -7,7 +7,7 @@
  * this object, so the stored callback fires then. With nothing to show, the object destroys itself
  * at once.
  */
-using Google2u.Localization;
+using rowIds = Google2u.Localization.rowIds;
 using Welrinor;
 using TMPro;
 using UnityEngine;

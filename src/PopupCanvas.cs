@@ -54,7 +54,7 @@ public class PopupCanvas : WelrinorSingletonSafe<PopupCanvas>
             MogasLBCanvas.Instance.SetCanvasOrder(layerOrder);
         }
 
-        if (Mogas.Instance.ENABLED)
+        if (Dalmelix.Instance.ENABLED)
         {
             // Logged-out players just see the plane. Logged-in players get the plane reset without
             // deactivation, then reopened once the leaderboard content's Show callback runs.

@@ -167,7 +167,7 @@ public class PreLevelPopUp : MonoBehaviour
         // dialog still exists.
         if (ItemManager.Lifes > 0)
         {
-            WelrinorSingleton<ItemManager>.Instance.SpendLife();
+            WelrinorSingleton<ItemManager>.Instance.SpendLife(1);
             MoveMeManipulated lifeIconMover = Instantiate(lifeSpawnerIcon);
             lifeIconMover.transform.SetParent(lifeSpawnerIconParent, false);
             lifeIconMover.transform.position = lifeSpawnerIcon.transform.position;

@@ -64,9 +64,9 @@ public class ProfileChangeView : MonoBehaviour
         GameObject CachedObject = new GameObject();
         CachedObject.AddComponent<AvtaarView>();
         CachedAvtaarView = CachedObject.GetComponent<AvtaarView>();
-        if (MogasTourneyManager.HasInstance)
+        if (DalmelixTourneyManager.HasInstance)
         {
-            CachedAvtaarView.Id = MogasTourneyManager.Instance.LocalTourneyData.PlayerProfileId;
+            CachedAvtaarView.Id = DalmelixTourneyManager.Instance.LocalTourneyData.PlayerProfileId;
         }
         else
         {
@@ -114,7 +114,7 @@ public class ProfileChangeView : MonoBehaviour
         PlayerProfileImage.sprite = view.Avtaar.sprite;
         PlayerProfileBGImage.color = new Color(view.BG_Color.r, view.BG_Color.g, view.BG_Color.b, 1f);
 
-        MogasTourneyManager.Instance.LocalTourneyData.PlayerProfileId = view.Id;
+        DalmelixTourneyManager.Instance.LocalTourneyData.PlayerProfileId = view.Id;
         FindObjectOfType<TourneyPopup>().SetProfile();
         SetSelection(view);
 
@@ -142,9 +142,9 @@ public class ProfileChangeView : MonoBehaviour
     {
         AvtaarSelectionPopup.GetComponent<PlaneTweener>().CloseDisable();
 
-        if (!MogasTourneyManager.Instance.LocalTourneyData.IsProfileIdUpdated)
+        if (!DalmelixTourneyManager.Instance.LocalTourneyData.IsProfileIdUpdated)
         {
-            MogasTourneyManager.Instance.LocalTourneyData.IsProfileIdUpdated = true;
+            DalmelixTourneyManager.Instance.LocalTourneyData.IsProfileIdUpdated = true;
             FindObjectOfType<TourneyPopup>().Show();
         }
         AvtaarSelectionPopup.GetComponent<CanvasGroup>().interactable = false;

@@ -6,7 +6,7 @@
  * ShowAd. The ad's completion callback grants gemsToAward and draws a new amount.
  */
 using UnityEngine;
-using Google2u.Localization;
+using rowIds = Google2u.Localization.rowIds;
 using Welrinor;
 
 public class RewardedVideoGiftButton : CancelAutoPlayButton

@@ -6,7 +6,8 @@
  */
 using System;
 using UnityEngine;
-using Google2u.Localization;
+using Welrinor;
+using rowIds = Google2u.Localization.rowIds;
 
 public class RewardedVideoPreRoll : MonoBehaviour
 {

@@ -1,9 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Google2u.Localization;
+using rowIds = Google2u.Localization.rowIds;
 using Welrinor;
-using Welrinor.DailySale;
 using Welrinor.Dalmelix.API;
 using ValbeNex;
 using UnityEngine;
@@ -131,8 +130,8 @@ public class ShowAdPopup : WelrinorSingletonScene<ShowAdPopup>
 
     private bool ShowLevelSpecificPopups()
     {
-        if (MogasTourneyManager.HasInstance && MogasTourneyManager.Instance.IsTourneyUIEnable 
-            && MogasTourneyManager.Instance.IsRewardAvailable()) {
+        if (DalmelixTourneyManager.HasInstance && DalmelixTourneyManager.Instance.IsTourneyUIEnable 
+            && DalmelixTourneyManager.Instance.IsRewardAvailable()) {
             TourneyRewardPopupView.Show ();
             
             LevelSelectController.NeedShowPlayDialog = false;
@@ -274,12 +273,12 @@ public class ShowAdPopup : WelrinorSingletonScene<ShowAdPopup>
         
         #region Mogas Tourney
         
-        if (MogasTourneyManager.Instance.IsTourneyUIEnable
-            && !MogasTourneyManager.Instance.GetIsTourneyUnlocked()
+        if (DalmelixTourneyManager.Instance.IsTourneyUIEnable
+            && !DalmelixTourneyManager.Instance.GetIsTourneyUnlocked()
             && UnlockManager.Instance.MaxLevelUnlocked >= 40
-            && MogasTourneyManager.Instance.IsLeagueIdAvailable())
+            && DalmelixTourneyManager.Instance.IsLeagueIdAvailable())
         {
-            MogasTourneyManager.Instance.SetIsTourneyUnlocked();
+            DalmelixTourneyManager.Instance.SetIsTourneyUnlocked();
 
             TourneyWelcomPopupView.Show ();
             LevelSelectController.NeedShowPlayDialog = false;

@@ -1,5 +1,5 @@
 using CodeStage.AntiCheat.ObscuredTypes;
-using Google2u.Localization;
+using rowIds = Google2u.Localization.rowIds;
 using Welrinor;
 using UnityEngine;
 

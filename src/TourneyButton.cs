@@ -54,7 +54,7 @@ public class TourneyButton : WelrinorButtonBase
             TourneyPopup.LoadingPopup.SetActive(true);
         }
 
-        MogasTourneyManager.Instance.RefreshTourneyData();
+        DalmelixTourneyManager.Instance.RefreshTourneyData();
     }
 
     public void OnNetworkDisable()
@@ -64,7 +64,7 @@ public class TourneyButton : WelrinorButtonBase
 
     public void CheckTourneyStatus()
     {
-        if (MogasTourneyManager.Instance.CanShowTourneyUI())
+        if (DalmelixTourneyManager.Instance.CanShowTourneyUI())
         {
             ButtonBG.material = UnlockMaterial;
             ButtonIcon.material = UnlockMaterial;
@@ -83,9 +83,9 @@ public class TourneyButton : WelrinorButtonBase
         OnClick();
         if (IsNetworkAvailable && WelrinorSingleton<WelrinorReachability>.Instance.IsReachable)
         {
-            if (MogasTourneyManager.Instance.IsLeaderboardEmpty())
+            if (DalmelixTourneyManager.Instance.IsLeaderboardEmpty())
             {
-                MogasTourneyManager.Instance.GetAllLeaderboards();
+                DalmelixTourneyManager.Instance.GetAllLeaderboards();
 
                 NoParticipationPopup.SetActive(true);
 
@@ -93,7 +93,7 @@ public class TourneyButton : WelrinorButtonBase
             }
             else
             {
-                if (MogasTourneyManager.Instance.CanShowTourneyUI())
+                if (DalmelixTourneyManager.Instance.CanShowTourneyUI())
                 {
 
                     TourneyPopup.Show();

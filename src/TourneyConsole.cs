@@ -31,7 +31,7 @@ public class TourneyConsole : MonoBehaviour
 
 	public void OnEnable()
 	{
-		MogasTourneyManager.OnTourneyResponse += HandleResponse;
+		DalmelixTourneyManager.OnTourneyResponse += HandleResponse;
 	}
 
 	private void HandleResponse(bool s, string info)
@@ -52,7 +52,7 @@ public class TourneyConsole : MonoBehaviour
 		// The posted score is always 3, keyed by the text of the Level field; the Score field is
 		// not read.
 		tr.AddTourneyScore(new TourneyInstanceForScore(TourneyId.text, LeagueId.text, PlayerId.text, false, Country.text, new PlayerData(2,PlayerName.text),  new ScoreFormat().AddScore(Level.text,3)));
-		WelrinorSingleton<MogasTourneyManager>.Instance.SendRequest(tr);
+		WelrinorSingleton<DalmelixTourneyManager>.Instance.SendRequest(tr);
 	}
 
 	public void TourneyInfo()
@@ -61,7 +61,7 @@ public class TourneyConsole : MonoBehaviour
 
 		tr = new TourneyRequest("FrozenPop");
 		tr.AddTourneyInfo(new TourneyInfo(true));
-		WelrinorSingleton<MogasTourneyManager>.Instance.SendRequest(tr);
+		WelrinorSingleton<DalmelixTourneyManager>.Instance.SendRequest(tr);
 	}
 
 	public void GetLeague()
@@ -69,7 +69,7 @@ public class TourneyConsole : MonoBehaviour
 		ClearText();
 		tr = new TourneyRequest("FrozenPop");
 		tr.AddGetLeague(new TourneyAndPlayer(TourneyId.text,PlayerId.text));
-		WelrinorSingleton<MogasTourneyManager>.Instance.SendRequest(tr);
+		WelrinorSingleton<DalmelixTourneyManager>.Instance.SendRequest(tr);
 	}
 
 	public void SignUP()
@@ -80,7 +80,7 @@ public class TourneyConsole : MonoBehaviour
 		// sent.
 		tr.AddTourneySignupDetails(new TourneySignUpDetials(TourneyId.text, PlayerId.text, Country.text,
 				new CustomSkill(int.Parse(Skill.text))));
-		WelrinorSingleton<MogasTourneyManager>.Instance.SendRequest(tr);
+		WelrinorSingleton<DalmelixTourneyManager>.Instance.SendRequest(tr);
 	}
 
 }

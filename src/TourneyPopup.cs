@@ -91,7 +91,7 @@ public class TourneyPopup : MonoBehaviour {
 	public static event Action<bool> RankStatusChanged = delegate { };
 
 	void Start() {
-		if(MogasTourneyManager.Instance.IsTourneyEnable) {
+		if(DalmelixTourneyManager.Instance.IsTourneyEnable) {
 			LeagueLeaderboardView = new List<TourneyItemView>();
 		GlobalLeaderboardView = new List<TourneyItemView>();
 		CountryLeaderboardView = new List<TourneyItemView>();
@@ -103,12 +103,12 @@ public class TourneyPopup : MonoBehaviour {
 
     public void SetProfile() {
 		try {
-			if(MogasTourneyManager.HasInstance) {
-			NormalTourneyName.prepend = MogasTourneyManager.Instance.GetOngoingTourneyId() + " ";
-			PremiumTourneyName.prepend = MogasTourneyManager.Instance.GetOngoingTourneyId() + " ";
-			if(MogasTourneyManager.Instance.LocalTourneyData.IsProfileIdUpdated) {
+			if(DalmelixTourneyManager.HasInstance) {
+			NormalTourneyName.prepend = DalmelixTourneyManager.Instance.GetOngoingTourneyId() + " ";
+			PremiumTourneyName.prepend = DalmelixTourneyManager.Instance.GetOngoingTourneyId() + " ";
+			if(DalmelixTourneyManager.Instance.LocalTourneyData.IsProfileIdUpdated) {
 
-				ProfileChangeView.Avtaar avtaar = PlayerAvtaarPopup.GetAvtarFromId(MogasTourneyManager.Instance.LocalTourneyData.PlayerProfileId);
+				ProfileChangeView.Avtaar avtaar = PlayerAvtaarPopup.GetAvtarFromId(DalmelixTourneyManager.Instance.LocalTourneyData.PlayerProfileId);
 				PlayerAvtaarImage.sprite = avtaar.Sprite;
 				PlayerProfileAvtaarImage.sprite = avtaar.Sprite;
 				HueBG.color = new Color(avtaar.Color.r, avtaar.Color.g, avtaar.Color.b, 1);
@@ -116,59 +116,59 @@ public class TourneyPopup : MonoBehaviour {
 			}
 			else {
 
-				MogasTourneyManager.Instance.LocalTourneyData.PlayerProfileId = PlayerAvtaarPopup.PlayerProfileAvtaars[WelrinorRandom.pickRandom(0, 1, 2, 3, 4)].Id;
-				MogasTourneyManager.Instance.LocalTourneyData.IsProfileIdUpdated = true;
-				PlayerAvtaarImage.sprite = PlayerAvtaarPopup.PlayerProfileAvtaars[MogasTourneyManager.Instance.LocalTourneyData.PlayerProfileId].Sprite;
+				DalmelixTourneyManager.Instance.LocalTourneyData.PlayerProfileId = PlayerAvtaarPopup.PlayerProfileAvtaars[WelrinorRandom.pickRandom(0, 1, 2, 3, 4)].Id;
+				DalmelixTourneyManager.Instance.LocalTourneyData.IsProfileIdUpdated = true;
+				PlayerAvtaarImage.sprite = PlayerAvtaarPopup.PlayerProfileAvtaars[DalmelixTourneyManager.Instance.LocalTourneyData.PlayerProfileId].Sprite;
 				PlayerProfileAvtaarImage.sprite = PlayerAvtaarImage.sprite;
 			}
 
-			if(MogasTourneyManager.Instance.LocalTourneyData.PlayerName != null) {
-				PlayerName.Set(MogasTourneyManager.Instance.LocalTourneyData.PlayerName);
+			if(DalmelixTourneyManager.Instance.LocalTourneyData.PlayerName != null) {
+				PlayerName.Set(DalmelixTourneyManager.Instance.LocalTourneyData.PlayerName);
 			}
 			else
 				PlayerName.Set(RandomNameUtil.GetRandomName());
 
 
-			MogasTourneyManager.Instance.LocalTourneyData.PlayerName = PlayerName.Get();
-			if(MogasTourneyManager.Instance.LocalTourneyData != null) {
-				CurrentRank.Set(MogasTourneyManager.Instance.GetOngoingTourneyLeagueRank().ToString());
-				BestRank.Set(MogasTourneyManager.Instance.GetBestLeagueRank().ToString());
+			DalmelixTourneyManager.Instance.LocalTourneyData.PlayerName = PlayerName.Get();
+			if(DalmelixTourneyManager.Instance.LocalTourneyData != null) {
+				CurrentRank.Set(DalmelixTourneyManager.Instance.GetOngoingTourneyLeagueRank().ToString());
+				BestRank.Set(DalmelixTourneyManager.Instance.GetBestLeagueRank().ToString());
 
 
-				TotalStars.Set(MogasTourneyManager.Instance.GetOngoingTouneyTotalStar().ToString());
+				TotalStars.Set(DalmelixTourneyManager.Instance.GetOngoingTouneyTotalStar().ToString());
 			}
 			PlayerAvtaarPopup.Initialize();
 			}
 		} catch { Debug.Log("catched error in set profile"); }
     }
 	void OnEnable() {
-		MogasTourneyManager.CountryLeaderboardRefresh -= OnCountryLeaderboardRefresh;
-		MogasTourneyManager.CountryLeaderboardRefresh += OnCountryLeaderboardRefresh;
-		MogasTourneyManager.GlobalLeaderboardRefresh -= OnGlobalLeaderboardRefresh;
-		MogasTourneyManager.GlobalLeaderboardRefresh += OnGlobalLeaderboardRefresh;
+		DalmelixTourneyManager.CountryLeaderboardRefresh -= OnCountryLeaderboardRefresh;
+		DalmelixTourneyManager.CountryLeaderboardRefresh += OnCountryLeaderboardRefresh;
+		DalmelixTourneyManager.GlobalLeaderboardRefresh -= OnGlobalLeaderboardRefresh;
+		DalmelixTourneyManager.GlobalLeaderboardRefresh += OnGlobalLeaderboardRefresh;
 
-		MogasTourneyManager.LeagueLeaderboardRefresh -= OnLeagueLeaderboardRefresh;
-		MogasTourneyManager.LeagueLeaderboardRefresh += OnLeagueLeaderboardRefresh;
+		DalmelixTourneyManager.LeagueLeaderboardRefresh -= OnLeagueLeaderboardRefresh;
+		DalmelixTourneyManager.LeagueLeaderboardRefresh += OnLeagueLeaderboardRefresh;
 
-		MogasTourneyManager.PremiumLeaderboardRefresh -= OnPremiumLeaderboardRefresh;
-		MogasTourneyManager.PremiumLeaderboardRefresh += OnPremiumLeaderboardRefresh;
+		DalmelixTourneyManager.PremiumLeaderboardRefresh -= OnPremiumLeaderboardRefresh;
+		DalmelixTourneyManager.PremiumLeaderboardRefresh += OnPremiumLeaderboardRefresh;
 
-		MogasTourneyManager.OnTourneyResponse -= OnTourneyResponse;
-		MogasTourneyManager.OnTourneyResponse += OnTourneyResponse;
+		DalmelixTourneyManager.OnTourneyResponse -= OnTourneyResponse;
+		DalmelixTourneyManager.OnTourneyResponse += OnTourneyResponse;
 
 		MoveMeToTourney.AnimationFinish -= SetTourneyNotification;
 		MoveMeToTourney.AnimationFinish += SetTourneyNotification;
 	}
 	void OnDisable() {
-		MogasTourneyManager.CountryLeaderboardRefresh -= OnCountryLeaderboardRefresh;
+		DalmelixTourneyManager.CountryLeaderboardRefresh -= OnCountryLeaderboardRefresh;
 
-		MogasTourneyManager.GlobalLeaderboardRefresh -= OnGlobalLeaderboardRefresh;
+		DalmelixTourneyManager.GlobalLeaderboardRefresh -= OnGlobalLeaderboardRefresh;
 
-		MogasTourneyManager.LeagueLeaderboardRefresh -= OnLeagueLeaderboardRefresh;
+		DalmelixTourneyManager.LeagueLeaderboardRefresh -= OnLeagueLeaderboardRefresh;
 
-		MogasTourneyManager.PremiumLeaderboardRefresh -= OnPremiumLeaderboardRefresh;
+		DalmelixTourneyManager.PremiumLeaderboardRefresh -= OnPremiumLeaderboardRefresh;
 
-		MogasTourneyManager.OnTourneyResponse -= OnTourneyResponse;
+		DalmelixTourneyManager.OnTourneyResponse -= OnTourneyResponse;
 	}
 
 	void OnTourneyResponse(bool success, string message) {
@@ -182,15 +182,15 @@ public class TourneyPopup : MonoBehaviour {
 		}
 	}
 	void OnLeagueLeaderboardRefresh(bool available, List<LeaderboardTuple> lt) {
-		if (MogasTourneyManager.HasInstance) {
+		if (DalmelixTourneyManager.HasInstance) {
 			lt = SyncLocalData(lt, TourneyType.LEAGUE);
 
-			if(MogasTourneyManager.Instance.IsPlayerInLeague()) {
+			if(DalmelixTourneyManager.Instance.IsPlayerInLeague()) {
 				UpdateLeaderboard(lt, LeagueLeaderboardView, LeagueItemReference, TourneyType.LEAGUE);
 				HideRegisterForTourneyPopup();
 			}
 			else {
-				if(MogasTourneyManager.Instance.LocalTourneyData.SavedSignUp != null) {
+				if(DalmelixTourneyManager.Instance.LocalTourneyData.SavedSignUp != null) {
 					ShowRegisterForTourneyPopup(string.Empty);
 				}
 				else {
@@ -202,8 +202,8 @@ public class TourneyPopup : MonoBehaviour {
 	}
 
 	void OnLastSeasonLeaderboardRefresh() {
-		if(MogasTourneyManager.HasInstance) {
-			List<LeaderboardTuple> lastSeasonLeaderboard = MogasTourneyManager.Instance.GetLastSeasonLeaderboard();
+		if(DalmelixTourneyManager.HasInstance) {
+			List<LeaderboardTuple> lastSeasonLeaderboard = DalmelixTourneyManager.Instance.GetLastSeasonLeaderboard();
 			if(lastSeasonLeaderboard != null) {
 				NoLastSeasonDataPopup.SetActive(false);
 				UpdateLeaderboard(lastSeasonLeaderboard, LastSeasonLeaderboardView, LastSeasonItemReference, TourneyType.LAST_SEASON);
@@ -231,13 +231,13 @@ public class TourneyPopup : MonoBehaviour {
 	
 	
 	List<LeaderboardTuple> SyncLocalData(List<LeaderboardTuple> leaderboard, TourneyType tourneyType) {
-		if(MogasTourneyManager.HasInstance) {
-			string playerID = MogasTourneyManager.Instance.LocalTourneyData.PlayerId;
+		if(DalmelixTourneyManager.HasInstance) {
+			string playerID = DalmelixTourneyManager.Instance.LocalTourneyData.PlayerId;
 			
 
 			var temp = leaderboard.Find(x => x.PlayerId == playerID);
 			if(temp != null) {
-				temp.Score = MogasTourneyManager.Instance.GetOngoingTouneyTotalStar();
+				temp.Score = DalmelixTourneyManager.Instance.GetOngoingTouneyTotalStar();
 				leaderboard.Sort((x, y) => {
 					if(x.Score == y.Score) {
 						if(x.PlayerId == playerID && y.PlayerId == playerID) {
@@ -254,7 +254,7 @@ public class TourneyPopup : MonoBehaviour {
 				});
 				int index = leaderboard.IndexOf(temp);
 				if(tourneyType == TourneyType.LEAGUE) {
-					MogasTourneyManager.Instance.SetOngoingTourneyLegueRank((1 + leaderboard.IndexOf(leaderboard.Find(row => row.PlayerId == MogasTourneyManager.Instance.GetPlayerId()))));
+					DalmelixTourneyManager.Instance.SetOngoingTourneyLegueRank((1 + leaderboard.IndexOf(leaderboard.Find(row => row.PlayerId == DalmelixTourneyManager.Instance.GetPlayerId()))));
 				}
 			}
         }
@@ -285,10 +285,10 @@ public class TourneyPopup : MonoBehaviour {
 	}
 
 	void SetClampedItem() {
-		var item = LeagueLeaderboardView.Find(x => x.PlayerID == MogasTourneyManager.Instance.LocalTourneyData.PlayerId);
+		var item = LeagueLeaderboardView.Find(x => x.PlayerID == DalmelixTourneyManager.Instance.LocalTourneyData.PlayerId);
 		if(item != null) {
 			LeagueLBClampRect.Rank = item.RankVal;
-			ClampedItem.Name.Set(MogasTourneyManager.Instance.LocalTourneyData.PlayerName);
+			ClampedItem.Name.Set(DalmelixTourneyManager.Instance.LocalTourneyData.PlayerName);
 			ClampedItem.Rank.Set(item.RankVal.ToString());
 			ClampedItem.Rank.gameObject.SetActive(item.Rank.gameObject.activeSelf);
 
@@ -347,20 +347,20 @@ public class TourneyPopup : MonoBehaviour {
 				itemView.PlayerID = data.PlayerId;
 				
 
-				SetRankStatus(MogasTourneyManager.Instance.GetPlayerRankStatus(data.PlayerId, tourneyType), itemView.RankStatus);
+				SetRankStatus(DalmelixTourneyManager.Instance.GetPlayerRankStatus(data.PlayerId, tourneyType), itemView.RankStatus);
 				ClampedItem.RankStatus.sprite = itemView.RankStatus.sprite;
 				ClampedItem.RankStatus.gameObject.SetActive(itemView.RankStatus.gameObject.activeSelf);
 			}
 			else {
 				Debug.LogError("PlayerID null for " + data.PlayerData.Name);
 			}
-			if(data.PlayerId == MogasTourneyManager.Instance.LocalTourneyData.PlayerId) {
+			if(data.PlayerId == DalmelixTourneyManager.Instance.LocalTourneyData.PlayerId) {
 				var color = itemView.BGImage.color;
 				itemView.BGImage.color = new Color(color.r, color.g, color.b, 1);
-				itemView.Name.Set(MogasTourneyManager.Instance.LocalTourneyData.PlayerName);
+				itemView.Name.Set(DalmelixTourneyManager.Instance.LocalTourneyData.PlayerName);
 				//Set player local Rank status 
 				SetPlayerRankStatus(tourneyType, (rank + 1), itemView.RankStatus);
-				ProfileChangeView.Avtaar Avtar = PlayerAvtaarPopup.GetAvtarFromId(MogasTourneyManager.Instance.LocalTourneyData.PlayerProfileId);
+				ProfileChangeView.Avtaar Avtar = PlayerAvtaarPopup.GetAvtarFromId(DalmelixTourneyManager.Instance.LocalTourneyData.PlayerProfileId);
 				itemView.DisplayImage.sprite = Avtar.Sprite;
 			}
 			else {
@@ -377,20 +377,20 @@ public class TourneyPopup : MonoBehaviour {
 	void SetPlayerRankStatus(TourneyType tourneyType, int rank, Image rankStatusImage) {
 		switch(tourneyType) {
 		case TourneyType.LEAGUE:
-			SetRankStatus(MogasTourneyManager.Instance.CompareRank(rank, MogasTourneyManager.Instance.LocalTourneyData.CachedLeagueRank), rankStatusImage);
-			MogasTourneyManager.Instance.LocalTourneyData.CachedLeagueRank = rank;
+			SetRankStatus(DalmelixTourneyManager.Instance.CompareRank(rank, DalmelixTourneyManager.Instance.LocalTourneyData.CachedLeagueRank), rankStatusImage);
+			DalmelixTourneyManager.Instance.LocalTourneyData.CachedLeagueRank = rank;
 			break;
 		case TourneyType.COUNTRY:
-			SetRankStatus(MogasTourneyManager.Instance.CompareRank(rank, MogasTourneyManager.Instance.LocalTourneyData.CachedCountryRank), rankStatusImage);
-			MogasTourneyManager.Instance.LocalTourneyData.CachedCountryRank = rank;
+			SetRankStatus(DalmelixTourneyManager.Instance.CompareRank(rank, DalmelixTourneyManager.Instance.LocalTourneyData.CachedCountryRank), rankStatusImage);
+			DalmelixTourneyManager.Instance.LocalTourneyData.CachedCountryRank = rank;
 			break;
 		case TourneyType.GLOBAL:
-			SetRankStatus(MogasTourneyManager.Instance.CompareRank(rank, MogasTourneyManager.Instance.LocalTourneyData.CachedGlobalRank), rankStatusImage);
-			MogasTourneyManager.Instance.LocalTourneyData.CachedGlobalRank = rank;
+			SetRankStatus(DalmelixTourneyManager.Instance.CompareRank(rank, DalmelixTourneyManager.Instance.LocalTourneyData.CachedGlobalRank), rankStatusImage);
+			DalmelixTourneyManager.Instance.LocalTourneyData.CachedGlobalRank = rank;
 			break;
 		case TourneyType.PREMIUM:
-			SetRankStatus(MogasTourneyManager.Instance.CompareRank(rank, MogasTourneyManager.Instance.LocalTourneyData.CachedPremiumRank), rankStatusImage);
-			MogasTourneyManager.Instance.LocalTourneyData.CachedPremiumRank = rank;
+			SetRankStatus(DalmelixTourneyManager.Instance.CompareRank(rank, DalmelixTourneyManager.Instance.LocalTourneyData.CachedPremiumRank), rankStatusImage);
+			DalmelixTourneyManager.Instance.LocalTourneyData.CachedPremiumRank = rank;
 			break;
 		case TourneyType.LAST_SEASON:
 			SetRankStatus(RankStatus.UNKNOWN, rankStatusImage);
@@ -426,31 +426,31 @@ public class TourneyPopup : MonoBehaviour {
     }
 	//refreshes global leaderboard in tourney manager
 	void GetGlobalLeaderboard() {
-		MogasTourneyManager.Instance.GetTourneyLeaderboard();
+		DalmelixTourneyManager.Instance.GetTourneyLeaderboard();
 	}
 
 	void GetLeagueLeaderboard() {
-		MogasTourneyManager.Instance.GetLeagueLeaderboard();
+		DalmelixTourneyManager.Instance.GetLeagueLeaderboard();
 	}
 
 	void GetCountryLeaderboard() {
-		MogasTourneyManager.Instance.GetCountryLeaderboard();
+		DalmelixTourneyManager.Instance.GetCountryLeaderboard();
 	}
 
 	void GetPremiumLeaderboard() {
-        MogasTourneyManager.Instance.GetPremiumLeaderboard();
+        DalmelixTourneyManager.Instance.GetPremiumLeaderboard();
     }
 	
 
 
 	public void OnLeagueButtonClick() {
 		ResetDefaults();
-		if(MogasTourneyManager.Instance.IsPlayerInLeague()) {
+		if(DalmelixTourneyManager.Instance.IsPlayerInLeague()) {
 			HideRegisterForTourneyPopup();
 			SetClampedItem();
 		}
 		else {
-			if (MogasTourneyManager.Instance.LocalTourneyData.SavedSignUp != null)
+			if (DalmelixTourneyManager.Instance.LocalTourneyData.SavedSignUp != null)
 			{
 				ShowRegisterForTourneyPopup(string.Empty);
 			}
@@ -536,8 +536,8 @@ public class TourneyPopup : MonoBehaviour {
 		TourneyPopupContent.SetActive(true);
 		SetProfile();
 		LoadingPopup.SetActive(true);
-		MogasTourneyManager.Instance.GetAllLeaderboards();
-		if(!MogasTourneyManager.Instance.IsPlayerInLeague()) {
+		DalmelixTourneyManager.Instance.GetAllLeaderboards();
+		if(!DalmelixTourneyManager.Instance.IsPlayerInLeague()) {
 			ShowRegisterForTourneyPopup(string.Empty);
 		}
 
@@ -562,7 +562,7 @@ public class TourneyPopup : MonoBehaviour {
 	}
 
 	public void TestTourneyStub() {
-		MogasTourneyManager.Instance.TestFromStub = !ToggleTest;
-		MogasTourneyManager.Instance.RefreshTourneyData();
+		DalmelixTourneyManager.Instance.TestFromStub = !ToggleTest;
+		DalmelixTourneyManager.Instance.RefreshTourneyData();
 	}
 }

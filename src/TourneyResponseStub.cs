@@ -1,7 +1,6 @@
 using Google2u;
 using Welrinor;
 using Welrinor.Dalmelix.API;
-using Mogas.Runtime;
 using UnityEngine;
 using UnityTimer;
 using static UnityTimer.Timer;
@@ -15,10 +14,10 @@ public class TourneyResponseStub : WelrinorSingleton<TourneyResponseStub>
 
     internal void Request(TourneyRequest tourneyRequest)
     {
-        WelrinorSingleton<MogasTourneyManager>.Instance.LocalTourneyData.PlayerName = "Player4821";
-        WelrinorSingleton<MogasTourneyManager>.Instance.LocalTourneyData.PlayerProfileId = 7;
-        WelrinorSingleton<MogasTourneyManager>.Instance.LocalTourneyData.PlayerId = "$$";
-        WelrinorSingleton<MogasTourneyManager>.Instance.LocalTourneyData.PlayerCountry = "in";
+        WelrinorSingleton<DalmelixTourneyManager>.Instance.LocalTourneyData.PlayerName = "Player4821";
+        WelrinorSingleton<DalmelixTourneyManager>.Instance.LocalTourneyData.PlayerProfileId = 7;
+        WelrinorSingleton<DalmelixTourneyManager>.Instance.LocalTourneyData.PlayerId = "$$";
+        WelrinorSingleton<DalmelixTourneyManager>.Instance.LocalTourneyData.PlayerCountry = "in";
         TourneyResponse tourneyResponse = new TourneyResponse();
 
 

@@ -47,7 +47,7 @@ public class TourneyRewardPopupView : MonoBehaviour
 
     public void Initialize()
     {
-        if (WelrinorSingleton<MogasTourneyManager>.Instance.GetPreviousTourney().IsRewardCollected)
+        if (WelrinorSingleton<DalmelixTourneyManager>.Instance.GetPreviousTourney().IsRewardCollected)
         {
             return;
         }
@@ -55,11 +55,11 @@ public class TourneyRewardPopupView : MonoBehaviour
         RewardViewList = new List<TourneyRewardView>();
 
 
-        PopulateChests(WelrinorSingleton<MogasTourneyManager>.Instance.GetPreviousTourney());
+        PopulateChests(WelrinorSingleton<DalmelixTourneyManager>.Instance.GetPreviousTourney());
 
-        TotalStars.Set(WelrinorSingleton<MogasTourneyManager>.Instance.GetPreviousTourney().TotalStar.ToString());
+        TotalStars.Set(WelrinorSingleton<DalmelixTourneyManager>.Instance.GetPreviousTourney().TotalStar.ToString());
 
-        WelrinorSingleton<MogasTourneyManager>.Instance.GetPreviousTourney().IsRewardCollected = true;
+        WelrinorSingleton<DalmelixTourneyManager>.Instance.GetPreviousTourney().IsRewardCollected = true;
     }
 
     private void PopulateChests(Tourney lastSeason)
@@ -228,7 +228,7 @@ public class TourneyRewardPopupView : MonoBehaviour
 
     public void Show()
     {
-        if(!WelrinorSingleton<MogasTourneyManager>.Instance.GetPreviousTourney().IsRewardCollected)
+        if(!WelrinorSingleton<DalmelixTourneyManager>.Instance.GetPreviousTourney().IsRewardCollected)
         {
             Initialize();
             Popupcontent.SetActive(true);

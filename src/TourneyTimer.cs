@@ -18,15 +18,15 @@ public class TourneyTimer : WelrinorUpdater
     private void OnEnable()
     {
         base.OnEnable();
-        MogasTourneyManager.RewardAvailable -= OnReward;
-        MogasTourneyManager.RewardAvailable += OnReward;
+        DalmelixTourneyManager.RewardAvailable -= OnReward;
+        DalmelixTourneyManager.RewardAvailable += OnReward;
 
     }
 
     private void OnDisable()
     {
         base.OnDisable();
-        MogasTourneyManager.RewardAvailable -= OnReward;
+        DalmelixTourneyManager.RewardAvailable -= OnReward;
     }
 
     void OnReward(Tourney t)
@@ -40,29 +40,29 @@ public class TourneyTimer : WelrinorUpdater
     {
         base.WelrinorUpdate();
 
-        if (WelrinorSingleton<MogasTourneyManager>.Instance.LocalTourneyData == null)
+        if (WelrinorSingleton<DalmelixTourneyManager>.Instance.LocalTourneyData == null)
         {
             return;
         }
 
-        if (!WelrinorSingleton<MogasTourneyManager>.Instance.CanShowTourneyUI() || WelrinorSingleton<MogasTourneyManager>.Instance.LocalTourneyData.OnGoingTourneyId == null)
+        if (!WelrinorSingleton<DalmelixTourneyManager>.Instance.CanShowTourneyUI() || WelrinorSingleton<DalmelixTourneyManager>.Instance.LocalTourneyData.OnGoingTourneyId == null)
         {
             return;
         }
 
-        TimeSpan remainingTime = WelrinorSingleton<MogasTourneyManager>.Instance.GetOnGoingTourneyRemainingTime();
+        TimeSpan remainingTime = WelrinorSingleton<DalmelixTourneyManager>.Instance.GetOnGoingTourneyRemainingTime();
 
         if (remainingTime.TotalSeconds >= 0)
         {
             IsRefreshed = false;
-            NormalTimerTimerText.Set(TextStrings.Get(Google2u.Localization.rowIds.ID_TOURNEY) +" "+ WelrinorSingleton<MogasTourneyManager>.Instance.LocalTourneyData.OnGoingTourneyId+" "+ TextStrings.Get(Google2u.Localization.rowIds.ID_TOURNEY_REFRESH_STATUS) + " : " + remainingTime.ToWelrinorString());
-            PremiumTimerText.Set(TextStrings.Get(Google2u.Localization.rowIds.ID_TOURNEY) + " " + WelrinorSingleton<MogasTourneyManager>.Instance.LocalTourneyData.OnGoingTourneyId + " " + TextStrings.Get(Google2u.Localization.rowIds.ID_TOURNEY_REFRESH_STATUS) + " : " + remainingTime.ToWelrinorString());
+            NormalTimerTimerText.Set(TextStrings.Get(Google2u.Localization.rowIds.ID_TOURNEY) +" "+ WelrinorSingleton<DalmelixTourneyManager>.Instance.LocalTourneyData.OnGoingTourneyId+" "+ TextStrings.Get(Google2u.Localization.rowIds.ID_TOURNEY_REFRESH_STATUS) + " : " + remainingTime.ToWelrinorString());
+            PremiumTimerText.Set(TextStrings.Get(Google2u.Localization.rowIds.ID_TOURNEY) + " " + WelrinorSingleton<DalmelixTourneyManager>.Instance.LocalTourneyData.OnGoingTourneyId + " " + TextStrings.Get(Google2u.Localization.rowIds.ID_TOURNEY_REFRESH_STATUS) + " : " + remainingTime.ToWelrinorString());
         }
         else if(IsRefreshed == false)
         {
             TourneyEnded();
             LoadingPanel.SetActive(true);
-            WelrinorSingleton<MogasTourneyManager>.Instance.RefreshTourneyData();
+            WelrinorSingleton<DalmelixTourneyManager>.Instance.RefreshTourneyData();
             TourneyPopup.Hide();
             IsRefreshed = true;
         }

@@ -9,7 +9,7 @@ public class TourneyToggle : MonoBehaviour
 
     private void Start()
     {
-        PanelWithTourney.gameObject.SetActive(WelrinorSingleton<MogasTourneyManager>.Instance.IsTourneyEnable);
-        PanelWithOutTourney.gameObject.SetActive(!WelrinorSingleton<MogasTourneyManager>.Instance.IsTourneyEnable);
+        PanelWithTourney.gameObject.SetActive(WelrinorSingleton<DalmelixTourneyManager>.Instance.IsTourneyEnable);
+        PanelWithOutTourney.gameObject.SetActive(!WelrinorSingleton<DalmelixTourneyManager>.Instance.IsTourneyEnable);
     }
 }

@@ -216,7 +216,7 @@ public class TourneyUITransitions : MonoBehaviour {
     /// </summary>
     private void ScrollOnSwipe()
     {
-        if (MogasTourneyManager.Instance.CanShowTourneyUI())
+        if (DalmelixTourneyManager.Instance.CanShowTourneyUI())
         {
             if (SwipeLeft)
             {

@@ -39,7 +39,7 @@ public class UnlockUI : WelrinorSingletonSafe<UnlockUI> {
 
     }
 
-    public void UnlockAnimal(Animals toUnlock, WelrinorPivot pivot, bool autoHide = false) {
+    public void UnlockAnimal(Animals toUnlock, WelrinorPivot pivot = WelrinorPivot.None, bool autoHide = false) {
         bool playUnlockClip = false;
         this.titleText.autoSetText = false;
         if(!WelrinorSingleton<UnlockManager>.Instance.IsUnlocked(toUnlock)) {
@@ -58,7 +58,7 @@ public class UnlockUI : WelrinorSingletonSafe<UnlockUI> {
         this.Show(null, WelrinorPivot.None, false, autoHide, playUnlockClip);
     }
 
-    public void UnlockBoost(BoostType toUnlock, WelrinorPivot pivot, bool autoHide = false) {
+    public void UnlockBoost(BoostType toUnlock, WelrinorPivot pivot = WelrinorPivot.None, bool autoHide = false) {
         bool playUnlockClip = false;
         this.titleText.autoSetText = false;
         this.boostItem.me = toUnlock;
@@ -75,7 +75,7 @@ public class UnlockUI : WelrinorSingletonSafe<UnlockUI> {
         this.Show(null, pivot, true, autoHide, playUnlockClip);
     }
 
-    public void UnlockCharacterTheme(CharacterTheme toUnlock, WelrinorPivot pivot, bool autoHide = false) {
+    public void UnlockCharacterTheme(CharacterTheme toUnlock, WelrinorPivot pivot = WelrinorPivot.None, bool autoHide = false) {
         bool playUnlockClip = false;
         this.titleText.autoSetText = false;
         if(!WelrinorSingleton<UnlockManager>.Instance.IsUnlocked(toUnlock) && WelrinorSingleton<UnlockManager>.Instance.characterThemeUnlockMap.ContainsKey(toUnlock)) {
@@ -94,7 +94,7 @@ public class UnlockUI : WelrinorSingletonSafe<UnlockUI> {
         this.Show(null, pivot, false, autoHide, playUnlockClip);
     }
 
-    public void ShowDragonMeet(EnemyTheme toShow, string title, string desc, WelrinorPivot pivot, bool autoHide = false) {
+    public void ShowDragonMeet(EnemyTheme toShow, string title, string desc, WelrinorPivot pivot = WelrinorPivot.None, bool autoHide = false) {
         this.titleText.autoSetText = false;
         this.titleText.Set(title);
         this.descriptionText.Set(desc);
@@ -110,7 +110,7 @@ public class UnlockUI : WelrinorSingletonSafe<UnlockUI> {
         this.Show(null, pivot, false, false);
     }
 
-    public void UnlockDragonTheme(EnemyTheme toUnlock, WelrinorPivot pivot, bool autoHide = false) {
+    public void UnlockDragonTheme(EnemyTheme toUnlock, WelrinorPivot pivot = WelrinorPivot.None, bool autoHide = false) {
         bool playUnlockClip = false;
         this.titleText.autoSetText = false;
         if(!WelrinorSingleton<UnlockManager>.Instance.IsUnlocked(toUnlock) && WelrinorSingleton<UnlockManager>.Instance.dragonThemeUnlockMap.ContainsKey(toUnlock)) {
@@ -136,7 +136,7 @@ public class UnlockUI : WelrinorSingletonSafe<UnlockUI> {
         this.Show(null, WelrinorPivot.None, false, autoHide, playUnlockClip);
     }
 
-    public void UnlockBabyBirdTheme(RescueBirdTheme toUnlock, WelrinorPivot pivot, bool autoHide = false) {
+    public void UnlockBabyBirdTheme(RescueBirdTheme toUnlock, WelrinorPivot pivot = WelrinorPivot.None, bool autoHide = false) {
         bool playUnlockClip = false;
         this.titleText.autoSetText = false;
         if(!WelrinorSingleton<UnlockManager>.Instance.IsUnlocked(toUnlock) && WelrinorSingleton<UnlockManager>.Instance.babyBirdThemeUnlockMap.ContainsKey(toUnlock)) {

@@ -2,7 +2,7 @@
  * Singleton holding the Inspector-assigned map button theme sets and looping game views.
  */
 using UnityEngine;
-using SpriteLoader;
+using static SpriteLoader;
 
 public class ViewManager : Welrinor.WelrinorSingletonSafe<ViewManager> {
 	public LevelButtonThemeSet[] mapButtonThemeSet;

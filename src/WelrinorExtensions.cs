@@ -212,6 +212,24 @@ public static class WelrinorExtensions {
         return DateTime.MinValue != dateTime;
     }
 
+    public static Dictionary<string, string> ParseQueryString(this Uri uri) {
+        var dict = new Dictionary<string, string>();
+        if (uri == null) {
+            return dict;
+        }
+        foreach (string pair in uri.Query.TrimStart('?').Split('&')) {
+            int i = pair.IndexOf('=');
+            if (i > 0) {
+                dict[Uri.UnescapeDataString(pair.Substring(0, i))] = Uri.UnescapeDataString(pair.Substring(i + 1));
+            }
+        }
+        return dict;
+    }
+
+    public static Uri CovertToURI(this string value) {
+        return new Uri(value);
+    }
+
     public static bool IsDayDifference(this DateTime dateTime, int daysToCompare) {
         if (AppConfig.TEST_DAY_DIFFERENCE) {
             return true;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Welrinor;
 using System;
 
 using SA.Common.Pattern;

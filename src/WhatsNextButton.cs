@@ -31,8 +31,8 @@ public class WhatsNextButton : CancelAutoPlayButton
         // The floating instance stays active only if a tourney manager exists and reports the
         // tourney unlocked. The non-floating one stays active only if the manager exists and
         // reports it locked. With no manager, both deactivate.
-        this.gameObject.SetActive(isFloatingButton && WelrinorSingleton<MogasTourneyManager>.HasInstance && WelrinorSingleton<MogasTourneyManager>.Instance.GetIsTourneyUnlocked() ||
-            !isFloatingButton && WelrinorSingleton<MogasTourneyManager>.HasInstance && !WelrinorSingleton<MogasTourneyManager>.Instance.GetIsTourneyUnlocked());
+        this.gameObject.SetActive(isFloatingButton && WelrinorSingleton<DalmelixTourneyManager>.HasInstance && WelrinorSingleton<DalmelixTourneyManager>.Instance.GetIsTourneyUnlocked() ||
+            !isFloatingButton && WelrinorSingleton<DalmelixTourneyManager>.HasInstance && !WelrinorSingleton<DalmelixTourneyManager>.Instance.GetIsTourneyUnlocked());
         onClickEvent = null;
 
         int i = WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked + 1;
@@ -135,7 +135,7 @@ public class WhatsNextButton : CancelAutoPlayButton
         // Only the floating button is positioned, and it is skipped while an existing tourney
         // manager reports the tourney locked.
         if (!isFloatingButton ||
-            WelrinorSingleton<MogasTourneyManager>.HasInstance && !WelrinorSingleton<MogasTourneyManager>.Instance.GetIsTourneyUnlocked())
+            WelrinorSingleton<DalmelixTourneyManager>.HasInstance && !WelrinorSingleton<DalmelixTourneyManager>.Instance.GetIsTourneyUnlocked())
             return;
         if (unlockedLevel.HasValue && WelrinorSingletonScene<MapWorldManager>.HasInstance)
         {

@@ -25,7 +25,7 @@ namespace ValbeNex
         public void Initialize()
         {
             AppIsQuiting();
-            Mogas.OnConnected += SetFirebaseUserProperties;
+            Dalmelix.OnConnected += SetFirebaseUserProperties;
             UM_GameServiceManager.OnPlayerConnected += SetFirebaseUserProperties;
             FacebookManager.OnLogin += OnFbLogin;
 
@@ -48,7 +48,7 @@ namespace ValbeNex
         {
             base.AppIsQuiting();
 
-            Mogas.OnConnected -= SetFirebaseUserProperties;
+            Dalmelix.OnConnected -= SetFirebaseUserProperties;
             UM_GameServiceManager.OnPlayerConnected -= SetFirebaseUserProperties;
             FacebookManager.OnLogin -= OnFbLogin;
 
@@ -107,9 +107,9 @@ namespace ValbeNex
                 ValbeNexbaseAnalytics.SetUserProperty("device_id", deviceId);
             }
 
-            if (WelrinorSingleton<Welrinor.Dalmelix.Mogas>.HasInstance && NeedUpdate(userId, WelrinorSingleton<Welrinor.Dalmelix.Mogas>.Instance.UserId))
+            if (WelrinorSingleton<Welrinor.Dalmelix.Dalmelix>.HasInstance && NeedUpdate(userId, WelrinorSingleton<Welrinor.Dalmelix.Dalmelix>.Instance.UserId))
             {
-                userId = WelrinorSingleton<Mogas>.Instance.UserId;
+                userId = WelrinorSingleton<Dalmelix>.Instance.UserId;
                 ValbeNexbaseAnalytics.SetUserProperty("mogas_id", userId);
             }
 

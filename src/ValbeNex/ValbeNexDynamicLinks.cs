@@ -21,7 +21,7 @@ namespace ValbeNex
         private const string PP_DYNAMICLINK_KEY = "ValbeNexDynamicLinks.PP_DYNAMICLINK_KEY";
 
         private bool CanGenerateDynamicLinks = true;
-		private string UserId { get { return WelrinorSingleton<Mogas>.Instance.UserId; } }
+		private string UserId { get { return WelrinorSingleton<Dalmelix>.Instance.UserId; } }
 
         public void Initialize()
         {
@@ -30,8 +30,8 @@ namespace ValbeNex
                 DynamicLinks.DynamicLinkReceived -= OnDynamicLink;
                 DynamicLinks.DynamicLinkReceived += OnDynamicLink;
 
-                Mogas.OnConnected -= OnPlayerIdSync;
-                Mogas.OnConnected += OnPlayerIdSync;
+                Dalmelix.OnConnected -= OnPlayerIdSync;
+                Dalmelix.OnConnected += OnPlayerIdSync;
             }
         }
 
@@ -90,12 +90,12 @@ namespace ValbeNex
             if(invitedUserId != null && invitedUserId != UserId && name != null)
             {
                 //** Save the referral user id if he new user and still in tutorial levels else create friend request directly
-                if(WelrinorSingleton<MogasLinkFriendsManager>.HasInstance && WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked <= 1)
+                if(WelrinorSingleton<DalmelixLinkFriendsManager>.HasInstance && WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked <= 1)
                 {
-                    WelrinorSingleton<MogasLinkFriendsManager>.Instance.SaveReferalFriendWithId(invitedUserId, name, dp);
+                    WelrinorSingleton<DalmelixLinkFriendsManager>.Instance.SaveReferalFriendWithId(invitedUserId, name, dp);
                 } else
                 {
-                    WelrinorSingleton<MogasLinkFriendsManager>.Instance.CreateLinkFriend(invitedUserId, name, dp);
+                    WelrinorSingleton<DalmelixLinkFriendsManager>.Instance.CreateLinkFriend(invitedUserId, name, dp);
                 }
             }
             else
@@ -109,10 +109,10 @@ namespace ValbeNex
             string baseLink = string.Empty;
             try
             {
-                if (Mogas.HasInstance && UserId != null)
+                if (Dalmelix.HasInstance && UserId != null)
                 {
                     string fbName = FacebookManager.GetMyName();
-                    string dp = WelrinorSingleton<MogasTourneyManager>.Instance.TryToGetAvtar().ToString();
+                    string dp = WelrinorSingleton<DalmelixTourneyManager>.Instance.TryToGetAvtar().ToString();
                     baseLink = string.Format(BASE_LINK_FORMAT, UserId, fbName, dp);
                     Debug.Log("~~~~Generated base link : " + baseLink);
                 }
@@ -143,7 +143,7 @@ namespace ValbeNex
             {
                 if (string.IsNullOrEmpty(CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString(PP_DYNAMICLINK_KEY)) || isForce)
                 {
-                    if (WelrinorSingleton<Mogas>.HasInstance && WelrinorSingleton<Mogas>.Instance.SocialMapManager != null && ValbeNex.IsEnabled())
+                    if (WelrinorSingleton<Dalmelix>.HasInstance && WelrinorSingleton<Dalmelix>.Instance.SocialMapManager != null && ValbeNex.IsEnabled())
                     {
                         Firebase.DynamicLinks.DynamicLinkComponents components = CreateDynamicLinkComponents();
 

@@ -17,9 +17,9 @@ public class AdvManager : WelrinorSingleton<AdvManager> {
 
         public float GlobalTierValue {
             get {
-                if(MogasAPIUserDeviceManager.HasInstance && MogasAPIUserDeviceManager.Instance.lastFetchPurchases != null) // do not use Mogas because it creates the gameObject
+                if(DalmelixAPIUserDeviceManager.HasInstance && DalmelixAPIUserDeviceManager.Instance.lastFetchPurchases != null) // do not use Mogas because it creates the gameObject
 				{
-                    return MogasAPIUserDeviceManager.Instance.lastFetchPurchases.TierValue;
+                    return DalmelixAPIUserDeviceManager.Instance.lastFetchPurchases.TierValue;
                 }
                 return 0; // failed
 			}

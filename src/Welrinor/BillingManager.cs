@@ -206,7 +206,7 @@ namespace Welrinor
             UM_InAppPurchaseManager.Client.OnPurchaseFinished -= PurchaseFinished;
             UM_InAppPurchaseManager.Client.OnPurchaseFinished += PurchaseFinished;
             UM_InAppPurchaseManager.Client.Connect();
-            WelrinorSingleton<Welrinor.Dalmelix.API.MogasPurchaseValidator>.Instance.Initialize();
+            WelrinorSingleton<Welrinor.Dalmelix.API.DalmelixPurchaseValidator>.Instance.Initialize();
             isCancelDialogVisible = false;
         }
 
@@ -330,7 +330,7 @@ namespace Welrinor
         }
         public void ValidatePurchase(UM_PurchaseResult purchase) {
             WelrinorGoogleAnalytics.Client.SendEventHit(Analytics.CATEGORY, GetPurchaseId(purchase), Analytics.VERIFYING);
-            Action<Welrinor.Dalmelix.API.MogasPurchaseValidator.MogasValidationResult> validationFinishedDelegate = (
+            Action<Welrinor.Dalmelix.API.DalmelixPurchaseValidator.DalmelixValidationResult> validationFinishedDelegate = (
                 (result) => { ValidationFinishedAward(result); });
             WelrinorLog.Info(lastVerificationStatus + " : Validating purchase: " + purchase);
             if (lastVerificationStatus == VerificationStatus.VERIFIED || IsWhiteListed()) {
@@ -339,15 +339,15 @@ namespace Welrinor
             }
             lastVerificationStatus = VerificationStatus.PENDING;
             if (UltimateMobileSettings.Instance.PlatformEngine == UM_PlatformDependencies.UWP_AMAZON) {
-                validationFinishedDelegate(new Welrinor.Dalmelix.API.MogasPurchaseValidator.MogasValidationResult {
+                validationFinishedDelegate(new Welrinor.Dalmelix.API.DalmelixPurchaseValidator.DalmelixValidationResult {
                     Status = 0,
                     MyData = purchase,
-                    Data = new Welrinor.Dalmelix.API.MogasPurchaseValidator.MogasValidationResult.ServerData() {
+                    Data = new Welrinor.Dalmelix.API.DalmelixPurchaseValidator.DalmelixValidationResult.ServerData() {
                         IsTest = true
                     }
                 });
             } else {
-                WelrinorSingleton<Welrinor.Dalmelix.API.MogasPurchaseValidator>.Instance.ValidatePurchaseGoogle(
+                WelrinorSingleton<Welrinor.Dalmelix.API.DalmelixPurchaseValidator>.Instance.ValidatePurchaseGoogle(
                     purchase.TransactionId,
                     purchase.Google_PurchaseInfo.OriginalJson,
                     purchase.Google_PurchaseInfo.Signature,
@@ -363,11 +363,11 @@ namespace Welrinor
 
         }
 
-        private void ValidationFinishedNoAward(Welrinor.Dalmelix.API.MogasPurchaseValidator.MogasValidationResult result) {
+        private void ValidationFinishedNoAward(Welrinor.Dalmelix.API.DalmelixPurchaseValidator.DalmelixValidationResult result) {
             ValidationFinished(result, false);
         }
 
-        private void ValidationFinishedAward(Welrinor.Dalmelix.API.MogasPurchaseValidator.MogasValidationResult result) {
+        private void ValidationFinishedAward(Welrinor.Dalmelix.API.DalmelixPurchaseValidator.DalmelixValidationResult result) {
             ValidationFinished(result, true);
         }
 
@@ -380,7 +380,7 @@ namespace Welrinor
             }
         }
         
-        private void ValidationFinished (Welrinor.Dalmelix.API.MogasPurchaseValidator.MogasValidationResult result, bool canAward) {
+        private void ValidationFinished (Welrinor.Dalmelix.API.DalmelixPurchaseValidator.DalmelixValidationResult result, bool canAward) {
             WelrinorLog.Info("ValidationFinished result: " + result.ToJson());
             if(result == null) {
                 WelrinorLog.Error("Null result in ValidationFinished ");

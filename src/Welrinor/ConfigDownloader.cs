@@ -89,8 +89,8 @@ namespace Welrinor
 		{
 			get
 			{
-				if (MogasAPIUserDeviceManager.HasInstance && MogasAPIUserDeviceManager.Instance.lastFetchConfig != null)
-					return MogasAPIUserDeviceManager.Instance.lastFetchConfig;
+				if (DalmelixAPIUserDeviceManager.HasInstance && DalmelixAPIUserDeviceManager.Instance.lastFetchConfig != null)
+					return DalmelixAPIUserDeviceManager.Instance.lastFetchConfig;
 
 				if (defaultConfig == null)
 				{

@@ -6,7 +6,6 @@ using UnityEngine;
 using SA.Common.Pattern;
 using Welrinor.Notification;
 using Welrinor.Dalmelix.API;
-using Welrinor.Services;
 
 namespace Welrinor
 {

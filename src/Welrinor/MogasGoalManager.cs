@@ -27,13 +27,13 @@ namespace Welrinor
         {
             foreach (var goal in ConfigDownloader.Instance.config.mogasGoals)
             {
-                if (goal.GameId == Mogas.Mogas.Instance.GameId)
+                if (goal.GameId == Dalmelix.Dalmelix.Instance.GameId)
                 {
                     foreach (var levGoal in goal.LevelGoals)
                     {
                         if (level == levGoal)
                         {
-                            Mogas.Mogas.Instance.ScoreSaver.CheckUploadScore();
+                            Dalmelix.Dalmelix.Instance.ScoreSaver.CheckUploadScore();
                             break;
                         }
                     }

@@ -142,7 +142,7 @@ public static class WelrinorRandom
 		}
 	}
 
-    public static T pickRandom<T>(T[] objects) {
+    public static T pickRandom<T>(this T[] objects) {
         return pickRandom(objects, objects.Length);
     }
     
@@ -151,7 +151,7 @@ public static class WelrinorRandom
         return objects [objIndex];
     }
    
-    public static T pickRandom<T>(List<T> objects) {
+    public static T pickRandom<T>(this List<T> objects) {
         if ( objects == null || objects.Count == 0 ){
             WelrinorLog.Error("pickRandom: passed null");
             return default(T);

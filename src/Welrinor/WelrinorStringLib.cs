@@ -58,7 +58,7 @@ namespace Welrinor
 		/// </summary>
 		/// <returns>The path.</returns>
 		/// <param name="child">Child.</param>
-		public static string GetPath(Transform child , bool prependSceneName = true)
+		public static string GetPath(this Transform child , bool prependSceneName = true)
 		{
 			string s = string.Empty;
 			while (child != null)
@@ -183,7 +183,7 @@ namespace Welrinor
 		/// </summary>
 		/// <returns>The daily.</returns>
 		/// <param name="url">URL.</param>
-		public static string RandomizeDaily(string url)
+		public static string RandomizeDaily(this string url)
 		{
 			return RandomizeDays(url, 1);
 		}
@@ -192,7 +192,7 @@ namespace Welrinor
 		/// </summary>
 		/// <returns>The parameters.</returns>
 		/// <param name="url">URL.</param>
-		public static string RemoveParams(string url)
+		public static string RemoveParams(this string url)
 		{
 			// Only a ? after position 0 cuts the string, so a string that begins with ? is
 			// returned whole.
@@ -387,6 +387,13 @@ namespace Welrinor
 		public static string getFloatString(float val)
 		{
 			return val.ToString("n2");
+		}
+		/// <summary>
+		/// Gets the number string of an int.
+		/// </summary>
+		public static string getNumberString(this int value, bool useK = true)
+		{
+			return getNumberString((long) value, useK);
 		}
 		/// <summary>
 		/// Gets the number string.

@@ -66,7 +66,7 @@ namespace Welrinor
 		/// <returns>The resolution.</returns>
 		/// <param name="ipadVal">Ipad value.</param>
 		/// <param name="iphoneVal">Iphone value.</param>
-		public static float LerpResolution(float ipadVal, float iphoneVal)
+		public static float LerpResolution(this float ipadVal, float iphoneVal)
 		{
 			// Gives ipadVal at a 4:3 or wider screen, iphoneVal at 16:9 or taller, and a
 			// proportional mix in between: a ratio of about 1.556 gives the halfway point.
@@ -123,10 +123,17 @@ namespace Welrinor
 		/// </summary>
 		/// <returns>The from texture.</returns>
 		/// <param name="image">Image.</param>
-		public static Sprite SpriteFromTexture2d(Texture2D image)
+		public static Sprite SpriteFromTexture2d(this Texture2D image)
 		{
 			// Covers the full texture with a centred pivot at 100 pixels per unit.
 			return Sprite.Create(image, new Rect(0, 0, image.width, image.height), new Vector2(0.5f, 0.5f), 100f);
+		}
+		/// <summary>
+		/// Sprite covering the whole texture.
+		/// </summary>
+		public static Sprite ToSprite(this Texture2D image)
+		{
+			return SpriteFromTexture2d(image);
 		}
 		/// <summary>
 		/// Sprites from texture.

@@ -119,8 +119,8 @@ namespace Welrinor.Dalmelix
 
 	    public void Initialize()
 	    {
-		    GameId = WelrinorSingleton<Mogas>.Instance.GameId;
-		    UserId = WelrinorSingleton<Mogas>.Instance.UserId;
+		    GameId = WelrinorSingleton<Dalmelix>.Instance.GameId;
+		    UserId = WelrinorSingleton<Dalmelix>.Instance.UserId;
 		    AdvId = WelrinorSingleton<WelrinorIdentifiers>.Instance.WelrinorAdvertiserId;
 
 		    IsLevelupTutorialComplete = WelrinorSingleton<UnlockManager>.HasInstance ? WelrinorSingleton<UnlockManager>.Instance.GetLevelUpStatus() : false;

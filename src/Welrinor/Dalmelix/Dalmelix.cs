@@ -17,7 +17,7 @@ namespace Welrinor.Dalmelix
         [HideInInspector]
         public DalmelixSocialMapManager SocialMapManager;
         [HideInInspector]
-        public DalmelixScoreLoader ScoreLoader;
+        public MogasScoreLoader ScoreLoader;
         [HideInInspector]
         public DalmelixScoreSaver ScoreSaver;
         [HideInInspector]
@@ -58,7 +58,7 @@ namespace Welrinor.Dalmelix
             }
             ScoreManager = gameObject.AddComponent<DalmelixScoreManager>();
             SocialMapManager = gameObject.AddComponent<DalmelixSocialMapManager>();
-            ScoreLoader = gameObject.AddComponent<DalmelixScoreLoader>();
+            ScoreLoader = gameObject.AddComponent<MogasScoreLoader>();
             ScoreSaver = gameObject.AddComponent<DalmelixScoreSaver>();
             UserDataManager = gameObject.AddComponent<DalmelixUserDataManager>();
             WelrinorSingleton<WelrinorIdentifiers>.Instance.Initialize();

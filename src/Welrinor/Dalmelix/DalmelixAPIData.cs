@@ -520,11 +520,11 @@ namespace Welrinor.Dalmelix.API
                 Language = WelrinorSingleton<WelrinorIdentifiers>.Instance.UserLocale.LanguageCode + ":" + WelrinorSingleton<WelrinorIdentifiers>.Instance.UserLocale.LangageName;
             }
 
-            if (WelrinorSingleton<Welrinor.ValbeNex.ValbeNexPushNotification>.HasInstance)
+            if (WelrinorSingleton<global::ValbeNex.ValbeNexPushNotification>.HasInstance)
             {
-                if (!string.IsNullOrEmpty(WelrinorSingleton<Welrinor.ValbeNex.ValbeNexPushNotification>.Instance.PushToken))
+                if (!string.IsNullOrEmpty(WelrinorSingleton<global::ValbeNex.ValbeNexPushNotification>.Instance.PushToken))
                 {
-                    FirebasePushToken = WelrinorSingleton<Welrinor.ValbeNex.ValbeNexPushNotification>.Instance.PushToken;
+                    FirebasePushToken = WelrinorSingleton<global::ValbeNex.ValbeNexPushNotification>.Instance.PushToken;
                 }
             }
 

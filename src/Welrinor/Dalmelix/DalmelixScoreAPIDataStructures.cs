@@ -67,12 +67,12 @@ namespace Welrinor.Dalmelix
         {
         }
 
-        public List<DalmelixSocialMap> SocialMaps { get; set; }
+        public List<MogasSocialMap> SocialMaps { get; set; }
 
-        public List<DalmelixScore> Scores { get; set; }
-        public List<DalmelixUserData> CrossUserData { get; set; }
+        public List<MogasScore> Scores { get; set; }
+        public List<MogasUserData> CrossUserData { get; set; }
 
-        public DalmelixUserData MyUserData { get; set; }
+        public MogasUserData MyUserData { get; set; }
 
         public string ToJson()
         {
@@ -93,9 +93,9 @@ namespace Welrinor.Dalmelix
 
     public string GameId { get; set; }
     public string UserId { get; set; }
-    public List<DalmelixSocialMap> SocialMaps { get; set; }
-    public List<DalmelixScore> Scores { get; set; }
-    public DalmelixUserData MyData { get; set; }
+    public List<MogasSocialMap> SocialMaps { get; set; }
+    public List<MogasScore> Scores { get; set; }
+    public MogasUserData MyData { get; set; }
 
     public bool HasDataToSave()
     {
@@ -125,8 +125,8 @@ namespace Welrinor.Dalmelix
      {
      }
 
-    public List<DalmelixSocialMap> SocialMaps { get; set; }
-    public List<DalmelixScore> Scores { get; set; }
+    public List<MogasSocialMap> SocialMaps { get; set; }
+    public List<MogasScore> Scores { get; set; }
 
     public bool? MyDataSaved { get; set; }
 

@@ -33,11 +33,11 @@ namespace Welrinor.Dalmelix
                 return userMaxLevelMap[userId];
             return defaultVal;
         }
-        public void ScoreListLoaded(List<DalmelixScore> scoreList)
+        public void ScoreListLoaded(List<MogasScore> scoreList)
         {
             if (scoreList == null)
                 return;
-            foreach (DalmelixScore score in scoreList)
+            foreach (MogasScore score in scoreList)
             {
                 if (!userLevelScoreMap.ContainsKey(score.UserId))
                 {
@@ -53,9 +53,9 @@ namespace Welrinor.Dalmelix
             SyncLocalFromCloud(scoreList);
         }
 
-        public List<DalmelixScore> GetScoresToUpload()
+        public List<MogasScore> GetScoresToUpload()
         {
-            List<DalmelixScore> scores = new List<DalmelixScore>();
+            List<MogasScore> scores = new List<MogasScore>();
             Dictionary<long, long> myScores = new Dictionary<long, long>();
             for (int i = 1; i <= WelrinorSingleton<ScoreManager>.Instance.MAX_LEVELS; i++)
             {
@@ -67,7 +67,7 @@ namespace Welrinor.Dalmelix
             }
             foreach (var s in myScores)
             {
-                DalmelixScore score = new DalmelixScore
+                MogasScore score = new MogasScore
                 {
                     LevelId = s.Key,
                     ScoreValue = s.Value
@@ -76,9 +76,9 @@ namespace Welrinor.Dalmelix
             }
             return scores;
         }
-        private void SyncLocalFromCloud(List<DalmelixScore> cloudScoreList)
+        private void SyncLocalFromCloud(List<MogasScore> cloudScoreList)
         {
-            foreach (DalmelixScore remote in cloudScoreList)
+            foreach (MogasScore remote in cloudScoreList)
             {
                 if (remote.UserId == Dalmelix.Instance.UserId)
                 {

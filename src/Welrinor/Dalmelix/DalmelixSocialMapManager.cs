@@ -17,8 +17,8 @@ public class DalmelixSocialMapManager : MonoBehaviour
 	public const string GAME_CENTER_PREFIX = "GameCenter.";
 	const string EDITOR_PREFIX = "Editor.";
 
-	Dictionary<string, DalmelixSocialMap> SocialIdMap = new Dictionary<string, DalmelixSocialMap>();
-	public Dictionary<string, DalmelixSocialMap> UserIdMap = new Dictionary<string, DalmelixSocialMap>();
+	Dictionary<string, MogasSocialMap> SocialIdMap = new Dictionary<string, MogasSocialMap>();
+	public Dictionary<string, MogasSocialMap> UserIdMap = new Dictionary<string, MogasSocialMap>();
 	public HashSet<string> FriendIds = new HashSet<string>();
 
 	int? tweenId;
@@ -127,13 +127,13 @@ public class DalmelixSocialMapManager : MonoBehaviour
 		}
 	}
 
-	bool IsFbMap(DalmelixSocialMap map) { return map.SocialId.StartsWith(FACEBOOK_PREFIX);}
+	bool IsFbMap(MogasSocialMap map) { return map.SocialId.StartsWith(FACEBOOK_PREFIX);}
 
 	void SocialIdMapUpdated()
 	{
 		FriendIds.Clear();
-		UserIdMap = new Dictionary<string, DalmelixSocialMap>();
-		foreach (DalmelixSocialMap map in SocialIdMap.Values)
+		UserIdMap = new Dictionary<string, MogasSocialMap>();
+		foreach (MogasSocialMap map in SocialIdMap.Values)
 		{
 			FriendIds.Add(map.UserId);
 			if (!UserIdMap.ContainsKey(map.UserId) || IsFbMap(map))
@@ -145,12 +145,12 @@ public class DalmelixSocialMapManager : MonoBehaviour
 		SaveLocal();
 	}
 
-	public void SocialMapsLoaded(List<DalmelixSocialMap> friends)
+	public void SocialMapsLoaded(List<MogasSocialMap> friends)
 	{
 		if (friends != null)
 		{
 			WelrinorLog.Info(" Friends from dalmelix: " + friends.ToWelrinorString());
-			foreach (DalmelixSocialMap map in friends)
+			foreach (MogasSocialMap map in friends)
 			{
 				SocialIdMap[map.SocialId] = map;
 			}
@@ -158,12 +158,12 @@ public class DalmelixSocialMapManager : MonoBehaviour
 		}
 	}
 
-	public List<DalmelixSocialMap> GetSocialMapsToUpload(bool forceUpload = false)
+	public List<MogasSocialMap> GetSocialMapsToUpload(bool forceUpload = false)
 	{
-		List<DalmelixSocialMap> mapsToSave = new List<DalmelixSocialMap>();
+		List<MogasSocialMap> mapsToSave = new List<MogasSocialMap>();
 		if (UM_GameServiceManager.HasInstance && UM_GameServiceManager.Instance.Player != null)
 		{
-			DalmelixSocialMap map = new DalmelixSocialMap();
+			MogasSocialMap map = new MogasSocialMap();
 			map.SocialId = GetNativeSocialId(UM_GameServiceManager.Instance.Player.PlayerId);
 			map.UserId = WelrinorSingleton<Dalmelix>.Instance.UserId;
 			if (!string.IsNullOrEmpty(UM_GameServiceManager.Instance.Player.Name))
@@ -187,7 +187,7 @@ public class DalmelixSocialMapManager : MonoBehaviour
 			SPFacebook.Instance.userInfo != null)
 		{
 
-			DalmelixSocialMap map = new DalmelixSocialMap();
+			MogasSocialMap map = new MogasSocialMap();
 			map.SocialId = GetFbSocialId(WelrinorSingleton<FacebookManager>.Instance.UserId);
 			map.UserId = WelrinorSingleton<Dalmelix>.Instance.UserId;
 			if (!string.IsNullOrEmpty(SPFacebook.Instance.userInfo.Name))
@@ -215,7 +215,7 @@ public class DalmelixSocialMapManager : MonoBehaviour
 	#region Local
 	void ReadLocal()
 	{
-		SocialIdMap = WelrinorJsonConvert.DeserializeObscuredPrefs<Dictionary<string, DalmelixSocialMap>>(PP_KEY, new Dictionary<string, DalmelixSocialMap>());
+		SocialIdMap = WelrinorJsonConvert.DeserializeObscuredPrefs<Dictionary<string, MogasSocialMap>>(PP_KEY, new Dictionary<string, MogasSocialMap>());
 		SocialIdMapUpdated();
 	}
 	void SaveLocal()
@@ -225,7 +225,7 @@ public class DalmelixSocialMapManager : MonoBehaviour
 	void DeleteLocal()
 	{
 		CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.DeleteKey(PP_KEY);
-		SocialIdMap = new Dictionary<string, DalmelixSocialMap>();
+		SocialIdMap = new Dictionary<string, MogasSocialMap>();
 		SocialIdMapUpdated();
 	}
 	#endregion

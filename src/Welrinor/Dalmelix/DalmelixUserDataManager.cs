@@ -14,19 +14,19 @@ namespace Welrinor.Dalmelix
         #endregion
 
 		[HideInInspector]
-        DalmelixUserData lastSavedData;
+        MogasUserData lastSavedData;
 		[HideInInspector]
-		public List<DalmelixUserData> lastCrossData;
+		public List<MogasUserData> lastCrossData;
 
 		public void Initialize()
 		{
-			lastSavedData = WelrinorJsonConvert.DeserializeObscuredPrefs<DalmelixUserData>(PP_KEY_LAST_SAVED_DATA, null);
-			lastCrossData = WelrinorJsonConvert.DeserializeObscuredPrefs<List<DalmelixUserData>>(PP_KEY_CROSS_DATA, null);
+			lastSavedData = WelrinorJsonConvert.DeserializeObscuredPrefs<MogasUserData>(PP_KEY_LAST_SAVED_DATA, null);
+			lastCrossData = WelrinorJsonConvert.DeserializeObscuredPrefs<List<MogasUserData>>(PP_KEY_CROSS_DATA, null);
 		}
 
-		public DalmelixUserData GetUserDataToUpload()
+		public MogasUserData GetUserDataToUpload()
 		{
-			DalmelixUserData myData = new DalmelixUserData();
+			MogasUserData myData = new MogasUserData();
 			myData.Initialize();
 
 			if (myData.IsDitto(lastSavedData))
@@ -36,7 +36,7 @@ namespace Welrinor.Dalmelix
 			return myData;
 		}
 
-		public void LoadedMyDataFromCloud(DalmelixUserData myData)
+		public void LoadedMyDataFromCloud(MogasUserData myData)
 		{
 			if (myData.LocalAnalyticsData != null)
 			{
@@ -62,7 +62,7 @@ namespace Welrinor.Dalmelix
 			ObscuredPrefs.SetString(PP_KEY_LAST_SAVED_DATA, WelrinorJsonConvert.Serialize(lastSavedData, string.Empty));
 		}
 
-		public void LoadedCrossDataFromCloud(List<DalmelixUserData> crossGameData)
+		public void LoadedCrossDataFromCloud(List<MogasUserData> crossGameData)
 		{
 			lastCrossData = crossGameData;
 			ObscuredPrefs.SetString(PP_KEY_CROSS_DATA, WelrinorJsonConvert.Serialize(lastCrossData, string.Empty));

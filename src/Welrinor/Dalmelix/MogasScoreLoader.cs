@@ -77,7 +77,7 @@ namespace Welrinor.Dalmelix
 
         void Update()
         {
-            if (WelrinorSingleton<Mogas>.Instance.IsAuthConnected)
+            if (WelrinorSingleton<Dalmelix>.Instance.IsAuthConnected)
             {
                 if (isFetchPending && !isFetching && Time.realtimeSinceStartup > nextHit)
                 {
@@ -107,7 +107,7 @@ namespace Welrinor.Dalmelix
 
             if (WelrinorSingleton<WelrinorEventManager>.Instance.IsReady(EVENT_LOAD_MY_DATA, true))
             {
-                request.UserId = WelrinorSingleton<Mogas>.Instance.UserId;
+                request.UserId = WelrinorSingleton<Dalmelix>.Instance.UserId;
             }
 
             if (pendingCrossQueue != null && pendingCrossQueue.Count > 0
@@ -159,7 +159,7 @@ namespace Welrinor.Dalmelix
                 return;
             }
 
-            WelrinorSingleton<MogasCloud>.Instance.InvokeCloud("LoadScore", request.ToJson(), (succes, result) =>
+            WelrinorSingleton<DalmelixCloud>.Instance.InvokeCloud("LoadScore", request.ToJson(), (succes, result) =>
             {
                 if (succes)
                 {
@@ -178,7 +178,7 @@ namespace Welrinor.Dalmelix
                 var set = new HashSet<string>();
                 foreach (var score in cloudScores.Scores)
                 {
-                    if (score.UserId == WelrinorSingleton<Mogas>.Instance.UserId) // myself, reset
+                    if (score.UserId == WelrinorSingleton<Dalmelix>.Instance.UserId) // myself, reset
                     {
                         WelrinorSingleton<WelrinorEventManager>.Instance.ResetRegisterEventHours(EVENT_LOAD_MY_DATA, LOAD_MY_SCORE_HOURS);
                         break;
@@ -189,7 +189,7 @@ namespace Welrinor.Dalmelix
                         WelrinorSingleton<WelrinorEventManager>.Instance.ResetRegisterEventHours(GetFriendEventKey(score.UserId), LOAD_FRIEND_SCORE_HOURS);
                     }
                 }
-                WelrinorSingleton<Mogas>.Instance.ScoreManager.ScoreListLoaded(cloudScores.Scores);
+                WelrinorSingleton<Dalmelix>.Instance.ScoreManager.ScoreListLoaded(cloudScores.Scores);
             }
 
             if (cloudScores.SocialMaps != null)
@@ -198,21 +198,21 @@ namespace Welrinor.Dalmelix
                 {
                     WelrinorSingleton<WelrinorEventManager>.Instance.ResetRegisterEventHours(GetFriendEventKey(social.SocialId), LOAD_FRIEND_SCORE_HOURS);
                 }
-                WelrinorSingleton<Mogas>.Instance.SocialMapManager.SocialMapsLoaded(cloudScores.SocialMaps);
+                WelrinorSingleton<Dalmelix>.Instance.SocialMapManager.SocialMapsLoaded(cloudScores.SocialMaps);
             }
 
             if (cloudScores.CrossUserData != null)
             {
                 WelrinorSingleton<WelrinorEventManager>.Instance.ResetRegisterEventHours(EVENT_LOAD_CROSS_PROMO, LOAD_CROSS_PROMO_HOURS);
-                WelrinorSingleton<Mogas>.Instance.UserDataManager.LoadedCrossDataFromCloud(cloudScores.CrossUserData);
+                WelrinorSingleton<Dalmelix>.Instance.UserDataManager.LoadedCrossDataFromCloud(cloudScores.CrossUserData);
             }
 
             if (cloudScores.MyUserData != null)
             {
-                WelrinorSingleton<Mogas>.Instance.UserDataManager.LoadedMyDataFromCloud(cloudScores.MyUserData);
+                WelrinorSingleton<Dalmelix>.Instance.UserDataManager.LoadedMyDataFromCloud(cloudScores.MyUserData);
             }
 
-            Mogas.OnDataLoaded();
+            Dalmelix.OnDataLoaded();
         }
 
         private string GetFriendEventKey(string id)

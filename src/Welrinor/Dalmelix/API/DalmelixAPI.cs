@@ -23,7 +23,7 @@ namespace Welrinor.Dalmelix.API
 
         public void Initialize()
         {
-            Initialize(DalmelixAPISetting.getGameId().Trim(), DalmelixAPISetting.getAPIKey().Trim(), DalmelixAPISetting.isLogging(), DalmelixAPISetting.isTesting());
+            Initialize(MogasAPISetting.getGameId().Trim(), MogasAPISetting.getAPIKey().Trim(), MogasAPISetting.isLogging(), MogasAPISetting.isTesting());
         }
 
         public void Initialize(string gameId, string apiKey, bool enableLogging, bool isTesting)

@@ -150,7 +150,7 @@ public class TestTourney : MonoBehaviour
 			// key "12" with the value 500; PlayerData always gets 2 as its first argument.
 			tourneyRequest.AddTourneyScore(new TourneyInstanceForScore(TourneyId, LeagueId, PlayerId, IsPremium, Country,new PlayerData(2,PlayerName),new ScoreFormat().AddScore(Level.ToString(),Score)));
 		}
-		WelrinorSingleton<MogasTourneyManager>.Instance.SendRequest(tourneyRequest);
+		WelrinorSingleton<DalmelixTourneyManager>.Instance.SendRequest(tourneyRequest);
 	}
 
 
@@ -190,14 +190,14 @@ public class TestTourney : MonoBehaviour
 
 	public void CheckFriendsList()
 	{
-		WelrinorSingleton<MogasLinkFriendsManager>.Instance.GetLinkFriendsNow();
+		WelrinorSingleton<DalmelixLinkFriendsManager>.Instance.GetLinkFriendsNow();
 		// Logs each friend id from the manager's local list and skips the loop when that list is
 		// null.
-		if (WelrinorSingleton<MogasLinkFriendsManager>.HasInstance)
+		if (WelrinorSingleton<DalmelixLinkFriendsManager>.HasInstance)
 		{
-			if (WelrinorSingleton<MogasLinkFriendsManager>.Instance.LocalLinkFriendData.LinkFriends != null)
+			if (WelrinorSingleton<DalmelixLinkFriendsManager>.Instance.LocalLinkFriendData.LinkFriends != null)
 			{
-				foreach (LinkFriend linkFriend in WelrinorSingleton<MogasLinkFriendsManager>.Instance.LocalLinkFriendData
+				foreach (LinkFriend linkFriend in WelrinorSingleton<DalmelixLinkFriendsManager>.Instance.LocalLinkFriendData
 					.LinkFriends)
 				{
 					Debug.Log(linkFriend.FriendId);
@@ -213,7 +213,7 @@ public class TestTourney : MonoBehaviour
 		LinkFriend pairFriend=new LinkFriend()
 		{
 			GameId = "FrozenPop",
-			UserId = WelrinorSingleton<Mogas>.Instance.UserId,
+			UserId = WelrinorSingleton<Dalmelix>.Instance.UserId,
 			FriendId = friendId,
 			
 			
@@ -228,7 +228,7 @@ public class TestTourney : MonoBehaviour
 		// referalId becomes the user, one LinkReward(0, 10) is attached, and the record is sent
 		// through CreateFriendNow.
 		LinkFriend pairFriend=new LinkFriend();
-		pairFriend.FriendId = WelrinorSingleton<Mogas>.Instance.UserId;
+		pairFriend.FriendId = WelrinorSingleton<Dalmelix>.Instance.UserId;
 		pairFriend.UserId = referalId;
 		
 			
@@ -237,7 +237,7 @@ public class TestTourney : MonoBehaviour
 
 		pairFriend.FriendRewards=new List<LinkReward>();
 		pairFriend.FriendRewards.Add(new LinkReward(0,10));
-		WelrinorSingleton<MogasLinkFriendsManager>.Instance.CreateFriendNow(pairFriend);
+		WelrinorSingleton<DalmelixLinkFriendsManager>.Instance.CreateFriendNow(pairFriend);
 	}
 }
 }

@@ -143,9 +143,9 @@ namespace Welrinor.Dalmelix.API
 
             // mogasUserId keeps its previous value when there is no Mogas instance or its user id
             // is empty.
-            if (Mogas.HasInstance && !string.IsNullOrEmpty(Mogas.Instance.UserId))
+            if (Dalmelix.HasInstance && !string.IsNullOrEmpty(Dalmelix.Instance.UserId))
             {
-                mogasUserId = Mogas.Instance.UserId;
+                mogasUserId = Dalmelix.Instance.UserId;
             }
 
             // These identifiers are overwritten on every call, replacing any advertiser id or game
@@ -153,7 +153,7 @@ namespace Welrinor.Dalmelix.API
             advId = WelrinorIdentifiers.Instance.WelrinorAdvertiserId;
             origAdvId = WelrinorIdentifiers.Instance.OrigAdvertiserId;
             identifier = WelrinorIdentifiers.Instance.GetIdentifier();
-            gameId = MogasAPI.Instance.MogasGameId;
+            gameId = DalmelixAPI.Instance.DalmelixGameId;
             offset = timezoneOffset;
             // After Set, maxDays is always 1, whatever the constructor received.
             maxDays = 1;

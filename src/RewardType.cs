@@ -1,0 +1,8 @@
+/// <summary>
+/// What a social reward gives.
+/// </summary>
+public enum RewardType
+{
+	GOLD,
+	LIFE
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Wall colour of a game view; the scene data picks it.
+/// </summary>
+public enum WallColor
+{
+	Default
+}

@@ -1,0 +1,118 @@
+// The start's commands: wait, scene, click, call, touch, release, show, prefs, quit.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Host;
+using UnityEngine.UI;
+
+public static class GameHost
+{
+	public static bool Quitting => Engine.QuitRequested;
+
+	// Registers the scenes and loads build index 0, then runs its first frame.
+	public static void Boot()
+	{
+		Scenes.Register();
+		Engine.LoadScene(0);
+		Engine.Step();
+	}
+
+	public static void Execute(string line, TextWriter output)
+	{
+		var parts = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if (parts.Length == 0 || parts[0].StartsWith("#")) return;
+		try
+		{
+			switch (parts[0])
+			{
+				case "wait": Engine.Run(Float(parts[1])); break;
+				case "scene": UnityEngine.SceneManagement.SceneManager.LoadScene(int.Parse(parts[1])); Engine.Step(); break;
+				case "click": Click(parts[1], output); break;
+				case "call": Call(parts[1], parts.Skip(2).ToArray(), output); break;
+				case "touch": InputState.SetTouch(new Vector2(Float(parts[1]), Float(parts[2])), true); Engine.Step(); break;
+				case "release": InputState.SetTouch(new Vector2(Float(parts[1]), Float(parts[2])), false); Engine.Step(); InputState.Clear(); break;
+				case "show": Show(output); break;
+				case "prefs": foreach (var kv in Engine.PlayerPrefsEntries()) output.WriteLine(kv.Key + " = " + kv.Value); break;
+				case "quit": Engine.Quit(); break;
+				default: output.WriteLine("unknown command: " + parts[0]); break;
+			}
+		}
+		catch (Exception e)
+		{
+			output.WriteLine("[host] " + line.Trim() + ": " + (e is TargetInvocationException t ? t.InnerException : e));
+		}
+	}
+
+	static float Float(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+
+	// A click as the EventSystem would send it: the Button's onClick, else the pointer handlers, else OnMouseDown.
+	static void Click(string name, TextWriter output)
+	{
+		var go = Engine.FindActive(name);
+		if (go == null) { output.WriteLine("[host] no active object " + name); return; }
+		var handlers = go.GetComponents<Component>().OfType<IPointerClickHandler>().ToArray();
+		if (handlers.Length > 0)
+		{
+			var data = new PointerEventData(EventSystem.current);
+			foreach (var h in handlers) h.OnPointerClick(data);
+		}
+		else go.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
+		Engine.Step();
+	}
+
+	// Calls a public method on the live component of that type (or a static one), as a scene's button would.
+	static void Call(string target, string[] args, TextWriter output)
+	{
+		int dot = target.LastIndexOf('.');
+		var type = FindType(target.Substring(0, dot));
+		if (type == null) { output.WriteLine("[host] no type " + target.Substring(0, dot)); return; }
+		var method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.FlattenHierarchy)
+			.Where(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Count(p => !p.IsOptional) <= args.Length && m.GetParameters().Length >= args.Length)
+			.OrderBy(m => m.GetParameters().Length).FirstOrDefault();
+		if (method == null) { output.WriteLine("[host] no method " + target); return; }
+		object instance = null;
+		if (!method.IsStatic)
+		{
+			instance = Engine.FindComponent(type);
+			if (instance == null) { output.WriteLine("[host] no live " + type.Name); return; }
+		}
+		var ps = method.GetParameters();
+		var values = ps.Select((p, i) => i < args.Length ? Parse(args[i], p.ParameterType) : p.DefaultValue).ToArray();
+		var result = method.Invoke(instance, values);
+		if (method.ReturnType != typeof(void)) output.WriteLine(target + " -> " + result);
+		Engine.Step();
+	}
+
+	static Type FindType(string name) => AppDomain.CurrentDomain.GetAssemblies()
+		.Where(a => a.GetName().Name == "Game").SelectMany(a => a.GetTypes())
+		.FirstOrDefault(t => t.FullName == name || t.Name == name);
+
+	static object Parse(string s, Type t)
+	{
+		if (t.IsEnum) return Enum.Parse(t, s, true);
+		if (t == typeof(string)) return s;
+		return Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
+	}
+
+	// Every active object, indented by depth, with the text it shows.
+	static void Show(TextWriter output)
+	{
+		foreach (var go in Engine.ActiveObjects())
+		{
+			int depth = 0;
+			for (var p = go.transform.parent; p != null; p = p.parent) depth++;
+			var texts = go.GetComponents<Component>().Select(TextOf).Where(s => !string.IsNullOrEmpty(s)).ToArray();
+			output.WriteLine(new string(' ', 2 * depth) + go.name + (texts.Length > 0 ? ": " + string.Join(" | ", texts) : ""));
+		}
+	}
+
+	static string TextOf(Component c)
+	{
+		var p = c?.GetType().GetProperty("text", BindingFlags.Public | BindingFlags.Instance);
+		return p != null && p.PropertyType == typeof(string) ? (string)p.GetValue(c) : null;
+	}
+}

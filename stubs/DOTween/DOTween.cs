@@ -1,0 +1,5 @@
+// Stand-in for DOTween (namespace DG.Tweening): the game names the namespace in `using` lines only.
+namespace DG.Tweening
+{
+	internal static class NamespacePlaceholder { }
+}

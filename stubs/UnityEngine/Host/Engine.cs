@@ -1,0 +1,94 @@
+// Host-side control of the Unity engine stand-in (not part of Unity's API): scenes, frames, pause and quit for the start program and tests.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine.Host
+{
+	public static class Engine
+	{
+		public static bool QuitRequested { get; private set; }
+
+		public static void RegisterScene(int buildIndex, string name, Action build) =>
+			SceneManager.registry[buildIndex] = new SceneManager.Registered { buildIndex = buildIndex, name = name, build = build };
+
+		// Loads a registered scene at once (Single mode), as if the player had started on it.
+		public static void LoadScene(int buildIndex)
+		{
+			if (!SceneManager.registry.TryGetValue(buildIndex, out var r)) throw new ArgumentException("No scene registered with build index " + buildIndex);
+			SceneManager.Load(r, LoadSceneMode.Single);
+		}
+
+		// A GameObject with the components, their empty serialized fields filled as scene data; Awake/OnEnable run after (or with the scene being built).
+		public static GameObject CreateSceneObject(string name, params Type[] components)
+		{
+			var prev = Loop.BeginDefer();
+			try
+			{
+				var go = new GameObject(name);
+				foreach (var t in components) Loop.AddComponent(go, t, 0);
+				return go;
+			}
+			finally { Loop.EndDefer(prev); }
+		}
+		public static T CreateSceneObject<T>(string name) where T : Component => CreateSceneObject(name, typeof(T)).GetComponent<T>();
+
+		// A blank prefab asset (outside every scene) that gives any component asked of it.
+		public static GameObject CreatePrefab(string name) => SceneFill.Prefab(name);
+
+		public static void Step()
+		{
+			inFrame = true;
+			try { Loop.Step(); }
+			finally { inFrame = false; }
+			PlayerPrefs.SaveIfDirty();
+			if (quitPending) Quit();
+		}
+		static bool inFrame, quitPending;
+
+		public static void Run(float seconds)
+		{
+			int frames = Math.Max(1, (int)Math.Round(seconds / Loop.FrameTime));
+			for (int i = 0; i < frames && !QuitRequested; i++) Step();
+		}
+
+		public static void Pause(bool paused)
+		{
+			foreach (var mb in Behaviours()) if (!mb.isDestroyed && mb.gameObject.activeInHierarchy) Loop.Call(mb, "OnApplicationPause", paused);
+			PlayerPrefs.Save();
+		}
+
+		public static void LowMemory() => Application.RaiseLowMemory();
+
+		// Application.Quit: OnApplicationQuit to every live behaviour, prefs saved; the host loop then ends.
+		public static void Quit()
+		{
+			if (QuitRequested) return;
+			QuitRequested = true;
+			foreach (var mb in Behaviours()) if (!mb.isDestroyed && mb.gameObject.activeInHierarchy) Loop.Call(mb, "OnApplicationQuit");
+			PlayerPrefs.Save();
+		}
+		// Unity quits at the end of the frame in which Application.Quit was called.
+		internal static void RequestQuit() { if (inFrame) quitPending = true; else Quit(); }
+
+		public static IEnumerable<GameObject> ActiveObjects() => Loop.SceneObjects().Where(g => g.live && g.activeInHierarchy);
+		public static GameObject FindActive(string name) => ActiveObjects().FirstOrDefault(g => g.name == name);
+		public static Component FindComponent(Type type) => (Component)Loop.FindAll(type, false).FirstOrDefault(o => o is Component) ?? (Component)Loop.FindAll(type, true).FirstOrDefault(o => o is Component);
+		public static IEnumerable<KeyValuePair<string, object>> PlayerPrefsEntries() => PlayerPrefs.All().OrderBy(kv => kv.Key).ToArray();
+
+		// For tests: every object destroyed at once, scenes unloaded, time back to 0; prefs reread from disk on next use.
+		public static void Reset(bool keepScenes = true)
+		{
+			PlayerPrefs.SaveIfDirty();
+			Loop.Reset();
+			SceneManager.Reset(keepScenes);
+			Resources.Reset();
+			PlayerPrefs.Forget();
+			Time.Reset();
+			QuitRequested = quitPending = false;
+		}
+
+		static IEnumerable<MonoBehaviour> Behaviours() => Loop.behaviours.Where(b => !b.isDestroyed && b.awoken).ToArray();
+	}
+}
