@@ -871,7 +871,7 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
 		int oldStars = LevelPlayerPrefs.GetStar(level);
 		LevelPlayerPrefs.SetScore(level, currentScore);
 		int stars = Mathf.Max(1, LevelPlayerPrefs.GetStar(level, currentScore));
-		canPlayNextLevel = level < BranchPairSetup.MAXLEVEL;
+		canPlayNextLevel = level < BranchPairSetup.MAXLEVEL && GlobalData.LevelConfigDataMap.ContainsKey(level + 1);
 		if (canPlayNextLevel && LevelPlayerPrefs.SetUnlock(level + 1))
 		{
 			LevelSelectController.NewUnlockedLevel = level + 1;

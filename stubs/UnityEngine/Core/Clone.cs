@@ -139,7 +139,7 @@ namespace UnityEngine
 
 	internal static class SceneFill
 	{
-		const int MaxDepth = 3;
+		const int MaxDepth = 6;
 		const int Budget = 2000;
 		static int made, running;
 
