@@ -141,7 +141,7 @@ public class AdminGiftChecker : WelrinorSingleton<AdminGiftChecker> {
     private bool IsFirebaseChurnGiftAvailable() {
         return ValbeNexConfig.PREDICTED_CHURN &&
                (ValbeNexConfig.WILL_CHURN_STRATEGY & ValbeNexConfig.WillChurnStrategy.GiveGift) == ValbeNexConfig.WillChurnStrategy.GiveGift &&
-               WelrinorEventManager.Instance.IsReady(EVENT_GIVE_CHURN_GIFT) &&
+               WelrinorEventManager.Instance.IsReady(EVENT_GIVE_CHURN_GIFT, true) &&
                !ObscuredPrefs.GetBool(PP_FIREBASE_CHURN_GIVEN);
     }
 

@@ -55,7 +55,7 @@ public class AppVersionReader : WelrinorSingleton<AppVersionReader>
     protected override void RefreshPause()
     {
         base.RefreshPause();
-        if (WelrinorEventManager.Instance.IsReady(EVENT_LOAD_APPVERSION_CSV))
+        if (WelrinorEventManager.Instance.IsReady(EVENT_LOAD_APPVERSION_CSV, true))
         {
             WelrinorSingleton<DownloadText>.Instance.Download(CLOUD_PATH, FileDownloaded,true);
         }

@@ -15,6 +15,7 @@ public class BubbleThemeManager : Welrinor.WelrinorSingleton<BubbleThemeManager>
 	public void Initialize()
 	{
 		SetTheme((CharacterTheme)ObscuredPrefs.GetInt(PP_KEY_CHARACTER_THEME, 0));
+		SetTheme((EnemyTheme)ObscuredPrefs.GetInt(PP_KEY_DRAGON_THEME, 0));
 	}
 
 	public void SetTheme(CharacterTheme charTheme)

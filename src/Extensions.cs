@@ -184,7 +184,9 @@ public static class Extensions {
 		dragon == EnemyTheme.Minion_Second||
 		dragon == EnemyTheme.Minion_Third ||
 		dragon == EnemyTheme.MiniBoss ||
-		dragon == EnemyTheme.Boss;
+		dragon == EnemyTheme.Boss ||
+		dragon == EnemyTheme.DoubleBossOne ||
+		dragon == EnemyTheme.DoubleBossTwo;
 	}
 
 	public static bool IsSpecific(this Animals anim){

@@ -235,8 +235,8 @@ public class GameSceneController : WelrinorSingletonScene<GameSceneController> {
         }
         string yes = TextStrings.Get(rowIds.ID_YES);
         WelrinorDialog.Instance.ShowExitDialog(
-            TextStrings.Get(GlobalData.IsNeverlandLevel() ? rowIds.ID_DIALOGUES_54 : rowIds.ID_OT_527), /* Leave the game */
             TextStrings.Get(GlobalData.IsNeverlandLevel() ? rowIds.ID_NEVERLAND_FAILED_TO_GET_TICKET : rowIds.ID_OT_426), /* Are you sure you want to leave the game? */
+            TextStrings.Get(GlobalData.IsNeverlandLevel() ? rowIds.ID_DIALOGUES_54 : rowIds.ID_OT_527), /* Leave the game */
             yes,
             TextStrings.Get(rowIds.ID_NO),
             false,

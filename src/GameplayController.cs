@@ -2,9 +2,8 @@
  * Plays one level in the game scene (build index 4), or the endless Neverland board (6). Start reads
  * the current level from GlobalData, its balls from the level config (plus LevelUpMonitor's extra
  * balls), lays out its map (Resources MapData/Levels/config_level_data_N, or the rigged map on a
- * paywall level) and loads the cannon. Update reads the pointer through Input: holding aims the
- * cannon and the guide, releasing shoots along the cannon; releasing on the next bubble swaps.
- * The shot flies SHOT_SPEED units a second, bounces off the side walls and sticks where it touches
+ * paywall level) and loads the cannon. Update reads the pointer through Input to aim the Canon and
+ * shoot (see Update); ShootAt does the same from code. The shot flies SHOT_SPEED units a second, bounces off the side walls and sticks where it touches
  * the map. Each shot costs a ball and scores by MapData/config_high_score_rules (row = number of
  * bubbles - 1; columns: count, points per popped bubble, points per dropped bubble, bonus).
  * A level is won when its birds are all freed (a level without birds: when its map is cleared);
@@ -25,7 +24,7 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
 	public static float TopWall = 4.4f;
 
 	public const string LEVEL_PATH = "MapData/Levels/config_level_data_";
-	public const float SHOT_SPEED = 15f;
+	const float SHOT_SPEED = 15f;
 	const float CANON_Y = -3.6f;
 	const float MIN_AIM_HEIGHT = 0.3f;
 	const int COMBO_COUNT = 6;
@@ -117,6 +116,9 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
 	BoostType pendingBoost = BoostType.None;
 	Bubble boostInHand;
 	bool aiming;
+	bool aimReady;
+	bool confirming;
+	Vector3 aimPoint;
 	Bubble shot;
 	int shotId;
 	Vector3 shotPosition;
@@ -189,11 +191,11 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
 		WelrinorSingleton<LevelPlayMonitor>.Instance.LevelStarted(level, remainBubbleShoot);
 		WelrinorSingleton<BoostManager>.Instance.MarkPreLevelBoostUsed();
 		yield return null;
+		allLoadingDone = true;
+		gameStarted = true;
 		WelrinorSingletonScene<GameSceneController>.Instance.ShowTopPanel(true, true);
 		WelrinorSingletonScene<GameSceneController>.Instance.ShowBottomPanel(true, true);
 		Anims.GameStarting();
-		allLoadingDone = true;
-		gameStarted = true;
 		NewBallHelper help = FindObjectOfType<NewBallHelper>();
 		if (help != null)
 		{
@@ -231,19 +233,25 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
 
 	#region Input and shooting
 
+	/// <summary>
+	/// Holding above the cannon aims it and shows the guide. With the tap-to-shoot setting (the
+	/// default) the release shoots; otherwise the release keeps the aim and the next tap shoots.
+	/// Releasing on the next bubble swaps it in.
+	/// </summary>
 	void Update()
 	{
 		UpdateShot();
 		UpdateFalling();
 		if (!IsGameTouchable())
 		{
-			aiming = false;
+			aiming = confirming = false;
 			return;
 		}
 		Vector3 point = ScreenToWorld(Input.mousePosition);
 		if (Input.GetMouseButtonDown(0))
 		{
-			aiming = point.y > canon.transform.position.y + MIN_AIM_HEIGHT;
+			confirming = aimReady;
+			aiming = !confirming && point.y > canon.transform.position.y + MIN_AIM_HEIGHT;
 			if (aiming)
 			{
 				Anims.Aim();
@@ -251,20 +259,26 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
 		}
 		if (aiming && Input.GetMouseButton(0))
 		{
+			aimPoint = point;
 			canon.RotateCanon(point);
 			_shootArrow.Aim(canon.transform.position, canon.transform.up);
 		}
 		if (Input.GetMouseButtonUp(0))
 		{
-			if (aiming)
+			bool tapToShoot = !WelrinorSetting.HasInstance || WelrinorSetting.Instance.userSetting == null || WelrinorSetting.Instance.userSetting.tapToShoot;
+			if (confirming || (aiming && tapToShoot))
 			{
-				aiming = false;
-				ShootAt(point.x, point.y);
+				ShootAt(aimPoint.x, aimPoint.y);
+			}
+			else if (aiming)
+			{
+				aimReady = true;
 			}
 			else if (queueViews.Count > 1 && Vector3.Distance(point, queueViews[1].transform.position) < BubbleBoard.DIAMETER)
 			{
 				SwapCannonBubbles();
 			}
+			aiming = confirming = false;
 		}
 	}
 
@@ -301,6 +315,7 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
 		}
 		ballsUsed++;
 		burnt.Clear();
+		aimReady = false;
 		_shootArrow.Hide();
 		canon.ResetCanon(0.5f);
 		WelrinorSingleton<LevelPlayMonitor>.Instance.BallShooted();
@@ -763,7 +778,7 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
 
 	public void ResetArrow()
 	{
-		aiming = false;
+		aiming = aimReady = false;
 		_shootArrow.Hide();
 		canon.ResetCanon();
 	}

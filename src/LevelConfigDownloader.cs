@@ -160,7 +160,7 @@ public class LevelsConfigDownloader : WelrinorSingleton<LevelsConfigDownloader>
 				int id = int.Parse(words[COL_DIFF_SCORE]);
 				int birds = int.Parse(words[COL_BIRDS]);
 
-				fileData.Data [level] = new GlobalData.LevelConfigData(level, birds, winBalls + id, star1, star2, star3);
+				fileData.Data [level] = new GlobalData.LevelConfigData(level, birds, winBalls + id, winBalls, star1, star2, star3);
 			}
 			catch(Exception e) {
 				Debug.LogError("Invalid level config row: " + words.ToWelrinorString() + " : " + e.Message);

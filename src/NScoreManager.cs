@@ -33,7 +33,7 @@ public class NScoreManager : WelrinorSingleton<NScoreManager>
     void GameServiceDataLoaded()
     {
         UM_GameServiceManager.OnPlayerConnected -= GameServiceDataLoaded;
-        if (WelrinorSingleton<WelrinorEventManager>.Instance.IsReady(EVENT_HIGH_SCORE))
+        if (WelrinorSingleton<WelrinorEventManager>.Instance.IsReady(EVENT_HIGH_SCORE, true))
         {
             UM_Score score = Singleton<UM_GameServiceManager>.Instance.GetCurrentPlayerScore("NeverlandScore");
             UM_Score time = Singleton<UM_GameServiceManager>.Instance.GetCurrentPlayerScore("NeverlandSurvivalTime");

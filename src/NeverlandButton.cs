@@ -143,6 +143,7 @@ public class NeverlandButton : CancelAutoPlayButton, IUpdate
 
 	protected override void OnClick()
 	{
+		base.OnClick();
 		WelrinorSingleton<WelrinorGoogleAnalytics>.Instance.SendEventHit(
 			   "Button",
 			   "MapButtonClicked",

@@ -40,7 +40,7 @@ public class ProfileChangeView : MonoBehaviour
         {
             if (PremiumShine != null && ProfileFrameImage != null && LocalAnalytics.Instance.GetDollarsInAppPurchase() > 0)
             {
-                ProfileFrameImage.color = new Color(255, 200, 0, 255);
+                ProfileFrameImage.color = new Color32(255, 200, 0, 255);
                 PremiumShine.SetActive(true);
             }
 

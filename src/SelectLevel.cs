@@ -144,7 +144,7 @@ public class SelectLevel : WelrinorButtonInteractable
             // A level counts as "power" if it is 6000 or unlocks an animal, a booster, a character
             // theme or a baby bird theme; the next line drops it for level 1 and below.
             bool isPower = (ID == 6000 || WelrinorSingleton<UnlockManager>.Instance.ToUnlockAnimal(ID, false) != Animals.None || WelrinorSingleton<UnlockManager>.Instance.ToUnlockBoost(ID, false) != BoostType.None 
-                           || WelrinorSingleton<UnlockManager>.Instance.ToUnlockCharacterTheme(ID, false) != CharacterTheme.Classic || WelrinorSingleton<UnlockManager>.Instance.ToUnlockBabyBirdTheme(ID, false) != RescueBirdTheme.None);  
+                           || WelrinorSingleton<UnlockManager>.Instance.ToUnlockCharacterTheme(ID, false) != CharacterTheme.None || WelrinorSingleton<UnlockManager>.Instance.ToUnlockBabyBirdTheme(ID, false) != RescueBirdTheme.None);  
             isPower = isPower && ID > 1;
             ///Don't show power for the First level
             

@@ -356,7 +356,7 @@ public class ShowAdPopup : WelrinorSingletonScene<ShowAdPopup>
         // Show Connect PopUp
         if (!isAnyPopupShow && UnlockManager.Instance.MaxLevelUnlocked >= 399 && FacebookManager.HasInstance &&
             !FacebookManager.Instance.IsLoggedIn &&
-            WelrinorEventManager.Instance.IsReady(fbConnectPopupKeyEvent))
+            WelrinorEventManager.Instance.IsReady(fbConnectPopupKeyEvent, true))
         {
             WelrinorEventManager.Instance.ResetRegisterEventHours(fbConnectPopupKeyEvent, 4*24);
             FBConnectUI.Instance.Show();
@@ -366,7 +366,7 @@ public class ShowAdPopup : WelrinorSingletonScene<ShowAdPopup>
         // Show Fb Invite
         if (UnlockManager.Instance.MaxLevelUnlocked >= 10 &&
             !isAnyPopupShow && FacebookManager.Instance.IsLoggedIn &&
-            WelrinorEventManager.Instance.IsReady(fbPopupKeyEvent) &&
+            WelrinorEventManager.Instance.IsReady(fbPopupKeyEvent, true) &&
             FbAppRequestManager.Instance.LastInvitedHoursGap(80))
         {
             var yes = TextStrings.Get(rowIds.ID_YES);

@@ -24,7 +24,7 @@ public class ShowMogasLeaderboard : MonoBehaviour
         {
             if (addDelay > 0)
             {
-                tweenId = LeanTween.delayedCall(gameObject, 1f, () => { ShowNow(); }).id;
+                tweenId = LeanTween.delayedCall(gameObject, addDelay, () => { ShowNow(); }).id;
             }
             else
             {

@@ -51,7 +51,7 @@ public class SpinWheelButton : CancelAutoPlayButton
     void CheckAddSpin()
     {
         if (WelrinorSingleton<ItemManager>.Instance.CanRewardSpinWheel() &&
-            WelrinorSingleton<WelrinorEventManager>.Instance.IsReady(SpinWheelUI.MY_EVENT_KEY))
+            WelrinorSingleton<WelrinorEventManager>.Instance.IsReady(SpinWheelUI.MY_EVENT_KEY, true))
         {
             WelrinorSingleton<WelrinorEventManager>.Instance.ResetRegisterEventHours(SpinWheelUI.MY_EVENT_KEY, 24);
 

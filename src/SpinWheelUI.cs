@@ -215,7 +215,7 @@ public class SpinWheelUI : WelrinorUpdater
     {        
         ReadBuyIndex();
 
-        if (WelrinorSingleton<WelrinorEventManager>.Instance.IsReady(MY_EVENT_KEY))
+        if (WelrinorSingleton<WelrinorEventManager>.Instance.IsReady(MY_EVENT_KEY, true))
         {
             WelrinorSingleton<WelrinorEventManager>.Instance.ResetRegisterEventHours(MY_EVENT_KEY, MY_EVENT_HOURS);
             AddFreeSpin();

@@ -523,7 +523,7 @@ public class SpriteLoader : WelrinorSingletonSafe<SpriteLoader>
 			return characterCryingIcon.ply_Character_6;
 
 		case CharacterTheme.PlrCharacter_7:
-			return characterIcon.ply_Character_7;
+			return characterCryingIcon.ply_Character_7;
 
 		default:
 			WelrinorLog.Error("GetCharacterCryingIcon: Invalid character: " + character);

@@ -256,6 +256,13 @@ public class TourneyPopup : MonoBehaviour {
 				if(tourneyType == TourneyType.LEAGUE) {
 					DalmelixTourneyManager.Instance.SetOngoingTourneyLegueRank((1 + leaderboard.IndexOf(leaderboard.Find(row => row.PlayerId == DalmelixTourneyManager.Instance.GetPlayerId()))));
 				}
+				LocalTourneyData local = DalmelixTourneyManager.Instance.LocalTourneyData;
+				if(tourneyType == TourneyType.GLOBAL && (local.BestGlobalRank == 0 || index + 1 < local.BestGlobalRank)) {
+					local.BestGlobalRank = index + 1;
+				}
+				else if(tourneyType == TourneyType.PREMIUM && (local.BestPremiumRank == 0 || index + 1 < local.BestPremiumRank)) {
+					local.BestPremiumRank = index + 1;
+				}
 			}
         }
 		return leaderboard;

@@ -1,10 +1,211 @@
 // The scene list: what each build index holds, as the game's code says (see README.md).
+// Objects are named after their class; buttons the scene wires are named after the method they call.
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
 using UnityEngine.Host;
+using UnityEngine.UI;
+using Welrinor;
 
 public static class Scenes
 {
 	public static void Register()
 	{
-		Engine.RegisterScene(0, "Start", () => { });
+		// 0: the start-up and the prefabs the game expects "dragged in the first scene" (WelrinorSingletonSafe).
+		Engine.RegisterScene(0, "Start", () =>
+		{
+			Place<AppManager>();
+			Roots(typeof(BaseManager), typeof(BgMusicManager), typeof(WelrinorDialog), typeof(WelrinorToast),
+				typeof(SpineLoader), typeof(BoostDialogUI), typeof(CharactersUI), typeof(FBConnectUI), typeof(GameUpdateUIV2),
+				typeof(GlobalCoinsUI), typeof(HelpScreenUI), typeof(HowToPlayHelp), typeof(LanguagePopup), typeof(PhotoUI),
+				typeof(RateDialog), typeof(ThemeUI), typeof(UnlockUI), typeof(UpdateUI), typeof(WelrinorTesterTool),
+				typeof(BubbleHolder), typeof(GameSceneLoader), typeof(TutorialOverlay));
+			var loading = Place<WelrinorLoading>();
+			var clips = Get<AnimationEventListener>(loading, "animEventList").gameObject.AddComponent<ClipEvents>();
+			Set(loading, "animCtrl", clips.gameObject.AddComponent<Animator>());
+			clips.clips["Trans-Begins"] = (WelrinorLoading.SNOWFLAKES_START_TIME, "AnimationEvent", 0);
+			clips.clips["Trans-End"] = (WelrinorLoading.SNOWFLAKES_EXIT_TIME, "AnimationEvent", 1);
+			Place<CrossPromoUI>(typeof(PlaneTweener));
+			var popups = Place<PopupCanvas>();
+			var lb = Child<MogasLBCanvas>(popups, typeof(PlaneTweener));
+			popups.mogasLeaderboardPlane = lb.GetComponent<PlaneTweener>();
+			Child<WelrinorText>(lb.friendPrefab.star, "Level");
+			Child<Image>(lb.friendPrefab.star, "Message");
+			var shop = Place<ShopUI>();
+			shop.hostSkeletons = new[] { Child<Spine.Unity.SkeletonGraphic>(shop, "Host1"), Child<Spine.Unity.SkeletonGraphic>(shop, "Host2") };
+			var social = Place<SocialRewardsUI>();
+			Child<CollectReward>(social);
+			foreach (RewardAction a in Enum.GetValues(typeof(RewardAction))) Child<SocialRewardActionButton>(social, a.ToString()).action = a;
+			var sprites = Place<SpriteLoader>();
+			sprites.levelSprites = new[] { new SpriteLoader.LevelButtonThemeSet { buttonPrefab = LevelButtonPrefab() } };
+			sprites.itemSprites.levelUp = new Sprite[3];
+			Place<ViewManager>().gameViewsLoop = new[] { new GameViewLoop { bgSprite = "upper-beach", bgMusic = "Farm12" } };
+		});
+
+		// 1: the intro comic; its last frame's button goes on to the menu.
+		Engine.RegisterScene(1, "Comic", () =>
+		{
+			Camera();
+			var comic = Place<ComicStripsManager>();
+			Set(comic, "comicSprites", Enumerable.Range(1, 3).Select(i => Child<Transform>(comic, "Frame" + i).gameObject).ToArray());
+			Set(comic, "finalPos", Enumerable.Range(1, 3).Select(i => Child<Transform>(comic, "FramePos" + i)).ToArray());
+			foreach (var f in new[] { "versusBG", "goodGuys", "badGuys", "actionImage", "rotatingBG", "skipButton", "goToMenuButton" })
+				Get<GameObject>(comic, f).SetActive(false);
+			Wire(Get<GameObject>(comic, "skipButton"), comic.BtnSkipDelay);
+			Wire(Get<GameObject>(comic, "goToMenuButton"), comic.KillScene);
+		});
+
+		// 2: the menu.
+		Engine.RegisterScene(2, "Menu", () =>
+		{
+			Camera();
+			var home = Place<HomeCanvas>();
+			Wire(Child<Button>(home, "Play"), home.Play);
+			Wire(Get<GameObject>(home, "FbLoginButton"), home.FbLogin);
+			Wire(Get<GameObject>(home, "fBInfoButton"), home.ShowFbConnectInfo);
+			Children(home, typeof(FbSettingButton), typeof(GooglePlayGamesButton), typeof(LeaderboardButton), typeof(AchievementsButton),
+				typeof(LanguageUIButton), typeof(ContactUsButton), typeof(CurrentLanguage), typeof(CharacterThemeIcon), typeof(ChristmasTime),
+				typeof(ChristmasSpecial), typeof(EnglishOnly), typeof(ImageLocalization));
+			Place<QuitGame>();
+		});
+
+		// 3: the level map; its sections are the additive scenes MapWorld001..025, loaded by name.
+		Engine.RegisterScene(3, "Map", () =>
+		{
+			Camera();
+			var map = Place<LevelSelectController>(typeof(TouchScroller));
+			var canvas = Child<Transform>(map, "MapCanvas");
+			map.MapCanvas = canvas;
+			map.branchPairSetup = Child<BranchPairSetup>(canvas);
+			map.worldManager = Child<MapWorldManager>(canvas);
+			var play = map.preLevelPopup = Place<PreLevelPopUp>(typeof(PlaneTweener));
+			Set(play, "tween", play.GetComponent<PlaneTweener>());
+			Set(play, "highestStars", Enumerable.Range(1, 3).Select(i => Child<Transform>(play, "Star" + i).gameObject).ToArray());
+			Child<Transform>(Get<MoveMeManipulated>(play, "lifeSpawnerIcon"), "Heart");
+			Wire(Child<Button>(play, "PlayGame"), play.PlayGame);
+			Wire(Child<Button>(play, "ClosePlayDialog"), play.ClosePlayDialog);
+			Roots(typeof(ShowAdPopup), typeof(MogasFriendsMap), typeof(NRewardManager));
+			Gifts();
+		});
+		for (int w = 1; w <= 25; w++)
+			Engine.RegisterScene(6 + w, "MapWorld" + w.ToString("D3"), () =>
+			{
+				var world = new GameObject("MapWorld", typeof(MapWorld));
+				for (int i = 0; i < UnlockManager.WORLD_SIZE; i++)
+				{
+					var button = new GameObject("LevelButtonParent" + (i + 1), typeof(LevelButtonParent)).transform;
+					button.SetParent(world.transform, false);
+					button.localPosition = new Vector3(0f, i * MapWorldManager.WORLD_Y_SIZE / UnlockManager.WORLD_SIZE, 0f);
+				}
+			});
+
+		// 4: a level; 6: the Neverland board.
+		Engine.RegisterScene(4, "Game", () => Game(false));
+		Engine.RegisterScene(6, "Neverland", () => Game(true));
 	}
+
+	static void Game(bool neverland)
+	{
+		Camera();
+		var scene = Place<GameSceneController>();
+		foreach (var menu in new[] { scene.PauseMenu, scene.WinMenu, scene.LoseMenu }) menu.SetActive(false);
+		Wire(Child<Button>(scene.PauseMenu, "QuitAndGoHome"), scene.QuitAndGoHome);
+		Wire(Child<Button>(scene.PauseMenu, "QuitAndRestartGameUsingLife"), scene.QuitAndRestartGameUsingLife);
+		Wire(Child<Button>(scene.WinMenu, "NextLevel"), scene.NextLevel);
+		Wire(Child<Button>(scene.WinMenu, "CloseWinMenu"), scene.CloseWinMenu);
+		Wire(Child<Button>(scene.LoseMenu, "RestartGameUsingLife"), scene.RestartGameUsingLife);
+		Wire(Child<Button>(scene.LoseMenu, "GoToHomeScene"), scene.GoToHomeScene);
+		var shooter = Place<Shooter>();
+		var game = Place<GameplayController>();
+		game._bubbleBoard = Child<BubbleBoard>(shooter, neverland ? new[] { typeof(InfiniteBubbleBoard) } : new Type[0]);
+		game.canon = Place<Canon>();
+		Place<AimingController>(typeof(PlaneTweener));
+		Roots(typeof(GameplayAnimReporter), typeof(BubblePfxSpawner), typeof(Ash_PathToVGraph), typeof(TouchDetector),
+			typeof(FlyingBird), typeof(LevelThemeManager));
+		Gifts();
+		// The characters: a spawner per player and enemy theme (their prefabs come from Resources), the rescued birds' faces.
+		var characters = Place<LevelCharacterManager>();
+		foreach (CharacterTheme t in Enum.GetValues(typeof(CharacterTheme)))
+			if (t.IsSpecific()) Under(characters, new GameObject(t.ToString(), typeof(CharacterItemSpawner))).GetComponent<CharacterItemSpawner>().me = t;
+		foreach (EnemyTheme t in Enum.GetValues(typeof(EnemyTheme)))
+			if (t.IsSpecific()) Under(characters, new GameObject(t.ToString(), typeof(DragonItemSpawner))).GetComponent<DragonItemSpawner>().me = t;
+		foreach (RescueBirdTheme t in Enum.GetValues(typeof(RescueBirdTheme)))
+			if (t != RescueBirdTheme.None && !t.ToString().EndsWith("Obsolete")) Child<BabyBirdItem>(characters, t.ToString()).me = t;
+		Child<BabyBirdController>(characters);
+		if (neverland) Place<NGameplayController>();
+	}
+
+	// A level button as the map spawns it: a root holding the SelectLevel object (stars, label, background).
+	static GameObject LevelButtonPrefab()
+	{
+		var root = Engine.CreatePrefab("LevelButton");
+		var select = Engine.CreatePrefab("SelectLevel");
+		select.transform.SetParent(root.transform, false);
+		var level = select.GetComponent<SelectLevel>();
+		level.bgroundSprite.gameObject.AddComponent<Animation>();
+		Set(level.StarContainer, "stars", Enumerable.Range(1, 3).Select(i =>
+		{
+			var star = Engine.CreatePrefab("Star" + i);
+			star.transform.SetParent(level.StarContainer.transform, false);
+			Engine.CreatePrefab("Fill").transform.SetParent(star.transform, false);
+			return star.GetComponent<Image>();
+		}).ToArray());
+		return root;
+	}
+
+	static GameObject Under(Component parent, GameObject go)
+	{
+		go.transform.SetParent(parent.transform, false);
+		return go;
+	}
+
+	// The gift fly-ins of the map and the game; their top bar is a canvas of its own.
+	static void Gifts()
+	{
+		var bar = Place<GiftUI>().giftTopBar.gameObject;
+		bar.AddComponent<Canvas>();
+		bar.AddComponent<GraphicRaycaster>();
+	}
+
+	static void Camera()
+	{
+		var cam = Engine.CreateSceneObject("Main Camera", typeof(UnityEngine.Camera)).GetComponent<UnityEngine.Camera>();
+		cam.tag = "MainCamera";
+		cam.orthographic = true;
+		cam.orthographicSize = 7.68f;
+	}
+
+	// One root object per class, named after it.
+	static void Roots(params Type[] types)
+	{
+		foreach (var t in types) Engine.CreateSceneObject(t.Name, t);
+	}
+
+	static void Children(Component parent, params Type[] types)
+	{
+		foreach (var t in types) Engine.CreateSceneObject(t.Name, t).transform.SetParent(parent.transform, false);
+	}
+
+	static T Place<T>(params Type[] more) where T : Component =>
+		Engine.CreateSceneObject(typeof(T).Name, more.Prepend(typeof(T)).ToArray()).GetComponent<T>();
+
+	// An object under parent holding T (and more), named after T unless named.
+	static T Child<T>(object parent, string name = null, params Type[] more) where T : Component
+	{
+		var t = Engine.CreateSceneObject(name ?? typeof(T).Name, more.Prepend(typeof(T)).ToArray()).GetComponent<T>();
+		t.transform.SetParent(parent is GameObject g ? g.transform : ((Component)parent).transform, false);
+		return t;
+	}
+	static T Child<T>(object parent, params Type[] more) where T : Component => Child<T>(parent, null, more);
+
+	// A button the scene wires to a method, as Unity's persistent onClick listeners do.
+	static void Wire(Component c, UnityEngine.Events.UnityAction action) => Wire(c.gameObject, action);
+	static void Wire(GameObject go, UnityEngine.Events.UnityAction action) =>
+		(go.GetComponent<Button>() ?? go.AddComponent<Button>()).onClick.AddListener(action);
+
+	// A serialized private field, as the scene file sets it.
+	static FieldInfo Field(object o, string name) => o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+	static void Set(object o, string name, object value) => Field(o, name).SetValue(o, value);
+	static T Get<T>(object o, string name) => (T)Field(o, name).GetValue(o);
 }

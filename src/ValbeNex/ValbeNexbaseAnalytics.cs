@@ -51,7 +51,7 @@ namespace ValbeNex
                 //!Score Posted Event
                 Log(FirebaseAnalytics.EventPostScore,
                     new Parameter(FirebaseAnalytics.ParameterLevel, levelNum),
-                    new Parameter(FirebaseAnalytics.ParameterScore, balls),
+                    new Parameter(FirebaseAnalytics.ParameterScore, score),
                     new Parameter(FirebaseAnalytics.ParameterValue, balls)
                     );
             }

@@ -99,6 +99,7 @@ return GetPremimumFactor() >= 1;
     public void ShowInterstitial() {
 			if(CanShowAds()) {
       	welrinorGoogleAds.ShowInterstitial();
+      	lastInterstitialShown = Time.realtimeSinceStartup;
       }
     }
 

@@ -25,7 +25,7 @@ namespace Welrinor {
 
 		private void Start() {
 			var cacheDir         = Application.persistentDataPath + "/" + FOLDER_NAME;
-			if( DateTime.Now.Subtract( WelrinorPlayerPrefs.GetDate( "LastClean", DateTime.Now ) ).TotalDays >
+			if( DateTime.Now.Subtract( WelrinorPlayerPrefs.GetDate( "LastClean", DateTime.MinValue ) ).TotalDays >
 			    MAX_DAYS ) Clear();
 			if( !Directory.Exists( cacheDir ) ) Directory.CreateDirectory( cacheDir );
 		}

@@ -131,7 +131,7 @@ namespace Welrinor
             if (!TEST_SOCIAL_REWARDS && WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked < 50)
                 return false;
 
-            return SPTwitter.Instance.IsInited && WelrinorSingleton<WelrinorEventManager>.Instance.IsReady(TwitterPostKey);
+            return SPTwitter.Instance.IsInited && WelrinorSingleton<WelrinorEventManager>.Instance.IsReady(TwitterPostKey, true);
         }
 
         public void PostToTwitter(Reward reward)
@@ -156,7 +156,7 @@ namespace Welrinor
 
             if (res.IsSucceeded)
             {
-                if (WelrinorSingleton<WelrinorEventManager>.Instance.IsReady(TwitterPostKey))
+                if (WelrinorSingleton<WelrinorEventManager>.Instance.IsReady(TwitterPostKey, true))
                 {
                     WelrinorSingleton<WelrinorEventManager>.Instance.ResetRegisterEventHours(TwitterPostKey, TwitterPostHours);
                     RewardUser(twitterReward, ReasonLabel.SocialRewarTwitterShare);
@@ -228,7 +228,7 @@ namespace Welrinor
                 return false;
 
 	        bool fbLogged = WelrinorSingleton<FacebookManager>.Instance.IsValidLogin;
-            bool readyToInvite = WelrinorSingleton<WelrinorEventManager>.Instance.IsReady(FbInviteKey);
+            bool readyToInvite = WelrinorSingleton<WelrinorEventManager>.Instance.IsReady(FbInviteKey, true);
             bool hoursPast = WelrinorSingleton<FbAppRequestManager>.Instance.LastInvitedHoursGap(FbInviteHours);
             string[] invitableFriends = GetInvitableFriends();
 
@@ -252,7 +252,7 @@ namespace Welrinor
 
                 if (success)
                 {
-                    if (WelrinorSingleton<WelrinorEventManager>.Instance.IsReady(FbInviteKey))
+                    if (WelrinorSingleton<WelrinorEventManager>.Instance.IsReady(FbInviteKey, true))
                     {
                         WelrinorSingleton<WelrinorEventManager>.Instance.ResetRegisterEventHours(FbInviteKey, FbInviteHours);
                         RewardUser(reward, ReasonLabel.SocialRewardFbInvite);
@@ -270,7 +270,7 @@ namespace Welrinor
 	        if (!AppConfig.TEST && WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked < 50)
 	            return false;
 
-	        return WelrinorSingleton<FacebookManager>.Instance.IsValidLogin && WelrinorSingleton<WelrinorEventManager>.Instance.IsReady(FbPostKey);
+	        return WelrinorSingleton<FacebookManager>.Instance.IsValidLogin && WelrinorSingleton<WelrinorEventManager>.Instance.IsReady(FbPostKey, true);
 	    }
 	
 	    public void PostToFb(Reward reward)
@@ -285,7 +285,7 @@ namespace Welrinor
 
                 if (success)
                 {
-                    if (WelrinorSingleton<WelrinorEventManager>.Instance.IsReady(FbPostKey))
+                    if (WelrinorSingleton<WelrinorEventManager>.Instance.IsReady(FbPostKey, true))
                     {
                         WelrinorSingleton<WelrinorEventManager>.Instance.ResetRegisterEventHours(FbPostKey, FbPostHours);
                         RewardUser(reward, ReasonLabel.SocialRewardFbShare);

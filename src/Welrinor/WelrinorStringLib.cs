@@ -452,6 +452,10 @@ namespace Welrinor
 					{
 						name = name.Substring(0, name.LastIndexOf(' '));
 					}
+					else
+					{
+						name = name.Substring(0, maxLength);
+					}
 				}
 			}
 			return name;

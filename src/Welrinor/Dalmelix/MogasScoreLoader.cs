@@ -181,7 +181,7 @@ namespace Welrinor.Dalmelix
                     if (score.UserId == WelrinorSingleton<Dalmelix>.Instance.UserId) // myself, reset
                     {
                         WelrinorSingleton<WelrinorEventManager>.Instance.ResetRegisterEventHours(EVENT_LOAD_MY_DATA, LOAD_MY_SCORE_HOURS);
-                        break;
+                        continue;
                     }
                     else if (!set.Contains(score.UserId))
                     {

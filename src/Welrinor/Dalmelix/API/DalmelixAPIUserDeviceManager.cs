@@ -51,7 +51,7 @@ namespace Welrinor.Dalmelix.API
             base.RefreshPause();
             CancelTween();
 
-            if (WelrinorEventManager.Instance.IsReady(EVENT_LAST_FETCH_GAME))
+            if (WelrinorEventManager.Instance.IsReady(EVENT_LAST_FETCH_GAME, true))
                 GetUserNow();
         }
 

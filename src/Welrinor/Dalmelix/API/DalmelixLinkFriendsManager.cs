@@ -80,7 +80,7 @@ namespace Welrinor.Dalmelix.API
             CancelTween();
 
 
-            if (WelrinorEventManager.Instance.IsReady(EVENT_FETCH_FRIENDS))
+            if (WelrinorEventManager.Instance.IsReady(EVENT_FETCH_FRIENDS, true))
                 GetLinkFriendsNow();
 
             Debug.Log("referal is :" + WelrinorJsonConvert.Serialize(LocalLinkFriendData.ReferralLinkFriend) + ", list frnds are :" + WelrinorJsonConvert.Serialize(LocalLinkFriendData.LinkFriends));

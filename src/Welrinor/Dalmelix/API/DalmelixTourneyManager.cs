@@ -1201,7 +1201,7 @@ namespace Welrinor.Dalmelix.API
             {
                 if (previous != null && current != null && current.Count > 0 && previous.Count > 0)
                 {
-                    return this.CompareRank(current.IndexOf(current.Find(row => row.PlayerId == playerId)), previous.IndexOf(previous.Find(row => row.PlayerId == playerId)));
+                    return this.CompareRank(current.IndexOf(current.Find(row => row.PlayerId == playerId)) + 1, previous.IndexOf(previous.Find(row => row.PlayerId == playerId)) + 1);
                 }
                 return RankStatus.UNKNOWN;
             }
