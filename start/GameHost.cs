@@ -98,16 +98,17 @@ public static class GameHost
 		return Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
 	}
 
-	// Every active object, indented by depth, with the text it shows.
+	// Every active object, root by root, its children indented under it, with the text it shows.
 	static void Show(TextWriter output)
 	{
-		foreach (var go in Engine.ActiveObjects())
-		{
-			int depth = 0;
-			for (var p = go.transform.parent; p != null; p = p.parent) depth++;
-			var texts = go.GetComponents<Component>().Select(TextOf).Where(s => !string.IsNullOrEmpty(s)).ToArray();
-			output.WriteLine(new string(' ', 2 * depth) + go.name + (texts.Length > 0 ? ": " + string.Join(" | ", texts) : ""));
-		}
+		foreach (var go in Engine.ActiveObjects().Where(g => g.transform.parent == null)) Show(go, 0, output);
+	}
+
+	static void Show(GameObject go, int depth, TextWriter output)
+	{
+		var texts = go.GetComponents<Component>().Select(TextOf).Where(s => !string.IsNullOrEmpty(s)).ToArray();
+		output.WriteLine(new string(' ', 2 * depth) + go.name + (texts.Length > 0 ? ": " + string.Join(" | ", texts) : ""));
+		foreach (Transform child in go.transform) if (child.gameObject.activeSelf) Show(child.gameObject, depth + 1, output);
 	}
 
 	static string TextOf(Component c)

@@ -16,20 +16,29 @@ public static class Scenes
 		Engine.RegisterScene(0, "Start", () =>
 		{
 			Place<AppManager>();
-			Roots(typeof(BaseManager), typeof(BgMusicManager), typeof(WelrinorDialog), typeof(WelrinorToast),
+			Place<BgMusicManager>().winClips = new[] { Resources.Load<AudioClip>("WinClip") };
+			Roots(typeof(BaseManager), typeof(WelrinorDialog), typeof(WelrinorToast),
 				typeof(SpineLoader), typeof(BoostDialogUI), typeof(CharactersUI), typeof(FBConnectUI), typeof(GameUpdateUIV2),
 				typeof(GlobalCoinsUI), typeof(HelpScreenUI), typeof(HowToPlayHelp), typeof(LanguagePopup), typeof(PhotoUI),
 				typeof(RateDialog), typeof(ThemeUI), typeof(UnlockUI), typeof(UpdateUI), typeof(WelrinorTesterTool),
 				typeof(BubbleHolder), typeof(GameSceneLoader), typeof(TutorialOverlay));
 			var loading = Place<WelrinorLoading>();
 			var clips = Get<AnimationEventListener>(loading, "animEventList").gameObject.AddComponent<ClipEvents>();
-			Set(loading, "animCtrl", clips.gameObject.AddComponent<Animator>());
+			Link(loading, "animCtrl", clips.gameObject.AddComponent<Animator>());
 			clips.clips["Trans-Begins"] = (WelrinorLoading.SNOWFLAKES_START_TIME, "AnimationEvent", 0);
 			clips.clips["Trans-End"] = (WelrinorLoading.SNOWFLAKES_EXIT_TIME, "AnimationEvent", 1);
 			Place<CrossPromoUI>(typeof(PlaneTweener));
+			// Per-scene content switched on in the menu, the map or the game.
+			foreach (WelrinorSceneActivator.LevelEnum level in Enum.GetValues(typeof(WelrinorSceneActivator.LevelEnum)))
+			{
+				var activator = Engine.CreateSceneObject("WelrinorSceneActivator" + level, typeof(WelrinorSceneActivator)).GetComponent<WelrinorSceneActivator>();
+				activator.myLevel = level;
+				activator.content = new[] { Child<Transform>(activator, "Content").gameObject };
+			}
 			var popups = Place<PopupCanvas>();
 			var lb = Child<MogasLBCanvas>(popups, typeof(PlaneTweener));
-			popups.mogasLeaderboardPlane = lb.GetComponent<PlaneTweener>();
+			Link(popups, "mogasLeaderboardPlane", lb.GetComponent<PlaneTweener>());
+			Link(popups, "buyLifeUI", Child<BuyLifeUI>(popups, typeof(PlaneTweener)));
 			Child<WelrinorText>(lb.friendPrefab.star, "Level");
 			Child<Image>(lb.friendPrefab.star, "Message");
 			var shop = Place<ShopUI>();
@@ -75,17 +84,43 @@ public static class Scenes
 		{
 			Camera();
 			var map = Place<LevelSelectController>(typeof(TouchScroller));
-			var canvas = Child<Transform>(map, "MapCanvas");
-			map.MapCanvas = canvas;
-			map.branchPairSetup = Child<BranchPairSetup>(canvas);
-			map.worldManager = Child<MapWorldManager>(canvas);
-			var play = map.preLevelPopup = Place<PreLevelPopUp>(typeof(PlaneTweener));
-			Set(play, "tween", play.GetComponent<PlaneTweener>());
+			var play = map.preLevelPopup;
+			Link(play, "tween", play.gameObject.AddComponent<PlaneTweener>());
 			Set(play, "highestStars", Enumerable.Range(1, 3).Select(i => Child<Transform>(play, "Star" + i).gameObject).ToArray());
 			Child<Transform>(Get<MoveMeManipulated>(play, "lifeSpawnerIcon"), "Heart");
 			Wire(Child<Button>(play, "PlayGame"), play.PlayGame);
 			Wire(Child<Button>(play, "ClosePlayDialog"), play.ClosePlayDialog);
-			Roots(typeof(ShowAdPopup), typeof(MogasFriendsMap), typeof(NRewardManager));
+			Set(play, "preLevelBoostsBtn", Enum.GetValues(typeof(BoostType)).Cast<BoostType>().Where(b => b.IsPreLevelBoost() && !b.IsNeverlandBoost())
+				.Select(b => { var button = Child<BoostButton>(Child<Image>(play, "Slot" + b), b.ToString()); button.myBoost = b; return button; }).ToArray());
+			// A boost button is an image inside an image.
+			foreach (var button in play.GetComponentsInChildren<BoostButton>(true))
+				foreach (var t in new[] { button.transform, button.transform.parent }) if (!t.GetComponent<Image>()) t.gameObject.AddComponent<Image>();
+			// The map's buttons and pop-ups that ShowAdPopup drives; the Neverland dialog comes from Resources on click.
+			var popups = new GameObject("ShowAdPopup", typeof(ShowAdPopup)).GetComponent<ShowAdPopup>();
+			var neverland = Place<NeverlandButton>();
+			Link(neverland, "neverlandPreRollUI", null);
+			Set(popups, "neverlandButton", neverland);
+			var gift = Place<LocalGiftUI>(typeof(Button));
+			Link(Get<FreeGiftUI>(gift, "freeGiftUI"), "localGiftUI", gift);
+			Set(popups, "localGiftUI", gift);
+			Set(popups, "spinWheelButton", Place<SpinWheelButton>());
+			Set(popups, "totalStarButton", Place<TotalStarButton>());
+			// The tournament views refer to one another.
+			var tourney = Place<TourneyPopup>();
+			var reward = Place<TourneyRewardPopupView>();
+			var tourneyButton = Place<TourneyButton>();
+			var welcome = Place<TourneyWelcomPopupView>();
+			Link(tourney.PlayerNameChangePopup, "TourneyPopup", tourney);
+			Link(tourney.TourneyUITransitions, "TourneyPopup", tourney);
+			Link(tourney.TourneyUITransitions, "TourneyRewardPopupView", reward);
+			Link(tourneyButton, "TourneyPopup", tourney);
+			Link(welcome, "NameChangePopup", tourney.PlayerNameChangePopup);
+			Link(welcome, "TourneyButton", tourneyButton);
+			Set(popups, "TourneyWelcomPopupView", welcome);
+			Set(popups, "TourneyRewardPopupView", reward);
+			Set(popups, "CrownRushEventPopup", Place<CrownRushIntroPopup>());
+			Set(popups, "CrownrushOverlay", new GameObject("CrownrushOverlay"));
+			Roots(typeof(MogasFriendsMap), typeof(NRewardManager));
 			Gifts();
 		});
 		for (int w = 1; w <= 25; w++)
@@ -118,11 +153,14 @@ public static class Scenes
 		Wire(Child<Button>(scene.LoseMenu, "GoToHomeScene"), scene.GoToHomeScene);
 		var shooter = Place<Shooter>();
 		var game = Place<GameplayController>();
-		game._bubbleBoard = Child<BubbleBoard>(shooter, neverland ? new[] { typeof(InfiniteBubbleBoard) } : new Type[0]);
-		game.canon = Place<Canon>();
+		Link(game, "_bubbleBoard", Child<BubbleBoard>(shooter, neverland ? new[] { typeof(InfiniteBubbleBoard) } : new Type[0]));
+		Link(game, "canon", Place<Canon>());
 		Place<AimingController>(typeof(PlaneTweener));
-		Roots(typeof(GameplayAnimReporter), typeof(BubblePfxSpawner), typeof(Ash_PathToVGraph), typeof(TouchDetector),
-			typeof(FlyingBird), typeof(LevelThemeManager));
+		Roots(typeof(GameplayAnimReporter), typeof(BubblePfxSpawner), typeof(Ash_PathToVGraph), typeof(TouchDetector));
+		var bird = Place<FlyingBird>();
+		foreach (Animals a in Enum.GetValues(typeof(Animals))) if (a.IsFlyBird()) Child<AnimalItem>(bird, a.ToString()).me = a;
+		var theme = Place<LevelThemeManager>();
+		theme.topBgs = Enumerable.Range(1, 3).Select(i => Child<SpriteRenderer>(theme, "TopBg" + i)).ToArray();
 		Gifts();
 		// The characters: a spawner per player and enemy theme (their prefabs come from Resources), the rescued birds' faces.
 		var characters = Place<LevelCharacterManager>();
@@ -208,4 +246,12 @@ public static class Scenes
 	static FieldInfo Field(object o, string name) => o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 	static void Set(object o, string name, object value) => Field(o, name).SetValue(o, value);
 	static T Get<T>(object o, string name) => (T)Field(o, name).GetValue(o);
+
+	// A reference the scene file makes to an object placed elsewhere (or to none), instead of the blank one the filling made.
+	static void Link(object o, string name, Component target)
+	{
+		var blank = Get<Component>(o, name);
+		if (blank) UnityEngine.Object.DestroyImmediate(blank.gameObject);
+		Set(o, name, target);
+	}
 }

@@ -52,6 +52,8 @@ namespace Facebook.Unity
 		{
 			AccessToken.CurrentAccessToken = new AccessToken(LocalId(ServiceTestProfile.PlayerId), "local-token-" + Guid.NewGuid().ToString("N"),
 				new[] { "public_profile", "email", "user_friends", "publish_actions" });
+			UnityEngine.Host.Engine.Resetting -= SignOutLocal;
+			UnityEngine.Host.Engine.Resetting += SignOutLocal;
 		}
 
 		internal static void SignOutLocal() { AccessToken.CurrentAccessToken = null; }

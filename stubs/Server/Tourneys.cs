@@ -66,9 +66,10 @@ namespace ServerStandIn
 					e.PlayerData = score["PlayerData"] as JObject;
 					foreach (var star in (score["CustomScore"]?["Stars"] as JObject ?? new JObject()).Properties())
 						e.Stars[star.Name] = Math.Max(e.Stars.TryGetValue(star.Name, out int old) ? old : 0, Math.Clamp((int)star.Value, 0, 3));
-					if (e.Stars.Values.Sum() != e.Score)
+					int total = e.Stars.Values.Sum();
+					if (total != e.Score)
 					{
-						e.Score = e.Stars.Values.Sum();
+						e.Score = total;
 						e.ScoredAt = now;
 					}
 					res["savedScore"] = Tuple(t, e);

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine.Host;
 using Xunit;
 
@@ -20,8 +22,23 @@ public abstract class GameTest : IDisposable
 		DataDir = Directory.CreateTempSubdirectory("game-test").FullName;
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
 		Engine.Reset();
+		DropStaleHandlers();
 		InputState.Clear();
 		Console.SetOut(log);
+	}
+
+	/// <summary>
+	/// As in a new process: handlers that destroyed objects of earlier tests left on static events are dropped.
+	/// </summary>
+	static void DropStaleHandlers()
+	{
+		var fields = new[] { typeof(GameHost).Assembly, typeof(AppConfig).Assembly, typeof(Engine).Assembly }
+			.SelectMany(a => a.GetTypes()).Where(t => !t.ContainsGenericParameters)
+			.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			.Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsInitOnly && !f.IsLiteral);
+		foreach (var field in fields)
+			if (field.GetValue(null) is Delegate d)
+				field.SetValue(null, d.GetInvocationList().Where(h => h.Target is UnityEngine.Object o && o == null).Aggregate(d, Delegate.Remove));
 	}
 
 	/// <summary>Registers the start's scenes and loads scene 0, as the start does.</summary>

@@ -283,13 +283,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			deferred = null; assetMode = false; buildingScene = -1;
-			for (int pass = 0; pass < 5 && objects.Any(g => !g.isDestroyed); pass++)
-			{
-				foreach (var g in objects.Where(g => !g.isDestroyed && g.tr.parentT == null).ToArray())
-					try { DestroyNow(g); } catch (Exception e) { Debug.LogException(e); }
-				objects.RemoveAll(g => g.isDestroyed);
-			}
+			// As the end of a process: every object is gone at once, no game callback runs.
 			foreach (var g in objects) Kill(g);
 			objects.Clear(); behaviours.Clear(); destroyQueue.Clear(); invokes.Clear(); Coroutine.all.Clear();
 			deferred = null; assetMode = false; buildingScene = -1;

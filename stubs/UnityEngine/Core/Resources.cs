@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Newtonsoft.Json;
 
 namespace UnityEngine
@@ -46,7 +47,11 @@ namespace UnityEngine
 		static string DataFile(string path, params string[] exts) =>
 			Files(path).OrderBy(f => { int i = Array.IndexOf(exts, Path.GetExtension(f).ToLowerInvariant()); return i < 0 ? exts.Length : i; }).FirstOrDefault();
 
-		public static Object Load(string path) => Load(path, DataFile(path) != null ? typeof(TextAsset) : typeof(GameObject));
+		// An untyped load gives the asset as stored: a .json named after a ScriptableObject type is that asset.
+		public static Object Load(string path) => Load(path, ScriptableType(path) ?? (DataFile(path) != null ? typeof(TextAsset) : typeof(GameObject)));
+		static Type ScriptableType(string path) => !Files(path).Any(f => f.EndsWith(".json")) ? null : AppDomain.CurrentDomain.GetAssemblies()
+			.SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException) { return new Type[0]; } })
+			.FirstOrDefault(t => t.Name == Path.GetFileName(path) && typeof(ScriptableObject).IsAssignableFrom(t));
 		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
 		public static Object Load(string path, Type type)

@@ -9,6 +9,8 @@ namespace UnityEngine.Host
 	public static class Engine
 	{
 		public static bool QuitRequested { get; private set; }
+		// Stand-ins that keep service state in statics (a sign-in) drop it here, as a new process would.
+		internal static event Action Resetting;
 
 		public static void RegisterScene(int buildIndex, string name, Action build) =>
 			SceneManager.registry[buildIndex] = new SceneManager.Registered { buildIndex = buildIndex, name = name, build = build };
@@ -82,6 +84,7 @@ namespace UnityEngine.Host
 		{
 			PlayerPrefs.SaveIfDirty();
 			Loop.Reset();
+			Resetting?.Invoke();
 			SceneManager.Reset(keepScenes);
 			Resources.Reset();
 			PlayerPrefs.Forget();

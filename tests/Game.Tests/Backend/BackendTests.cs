@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using System.Reflection;
+using Facebook.Unity;
 using UnityEngine.Host;
 using Welrinor;
 using Welrinor.Dalmelix;
@@ -7,11 +9,28 @@ using Welrinor.Dalmelix.API;
 using Xunit;
 
 /// <summary>
-/// Issue 10: the backend jobs through the game's own managers, started as the start-up starts them (Boot),
-/// against the in-process game server. The menu's log-in is made by hand where a job needs it.
+/// Issue 10: the backend jobs through the game's own managers against the in-process game server. The game
+/// starts as AppManager starts it, as far as the backend needs: the first scene's objects a reward reaches,
+/// settings, timers, game state, then the backend.
 /// </summary>
 public class BackendTests : GameTest
 {
+	static void StartGame()
+	{
+		Engine.CreateSceneObject<BaseManager>("BaseManager");
+		Engine.CreateSceneObject<WelrinorToast>("WelrinorToast");
+		WelrinorSetting.Instance.Initialize();
+		WelrinorEventManager.Instance.Initialize();
+		UnlockManager.Instance.Initialize();
+		ItemManager.Instance.Initialize();
+		DalmelixAPI.Instance.Initialize();
+		Dalmelix.Instance.Initialize(Communicator.MOGAS_IDENTITY);
+		DalmelixTourneyManager.Instance.Initialize();
+		DalmelixLinkFriendsManager.Instance.Initialize();
+		FacebookManager.Instance.Initialize();
+		Engine.Step();
+	}
+
 	// Runs frames until done() holds, for at most the given game time.
 	static bool Until(Func<bool> done, float seconds = 30)
 	{
@@ -23,7 +42,7 @@ public class BackendTests : GameTest
 	[Fact]
 	public void DeviceIsRegisteredAndGetsTheServerConfig()
 	{
-		Boot();
+		StartGame();
 		var devices = DalmelixAPIUserDeviceManager.Instance;
 
 		Assert.True(Until(() => devices.lastFetchDevice != null));
@@ -36,7 +55,7 @@ public class BackendTests : GameTest
 	[Fact]
 	public void ReferralIsRewardedOnce()
 	{
-		Boot();
+		StartGame();
 		var links = DalmelixLinkFriendsManager.Instance;
 		int gems = ItemManager.Gems;
 		links.SaveReferalFriendWithId("referrer-1", "Ann", "3");
@@ -61,8 +80,8 @@ public class BackendTests : GameTest
 	[Fact]
 	public void TourneyIsJoinedAndRanked()
 	{
-		Boot();
-		DalmelixLogin.Instance.LoginAnonymous();
+		StartGame();
+		DalmelixLogin.Instance.LoginAnonymous(); // as the menu scene does
 		var tourney = DalmelixTourneyManager.Instance;
 		Assert.True(Until(() => tourney.GetOngoingTourneyId() != null && tourney.GetPlayerId() != null));
 		string me = tourney.GetPlayerId();
@@ -87,7 +106,7 @@ public class BackendTests : GameTest
 	[Fact]
 	public void CloudScoreIsSavedThenLoaded()
 	{
-		Boot();
+		StartGame();
 		LevelPlayerPrefs.SetUnlock(3);
 		LevelPlayerPrefs.SetScore(1, 1200);
 		LevelPlayerPrefs.SetScore(2, 2500);
@@ -106,14 +125,14 @@ public class BackendTests : GameTest
 	[Fact]
 	public void UnknownReceiptIsRefused()
 	{
-		Boot();
+		StartGame();
 		DalmelixPurchaseValidator.DalmelixValidationResult result = null;
 		DalmelixPurchaseValidator.Instance.ValidatePurchaseGoogle("GPA.0000-0000-0000-00000", "{\"orderId\":\"GPA.0000-0000-0000-00000\"}", "signature",
 			"gems_100", "gems_100", 0.99f, "USD", r => result = r, 1, 1, customData: null);
 
 		Assert.True(Until(() => result != null));
 		Assert.False(result.IsSuccess);
-		Assert.NotEqual(0, result.Status);
+		Assert.True(result.Status > 0, result.ErrorMessage); // the server's refusal (-1 would be no answer)
 		Assert.NotEmpty(result.ErrorMessage);
 	}
 }

@@ -28,6 +28,7 @@ public class LivesTests : EconomyTest
 		Assert.Equal(full - 2, ItemManager.Lifes);
 		Assert.InRange(WelrinorEventManager.Instance.GetTimeRemaining(Timer).TotalSeconds, 950, 960);
 
+		OpenMap();
 		Engine.CreateSceneObject<LifeTimer>("LifeTimer");
 		Engine.Run(2);
 		Assert.Equal(full - 2, ItemManager.Lifes);
@@ -78,6 +79,7 @@ public class LivesTests : EconomyTest
 		StartGame();
 		int full = ItemManager.CapOfLife;
 		ItemManager.Instance.SpendLife(3);
+		OpenMap();
 		Engine.CreateSceneObject<BuyLifeButton>("BuyLifeButton");
 		Run("click BuyLifeButton");
 		var shop = PopupCanvas.Instance.buyLifeUI;

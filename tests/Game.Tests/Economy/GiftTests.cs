@@ -1,0 +1,84 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Host;
+using Welrinor;
+using Xunit;
+using Gift = GiftManager.GiftReward;
+using Type = GiftManager.GiftType;
+
+namespace Economy;
+
+/// <summary>Jobs 24–25: the rewarded-video gem gift on the map and gift awards.</summary>
+public class GiftTests : EconomyTest
+{
+	[Fact]
+	public void MapVideoGiftPaysThreeToFiveGemsAfterThePreRoll()
+	{
+		StartGame();
+		LevelPlayerPrefs.SetMaxUnlockedLevel(22);
+		OpenMap();
+		var button = Engine.CreateSceneObject<RewardedVideoGiftButton>("RewardedVideoGiftButton");
+		Engine.Run(16);
+		Assert.True(button.gameObject.activeSelf);
+
+		Run("click RewardedVideoGiftButton");
+		var preRoll = Object.FindObjectOfType<RewardedVideoPreRoll>();
+		preRoll.DontShowPreRoll(true);
+		preRoll.VideoAdButtonClick();
+		Engine.Run(2);
+		Assert.InRange(ItemManager.Gems, 3, 5);
+		Assert.False(WelrinorSetting.Instance.userSetting.rewardedPreRoll);
+	}
+
+	[Fact]
+	public void VideoGiftIsHiddenUpToLevel21AndForBigSpenders()
+	{
+		StartGame();
+		OpenMap();
+		var early = Engine.CreateSceneObject<RewardedVideoGiftButton>("Early");
+		Engine.Step();
+		Assert.False(early.gameObject.activeSelf);
+		Assert.True(early.fourthCounterButton.activeSelf);
+
+		LevelPlayerPrefs.SetMaxUnlockedLevel(22);
+		LocalAnalytics.Instance.LocalData.TierValue = 251;
+		var spender = Engine.CreateSceneObject<RewardedVideoGiftButton>("Spender");
+		Engine.Step();
+		Assert.False(spender.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void GiftsAreAwardedAtOnceWhereNoGiftUIIsShown()
+	{
+		StartGame();
+		ItemManager.Instance.SpendLife(2);
+		GiftManager.Instance.GiveGifts(new List<Gift> {
+			new Gift(Type.GEMS, 7, ReasonLabel.AdminGift), new Gift(Type.LIFE, 1, ReasonLabel.AdminGift), new Gift(Type.BOMB, 2, ReasonLabel.AdminGift) });
+		Assert.Equal(7, ItemManager.Gems);
+		Assert.Equal(ItemManager.CapOfLife - 1, ItemManager.Lifes);
+		Assert.Equal(2, BoostManager.Instance.GetBoostCount(BoostType.Bomb));
+
+		GiftManager.Instance.GiveGift(new Gift(Type.INFINITE_LIFE, 30, ReasonLabel.AdminGift));
+		Assert.True(ItemManager.Instance.HasInfiniteLife);
+		Assert.Equal(ItemManager.CapOfLife, ItemManager.Lifes);
+	}
+
+	[Fact]
+	public void AGiftStillFlyingWhenTheAppIsKilledIsAwardedOnceOnTheNextMap()
+	{
+		StartGame();
+		OpenMap();
+		GiftManager.Instance.AddGems(10, ReasonLabel.AdminGift);
+		Assert.Equal(0, ItemManager.Gems);
+
+		Restart();
+		OpenMap();
+		Run("wait 3");
+		Assert.Equal(10, ItemManager.Gems);
+
+		Restart();
+		OpenMap();
+		Run("wait 3");
+		Assert.Equal(10, ItemManager.Gems);
+	}
+}

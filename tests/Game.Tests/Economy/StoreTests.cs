@@ -1,0 +1,71 @@
+using UnityEngine.Host;
+using Welrinor;
+using Xunit;
+using rowIds = Google2u.Localization.rowIds;
+
+namespace Economy;
+
+/// <summary>Jobs 18–19: buying in-app products (the billing stand-in answers unpaid) and restoring purchases.</summary>
+public class StoreTests : EconomyTest
+{
+	static UM_PurchaseResult Paid(string transaction, string product) =>
+		new UM_PurchaseResult { isSuccess = true, TransactionId = transaction, product = UM_InAppPurchaseManager.GetProductById(product) };
+
+	[Fact]
+	public void BuyingGemsIsCancelledByTheStoreAndAwardsNothing()
+	{
+		StartGame();
+		BuyDialog.Instance.BuyItem("GemSmall");
+		Run("wait 0.5", "click $0.99");
+		Engine.Run(1);
+
+		Assert.Equal(0, ItemManager.Gems);
+		Assert.Equal(0, BillingManager.Instance.Purchased.Count());
+		Assert.Equal(0, BillingManager.Instance.Awarded.Count());
+		Assert.False(BillingManager.Instance.IsProcessing);
+		Assert.Contains(TextStrings.Get(rowIds.ID_NO_CHARGE), Run("show"));
+	}
+
+	[Fact]
+	public void APaidTransactionIsAwardedOnceEvenAfterARestart()
+	{
+		StartGame();
+		int reward = BillingManager.Instance.GetRewardNumber("GemSmall").Gold;
+		BillingManager.Instance.Award(Paid("GPA.1", "GemSmall"));
+		BillingManager.Instance.Award(Paid("GPA.1", "GemSmall"));
+		Assert.Equal(reward, ItemManager.Gems);
+
+		Restart();
+		BillingManager.Instance.Award(Paid("GPA.1", "GemSmall"));
+		Assert.Equal(reward, ItemManager.Gems);
+	}
+
+	[Fact]
+	public void AfterARefusedReceiptPurchasesWaitForTheServer()
+	{
+		StartGame();
+		BillingManager.Instance.ValidatePurchase(Paid("GPA.unknown1", "GemSmall"));
+		Engine.Run(2);
+		int gems = ItemManager.Gems;
+		Assert.True(gems > 0);
+
+		BillingManager.Instance.ValidatePurchase(Paid("GPA.unknown2", "GemSmall"));
+		Engine.Run(2);
+		Assert.Equal(gems, ItemManager.Gems);
+		Assert.Equal(BillingManager.VerificationStatus.FAILED, BillingManager.Instance.lastVerificationStatus);
+	}
+
+	[Fact]
+	public void RestoreButtonIsIosOnlyAndReloadRestoresNothing()
+	{
+		StartGame();
+		var button = Engine.CreateSceneObject<RestoreButtonIos>("RestoreButtonIos");
+		Engine.Step();
+		Assert.True(button == null);
+
+		BillingManager.Instance.Reload();
+		Engine.Run(1);
+		Assert.Equal(0, ItemManager.Gems);
+		Assert.Equal(0, BillingManager.Instance.Awarded.Count());
+	}
+}

@@ -1,0 +1,112 @@
+using System.Linq;
+using UnityEngine;
+using Welrinor;
+using Xunit;
+
+namespace Flow;
+
+/// <summary>Jobs 2, 4, 5, 6 and 7: intro comic, scene transitions, the level map, starting a level, map pop-ups.</summary>
+public class FlowTests : FlowTest
+{
+	static bool Active(string name) => GameObject.Find(name) != null;
+
+	[Fact]
+	public void IntroComicPlaysItsFramesThenItsButtonOpensTheMenu()
+	{
+		StartGame();
+		Run("scene 1", "wait 20");
+		Assert.False(Active("goToMenuButton"));
+
+		Run("wait 20", "click goToMenuButton", "wait 3");
+		Assert.Equal(2, Scene);
+	}
+
+	[Fact]
+	public void SkippingTheComicFramesReachesItsEndAtOnce()
+	{
+		StartGame();
+		Run("scene 1", "wait 2.5", "click skipButton", "wait 1.2", "click skipButton", "wait 1.2", "click skipButton", "wait 2");
+		Assert.True(Active("goToMenuButton"));
+		Assert.False(Active("skipButton"));
+	}
+
+	[Fact]
+	public void TransitionBlocksInputWhileTheSceneLoadsThenClears()
+	{
+		StartGame();
+		var loading = WelrinorLoading.Instance;
+
+		Run("call WelrinorLoading.ShowLevelLoadingEffect 3");
+		Assert.False(loading.IsSnowFlakeHidden());
+		Assert.True(Active("raycastBlocker"));
+
+		Run("wait 3");
+		Assert.Equal(3, Scene);
+		Assert.NotEmpty(MapWorldManager.Instance.worlds);
+		Assert.True(loading.IsSnowFlakeHidden());
+		Assert.False(Active("raycastBlocker"));
+	}
+
+	static bool PlayDialogShown => Object.FindObjectOfType<LevelSelectController>().preLevelPopup.gameObject.activeInHierarchy;
+
+	static SelectLevel Button(int level) => Object.FindObjectsOfType<SelectLevel>().Single(b => b.ID == level);
+
+	[Fact]
+	public void MapShowsLevelsUpToTheHighestUnlockedAndOnlyThoseOpenThePlayDialog()
+	{
+		StartGame(5);
+		Run("click Play", "wait 3");
+		Assert.Equal(3, Scene);
+		Assert.True(Button(5).IsInteractable);
+		Assert.False(Button(6).IsInteractable);
+
+		Button(6).FireClick();
+		Run("wait 1");
+		Assert.False(PlayDialogShown);
+
+		Button(5).FireClick();
+		Run("wait 1");
+		Assert.True(PlayDialogShown);
+		Assert.Equal(5, LevelSelectController.QueuedLevel);
+	}
+
+	[Fact]
+	public void PlayDialogSpendsALifeAndStartsTheLevelOrOpensTheLifeShopWithoutLives()
+	{
+		StartGame(5);
+		Run("click Play", "wait 3");
+		int lives = ItemManager.Lifes;
+		Button(4).FireClick();
+		Run("wait 1", "click PlayGame", "wait 3");
+		Assert.Equal(4, Scene);
+		Assert.Equal(4, GlobalData.GetCurrentLevel());
+		Assert.Equal(lives - 1, ItemManager.Lifes);
+
+		ItemManager.Instance.SpendLife(ItemManager.Lifes);
+		Run("call GameSceneController.GoToHomeScene", "wait 3");
+		Button(4).FireClick();
+		Run("wait 1", "click PlayGame", "wait 1");
+		Assert.Equal(3, Scene);
+		Assert.True(PopupCanvas.Instance.buyLifeUI.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void WinningLevel14ThenBackOnTheMapShowsTheSpinWheelPopupInsteadOfThePlayDialog()
+	{
+		StartGame(14);
+		GlobalData.SetCurrentLevel(14);
+		Run("scene 4", "wait 3");
+		var game = GameplayController.Instance;
+		game._bubbleBoard.Load("1 1 0 0 0 0 0 0 0 0");
+		game.ConvertToBoostBubble(1);
+		var p = game._bubbleBoard.CellToWorld(0, 2);
+		Run($"call GameplayController.ShootAt {p.x} {p.y}", "wait 5");
+		int from = Log.Length;
+
+		Run("click CloseWinMenu", "wait 5");
+		Assert.Equal(3, Scene);
+		Assert.Contains("Dialog: " + TextStrings.Get(Google2u.Localization.rowIds.ID_MAGIC_WHEEL), Log.Substring(from));
+		Assert.DoesNotContain("at ShowAdPopup.", Log.Substring(from));
+		Assert.False(PlayDialogShown);
+	}
+}

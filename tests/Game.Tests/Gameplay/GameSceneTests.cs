@@ -1,0 +1,97 @@
+using System.Globalization;
+using UnityEngine;
+using Welrinor;
+using Flow;
+using Xunit;
+
+namespace Gameplay;
+
+/// <summary>Jobs 9–11 in the game scene: aiming mode, pause/restart/next level, in-game boosts.</summary>
+public class GameSceneTests : FlowTest
+{
+	// A touch command at a world point, in screen pixels.
+	static string Touch(string command, Vector3 world)
+	{
+		var s = Camera.main.WorldToScreenPoint(world);
+		return string.Format(CultureInfo.InvariantCulture, "{0} {1} {2}", command, s.x, s.y);
+	}
+
+	[Fact]
+	public void TapAndShootModeIsSavedAndAimsOnReleaseShootingOnTheNextTap()
+	{
+		var game = PlayLevel();
+		int balls = game.remainBubbleShoot;
+		var aim = new Vector3(1f, 2f, 0f);
+		Run(Touch("touch", aim), Touch("release", aim), "wait 2");
+		Assert.Equal(balls - 1, game.remainBubbleShoot);
+
+		Run("call AimingController.OnClick false");
+		Assert.False(WelrinorSetting.Instance.userSetting.tapToShoot);
+		Run(Touch("touch", aim), Touch("touch", aim), Touch("release", aim));
+		Assert.Equal(balls - 1, game.remainBubbleShoot);
+		Run(Touch("touch", Vector3.zero), Touch("release", Vector3.zero));
+		Assert.Equal(balls - 2, game.remainBubbleShoot);
+
+		Restart();
+		Assert.False(WelrinorSetting.Instance.userSetting.tapToShoot);
+	}
+
+	[Fact]
+	public void PauseBlocksShotsUntilResumed()
+	{
+		var game = PlayLevel();
+		int balls = game.remainBubbleShoot;
+
+		Run("call GameSceneController.PauseGame true", "call GameplayController.ShootAt 0 4");
+		Assert.Equal(balls, game.remainBubbleShoot);
+
+		Run("call GameSceneController.PauseGame false", "call GameplayController.ShootAt 0 4");
+		Assert.Equal(balls - 1, game.remainBubbleShoot);
+	}
+
+	[Fact]
+	public void RestartSpendsALifeAndReloadsTheLevelOrOpensTheLifeShopWithoutLives()
+	{
+		var first = PlayLevel();
+		int lives = ItemManager.Lifes;
+
+		Run("call GameSceneController.QuitAndRestartGameUsingLife", "click Yes", "wait 3");
+		Assert.Equal(4, Scene);
+		Assert.True(first == null);
+		Assert.True(GameplayController.Instance.gameStarted);
+		Assert.Equal(lives - 1, ItemManager.Lifes);
+
+		ItemManager.Instance.SpendLife(ItemManager.Lifes);
+		Run("call GameSceneController.QuitAndRestartGameUsingLife", "click Yes", "wait 1");
+		Assert.Equal(4, Scene);
+		Assert.True(PopupCanvas.Instance.buyLifeUI.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void NextLevelAfterAWinPlaysTheNextLevel()
+	{
+		var game = PlayLevel();
+		game._bubbleBoard.Load("1 1 0 0 0 0 0 0 0 0");
+		game.ConvertToBoostBubble(1);
+		var p = game._bubbleBoard.CellToWorld(0, 2);
+		Run($"call GameplayController.ShootAt {p.x} {p.y}", "wait 5", "click NextLevel", "wait 3");
+
+		Assert.Equal(4, Scene);
+		Assert.Equal(2, GlobalData.GetCurrentLevel());
+		Assert.True(GameplayController.Instance.gameStarted);
+	}
+
+	[Fact]
+	public void InGameBoostSpendsOneAndLoadsItsBubble()
+	{
+		StartGame(100);
+		Run("scene 4", "wait 3");
+		var game = GameplayController.Instance;
+		BoostManager.Instance.AddBoost(BoostType.Bomb, 2);
+
+		Run("call BoostDialogUI.BoostButtonPressed Bomb", "wait 2");
+
+		Assert.Equal(1, BoostManager.Instance.GetBoostCount(BoostType.Bomb));
+		Assert.True(game.HasLoadedBoostBall(BubbleIds.GetBoostBubbleId(BoostType.Bomb)));
+	}
+}

@@ -1,0 +1,44 @@
+using UnityEngine;
+using UnityEngine.Host;
+using Xunit;
+
+namespace Meta;
+
+/// <summary>Jobs 48 and 60: help screens; the back button's escape stack and exit dialog.</summary>
+public class HelpAndBackTests : MetaTest
+{
+	void PressBack()
+	{
+		InputState.SetKey(KeyCode.Escape, true);
+		Engine.Step();
+		InputState.SetKey(KeyCode.Escape, false);
+		Run("wait 1");
+	}
+
+	[Fact]
+	public void HelpScreensOpen()
+	{
+		StartGame();
+		string output = Run("wait 1", "call HowToPlayHelp.Show", "call HelpScreenUI.Show Boost", "wait 1");
+		Assert.False(output.Contains("[host]"), output);
+		Assert.True(HowToPlayHelp.Instance.birdHelp.activeInHierarchy);
+		Assert.True(HowToPlayHelp.Instance.myTweener.gameObject.activeSelf);
+		Assert.True(HelpScreenUI.Instance.content.gameObject.activeInHierarchy);
+	}
+
+	[Fact]
+	public void BackOnTheMenuAsksToQuitAndBackAgainOnlyClosesTheQuestion()
+	{
+		StartGame();
+		Run("wait 1");
+		int from = Log.Length;
+		PressBack();
+		Assert.Contains("Dialog: Frozen Pop", Log.Substring(from));
+		Assert.NotNull(Object.FindObjectOfType<Welrinor.WelrinorDialogUI>());
+
+		PressBack();
+		Assert.Contains("Quit Game: Closed with button Text = ", Log.Substring(from));
+		Assert.False(Engine.QuitRequested);
+		Assert.True(Object.FindObjectOfType<Welrinor.WelrinorDialogUI>() == null);
+	}
+}

@@ -1,0 +1,62 @@
+using CodeStage.AntiCheat.ObscuredTypes;
+using UnityEngine.Host;
+using UnityEngine.UI;
+using Welrinor.Dalmelix.API;
+using Xunit;
+
+namespace Meta;
+
+/// <summary>Jobs 33–35: unlocks and "what's next", total stars, map achievement boxes.</summary>
+public class ProgressTests : MetaTest
+{
+	static UnlockManager Unlocks => UnlockManager.Instance;
+
+	[Fact]
+	public void WhatsNextShowsTheNextUnlockAboveTheHighestLevel()
+	{
+		ObscuredPrefs.SetBool(DalmelixTourneyManager.TOURNEY_UNLOCK_KEY, true);
+		StartGame(50);
+		Run("wait 1");
+		Engine.CreateSceneObject<WhatsNextButton>("WhatsNextButton");
+		string output = Run("wait 1", "click WhatsNextButton", "wait 1");
+		Assert.False(output.Contains("[host]"), output);
+		Assert.Equal(BoostType.Splash, UnlockUI.Instance.boostItem.me);
+		Assert.True(UnlockUI.Instance.myTweener.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void GatesOpenEveryTwentyLevelsAndBoostsAtTheirLevel()
+	{
+		StartGame(41);
+		Assert.True(Unlocks.IsGateUnlocked(1));
+		Assert.False(Unlocks.IsGateUnlocked(2));
+		Assert.False(Unlocks.IsGateUnlocked(-1));
+		Assert.True(Unlocks.IsUnlocked(BoostType.Arrow));
+		Assert.False(Unlocks.IsUnlocked(BoostType.Splash));
+		Assert.Equal(BoostType.Splash, Unlocks.ToUnlockBoost(56));
+	}
+
+	[Fact]
+	public void TotalStarsCountTheBestScoreOfEachLevel()
+	{
+		StartGame(3);
+		Run("wait 1");
+		LevelPlayerPrefs.SetScore(1, 3000);
+		LevelPlayerPrefs.SetScore(1, 600);
+		LevelPlayerPrefs.SetScore(2, 1600);
+		var counter = Engine.CreateSceneObject("TotalStarsCounter", typeof(Text), typeof(TotalStarsCounter)).GetComponent<TotalStarsCounter>();
+		Run("wait 0.1");
+		Assert.Equal("5/9", counter.Get());
+	}
+
+	[Fact]
+	public void AchievementBoxesStandAtTheirLevelsWithTheirGems()
+	{
+		StartGame();
+		var boxes = WelrinorMapAchievementManager.Instance;
+		Assert.True(boxes.IsAchievementLevel(10));
+		Assert.False(boxes.IsAchievementLevel(11));
+		Assert.Equal(new[] { 5, 10, 15 }, boxes.GetAchievement(10).RewardGems);
+		Assert.Null(boxes.GetAchievement(11));
+	}
+}

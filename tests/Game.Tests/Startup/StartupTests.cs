@@ -1,0 +1,88 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Welrinor;
+using Xunit;
+
+namespace Startup
+{
+	/// <summary>The start-up (AppManager in scene 0) and the way from the menu through a level back to the map.</summary>
+	public class StartupTests : GameTest
+	{
+		static int Scene => SceneManager.GetActiveScene().buildIndex;
+
+		// CoinManager's own static quit flag is set when a previous test's engine reset destroyed it.
+		public StartupTests() =>
+			typeof(CoinManager).GetField("applicationIsQuitting", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+
+		[Fact]
+		public void BootInitialisesTheManagersAndReachesTheMenu()
+		{
+			Boot();
+			Run("wait 3");
+
+			Assert.Equal(2, Scene);
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<HomeCanvas>());
+			Assert.NotNull(WelrinorSetting.Instance.userSetting);
+			Assert.True(GlobalData.LevelConfigDataMap.ContainsKey(1));
+			Assert.True(LevelPlayerPrefs.GetUnlock(1));
+			Assert.Equal(ItemManager.CapOfLife, ItemManager.Lifes);
+			Assert.Equal(0, ItemManager.Gems);
+			Assert.DoesNotContain("[Exception]", Log);
+		}
+
+		[Fact]
+		public void AWonLevelUnlocksTheNextOneAndKeepsItAfterARestart()
+		{
+			Boot();
+			Run("wait 3", "call HomeCanvas.Play", "wait 3");
+			Assert.Equal(4, Scene);
+			Assert.Equal(1, GlobalData.GetCurrentLevel());
+
+			var game = GameplayController.Instance;
+			var won = GameSceneController.Instance.WinMenu;
+			for (int shot = 0; shot < 100 && !won.activeInHierarchy; shot++)
+			{
+				if (game.gameEnded)
+				{
+					// Out of balls: a rewarded video gives more (the ad stand-in completes it).
+					Run(game.remainBubbleShoot == 0 ? "call ContinueUI.RewardedVideoPressed" : "wait 1", "wait 1");
+					continue;
+				}
+				// Aim at the lowest bubble of the loaded colour, as a player would.
+				var bubbles = game._bubbleBoard.getBubbleList().Where(b => b != null).ToList();
+				var target = bubbles.Where(b => b.originalId == game._loadedBubble.originalId).OrderBy(b => b.transform.position.y).FirstOrDefault() ?? bubbles[0];
+				game.ShootAt(target.transform.position.x, target.transform.position.y);
+				Run("wait 1");
+			}
+			Assert.True(won.activeInHierarchy, "level 1 was not won");
+			Assert.True(LevelPlayerPrefs.GetUnlock(2));
+
+			Run("click CloseWinMenu", "wait 5");
+			Assert.Equal(3, Scene);
+			Assert.DoesNotContain("[Exception]", Log);
+
+			// A new run of the start with the same data folder finds level 2 open.
+			Assert.Contains("LevelPlayerPrefs.GetUnlock -> True", Restart("call LevelPlayerPrefs.GetUnlock 2"));
+		}
+
+		// Runs the built start program as a new process on this test's data folder.
+		static string Restart(params string[] commands)
+		{
+			var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Start.dll"))
+			{
+				RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false
+			};
+			using var process = Process.Start(start);
+			process.StandardInput.Write(string.Join("\n", commands.Prepend("wait 1")) + "\nquit\n");
+			process.StandardInput.Close();
+			string output = process.StandardOutput.ReadToEnd();
+			process.WaitForExit();
+			return output;
+		}
+	}
+}

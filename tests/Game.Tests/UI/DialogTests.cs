@@ -1,0 +1,97 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Host;
+using Welrinor;
+using Welrinor.Notification;
+using Xunit;
+
+namespace UI;
+
+/// <summary>Dialogs, toasts, panel tweens and local notifications (issue 7), and the back key's exit dialog (job 60).</summary>
+public class DialogTests : UITest
+{
+	static void Back()
+	{
+		InputState.SetKey(KeyCode.Escape, true);
+		Engine.Step();
+		InputState.SetKey(KeyCode.Escape, false);
+		Engine.Run(1f);
+	}
+
+	[Fact]
+	public void BackKeyAsksFirstAndQuitsOnYes()
+	{
+		Boot();
+		Run("wait 3");
+		Assert.NotNull(Engine.FindActive("QuitGame"));
+
+		Back();
+		Assert.NotNull(Engine.FindActive("Yes"));
+		Back();
+		// The back key closes the dialog on top; it does not reach the menu's quit again.
+		Assert.Null(Engine.FindActive("Yes"));
+		Assert.Contains("Quit Game: Closed with button Text = ", Log);
+		Assert.False(Engine.QuitRequested);
+
+		Back();
+		Run("click Yes");
+		Assert.True(Engine.QuitRequested);
+	}
+
+	[Fact]
+	public void ToastShowsTheLatestTextForItsTimeEvenWhilePaused()
+	{
+		Boot();
+		var toast = WelrinorSingletonSafe<WelrinorToast>.Instance;
+		toast.Show("first", 2f);
+		Engine.Run(1.5f);
+		toast.Show("second", 2f);
+		Time.timeScale = 0f;
+
+		Engine.Run(1.5f);
+		Assert.Contains("Toast: second", Run("show"));
+		Engine.Run(0.6f);
+		Assert.False(toast.IsVisible);
+	}
+
+	[Fact]
+	public void PlaneOpensAndClosesOverGameTimeThenCallsBack()
+	{
+		var go = new GameObject("Panel");
+		go.SetActive(false);
+		var plane = go.AddComponent<PlaneTweener>();
+		plane.showEffect = TweenMe.ShowEffect.Scale0to1;
+		bool shown = false, closedInactive = false;
+
+		plane.Show(() => shown = true);
+		Engine.Run(0.2f);
+		Assert.True(go.activeSelf);
+		Assert.False(shown);
+		Assert.InRange(go.transform.localScale.x, 0.1f, 0.9f);
+		Engine.Run(0.3f);
+		Assert.True(shown);
+		Assert.Equal(1f, go.transform.localScale.x, 3);
+
+		// Close deactivates the plane before its callback, so the callback may open it again.
+		plane.Close(() => { closedInactive = !go.activeSelf; plane.Show(); });
+		Engine.Run(0.2f);
+		Assert.False(closedInactive);
+		Engine.Run(0.2f);
+		Assert.True(closedInactive);
+		Assert.True(go.activeSelf);
+	}
+
+	[Fact]
+	public void LifeFullNotificationIsCancelledWhenLivesRefill()
+	{
+		Boot();
+		var scheduled = WelrinorSingleton<WelrinorLocalNotificationManager>.Instance.Scheduled;
+		var title = TextStrings.Get(Google2u.Localization.rowIds.ID_LIFE_FULL);
+
+		ItemManager.Instance.SpendLife(ItemManager.Lifes - 1);
+		var id = Assert.Single(scheduled.Values, n => n.Title.Contains(title)).Id;
+		ItemManager.Instance.FullLife();
+		Assert.False(scheduled.ContainsKey(id));
+	}
+}
