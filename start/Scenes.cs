@@ -171,7 +171,11 @@ public static class Scenes
 		foreach (RescueBirdTheme t in Enum.GetValues(typeof(RescueBirdTheme)))
 			if (t != RescueBirdTheme.None && !t.ToString().EndsWith("Obsolete")) Child<BabyBirdItem>(characters, t.ToString()).me = t;
 		Child<BabyBirdController>(characters);
-		if (neverland) Place<NGameplayController>();
+		if (!neverland) return;
+		// The key fly-in: an effect and the key's icon.
+		var reward = Get<GameObject>(Place<NGameplayController>(), "rewardPrefab");
+		Child<Transform>(reward, "Effect");
+		Child<Image>(reward, "Icon");
 	}
 
 	// A level button as the map spawns it: a root holding the SelectLevel object (stars, label, background).

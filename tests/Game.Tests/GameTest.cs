@@ -22,9 +22,20 @@ public abstract class GameTest : IDisposable
 		DataDir = Directory.CreateTempSubdirectory("game-test").FullName;
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
 		Engine.Reset();
+		ResetStatics();
 		DropStaleHandlers();
 		InputState.Clear();
 		Console.SetOut(log);
+	}
+
+	/// <summary>
+	/// As in a new process: the singletons' static quit flags are cleared.
+	/// </summary>
+	static void ResetStatics()
+	{
+		foreach (var t in typeof(AppConfig).Assembly.GetTypes())
+			for (var b = t; b != null && !b.ContainsGenericParameters; b = b.BaseType)
+				b.GetField("applicationIsQuitting", BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, false);
 	}
 
 	/// <summary>

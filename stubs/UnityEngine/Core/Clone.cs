@@ -198,9 +198,14 @@ namespace UnityEngine
 				if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
 				{
 					if (owner == null || (typeof(Component).IsAssignableFrom(t) && !typeof(Transform).IsAssignableFrom(t) && !Loop.CanAdd(t))) return null;
+					// A reference to a game component that the object or a parent holds is that one, as in the scene.
+					if (typeof(Component).IsAssignableFrom(t) && t.Assembly != typeof(Object).Assembly)
+						for (var a = owner.transform; a != null; a = a.parentT)
+							foreach (var c in a.gameObject.comps) if (t.IsInstanceOfType(c)) return c;
 					made++;
 					var g = Child(owner, name);
-					if (t == typeof(GameObject)) { g.blankDepth = depth + 1; return g; }
+					g.blankDepth = depth + 1;
+					if (t == typeof(GameObject)) return g;
 					if (typeof(Transform).IsAssignableFrom(t)) return g.tr;
 					return Loop.AddComponent(g, t, depth + 1);
 				}

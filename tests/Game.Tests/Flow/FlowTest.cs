@@ -1,5 +1,3 @@
-using System;
-using System.Linq;
 using System.Reflection;
 using UnityEngine.Host;
 using UnityEngine.SceneManagement;
@@ -9,21 +7,27 @@ namespace Flow;
 
 /// <summary>
 /// Flow and gameplay tests start the game as the start does and walk it by the start's commands.
-/// The classes below keep the map's, the level's and the coin wallet's state in statics, which a new
-/// process starts afresh; an earlier test in this process left them set, so they are made fresh here.
+/// The coin wallet, the map and the current level keep their state in statics, which a new process
+/// starts afresh; a test in this process may have set them, so they are set back before and after each.
 /// </summary>
 public abstract class FlowTest : GameTest
 {
 	protected FlowTest() => FreshStatics();
 
+	public override void Dispose()
+	{
+		base.Dispose();
+		FreshStatics();
+	}
+
 	static void FreshStatics()
 	{
-		foreach (var t in new[] { typeof(CoinManager), typeof(LevelSelectController), typeof(GlobalData) })
-		{
-			foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly))
-				f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-			t.TypeInitializer?.Invoke(null, null);
-		}
+		typeof(CoinManager).GetField("applicationIsQuitting", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+		GlobalData.SetCurrentLevel(1);
+		LevelSelectController.LastVisit = LevelSelectController.NewUnlockedLevel = -1;
+		LevelSelectController.QueuedLevel = 0;
+		LevelSelectController.NeedShowPlayDialog = LevelSelectController.NeedUpdateMoveSquirrelIcon = LevelSelectController.FinishedSetup = false;
+		LevelSelectController.FinishedMoveSquirrelIcon = LevelSelectController.NewLevelRewardRecieved = LevelSelectController.HasAnyExtraWorldToLoad = true;
 	}
 
 	protected static int Scene => SceneManager.GetActiveScene().buildIndex;
@@ -52,6 +56,18 @@ public abstract class FlowTest : GameTest
 		StartGame();
 		Run("click Play", "wait 3");
 		Assert.Equal(4, Scene);
+		// Level 1's help card, where the scene holds one, pauses play until it is closed.
+		if (UnityEngine.Object.FindObjectOfType<NewBallHelper>() != null) Run("call NewBallHelper.CloseTutorial", "wait 1");
 		return GameplayController.Instance;
+	}
+
+	/// <summary>In the game scene: one shot clears a two-bubble board, and the win menu opens.</summary>
+	protected void WinWithOneShot()
+	{
+		var game = GameplayController.Instance;
+		game._bubbleBoard.Load("1 1 0 0 0 0 0 0 0 0");
+		game.ConvertToBoostBubble(1);
+		var p = game._bubbleBoard.CellToWorld(0, 2);
+		Run($"call GameplayController.ShootAt {p.x} {p.y}", "wait 5");
 	}
 }

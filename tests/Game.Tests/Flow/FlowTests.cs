@@ -96,11 +96,7 @@ public class FlowTests : FlowTest
 		StartGame(14);
 		GlobalData.SetCurrentLevel(14);
 		Run("scene 4", "wait 3");
-		var game = GameplayController.Instance;
-		game._bubbleBoard.Load("1 1 0 0 0 0 0 0 0 0");
-		game.ConvertToBoostBubble(1);
-		var p = game._bubbleBoard.CellToWorld(0, 2);
-		Run($"call GameplayController.ShootAt {p.x} {p.y}", "wait 5");
+		WinWithOneShot();
 		int from = Log.Length;
 
 		Run("click CloseWinMenu", "wait 5");

@@ -68,13 +68,25 @@ public class GameSceneTests : FlowTest
 	}
 
 	[Fact]
+	public void QuitAsksFirstThenGoesToTheMapWithoutSpendingALife()
+	{
+		PlayLevel();
+		int lives = ItemManager.Lifes;
+
+		Run("call GameSceneController.QuitAndGoHome", "click No", "wait 3");
+		Assert.Equal(4, Scene);
+
+		Run("call GameSceneController.QuitAndGoHome", "click Yes", "wait 3");
+		Assert.Equal(3, Scene);
+		Assert.Equal(lives, ItemManager.Lifes);
+	}
+
+	[Fact]
 	public void NextLevelAfterAWinPlaysTheNextLevel()
 	{
-		var game = PlayLevel();
-		game._bubbleBoard.Load("1 1 0 0 0 0 0 0 0 0");
-		game.ConvertToBoostBubble(1);
-		var p = game._bubbleBoard.CellToWorld(0, 2);
-		Run($"call GameplayController.ShootAt {p.x} {p.y}", "wait 5", "click NextLevel", "wait 3");
+		PlayLevel();
+		WinWithOneShot();
+		Run("click NextLevel", "wait 3");
 
 		Assert.Equal(4, Scene);
 		Assert.Equal(2, GlobalData.GetCurrentLevel());

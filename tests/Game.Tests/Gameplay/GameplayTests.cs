@@ -58,6 +58,23 @@ public class GameplayTests : FlowTest
 		Assert.Equal(1, LevelPlayerPrefs.GetMaxUnlockedLevel());
 	}
 
+	[Fact]
+	public void FreeingEveryBirdWinsWithBubblesLeft()
+	{
+		StartGame(2);
+		GlobalData.SetCurrentLevel(2);
+		Run("scene 4", "wait 3");
+		var game = GameplayController.Instance;
+		game._bubbleBoard.Load($"{BubbleIds.BIRD} 1 1 0 0 0 0 0 0 5\n0 {BubbleIds.BIRD} 0 0 0 0 0 0 0");
+
+		ShootAt(game, 1, 0, 3);
+		Run("wait 4");
+
+		Assert.Equal(5, Assert.Single(game._bubbleBoard.Grid.Occupied()).Id);
+		Assert.True(GameSceneController.Instance.WinMenu.activeSelf);
+		Assert.True(LevelPlayerPrefs.GetScore(2) > 0);
+	}
+
 	// Row 0: 1 1 2; row 1 (shifted) holds a 3 at col 0 that hangs only from the two 1s.
 	static BubbleBoard Board(string layout = "1 1 2 0 0 0 0 0 0 0\n3 0 0 0 0 0 0 0 0")
 	{

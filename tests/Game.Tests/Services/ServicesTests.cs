@@ -8,17 +8,20 @@ using Xunit;
 
 namespace Services;
 
-/// <summary>Jobs 49, 51 and 52: the update prompt from the data host's version CSV, ads, local notifications.</summary>
+/// <summary>Jobs 49, 51, 52 and 57: the update prompt from the data host's version CSV, ads, local notifications, level data.</summary>
 public class ServicesTests : Social.SocialTest
 {
-	const string VersionCsv = "global/appversion.csv";
+	const string VersionCsv = "global/appversion.csv", LevelsCsv = "frozenpop/gameconfig/GameLevelsConfig.csv";
 
-	static void ServeVersions(string row) =>
-		GameServer.Route(VersionCsv, _ => ServerResponse.FromText(200, "GameId,Platform,MinimumVersion,LatestVersion\n" + row, "text/csv"));
+	static void Serve(string file, string text) => GameServer.Route(file, _ => ServerResponse.FromText(200, text, "text/csv"));
 
+	static void ServeVersions(string row) => Serve(VersionCsv, "GameId,Platform,MinimumVersion,LatestVersion\n" + row);
+
+	// The data host's files are served again as they are in Resources/.
 	public override void Dispose()
 	{
-		GameServer.Route(VersionCsv, _ => ServerResponse.FromText(200, File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "Resources", VersionCsv)), "text/csv"));
+		foreach (var file in new[] { VersionCsv, LevelsCsv })
+			Serve(file, File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "Resources", file)));
 		base.Dispose();
 	}
 
@@ -79,5 +82,24 @@ public class ServicesTests : Social.SocialTest
 		WelrinorSetting.Instance.userSetting.notificationOn = false;
 		Run("wait 30");
 		Assert.Equal(0, Scheduled());
+	}
+
+	static void ServeLevels(int version, int level1Star1) =>
+		Serve(LevelsCsv, "version," + version + "\nLevel,Star1,Star2,Star3,AvgWinBalls,DiffCategory,DiffScore,Birds,Balls,Range\n1," + level1Star1 + ",1580,2925,14,VeryEasy,10,0,24,0");
+
+	[Fact]
+	public void LevelDataComesFromTheNewerOfLocalAndCloudCsv()
+	{
+		ServeLevels(2, 999);
+		Boot();
+		Run("wait 3");
+		GlobalData.LoadLevelData(); // as each level start does
+		Assert.Equal(999, LevelPlayerPrefs.GetScoreForStar(1, 1));
+
+		ServeLevels(0, 111);
+		LevelsConfigDownloader.Instance.DownloadNow();
+		Run("wait 1");
+		GlobalData.LoadLevelData();
+		Assert.Equal(590, LevelPlayerPrefs.GetScoreForStar(1, 1));
 	}
 }

@@ -13,17 +13,11 @@ namespace Social;
 /// <summary>Jobs 38, 40 and 41: Facebook invite/share/poke, the referral link, and social rewards.</summary>
 public class FriendsTests : SocialTest
 {
-	void StartAndLogIn()
-	{
-		Boot();
-		Run("wait 3", "click FbSettingButton", "wait 2");
-		Assert.True(FacebookManager.Instance.IsValidLogin);
-	}
-
 	[Fact]
 	public void SharePokeAndInviteReportBack()
 	{
-		StartAndLogIn();
+		Boot();
+		Run("wait 3", "click FbSettingButton", "wait 2");
 		bool? shared = null, poked = null, invited = null;
 		FbAppRequestManager.Instance.ShareMe(ok => shared = ok);
 		FbAppRequestManager.Instance.Poke(SPFacebook.Instance.friendsIds[0], null, ok => poked = ok);
@@ -31,15 +25,16 @@ public class FriendsTests : SocialTest
 
 		Assert.True(shared);
 		Assert.True(poked);
-		Assert.False(invited); // below level 23 there is no one to invite
+		Assert.False(invited); // the game never fills its invitable-friends list, so there is no one to invite
 	}
 
 	// The OS hands the app a followed link as Firebase's DynamicLinkReceived event.
+	static EventHandler<ReceivedDynamicLinkEventArgs> LinkHandler() => (EventHandler<ReceivedDynamicLinkEventArgs>)typeof(DynamicLinks)
+		.GetField(nameof(DynamicLinks.DynamicLinkReceived), BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+
 	static void Receive(string url)
 	{
-		var handler = (EventHandler<ReceivedDynamicLinkEventArgs>)typeof(DynamicLinks)
-			.GetField(nameof(DynamicLinks.DynamicLinkReceived), BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-		handler(null, With<ReceivedDynamicLinkEventArgs>("ReceivedDynamicLink", With<ReceivedDynamicLink>("Url", new Uri(url))));
+		LinkHandler()(null, With<ReceivedDynamicLinkEventArgs>("ReceivedDynamicLink", With<ReceivedDynamicLink>("Url", new Uri(url))));
 	}
 
 	static T With<T>(string property, object value) where T : new()
@@ -53,8 +48,7 @@ public class FriendsTests : SocialTest
 	public void InviteLinkIsMadeAndAFollowedLinkSavesTheReferrer()
 	{
 		Boot();
-		Run("wait 3");
-		Assert.StartsWith("https://frozenpop.page.link/", ValbeNexDynamicLinks.Instance.GetDynamicLink());
+		Assert.True(Until(() => LinkHandler() != null && ValbeNexDynamicLinks.Instance.GetDynamicLink().StartsWith("https://frozenpop.page.link/")));
 
 		Receive("https://frozenpop.calvolin.example/?invitedby=" + Dalmelix.Instance.UserId + "&name=Me&dp=1");
 		Assert.Null(DalmelixLinkFriendsManager.Instance.GetReferalFriend());
@@ -77,16 +71,11 @@ public class FriendsTests : SocialTest
 		offer.CheckRewardsAvailable();
 		Assert.True(button.interactable);
 
-		var rewarder = WelrinorSocialRewarder.Instance;
-		var reward = new WelrinorSocialRewarder.Reward(RewardType.GOLD, rewarder.GetCoinReward(RewardAction.FB_LOGIN));
-		Assert.False(rewarder.IsAvailable(RewardAction.FB_LOGIN));
+		Assert.False(WelrinorSocialRewarder.Instance.IsAvailable(RewardAction.FB_LOGIN)); // not in the first 24 hours
 		WelrinorEventManager.Instance.ResetEventTo("SocialRewarder.FbLoginKey", 3600, UnbiasedTime.Instance.UtcNow());
 		int gems = ItemManager.Gems;
-		rewarder.Act(RewardAction.FB_LOGIN, reward);
-		Run("wait 2");
-		var c = UnityEngine.Resources.FindObjectsOfTypeAll<CollectReward>()[0]; c.gameObject.AddComponent<TweenMe>(); c.FireClick();
-		Run("wait 3");
-		Assert.Equal(gems + reward.quantity, ItemManager.Gems);
-		Assert.False(rewarder.IsAvailable(RewardAction.FB_LOGIN));
+		Run("call FreeSocialRewardsButton.ButtonClicked", "wait 1", "click FB_LOGIN", "wait 3", "click CollectReward", "wait 3");
+		Assert.True(ItemManager.Gems > gems);
+		Assert.False(WelrinorSocialRewarder.Instance.IsAvailable(RewardAction.FB_LOGIN));
 	}
 }

@@ -1,23 +1,28 @@
-using System.Reflection;
-using Facebook.Unity;
+using System;
+using System.Threading;
+using UnityEngine.Host;
 
 namespace Social;
 
 /// <summary>
-/// Social and service tests start the game as the start does. Each test is a new process on a device: CoinManager's
-/// static quit flag (set when the previous test's objects were destroyed) is cleared, and Facebook's sign-in, which
-/// lives outside the app, is signed out after.
+/// Social and service tests start the game as the flow tests do (fresh statics). Firebase's "initialized" flag is a
+/// static too: left set by an earlier test, Firebase's managers (remote config, dynamic links) would never start.
 /// </summary>
-public abstract class SocialTest : GameTest
+public abstract class SocialTest : Flow.FlowTest
 {
 	protected SocialTest()
 	{
-		typeof(CoinManager).GetField("applicationIsQuitting", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+		ValbeNex.ValbeNex.IsAvailable = ValbeNex.ValbeNex.isInitialized = false;
 	}
 
-	public override void Dispose()
+	/// <summary>Runs frames until done: Firebase answers on worker threads, in real time, while game time runs fast.</summary>
+	protected static bool Until(Func<bool> done)
 	{
-		if (FB.IsLoggedIn) SPFacebook.Instance.Logout();
-		base.Dispose();
+		for (int i = 0; i < 300 && !done(); i++)
+		{
+			Engine.Step();
+			Thread.Sleep(5);
+		}
+		return done();
 	}
 }

@@ -38,6 +38,7 @@ namespace Startup
 		[Fact]
 		public void AWonLevelUnlocksTheNextOneAndKeepsItAfterARestart()
 		{
+			UnityEngine.Random.InitState(1);
 			Boot();
 			Run("wait 3", "call HomeCanvas.Play", "wait 3");
 			Assert.Equal(4, Scene);
@@ -53,9 +54,15 @@ namespace Startup
 					Run(game.remainBubbleShoot == 0 ? "call ContinueUI.RewardedVideoPressed" : "wait 1", "wait 1");
 					continue;
 				}
-				// Aim at the lowest bubble of the loaded colour, as a player would.
-				var bubbles = game._bubbleBoard.getBubbleList().Where(b => b != null).ToList();
-				var target = bubbles.Where(b => b.originalId == game._loadedBubble.originalId).OrderBy(b => b.transform.position.y).FirstOrDefault() ?? bubbles[0];
+				// As a player would: bring the lowest bubble's colour into the cannon if the next bubble has it,
+				// then aim at the lowest bubble of the loaded colour.
+				var bubbles = game._bubbleBoard.getBubbleList().Where(b => b != null).OrderBy(b => b.transform.position.y).ToList();
+				if (game._loadedBubble.originalId != bubbles[0].originalId)
+				{
+					game.SwapCannonBubbles();
+					if (game._loadedBubble.originalId != bubbles[0].originalId) game.SwapCannonBubbles();
+				}
+				var target = bubbles.FirstOrDefault(b => b.originalId == game._loadedBubble.originalId) ?? bubbles[0];
 				game.ShootAt(target.transform.position.x, target.transform.position.y);
 				Run("wait 1");
 			}

@@ -1,5 +1,3 @@
-using System;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.Host;
 using Welrinor;
@@ -86,6 +84,8 @@ public class DialogTests : UITest
 	public void LifeFullNotificationIsCancelledWhenLivesRefill()
 	{
 		Boot();
+		// After the start-up's own scheduling (10 s in), which first clears every notification.
+		Run("wait 12");
 		var scheduled = WelrinorSingleton<WelrinorLocalNotificationManager>.Instance.Scheduled;
 		var title = TextStrings.Get(Google2u.Localization.rowIds.ID_LIFE_FULL);
 

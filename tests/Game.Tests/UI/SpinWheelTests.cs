@@ -15,13 +15,6 @@ public class SpinWheelTests : UITest
 		Boot();
 		Run("wait 3", "click Play", "wait 5");
 	}
-	void Fix()
-	{
-		Run("click SpinWheelButton", "wait 1");
-		var ui = (SpinWheelUI)Engine.FindComponent(typeof(SpinWheelUI));
-		var panel = new GameObject("timerPanel"); panel.transform.SetParent(ui.transform, false); ui.nextFreeSpinText.transform.SetParent(panel.transform, false);
-		ui.gameObject.SetActive(true); Run("wait 1");
-	}
 
 	[Fact]
 	public void FreeSpinStopsOnTheDrawnSectionAndGivesItsPrizeOnce()
@@ -31,7 +24,7 @@ public class SpinWheelTests : UITest
 
 		// This seed draws the colourful boost, section 7.
 		Random.InitState(3);
-		Fix(); Run("click wheel", "wait 6");
+		Run("click SpinWheelButton", "wait 1", "click wheel", "wait 6");
 		var wheel = Object.FindObjectOfType<LuckyWheel>();
 		Assert.Contains("OnWheelFinished.Reward: COLORFUL", Log);
 		Assert.Equal(7 * 45f, wheel.transform.localEulerAngles.z, 1);
@@ -42,23 +35,27 @@ public class SpinWheelTests : UITest
 		Assert.Equal(1, BoostManager.Instance.GetBoostCount(BoostType.Magic));
 	}
 
+	int BuySpin()
+	{
+		int before = ItemManager.Gems;
+		Run("call SpinWheelUI.BuySpinClicked");
+		return before - ItemManager.Gems;
+	}
+
 	[Fact]
-	public void ABoughtSpinCostsTheShownPriceAndTheNextCostsMore()
+	public void ExtraSpinsCostGemsThatRiseAndOpenTheShopWhenShort()
 	{
 		OpenMap();
-		Fix(); Run("click wheel", "wait 6");
-		var ui = Object.FindObjectOfType<SpinWheelUI>();
-		int first = int.Parse(ui.buySpinPrice.Get());
-		ItemManager.Instance.AddGems(first + 1, ReasonLabel.Testing);
+		Run("click SpinWheelButton", "wait 1", "click wheel", "wait 6");
 
-		Run("call SpinWheelUI.BuySpinClicked", "click wheel", "wait 6");
-		Assert.Equal(1, ItemManager.Gems);
-		Assert.True(int.Parse(ui.buySpinPrice.Get()) > first);
-
-		// Short of gems: the diamond shop opens instead.
-		Run("call SpinWheelUI.BuySpinClicked", "wait 1");
-		Assert.Equal(1, ItemManager.Gems);
+		Assert.Equal(0, BuySpin());
 		Assert.Equal(0, ItemManager.Spins);
-		Assert.NotNull(Engine.FindActive("ShopUI"));
+		Assert.Equal("Shop.SpinWheel", ShopUI.Instance.ShopSource);
+
+		ItemManager.Instance.AddGems(1000, ReasonLabel.Testing);
+		int first = BuySpin();
+		Assert.Equal(1, ItemManager.Spins);
+		Run("click wheel", "wait 6");
+		Assert.True(BuySpin() > first);
 	}
 }

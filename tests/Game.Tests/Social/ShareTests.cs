@@ -1,0 +1,51 @@
+using System.Reflection;
+using UnityEngine.Host;
+using Welrinor;
+using Xunit;
+
+namespace Social;
+
+/// <summary>Jobs 42, 44 and 54: screenshot sharing, the rate prompt's gems, and the menu funnel goal.</summary>
+public class ShareTests : SocialTest
+{
+	[Fact]
+	public void ScreenshotButtonCapturesTheScreenAndShares()
+	{
+		Boot();
+		Run("wait 3");
+		Engine.CreateSceneObject<ShareScreenshotButton>("ShareScreenshotButton");
+		Run("click ShareScreenshotButton", "wait 3");
+		var photo = PhotoUI.Instance;
+		Assert.NotNull(photo.myImageToShow.sprite);
+		Assert.True(photo.blackBground.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void RatingPaysGemsOnlyWhenAwayLongerThan10Seconds()
+	{
+		Boot();
+		Run("wait 3", "call RateDialog.Prompt", "call RateDialogUI.RateNow");
+		int gems = ItemManager.Gems;
+		Engine.Pause(true);
+		Engine.Pause(false);
+		Run("wait 5");
+		Assert.Equal(gems, ItemManager.Gems);
+
+		Run("call RateDialogUI.RateNow");
+		Engine.Pause(true);
+		var rate = UnityEngine.Object.FindObjectOfType<RateDialogUI>();
+		var exit = typeof(RateDialogUI).GetField("exitTime", BindingFlags.Instance | BindingFlags.NonPublic);
+		exit.SetValue(rate, ((System.DateTime)exit.GetValue(rate)).AddSeconds(-11)); // the player spent 11 s in the store
+		Engine.Pause(false);
+		Run("wait 5");
+		Assert.True(ItemManager.Gems > gems);
+	}
+
+	[Fact]
+	public void MenuLoadedGoalIsReportedOnce()
+	{
+		Boot();
+		Run("wait 3", "scene 3", "wait 2", "scene 2", "wait 2");
+		Assert.Single(System.Text.RegularExpressions.Regex.Matches(Log, "el=MENU_LOADED"));
+	}
+}
