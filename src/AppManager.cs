@@ -23,6 +23,7 @@ public class AppManager : MonoBehaviour
 		// Game state; UnlockManager before BubbleThemeManager, which asks it.
 		UnlockManager.Instance.Initialize();
 		ItemManager.Instance.Initialize();
+		BoostManager.Instance.Initialize();
 		BubbleThemeManager.Instance.Initialize();
 		LevelUpMonitor.Instance.Initialize();
 		LevelUpPriceManager.Instance.Initialize();

@@ -793,7 +793,6 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
 	void OutOfPlay()
 	{
 		gameEnded = true;
-		ContinueCount++;
 		ResetArrow();
 		Anims.Lose();
 		WelrinorSingletonScene<GameSceneController>.Instance.ShowContinueMenu(true);
@@ -835,6 +834,7 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
 		}
 		FillQueue();
 		Anims.Continue();
+		ContinueCount++;
 	}
 
 	/// <summary>

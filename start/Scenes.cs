@@ -50,6 +50,12 @@ public static class Scenes
 			sprites.levelSprites = new[] { new SpriteLoader.LevelButtonThemeSet { buttonPrefab = LevelButtonPrefab() } };
 			sprites.itemSprites.levelUp = new Sprite[3];
 			Place<ViewManager>().gameViewsLoop = new[] { new GameViewLoop { bgSprite = "upper-beach", bgMusic = "Farm12" } };
+			// The spin wheel screen the map loads from Resources: a plane that tweens in, its timer text on a panel of its own.
+			var spin = Resources.Load<GameObject>("SpinWheelUI").AddComponent<SpinWheelUI>();
+			Link(spin, "spinUITween", spin.gameObject.AddComponent<PlaneTweener>());
+			var timer = Engine.CreatePrefab("SpinTimer").transform;
+			timer.SetParent(spin.transform, false);
+			spin.nextFreeSpinText.transform.SetParent(timer, false);
 		});
 
 		// 1: the intro comic; its last frame's button goes on to the menu.
@@ -74,8 +80,9 @@ public static class Scenes
 			Wire(Get<GameObject>(home, "FbLoginButton"), home.FbLogin);
 			Wire(Get<GameObject>(home, "fBInfoButton"), home.ShowFbConnectInfo);
 			Children(home, typeof(FbSettingButton), typeof(GooglePlayGamesButton), typeof(LeaderboardButton), typeof(AchievementsButton),
-				typeof(LanguageUIButton), typeof(ContactUsButton), typeof(CurrentLanguage), typeof(CharacterThemeIcon), typeof(ChristmasTime),
+				typeof(LanguageUIButton), typeof(ContactUsButton), typeof(CharacterThemeIcon), typeof(ChristmasTime),
 				typeof(ChristmasSpecial), typeof(EnglishOnly), typeof(ImageLocalization));
+			Child<CurrentLanguage>(home, typeof(Text));
 			Place<QuitGame>();
 		});
 

@@ -18,7 +18,15 @@ public static class GoogleMobileAd
 	public static bool IsInterstitialReady { get; private set; }
 	public static bool IsRewardedVideoReady { get; private set; }
 
-	public static void Init() { IsInited = true; }
+	public static void Init()
+	{
+		IsInited = true;
+		UnityEngine.Host.Engine.Resetting -= Forget;
+		UnityEngine.Host.Engine.Resetting += Forget;
+	}
+
+	// A new process has no ad loaded.
+	static void Forget() { IsInited = IsInterstitialReady = IsRewardedVideoReady = false; }
 
 	public static void LoadInterstitialAd()
 	{

@@ -59,13 +59,15 @@ public class AdminGiftTests : EconomyTest
 	public void PredictedChurnerGetsTheChurnGiftOnce()
 	{
 		StartGame();
-		RemoteConfig(("predicted_churn", true), ("will_churn_strategy", 1L));
+		var churner = new[] { ("predicted_churn", (object)true), ("will_churn_strategy", 1L) };
+		RemoteConfig(churner);
 		AdminGiftChecker.Instance.Check();
 		Assert.True(AdminGiftChecker.Instance.AwardGiftIfAny());
 		Run("wait 0.5", "click " + TextStrings.Get(rowIds.ID_COLLECT), "wait 3");
 		Assert.True(ItemManager.Gems > 0 || ItemManager.Instance.HasInfiniteLife);
 
 		Restart();
+		RemoteConfig(churner);
 		AdminGiftChecker.Instance.Check();
 		Assert.False(AdminGiftChecker.Instance.AwardGiftIfAny());
 	}

@@ -8,8 +8,7 @@ public class BoostTests : EconomyTest
 	[Fact]
 	public void BoughtPreLevelBoostIsSelectedAndSavedOnPause()
 	{
-		StartGame();
-		LevelPlayerPrefs.SetMaxUnlockedLevel(40);
+		StartGame(40);
 		ItemManager.Instance.AddGems(120, ReasonLabel.Testing);
 		var dialog = BoostDialogUI.Instance;
 		Assert.Equal(0, BoostManager.Instance.GetBoostCount(BoostType.Arrow));

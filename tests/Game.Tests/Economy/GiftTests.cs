@@ -14,8 +14,7 @@ public class GiftTests : EconomyTest
 	[Fact]
 	public void MapVideoGiftPaysThreeToFiveGemsAfterThePreRoll()
 	{
-		StartGame();
-		LevelPlayerPrefs.SetMaxUnlockedLevel(22);
+		StartGame(22);
 		OpenMap();
 		var button = Engine.CreateSceneObject<RewardedVideoGiftButton>("RewardedVideoGiftButton");
 		Engine.Run(16);

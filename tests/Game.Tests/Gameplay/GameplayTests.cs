@@ -48,7 +48,7 @@ public class GameplayTests : FlowTest
 
 		ShootAt(game, 1, 0, 9);
 		Assert.True(game.gameEnded);
-		Assert.Equal(1, game.ContinueCount);
+		Assert.True(GameSceneController.Instance.ContinueMenu.activeSelf);
 		Assert.False(GameSceneController.Instance.LoseMenu.activeSelf);
 
 		Run("wait " + (ContinueUI.CONTINUE_TIME + 5));

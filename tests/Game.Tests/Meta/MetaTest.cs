@@ -7,17 +7,12 @@ using ValbeNex;
 
 namespace Meta;
 
-/// <summary>
-/// Meta-feature tests start the game as the start does, at a given highest unlocked level.
-/// CoinManager keeps its own static quit flag, set when a previous test's engine reset destroyed it;
-/// a new process starts with it clear, so it is cleared here.
-/// </summary>
+/// <summary>Meta-feature tests start the game as the start does, at a given highest unlocked level.</summary>
 public abstract class MetaTest : GameTest
 {
 	bool remoteSet;
 
-	protected MetaTest() => ClearCoinQuitFlag();
-
+	// CoinManager sets its own static quit flag when the engine reset destroys it; a new process starts clear.
 	static void ClearCoinQuitFlag() =>
 		typeof(CoinManager).GetField("applicationIsQuitting", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
 

@@ -10,7 +10,8 @@ public class CrossPromoTests : Social.SocialTest
 	public void PromoButtonFromLevel16OffersThePartnerAppAndOpensItsStorePage()
 	{
 		Boot();
-		Run("wait 15"); // the server config with the partner apps comes with the device registration
+		// The partner apps come with the server config, after the device registration.
+		Assert.True(Until(() => Welrinor.ConfigDownloader.Instance.config?.toPromote?.Count > 0));
 		var early = Engine.CreateSceneObject<AppPromoAdButton>("EarlyPromo");
 		Run("wait 2");
 		Assert.False(early.gameObject.activeSelf);
@@ -18,6 +19,7 @@ public class CrossPromoTests : Social.SocialTest
 		LevelPlayerPrefs.SetMaxUnlockedLevel(16);
 		Engine.CreateSceneObject<AppPromoAdButton>("AppPromoAdButton");
 		Run("wait 2", "click AppPromoAdButton", "wait 2", "call CrossPromoUI.Click");
+		System.IO.File.WriteAllText("/tmp/cp.txt", Log);
 		Assert.NotNull(CrossPromoUI.Instance.img.overrideSprite);
 		Assert.Contains("OpenURL: market://details?id=com.example.samplepop", Log);
 	}

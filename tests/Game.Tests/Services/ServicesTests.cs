@@ -50,7 +50,7 @@ public class ServicesTests : Social.SocialTest
 	public void AdsShowAndRewardButNotForPayers()
 	{
 		Boot();
-		Run("wait 3");
+		Run("wait 16"); // the first video is cached 15 s after the start
 		bool rewarded = false;
 		AdvManager.Instance.ShowRewardedVideo(() => rewarded = true);
 		Run("call AdvManager.ShowInterstitial", "wait 1");

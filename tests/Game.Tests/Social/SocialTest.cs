@@ -20,7 +20,7 @@ public abstract class SocialTest : Flow.FlowTest
 	{
 		for (int i = 0; i < 300 && !done(); i++)
 		{
-			Engine.Step();
+			Engine.Run(0.1f);
 			Thread.Sleep(5);
 		}
 		return done();
