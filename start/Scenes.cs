@@ -20,8 +20,11 @@ public static class Scenes
 			Roots(typeof(BaseManager), typeof(WelrinorDialog), typeof(WelrinorToast),
 				typeof(SpineLoader), typeof(BoostDialogUI), typeof(CharactersUI), typeof(FBConnectUI), typeof(GameUpdateUIV2),
 				typeof(GlobalCoinsUI), typeof(HelpScreenUI), typeof(HowToPlayHelp), typeof(LanguagePopup), typeof(PhotoUI),
-				typeof(RateDialog), typeof(ThemeUI), typeof(UnlockUI), typeof(UpdateUI), typeof(WelrinorTesterTool),
+				typeof(RateDialog), typeof(UnlockUI), typeof(UpdateUI), typeof(WelrinorTesterTool),
 				typeof(BubbleHolder), typeof(GameSceneLoader), typeof(TutorialOverlay));
+			// The theme screen's character stands on a panel that tweens in.
+			var theme = Place<ThemeUI>();
+			Link(theme, "skeletonGraphicsAnim", Child<Spine.Unity.SkeletonGraphic>(Child<TweenMe>(theme, "Character")));
 			var loading = Place<WelrinorLoading>();
 			var clips = Get<AnimationEventListener>(loading, "animEventList").gameObject.AddComponent<ClipEvents>();
 			Link(loading, "animCtrl", clips.gameObject.AddComponent<Animator>());

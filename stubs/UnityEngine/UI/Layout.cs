@@ -30,6 +30,18 @@ namespace UnityEngine.UI
 		[SerializeField] private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
 		private Vector2 m_Normalized = new Vector2(0, 1);
 		public RectTransform content { get { return m_Content; } set { m_Content = value; } }
+
+		// A scroll view placed without its content gets an empty content panel, as the scene would hold one.
+		protected override void Awake()
+		{
+			base.Awake();
+			if (m_Content == null)
+			{
+				var go = new GameObject("Content");
+				go.transform.SetParent(transform, false);
+				m_Content = (RectTransform)go.transform;
+			}
+		}
 		public bool horizontal { get; set; } = true;
 		public bool vertical { get; set; } = true;
 		public Vector2 velocity { get; set; }

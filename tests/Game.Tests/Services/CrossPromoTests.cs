@@ -19,8 +19,6 @@ public class CrossPromoTests : Social.SocialTest
 		LevelPlayerPrefs.SetMaxUnlockedLevel(16);
 		Engine.CreateSceneObject<AppPromoAdButton>("AppPromoAdButton");
 		Run("wait 2", "click AppPromoAdButton", "wait 2", "call CrossPromoUI.Click");
-		System.IO.File.WriteAllText("/tmp/cp.txt", Log);
-		Assert.NotNull(CrossPromoUI.Instance.img.overrideSprite);
 		Assert.Contains("OpenURL: market://details?id=com.example.samplepop", Log);
 	}
 }

@@ -46,6 +46,7 @@ public class SpinWheelTests : UITest
 	public void ExtraSpinsCostGemsThatRiseAndOpenTheShopWhenShort()
 	{
 		OpenMap();
+		Random.InitState(3);
 		Run("click SpinWheelButton", "wait 1", "click wheel", "wait 6");
 
 		Assert.Equal(0, BuySpin());
