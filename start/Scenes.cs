@@ -111,7 +111,17 @@ public static class Scenes
 			Link(neverland, "neverlandPreRollUI", null);
 			Set(popups, "neverlandButton", neverland);
 			var gift = Place<LocalGiftUI>(typeof(Button));
-			Link(Get<FreeGiftUI>(gift, "freeGiftUI"), "localGiftUI", gift);
+			Wire(gift, gift.ButtonClicked);
+			// The treasure window holds three boxes; a box's button opens it.
+			var treasure = Get<FreeGiftUI>(gift, "freeGiftUI");
+			Link(treasure, "localGiftUI", gift);
+			Get<System.Collections.Generic.List<GiftBox>>(treasure, "giftBoxes").AddRange(Enumerable.Range(1, 3).Select(i =>
+			{
+				var box = Child<GiftBox>(treasure, "GiftBox" + i);
+				Link(box, "freeGiftUI", treasure);
+				Wire(Get<Button>(box, "button"), box.OnCollectReward);
+				return box;
+			}));
 			Set(popups, "localGiftUI", gift);
 			Set(popups, "spinWheelButton", Place<SpinWheelButton>());
 			Set(popups, "totalStarButton", Place<TotalStarButton>());

@@ -43,7 +43,7 @@ namespace Welrinor.Dalmelix
                 // instance is loaded again.
                 if (instance == null)
                 {
-                    instance = Resources.Load<MogasAPISetting>(settingAssetName);
+                    instance = Resources.Load(settingAssetName) as MogasAPISetting;
                     if (instance == null)
                     {
                         // An instance created here is not saved as an asset, so its values last

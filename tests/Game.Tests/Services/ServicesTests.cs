@@ -1,5 +1,4 @@
 using System.IO;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.Host;
 using Welrinor;

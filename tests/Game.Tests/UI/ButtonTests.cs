@@ -4,7 +4,7 @@ using Xunit;
 namespace UI;
 
 /// <summary>The start's `click` on the game's buttons (issue 3) and their double-tap guard.</summary>
-public class ButtonTests : UITest
+public class ButtonTests : GameTest
 {
 	[Fact]
 	public void ClickFiresAButtonOnlyWhileItIsInteractable()

@@ -7,7 +7,7 @@ using Xunit;
 namespace UI;
 
 /// <summary>Dialogs, toasts, panel tweens and local notifications (issue 7), and the back key's exit dialog (job 60).</summary>
-public class DialogTests : UITest
+public class DialogTests : GameTest
 {
 	static void Back()
 	{

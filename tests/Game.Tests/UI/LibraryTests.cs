@@ -5,7 +5,7 @@ using Xunit;
 namespace UI;
 
 /// <summary>The tween and anti-cheat prefs libraries (issue 4) as the gem wallet uses them (job 17).</summary>
-public class LibraryTests : UITest
+public class LibraryTests : GameTest
 {
 	[Fact]
 	public void GiftedGemsFlyInOverGameTimeAndOutlastARestart()

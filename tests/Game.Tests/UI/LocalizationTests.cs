@@ -9,7 +9,7 @@ using rowIds = Google2u.Localization.rowIds;
 namespace UI;
 
 /// <summary>Texts read for the chosen language and the language screen (issue 11, job 47).</summary>
-public class LocalizationTests : UITest
+public class LocalizationTests : GameTest
 {
 	[Fact]
 	public void ChoosingALanguageOnTheLanguageScreenChangesTheShownTexts()
