@@ -112,9 +112,14 @@ public static class Scenes
 			Set(popups, "neverlandButton", neverland);
 			var gift = Place<LocalGiftUI>(typeof(Button));
 			Wire(gift, gift.ButtonClicked);
-			// The treasure window holds three boxes; a box's button opens it.
+			// Its countdown text sits on a panel of its own, which hides when the gift is ready.
+			Get<UnicodeManualText>(gift, "timerText").transform.SetParent(Child<Transform>(gift, "GiftTimer"), false);
+			// The treasure window (it already refers to the button it sits under) holds three boxes; a box's button opens it.
 			var treasure = Get<FreeGiftUI>(gift, "freeGiftUI");
-			Link(treasure, "localGiftUI", gift);
+			var plane = treasure.gameObject.AddComponent<PlaneTweener>();
+			plane.showEffect = TweenMe.ShowEffect.Scale0to1;
+			Link(treasure, "tween", plane);
+			treasure.gameObject.SetActive(false);
 			Get<System.Collections.Generic.List<GiftBox>>(treasure, "giftBoxes").AddRange(Enumerable.Range(1, 3).Select(i =>
 			{
 				var box = Child<GiftBox>(treasure, "GiftBox" + i);
