@@ -42,7 +42,7 @@ public static class Scenes
 			var lb = Child<MogasLBCanvas>(popups, typeof(PlaneTweener));
 			Link(popups, "mogasLeaderboardPlane", lb.GetComponent<PlaneTweener>());
 			Link(popups, "buyLifeUI", Child<BuyLifeUI>(popups, typeof(PlaneTweener)));
-			Child<WelrinorText>(lb.friendPrefab.star, "Level");
+			Child<WelrinorText>(lb.friendPrefab.star, "Level", typeof(Text));
 			Child<Image>(lb.friendPrefab.star, "Message");
 			var shop = Place<ShopUI>();
 			shop.hostSkeletons = new[] { Child<Spine.Unity.SkeletonGraphic>(shop, "Host1"), Child<Spine.Unity.SkeletonGraphic>(shop, "Host2") };
@@ -59,6 +59,14 @@ public static class Scenes
 			var timer = Engine.CreatePrefab("SpinTimer").transform;
 			timer.SetParent(spin.transform, false);
 			spin.nextFreeSpinText.transform.SetParent(timer, false);
+			// The quest window the map loads from Resources: a row for each of up to three tasks.
+			var quest = Resources.Load<GameObject>("WelrinorQuestUI").AddComponent<WelrinorQuestUI>();
+			quest.taskList = Enumerable.Range(1, 3).Select(i =>
+			{
+				var row = Engine.CreatePrefab("Task" + i);
+				row.transform.SetParent(quest.transform, false);
+				return row.GetComponent<WelrinorQuestTaskUI>();
+			}).ToArray();
 		});
 
 		// 1: the intro comic; its last frame's button goes on to the menu.
@@ -145,7 +153,28 @@ public static class Scenes
 			Set(popups, "TourneyRewardPopupView", reward);
 			Set(popups, "CrownRushEventPopup", Place<CrownRushIntroPopup>());
 			Set(popups, "CrownrushOverlay", new GameObject("CrownrushOverlay"));
-			Roots(typeof(MogasFriendsMap), typeof(NRewardManager));
+			// Its pop-ups start hidden.
+			foreach (var hidden in new[] { tourneyButton.NoNetworkPopup, tourneyButton.NoParticipationPopup, tourney.TourneyPopupContent, tourney.GlobalParent })
+				hidden.SetActive(false);
+			// What's next: one floats over the next level's button while the tourney is open, one stands in the tourney button's place while it is locked.
+			var next = Child<WhatsNextButton>(new GameObject("WhatsNext"));
+			Link(next, "parentObj", next.transform.parent);
+			Link(map, "whatsNextButton", next);
+			Set(Place<WhatsNextButton>(), "isFloatingButton", false);
+			Place<QuestButton>();
+			// The lives box: the count, the refill timer and the button to the life shop.
+			var lives = new GameObject("Lives");
+			Child<Text>(lives, "LifeCounter", typeof(WelrinorText), typeof(LifeCounter));
+			Child<LifeTimer>(lives);
+			Child<BuyLifeButton>(lives);
+			// The video gift swaps places with the map's fourth counter button.
+			var counter = new GameObject("FourthCounterButton");
+			Link(Place<RewardedVideoGiftButton>(), "fourthCounterButton", counter);
+			Roots(typeof(NRewardManager));
+			// A friend marker's star holds its level text and message image.
+			var marker = Place<MogasFriendsMap>().friendPrefab.star;
+			Child<WelrinorText>(marker, "Level", typeof(Text));
+			Child<Image>(marker, "Message");
 			Gifts();
 		});
 		for (int w = 1; w <= 25; w++)
@@ -196,7 +225,14 @@ public static class Scenes
 		foreach (RescueBirdTheme t in Enum.GetValues(typeof(RescueBirdTheme)))
 			if (t != RescueBirdTheme.None && !t.ToString().EndsWith("Obsolete")) Child<BabyBirdItem>(characters, t.ToString()).me = t;
 		Child<BabyBirdController>(characters);
-		if (!neverland) return;
+		if (!neverland)
+		{
+			// The level help: a card (icon, title, text) that tweens in, and a parent for the tutorial prefabs.
+			var help = Place<NewBallHelper>();
+			foreach (var f in new[] { "icon", "title", "description" }) Get<Component>(help, f).transform.SetParent(help.content.transform, false);
+			Wire(Child<Button>(help.content, "Close"), help.Close);
+			return;
+		}
 		// The key fly-in: an effect and the key's icon.
 		var reward = Get<GameObject>(Place<NGameplayController>(), "rewardPrefab");
 		Child<Transform>(reward, "Effect");
@@ -276,11 +312,12 @@ public static class Scenes
 	static void Set(object o, string name, object value) => Field(o, name).SetValue(o, value);
 	static T Get<T>(object o, string name) => (T)Field(o, name).GetValue(o);
 
-	// A reference the scene file makes to an object placed elsewhere (or to none), instead of the blank one the filling made.
-	static void Link(object o, string name, Component target)
+	// A reference the scene file makes to an object placed elsewhere (or to none), instead of the blank one the filling made
+	// (the filling may already have found the target among the object's parents).
+	static void Link(object o, string name, UnityEngine.Object target)
 	{
-		var blank = Get<Component>(o, name);
-		if (blank) UnityEngine.Object.DestroyImmediate(blank.gameObject);
+		var blank = Get<UnityEngine.Object>(o, name);
+		if (blank && blank != target) UnityEngine.Object.DestroyImmediate(blank is Component c ? c.gameObject : blank);
 		Set(o, name, target);
 	}
 }

@@ -16,7 +16,7 @@ public class GiftTests : EconomyTest
 	{
 		StartGame(22);
 		OpenMap();
-		var button = Engine.CreateSceneObject<RewardedVideoGiftButton>("RewardedVideoGiftButton");
+		var button = (RewardedVideoGiftButton)Engine.FindComponent(typeof(RewardedVideoGiftButton));
 		Engine.Run(16);
 		Assert.True(button.gameObject.activeSelf);
 
@@ -34,15 +34,15 @@ public class GiftTests : EconomyTest
 	{
 		StartGame();
 		OpenMap();
-		var early = Engine.CreateSceneObject<RewardedVideoGiftButton>("Early");
 		Engine.Step();
+		var early = (RewardedVideoGiftButton)Engine.FindComponent(typeof(RewardedVideoGiftButton));
 		Assert.False(early.gameObject.activeSelf);
 		Assert.True(early.fourthCounterButton.activeSelf);
 
 		LevelPlayerPrefs.SetMaxUnlockedLevel(22);
 		LocalAnalytics.Instance.LocalData.TierValue = 251;
-		var spender = Engine.CreateSceneObject<RewardedVideoGiftButton>("Spender");
-		Engine.Step();
+		OpenMap();
+		var spender = (RewardedVideoGiftButton)Engine.FindComponent(typeof(RewardedVideoGiftButton));
 		Assert.False(spender.gameObject.activeSelf);
 	}
 

@@ -29,8 +29,7 @@ public class LivesTests : EconomyTest
 		Assert.InRange(WelrinorEventManager.Instance.GetTimeRemaining(Timer).TotalSeconds, 950, 960);
 
 		OpenMap();
-		Engine.CreateSceneObject<LifeTimer>("LifeTimer");
-		Engine.Run(2);
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<LifeTimer>());
 		Assert.Equal(full - 2, ItemManager.Lifes);
 
 		Pass960Seconds();
@@ -80,7 +79,6 @@ public class LivesTests : EconomyTest
 		int full = ItemManager.CapOfLife;
 		ItemManager.Instance.SpendLife(3);
 		OpenMap();
-		Engine.CreateSceneObject<BuyLifeButton>("BuyLifeButton");
 		Run("click BuyLifeButton");
 		var shop = PopupCanvas.Instance.buyLifeUI;
 

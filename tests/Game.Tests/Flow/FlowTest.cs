@@ -56,9 +56,15 @@ public abstract class FlowTest : GameTest
 		StartGame();
 		Run("click Play", "wait 3");
 		Assert.Equal(4, Scene);
-		// Level 1's help card, where the scene holds one, pauses play until it is closed.
-		if (UnityEngine.Object.FindObjectOfType<NewBallHelper>() != null) Run("call NewBallHelper.CloseTutorial", "wait 1");
+		CloseLevelHelp();
 		return GameplayController.Instance;
+	}
+
+	/// <summary>A level's help (a tutorial or a new-bubble card) pauses play until the player closes it.</summary>
+	protected void CloseLevelHelp()
+	{
+		var help = UnityEngine.Object.FindObjectOfType<NewBallHelper>();
+		if (help != null) Run(help.content.gameObject.activeSelf ? "call NewBallHelper.Close" : "call NewBallHelper.CloseTutorial", "wait 1");
 	}
 
 	/// <summary>In the game scene: one shot clears a two-bubble board, and the win menu opens.</summary>

@@ -96,6 +96,7 @@ public class FlowTests : FlowTest
 		StartGame(14);
 		GlobalData.SetCurrentLevel(14);
 		Run("scene 4", "wait 3");
+		CloseLevelHelp();
 		WinWithOneShot();
 		int from = Log.Length;
 

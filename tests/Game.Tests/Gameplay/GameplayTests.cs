@@ -64,6 +64,7 @@ public class GameplayTests : FlowTest
 		StartGame(2);
 		GlobalData.SetCurrentLevel(2);
 		Run("scene 4", "wait 3");
+		CloseLevelHelp();
 		var game = GameplayController.Instance;
 		game._bubbleBoard.Load($"{BubbleIds.BIRD} 1 1 0 0 0 0 0 0 5\n0 {BubbleIds.BIRD} 0 0 0 0 0 0 0");
 

@@ -16,9 +16,7 @@ public class ProgressTests : MetaTest
 	{
 		ObscuredPrefs.SetBool(DalmelixTourneyManager.TOURNEY_UNLOCK_KEY, true);
 		StartGame(50);
-		Run("wait 1");
-		Engine.CreateSceneObject<WhatsNextButton>("WhatsNextButton");
-		string output = Run("wait 1", "click WhatsNextButton", "wait 1");
+		string output = Run("wait 3", "scene 3", "wait 2", "click WhatsNextButton", "wait 1");
 		Assert.False(output.Contains("[host]"), output);
 		Assert.Equal(BoostType.Splash, UnlockUI.Instance.boostItem.me);
 		Assert.True(UnlockUI.Instance.myTweener.gameObject.activeSelf);

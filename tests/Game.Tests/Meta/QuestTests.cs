@@ -40,10 +40,9 @@ public class QuestTests : MetaTest
 		PlayUntilDone(quest);
 		Assert.True(quest.IsCompleted());
 
-		Run("wait 1");
-		Engine.CreateSceneObject<QuestButton>("QuestButton");
+		Run("wait 3", "scene 3", "wait 2");
 		int gems = ItemManager.Gems;
-		string output = Run("wait 1", "click QuestButton", "wait 1", "call WelrinorQuestUI.ClaimReward", "wait 3");
+		string output = Run("click QuestButton", "wait 1", "call WelrinorQuestUI.ClaimReward", "wait 3");
 		Assert.False(output.Contains("[host]"), output);
 		Assert.Equal(gems + 20, ItemManager.Gems);
 		Assert.False(UnityEngine.Object.FindObjectOfType<WelrinorQuestUI>().rewardButton.interactable);

@@ -12,13 +12,8 @@ public class TourneyUITests : MetaTest
 	{
 		ObscuredPrefs.SetBool(DalmelixTourneyManager.TOURNEY_UNLOCK_KEY, true);
 		StartGame(50);
-		Run("wait 2");
-		var button = Engine.CreateSceneObject<TourneyButton>("TourneyButton");
-		// The prefab's pop-ups start hidden.
-		foreach (var hidden in new[] { button.NoNetworkPopup, button.NoParticipationPopup, button.TourneyPopup.TourneyPopupContent, button.TourneyPopup.GlobalParent })
-			hidden.SetActive(false);
-		Run("wait 1");
-		return button;
+		Run("wait 2", "scene 3", "wait 3");
+		return UnityEngine.Object.FindObjectOfType<TourneyButton>();
 	}
 
 	[Fact]

@@ -43,6 +43,8 @@ namespace Startup
 			Run("wait 3", "call HomeCanvas.Play", "wait 3");
 			Assert.Equal(4, Scene);
 			Assert.Equal(1, GlobalData.GetCurrentLevel());
+			// The aim tutorial pauses play until it is closed.
+			Run("call NewBallHelper.CloseTutorial", "wait 1");
 
 			var game = GameplayController.Instance;
 			var won = GameSceneController.Instance.WinMenu;
