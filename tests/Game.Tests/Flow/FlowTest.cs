@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine.Host;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -7,7 +6,7 @@ namespace Flow;
 
 /// <summary>
 /// Flow and gameplay tests start the game as the start does and walk it by the start's commands.
-/// The coin wallet, the map and the current level keep their state in statics, which a new process
+/// The map and the current level keep their state in statics, which a new process
 /// starts afresh; a test in this process may have set them, so they are set back before and after each.
 /// </summary>
 public abstract class FlowTest : GameTest
@@ -22,7 +21,6 @@ public abstract class FlowTest : GameTest
 
 	static void FreshStatics()
 	{
-		typeof(CoinManager).GetField("applicationIsQuitting", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
 		GlobalData.SetCurrentLevel(1);
 		LevelSelectController.LastVisit = LevelSelectController.NewUnlockedLevel = -1;
 		LevelSelectController.QueuedLevel = 0;

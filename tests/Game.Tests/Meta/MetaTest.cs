@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using System.Threading;
 using Firebase.RemoteConfig;
 using UnityEngine.Host;
@@ -11,10 +10,6 @@ namespace Meta;
 public abstract class MetaTest : GameTest
 {
 	bool remoteSet;
-
-	// CoinManager sets its own static quit flag when the engine reset destroys it; a new process starts clear.
-	static void ClearCoinQuitFlag() =>
-		typeof(CoinManager).GetField("applicationIsQuitting", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
 
 	protected void StartGame(int level = 1)
 	{
@@ -28,7 +23,6 @@ public abstract class MetaTest : GameTest
 		Engine.Pause(true);
 		whileKilled?.Invoke();
 		Engine.Reset();
-		ClearCoinQuitFlag();
 		Boot();
 	}
 

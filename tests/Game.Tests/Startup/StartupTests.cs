@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Welrinor;
@@ -14,10 +13,6 @@ namespace Startup
 	public class StartupTests : GameTest
 	{
 		static int Scene => SceneManager.GetActiveScene().buildIndex;
-
-		// CoinManager's own static quit flag is set when a previous test's engine reset destroyed it.
-		public StartupTests() =>
-			typeof(CoinManager).GetField("applicationIsQuitting", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
 
 		[Fact]
 		public void BootInitialisesTheManagersAndReachesTheMenu()
