@@ -7,10 +7,10 @@ namespace Tools;
 
 /// <summary>
 /// The in-game debug and test tools, run through `call` on their component as a tester's build holds them.
-/// Skipped: TestLevelsCloudConfig (reached only from OnGUI buttons), the empty Edito*/Editor* shells,
-/// DebugConsoleManager and TestMogasAPI (empty), LoadTimeCounter (only logs), TestTourney (its link waits on
-/// Firebase's start-up thread; the referral tests cover the link), WelrinorTesterTool (acts only on a device
-/// the server config marks as tester, which the stand-in server does not).
+/// Skipped: TestLevelsCloudConfig, TestPlayerPrefs, TestUnlockUI, TestUnbiasedTIme, TestScreenshot, BgMusicTest
+/// (reached only from OnGUI buttons), the empty Edito*/Editor* shells, DebugConsoleManager and TestMogasAPI (empty),
+/// TestTourney (its link waits on Firebase's start-up thread; the referral tests cover the link), WelrinorTesterTool
+/// (acts only on a device the server config marks as tester, which the stand-in server does not).
 /// </summary>
 public class ToolTests : Meta.MetaTest
 {
@@ -57,5 +57,63 @@ public class ToolTests : Meta.MetaTest
 		console.OutputText.text = "old";
 		Run("call TourneyConsole.TourneyInfo", "wait 2");
 		Assert.Contains("\"Status\":0", console.OutputText.text);
+	}
+
+	bool Logged(string text)
+	{
+		for (int i = 0; i < 100 && !Log.Contains(text); i++) Run("wait 0.1");
+		return Log.Contains(text);
+	}
+
+	[Fact]
+	public void LambdaTestsAppleSandboxReceiptIsRefused()
+	{
+		Place<DalmelixLambdaTest>();
+		Run("call DalmelixLambdaTest.Correct");
+		Assert.True(Logged("Receipt validation failed. IsSuccess:False , Error:Receipt not issued by the store: 1000000046178817"));
+		Assert.DoesNotContain("validated successfully", Log);
+	}
+
+	[Fact]
+	public void LoadTimeCounterLogsTheTimeBetweenStartAndStop()
+	{
+		Place<LoadTimeCounter>();
+		Run("call LoadTimeCounter.StartTime", "wait 2");
+		string line = Run("call LoadTimeCounter.StopTime");
+		float taken = float.Parse(line.Substring(line.IndexOf("Time taken = ") + 13).Split('\n')[0], System.Globalization.CultureInfo.InvariantCulture);
+		Assert.InRange(taken, 1.9f, 2.2f);
+	}
+
+	[Fact]
+	public void JsonConvertTestKeepsTheSetThroughARoundTrip()
+	{
+		Place<TestJsonConvert>();
+		Run("wait 0.1");
+		Assert.Contains("TestJsonConvert: True : After", Log);
+		Assert.DoesNotContain("Json convert failed", Log);
+	}
+
+	[Fact]
+	public void SkillProfilerTestsLogTheSkillOnlyWhenTheirInputsChange()
+	{
+		var balls = Place<TestWelrinorSkillProfilerBalls>();
+		Run("wait 0.5");
+		Assert.Single(System.Text.RegularExpressions.Regex.Matches(Log, @"\[1\]: Avg: .* , Used: 3 , Skill = "));
+		balls.ballsUsed = 40;
+		Assert.Contains(", Used: 40 , Skill = ", Run("wait 0.1"));
+
+		var skill = Engine.CreateSceneObject<TestWelrinorSkillProfilerSkill>("Skill");
+		skill.skill = 15;
+		Assert.Contains(", Skill: 10 , BallsToAdd = ", Run("wait 0.1"));
+	}
+
+	[Fact]
+	public void BuyDialogTestOpensTheBuyDialogForItsItem()
+	{
+		Place<BuyDialogTest>();
+		string price = UM_InAppPurchaseManager.GetProductById("GemLarge").LocalizedPrice;
+		Assert.DoesNotContain(price, Run("show"));
+		Run("click BuyDialogTest", "wait 0.5");
+		Assert.Contains(price, Run("show"));
 	}
 }
