@@ -8,9 +8,14 @@ namespace Tools;
 /// <summary>
 /// The in-game debug and test tools, run through `call` on their component as a tester's build holds them.
 /// Skipped: TestLevelsCloudConfig, TestPlayerPrefs, TestUnlockUI, TestUnbiasedTIme, TestScreenshot, BgMusicTest
-/// (reached only from OnGUI buttons), the empty Edito*/Editor* shells, DebugConsoleManager and TestMogasAPI (empty),
+/// (reached only from OnGUI buttons), DebugConsoleManager and TestMogasAPI (empty),
 /// TestTourney (its link waits on Firebase's start-up thread; the referral tests cover the link), WelrinorTesterTool
 /// (acts only on a device the server config marks as tester, which the stand-in server does not).
+/// Editor tools skipped: EditorLoader, EditoVerifyBirdCounting, EditoThemeTester, EditoLevelsDifficultyFixer, EditoErrorCheck,
+/// EditoValidateLevelDuplicates, SpriteLoaderEditor, VerifyData, VerifyLocalization (empty); EditorSpawnSprites (runs only
+/// in edit mode); FixAllYPosition (its methods are private and uncalled); HideInEditor (hides only in the editor);
+/// EditorLevelShuffle (reads levels 2201-2400, which the shipped data lacks, from the editor's project folder under
+/// Application.dataPath, and rewrites them there).
 /// </summary>
 public class ToolTests : Meta.MetaTest
 {
@@ -105,6 +110,21 @@ public class ToolTests : Meta.MetaTest
 		var skill = Engine.CreateSceneObject<TestWelrinorSkillProfilerSkill>("Skill");
 		skill.skill = 15;
 		Assert.Contains(", Skill: 10 , BallsToAdd = ", Run("wait 0.1"));
+	}
+
+	[Fact]
+	public void SetSpriterSortingLayerMovesItsSpritesToItsLayerWhenAsked()
+	{
+		var tool = Engine.CreateSceneObject<SetSpriterSortingLayer>("SetSpriterSortingLayer");
+		var sprite = new GameObject("Bird").AddComponent<SpriteRenderer>();
+		sprite.transform.SetParent(tool.transform);
+		Run("wait 0.1");
+		Assert.Equal("Default", sprite.sortingLayerName);
+
+		tool.updateNow = true;
+		Run("wait 0.1");
+		Assert.Equal("Animals", sprite.sortingLayerName);
+		Assert.False(tool.updateNow);
 	}
 
 	[Fact]
