@@ -1,4 +1,4 @@
-// The start's commands: wait, scene, click, call, touch, release, show, prefs, quit.
+// The start's commands: wait, scene, click, call, add, gui, type, key, touch, release, show, prefs, quit.
 using System;
 using System.Globalization;
 using System.IO;
@@ -33,6 +33,10 @@ public static class GameHost
 				case "scene": UnityEngine.SceneManagement.SceneManager.LoadScene(int.Parse(parts[1])); Engine.Step(); break;
 				case "click": Click(parts[1], output); break;
 				case "call": Call(parts[1], parts.Skip(2).ToArray(), output); break;
+				case "add": Add(parts[1], parts.Length > 2 ? parts[2] : null, output); break;
+				case "gui": if (!Engine.PressGuiButton(string.Join(" ", parts.Skip(1)))) output.WriteLine("[host] no GUI button " + string.Join(" ", parts.Skip(1))); break;
+				case "type": Engine.TypeGuiText(int.Parse(parts[1]), string.Join(" ", parts.Skip(2))); break;
+				case "key": Key(Enum.Parse<KeyCode>(parts[1], true)); break;
 				case "touch": InputState.SetTouch(new Vector2(Float(parts[1]), Float(parts[2])), true); Engine.Step(); break;
 				case "release": InputState.SetTouch(new Vector2(Float(parts[1]), Float(parts[2])), false); Engine.Step(); InputState.Clear(); break;
 				case "show": Show(output); break;
@@ -45,6 +49,15 @@ public static class GameHost
 		{
 			output.WriteLine("[host] " + line.Trim() + ": " + (e is TargetInvocationException t ? t.InnerException : e));
 		}
+	}
+
+	// A key held for one frame, then let go.
+	static void Key(KeyCode key)
+	{
+		InputState.SetKey(key, true);
+		Engine.Step();
+		InputState.SetKey(key, false);
+		Engine.Step();
 	}
 
 	static float Float(string s) => float.Parse(s, CultureInfo.InvariantCulture);
@@ -87,6 +100,17 @@ public static class GameHost
 		Engine.Step();
 	}
 
+	// The component on the named active object, or on a new scene object, as a tester drops a tool into the open scene; its frame runs.
+	static void Add(string typeName, string onObject, TextWriter output)
+	{
+		var type = FindType(typeName);
+		if (type == null || !typeof(Component).IsAssignableFrom(type)) { output.WriteLine("[host] no component " + typeName); return; }
+		var go = onObject == null ? null : Engine.FindActive(onObject);
+		if (onObject != null && go == null) { output.WriteLine("[host] no active object " + onObject); return; }
+		if (go == null) Engine.CreateSceneObject(type.Name, type); else go.AddComponent(type);
+		Engine.Step();
+	}
+
 	static Type FindType(string name) => AppDomain.CurrentDomain.GetAssemblies()
 		.Where(a => a.GetName().Name == "Game").SelectMany(a => a.GetTypes())
 		.FirstOrDefault(t => t.FullName == name || t.Name == name);
@@ -98,10 +122,11 @@ public static class GameHost
 		return Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
 	}
 
-	// Every active object, root by root, its children indented under it, with the text it shows.
+	// Every active object, root by root, its children indented under it, with the text it shows; then what OnGUI drew.
 	static void Show(TextWriter output)
 	{
 		foreach (var go in Engine.ActiveObjects().Where(g => g.transform.parent == null)) Show(go, 0, output);
+		if (Engine.GuiDrawn().Count > 0) output.WriteLine("[gui] " + string.Join(" | ", Engine.GuiDrawn()));
 	}
 
 	static void Show(GameObject go, int depth, TextWriter output)

@@ -29,10 +29,11 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>
-	/// As in a new process: the singletons' static quit flags are cleared.
+	/// As in a new process: the singletons' static quit flags are cleared and the game logs everything.
 	/// </summary>
 	static void ResetStatics()
 	{
+		WelrinorLog.SetLoggingLevel(WelrinorLog.LoggingLevel.All);
 		foreach (var t in typeof(AppConfig).Assembly.GetTypes())
 			for (var b = t; b != null && !b.ContainsGenericParameters; b = b.BaseType)
 				b.GetField("applicationIsQuitting", BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, false);

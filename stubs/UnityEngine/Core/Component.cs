@@ -69,7 +69,7 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		internal Action cbUpdate, cbLateUpdate;
+		internal Action cbUpdate, cbLateUpdate, cbOnGUI;
 		internal bool cbReady;
 
 		public bool useGUILayout { get; set; } = true;

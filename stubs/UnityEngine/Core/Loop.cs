@@ -267,7 +267,7 @@ namespace UnityEngine
 			phase++;
 			foreach (var mb in snap)
 			{
-				if (!mb.cbReady) { mb.cbReady = true; mb.cbUpdate = MakeCall(mb, "Update"); mb.cbLateUpdate = MakeCall(mb, "LateUpdate"); }
+				if (!mb.cbReady) { mb.cbReady = true; mb.cbUpdate = MakeCall(mb, "Update"); mb.cbLateUpdate = MakeCall(mb, "LateUpdate"); mb.cbOnGUI = MakeCall(mb, "OnGUI"); }
 				if (mb.cbUpdate != null && mb.isOn && mb.started && !mb.isDestroyed) Run(mb, mb.cbUpdate);
 			}
 			phase++;
@@ -278,6 +278,9 @@ namespace UnityEngine
 				if (mb.cbLateUpdate != null && mb.isOn && mb.started && !mb.isDestroyed) Run(mb, mb.cbLateUpdate);
 			phase++;
 			Coroutine.Tick(true);
+			GUI.drawn.Clear(); GUI.fields = 0;
+			foreach (var mb in snap)
+				if (mb.cbOnGUI != null && mb.isOn && mb.started && !mb.isDestroyed) Run(mb, mb.cbOnGUI);
 			RunDestroys();
 		}
 

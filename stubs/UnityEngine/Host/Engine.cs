@@ -49,6 +49,25 @@ namespace UnityEngine.Host
 		}
 		static bool inFrame, quitPending;
 
+		// A frame in whose OnGUI pass the button showing this text (blanks as one space) is clicked; false when none showed it.
+		public static bool PressGuiButton(string text)
+		{
+			GUI.pressed = text; GUI.hit = false;
+			try { Step(); return GUI.hit; }
+			finally { GUI.pressed = null; }
+		}
+
+		// A frame in whose OnGUI pass the text field drawn as number `field` (from 1) holds this text.
+		public static void TypeGuiText(int field, string text)
+		{
+			GUI.typed[field] = text;
+			try { Step(); }
+			finally { GUI.typed.Clear(); }
+		}
+
+		// What the last frame's OnGUI pass drew: button texts, and text fields as "[number] text".
+		public static IReadOnlyList<string> GuiDrawn() => GUI.drawn.ToArray();
+
 		public static void Run(float seconds)
 		{
 			int frames = Math.Max(1, (int)Math.Round(seconds / Loop.FrameTime));

@@ -7,13 +7,7 @@ namespace Meta;
 /// <summary>Jobs 48 and 60: help screens; the back button's escape stack and exit dialog.</summary>
 public class HelpAndBackTests : MetaTest
 {
-	void PressBack()
-	{
-		InputState.SetKey(KeyCode.Escape, true);
-		Engine.Step();
-		InputState.SetKey(KeyCode.Escape, false);
-		Run("wait 1");
-	}
+	void PressBack() => Run("key Escape", "wait 1");
 
 	[Fact]
 	public void HelpScreensOpen()

@@ -7,10 +7,8 @@ namespace Tools;
 
 /// <summary>
 /// The in-game debug and test tools, run through `call` on their component as a tester's build holds them.
-/// Skipped: TestLevelsCloudConfig, TestPlayerPrefs, TestUnlockUI, TestUnbiasedTIme, TestScreenshot, BgMusicTest
-/// (reached only from OnGUI buttons), DebugConsoleManager and TestMogasAPI (empty),
-/// TestTourney (its link waits on Firebase's start-up thread; the referral tests cover the link), WelrinorTesterTool
-/// (acts only on a device the server config marks as tester, which the stand-in server does not).
+/// The tools worked through OnGUI buttons are in GuiToolTests, the small harnesses in SmallToolTests.
+/// Skipped: DebugConsoleManager, TestMogasAPI, TestLinkFriends and DalmelixScoreTest (empty).
 /// Editor tools skipped: EditorLoader, EditoVerifyBirdCounting, EditoThemeTester, EditoLevelsDifficultyFixer, EditoErrorCheck,
 /// EditoValidateLevelDuplicates, SpriteLoaderEditor, VerifyData, VerifyLocalization (empty); EditorSpawnSprites (runs only
 /// in edit mode); FixAllYPosition (its methods are private and uncalled); HideInEditor (hides only in the editor);

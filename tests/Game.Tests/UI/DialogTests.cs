@@ -9,13 +9,7 @@ namespace UI;
 /// <summary>Dialogs, toasts, panel tweens and local notifications (issue 7), and the back key's exit dialog (job 60).</summary>
 public class DialogTests : GameTest
 {
-	static void Back()
-	{
-		InputState.SetKey(KeyCode.Escape, true);
-		Engine.Step();
-		InputState.SetKey(KeyCode.Escape, false);
-		Engine.Run(1f);
-	}
+	void Back() => Run("key Escape", "wait 1");
 
 	[Fact]
 	public void BackKeyAsksFirstAndQuitsOnYes()

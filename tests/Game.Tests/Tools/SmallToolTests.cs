@@ -1,0 +1,140 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using UnityEngine.Host;
+using Welrinor;
+using Welrinor.Dalmelix.API;
+using Xunit;
+
+namespace Tools;
+
+/// <summary>
+/// The small test harnesses, dropped into the game with the start's `add` (on a named object where they work on
+/// its components). LTTest is left out: the MoveMe items it shows already show themselves on Awake. TestAnimations
+/// is left out: the engine's Animator keeps its state for no reader.
+/// </summary>
+public class SmallToolTests : Meta.MetaTest
+{
+	[Fact]
+	public void TestDummyPromptsForARatingAfterASecond()
+	{
+		StartGame();
+		Run("wait 3", "add TestDummy", "wait 0.5");
+		Assert.Null(Object.FindObjectOfType<RateDialogUI>());
+		Run("wait 1");
+		Assert.NotNull(Object.FindObjectOfType<RateDialogUI>());
+	}
+
+	[Fact]
+	public void TestStopCoroutinesStopsEveryLoopWhenDisabled()
+	{
+		Run("add TestStopCoroutines");
+		var tool = Object.FindObjectOfType<TestStopCoroutines>();
+		Assert.Contains("1 --- Cor ", Run("wait 0.1"));
+		tool.enabled = false;
+		Assert.DoesNotContain("--- Cor ", Run("wait 0.1"));
+		tool.enabled = true;
+		Assert.Contains("2 --- Cor ", Run("wait 0.1"));
+	}
+
+	[Fact]
+	public void TestLoadTimeAndPrintPositionLogWhatTheyMeasure()
+	{
+		string output = Run("add TestLoadTime", "add PrintPosition");
+		Assert.True(output.IndexOf("-- STARTED AWAKE ----") < output.IndexOf("-- STARTED START ----"));
+		Assert.Contains("[Error] PrintPosition :  Screen[" + Screen.height + "x" + Screen.width + "]: (0.0, 0.0, 0.0)", output);
+	}
+
+	[Fact]
+	public void TestEnvironmentEffectsShowsItsEffectAlone()
+	{
+		var manager = Engine.CreateSceneObject<EnvironmentEffects>("Weather");
+		var rain = new GameObject("Rain");
+		var snow = new GameObject("Snow");
+		manager.effects = new[]
+		{
+			new EnvironmentEffects.Effect { name = EnvironmentEffects.EffectName.RAIN, obj = rain },
+			new EnvironmentEffects.Effect { name = EnvironmentEffects.EffectName.SNOW, obj = snow },
+		};
+		Run("wait 0.1", "add TestEnvironmentEffects Weather");
+		Assert.True(rain.activeSelf);
+		Assert.False(snow.activeSelf);
+	}
+
+	[Fact]
+	public void FacebookTestStartsTheFacebookManagers()
+	{
+		Assert.False(WelrinorSingleton<FacebookManager>.HasInstance);
+		Run("add WelrinorFacebookTest");
+		Assert.True(WelrinorSingleton<FacebookManager>.HasInstance && WelrinorSingleton<WelrinorSPFacebook>.HasInstance);
+	}
+
+	[Fact]
+	public void JsonTestReadsTheSavedObject()
+	{
+		PlayerPrefs.SetString("ttt", "{\"val3\":\"x\",\"obj1\":{\"val1\":\"y\"}}");
+		Assert.Contains("Read val = [MyObj3: val3=x, obj1=[MyObj1: val1=y], obj2=[MyObj2: val2=val2]]", Run("add JsonTest"));
+	}
+
+	[Fact]
+	public void FbAddTestDevicesAddsTheHashedAndroidIdAfterTheFixedOnes()
+	{
+		string output = Run("add FbAddTestDevices");
+		var devices = Regex.Matches(output, @"test device (\S+)").Select(m => m.Groups[1].Value).ToArray();
+		Assert.Equal(new[] { "YOUR_TEST_DEVICE_ID_1", "YOUR_TEST_DEVICE_ID_2", FbAddTestDevices.Md5Sum("").ToUpper() }, devices);
+		Assert.Matches("^[0-9A-F]{32}$", devices[2]);
+	}
+
+	[Fact]
+	public void TourneyStubAnswersTheTourneyPopupsTestRequests()
+	{
+		CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetBool(DalmelixTourneyManager.TOURNEY_UNLOCK_KEY, true);
+		StartGame(50);
+		Run("wait 2", "scene 3", "wait 3");
+		var tourney = DalmelixTourneyManager.Instance;
+		tourney.LocalTourneyData.LastActiveTourneyRequestTime = System.DateTime.MinValue; // the last fetch is 90 s old
+		Run("call TourneyPopup.TestTourneyStub", "wait 1");
+		Assert.True(tourney.TestFromStub);
+		Assert.Equal("Player4821", tourney.LocalTourneyData.PlayerName);
+		Assert.True(tourney.LocalTourneyData.Tournies.ContainsKey("T1"));
+	}
+
+	[Fact]
+	public void TestTourneyCreatesTheInviteLink()
+	{
+		StartGame();
+		Run("wait 3");
+		Run("add TestTourney");
+		// The link is made once Firebase is up, on its own thread as on a device.
+		string link = "";
+		for (int i = 0; i < 500 && !link.StartsWith("https://"); i++, System.Threading.Thread.Sleep(10), Engine.Step())
+			link = WelrinorSingleton<ValbeNex.ValbeNexDynamicLinks>.Instance.GetDynamicLink();
+		Assert.StartsWith("https://", link);
+		Assert.Contains("TestTourney.CreateDynamicLink -> " + link, Run("call TestTourney.CreateDynamicLink"));
+	}
+
+	[Fact]
+	public void TesterOpensTheDebugConsoleByPickingGermanArabicFrench()
+	{
+		StartGame();
+		Run("wait 3");
+		var console = (GameObject)typeof(WelrinorTesterTool).GetField("debugConsole", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(WelrinorTesterTool.Instance);
+		Run("call TextStrings.Initialize DE", "call TextStrings.Initialize AR", "call TextStrings.Initialize FR");
+		Assert.False(WelrinorTesterTool.Instance.IsTester);
+
+		WelrinorSingleton<ConfigDownloader>.Instance.config.IsTester = true; // the server's config marks this device
+		Run("call TextStrings.Initialize EN", "call TextStrings.Initialize DE", "call TextStrings.Initialize AR", "call TextStrings.Initialize FR");
+		Assert.True(WelrinorTesterTool.Instance.IsTester);
+		Assert.True(console.activeSelf);
+	}
+
+	[Fact]
+	public void NeverlandPreRollTKeyFliesFiveSilverKeys()
+	{
+		StartGame(30);
+		Run("wait 2", "scene 3", "wait 3", "click NeverlandButton", "wait 2");
+		Assert.Contains("silverKeyText: 0/20", Run("show"));
+		Run("key T", "wait 6");
+		Assert.Contains("silverKeyText: 5/20", Run("show"));
+	}
+}
