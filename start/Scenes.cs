@@ -162,6 +162,10 @@ public static class Scenes
 			Link(map, "whatsNextButton", next);
 			Set(Place<WhatsNextButton>(), "isFloatingButton", false);
 			Place<QuestButton>();
+			// The partner-app offer, the free social rewards and the screenshot share.
+			Place<AppPromoAdButton>();
+			Place<FreeSocialRewardsButton>();
+			Place<ShareScreenshotButton>();
 			// The lives box: the count, the refill timer and the button to the life shop.
 			var lives = new GameObject("Lives");
 			Child<Text>(lives, "LifeCounter", typeof(WelrinorText), typeof(LifeCounter));

@@ -1,4 +1,3 @@
-using UnityEngine.Host;
 using Xunit;
 
 namespace Services;
@@ -10,15 +9,13 @@ public class CrossPromoTests : Social.SocialTest
 	public void PromoButtonFromLevel16OffersThePartnerAppAndOpensItsStorePage()
 	{
 		Boot();
-		// The partner apps come with the server config, after the device registration.
-		Assert.True(Until(() => Welrinor.ConfigDownloader.Instance.config?.toPromote?.Count > 0));
-		var early = Engine.CreateSceneObject<AppPromoAdButton>("EarlyPromo");
-		Run("wait 2");
-		Assert.False(early.gameObject.activeSelf);
+		// The partner apps come with the server config, after the device registration; each is checked as not installed.
+		Assert.True(Until(() => AppInstallChecker.Instance.AllChecked && AppInstallChecker.Instance.canPromote.Count > 0));
+		Run("scene 3", "wait 2");
+		Assert.Contains("[host] no active object", Run("click AppPromoAdButton"));
 
 		LevelPlayerPrefs.SetMaxUnlockedLevel(16);
-		Engine.CreateSceneObject<AppPromoAdButton>("AppPromoAdButton");
-		Run("wait 2", "click AppPromoAdButton", "wait 2", "call CrossPromoUI.Click");
+		Run("scene 3", "wait 2", "click AppPromoAdButton", "wait 2", "call CrossPromoUI.Click");
 		Assert.Contains("OpenURL: market://details?id=com.example.samplepop", Log);
 	}
 }

@@ -60,12 +60,11 @@ public class FriendsTests : SocialTest
 	[Fact]
 	public void SocialRewardsOpenAtLevel50AndFacebookLoginPaysGemsADayAfterInstall()
 	{
-		Boot();
-		Run("wait 3");
 		LevelPlayerPrefs.SetMaxUnlockedLevel(49);
-		var offer = Engine.CreateSceneObject<FreeSocialRewardsButton>("FreeSocialRewardsButton");
+		Boot();
+		Run("wait 3", "scene 3", "wait 2");
+		var offer = UnityEngine.Object.FindObjectOfType<FreeSocialRewardsButton>();
 		var button = offer.GetComponentInChildren<UnityEngine.UI.Button>(true);
-		Engine.Step();
 		Assert.False(button.interactable);
 		LevelPlayerPrefs.SetMaxUnlockedLevel(50);
 		offer.CheckRewardsAvailable();

@@ -12,9 +12,7 @@ public class ShareTests : SocialTest
 	public void ScreenshotButtonCapturesTheScreenAndShares()
 	{
 		Boot();
-		Run("wait 3");
-		Engine.CreateSceneObject<ShareScreenshotButton>("ShareScreenshotButton");
-		Run("click ShareScreenshotButton", "wait 3");
+		Run("wait 3", "scene 3", "wait 2", "click ShareScreenshotButton", "wait 3");
 		var photo = PhotoUI.Instance;
 		Assert.NotNull(photo.myImageToShow.sprite);
 		Assert.True(photo.blackBground.gameObject.activeSelf);
