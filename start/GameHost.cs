@@ -34,7 +34,7 @@ public static class GameHost
 				case "click": Click(parts[1], output); break;
 				case "call": Call(parts[1], parts.Skip(2).ToArray(), output); break;
 				case "add": Add(parts[1], parts.Length > 2 ? parts[2] : null, output); break;
-				case "gui": if (!Engine.PressGuiButton(string.Join(" ", parts.Skip(1)))) output.WriteLine("[host] no GUI button " + string.Join(" ", parts.Skip(1))); break;
+				case "gui": string label = string.Join(" ", parts.Skip(1)); if (!Engine.PressGuiButton(label)) output.WriteLine("[host] no GUI button " + label); break;
 				case "type": Engine.TypeGuiText(int.Parse(parts[1]), string.Join(" ", parts.Skip(2))); break;
 				case "key": Key(Enum.Parse<KeyCode>(parts[1], true)); break;
 				case "touch": InputState.SetTouch(new Vector2(Float(parts[1]), Float(parts[2])), true); Engine.Step(); break;

@@ -10,17 +10,19 @@ namespace Services;
 /// <summary>Jobs 49, 51, 52 and 57: the update prompt from the data host's version CSV, ads, local notifications, level data.</summary>
 public class ServicesTests : Social.SocialTest
 {
-	const string VersionCsv = "global/appversion.csv", LevelsCsv = "frozenpop/gameconfig/GameLevelsConfig.csv";
+	internal const string VersionCsv = "global/appversion.csv", LevelsCsv = "frozenpop/gameconfig/GameLevelsConfig.csv";
 
 	static void Serve(string file, string text) => GameServer.Route(file, _ => ServerResponse.FromText(200, text, "text/csv"));
 
 	static void ServeVersions(string row) => Serve(VersionCsv, "GameId,Platform,MinimumVersion,LatestVersion\n" + row);
 
-	// The data host's files are served again as they are in Resources/.
+	// The data host serves the file again as it is in Resources/.
+	internal static void ServeAsShipped(string file) => Serve(file, File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "Resources", file)));
+
 	public override void Dispose()
 	{
 		foreach (var file in new[] { VersionCsv, LevelsCsv })
-			Serve(file, File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "Resources", file)));
+			ServeAsShipped(file);
 		base.Dispose();
 	}
 
@@ -83,7 +85,7 @@ public class ServicesTests : Social.SocialTest
 		Assert.Equal(0, Scheduled());
 	}
 
-	static void ServeLevels(int version, int level1Star1) =>
+	internal static void ServeLevels(int version, int level1Star1) =>
 		Serve(LevelsCsv, "version," + version + "\nLevel,Star1,Star2,Star3,AvgWinBalls,DiffCategory,DiffScore,Birds,Balls,Range\n1," + level1Star1 + ",1580,2925,14,VeryEasy,10,0,24,0");
 
 	[Fact]

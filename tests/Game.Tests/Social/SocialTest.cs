@@ -19,7 +19,7 @@ public abstract class SocialTest : Flow.FlowTest
 	}
 
 	/// <summary>Runs frames until done: Firebase answers on worker threads, in real time, while game time runs fast.</summary>
-	protected static bool Until(Func<bool> done)
+	internal static bool Until(Func<bool> done)
 	{
 		for (int i = 0; i < 300 && !done(); i++)
 		{

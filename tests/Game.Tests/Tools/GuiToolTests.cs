@@ -1,8 +1,6 @@
 using System;
-using System.IO;
 using UnityEngine;
 using UnityEngine.Host;
-using ServerStandIn;
 using Welrinor;
 using Xunit;
 
@@ -14,8 +12,6 @@ namespace Tools;
 /// </summary>
 public class GuiToolTests : Meta.MetaTest
 {
-	const string LevelsCsv = "frozenpop/gameconfig/GameLevelsConfig.csv";
-
 	void Add(string tool)
 	{
 		StartGame(10);
@@ -86,7 +82,7 @@ public class GuiToolTests : Meta.MetaTest
 	[Fact]
 	public void TestLevelsCloudConfigLoadsLocalThenCloudLevels()
 	{
-		Serve("version,2\nLevel,Star1,Star2,Star3,AvgWinBalls,DiffCategory,DiffScore,Birds,Balls,Range\n1,999,1580,2925,14,VeryEasy,10,0,24,0");
+		Services.ServicesTests.ServeLevels(2, 999);
 		try
 		{
 			Add("TestLevelsCloudConfig");
@@ -97,10 +93,8 @@ public class GuiToolTests : Meta.MetaTest
 			Run("gui TestCloudnow", "wait 1");
 			Assert.Equal(999, GlobalData.LevelConfigDataMap[1].StarOneScore);
 		}
-		finally { Serve(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", LevelsCsv))); }
+		finally { Services.ServicesTests.ServeAsShipped(Services.ServicesTests.LevelsCsv); }
 	}
-
-	static void Serve(string text) => GameServer.Route(LevelsCsv, _ => ServerResponse.FromText(200, text, "text/csv"));
 
 	[Fact]
 	public void BgMusicTestPlaysTheWinClip()

@@ -106,10 +106,9 @@ public class SmallToolTests : Meta.MetaTest
 		Run("wait 3");
 		Run("add TestTourney");
 		// The link is made once Firebase is up, on its own thread as on a device.
-		string link = "";
-		for (int i = 0; i < 500 && !link.StartsWith("https://"); i++, System.Threading.Thread.Sleep(10), Engine.Step())
-			link = WelrinorSingleton<ValbeNex.ValbeNexDynamicLinks>.Instance.GetDynamicLink();
-		Assert.StartsWith("https://", link);
+		var links = WelrinorSingleton<ValbeNex.ValbeNexDynamicLinks>.Instance;
+		Assert.True(Social.SocialTest.Until(() => links.GetDynamicLink().StartsWith("https://")));
+		string link = links.GetDynamicLink();
 		Assert.Contains("TestTourney.CreateDynamicLink -> " + link, Run("call TestTourney.CreateDynamicLink"));
 	}
 
