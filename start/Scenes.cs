@@ -8,7 +8,7 @@ using UnityEngine.Host;
 using UnityEngine.UI;
 using Welrinor;
 
-public static class Scenes
+public static partial class Scenes
 {
 	public static void Register()
 	{
