@@ -53,20 +53,7 @@ public static partial class Scenes
 			sprites.levelSprites = new[] { new SpriteLoader.LevelButtonThemeSet { buttonPrefab = LevelButtonPrefab() } };
 			sprites.itemSprites.levelUp = new Sprite[3];
 			Place<ViewManager>().gameViewsLoop = new[] { new GameViewLoop { bgSprite = "upper-beach", bgMusic = "Farm12" } };
-			// The spin wheel screen the map loads from Resources: a plane that tweens in, its timer text on a panel of its own.
-			var spin = Resources.Load<GameObject>("SpinWheelUI").AddComponent<SpinWheelUI>();
-			Link(spin, "spinUITween", spin.gameObject.AddComponent<PlaneTweener>());
-			var timer = Engine.CreatePrefab("SpinTimer").transform;
-			timer.SetParent(spin.transform, false);
-			spin.nextFreeSpinText.transform.SetParent(timer, false);
-			// The quest window the map loads from Resources: a row for each of up to three tasks.
-			var quest = Resources.Load<GameObject>("WelrinorQuestUI").AddComponent<WelrinorQuestUI>();
-			quest.taskList = Enumerable.Range(1, 3).Select(i =>
-			{
-				var row = Engine.CreatePrefab("Task" + i);
-				row.transform.SetParent(quest.transform, false);
-				return row.GetComponent<WelrinorQuestTaskUI>();
-			}).ToArray();
+			ShopAndWindows(shop);
 		});
 
 		// 1: the intro comic; its last frame's button goes on to the menu.
@@ -94,6 +81,7 @@ public static partial class Scenes
 				typeof(LanguageUIButton), typeof(ContactUsButton), typeof(CharacterThemeIcon), typeof(ChristmasTime),
 				typeof(ChristmasSpecial), typeof(EnglishOnly), typeof(ImageLocalization));
 			Child<CurrentLanguage>(home, typeof(Text));
+			ChristmasGift(home);
 			Place<QuitGame>();
 		});
 

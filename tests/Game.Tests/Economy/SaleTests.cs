@@ -21,6 +21,7 @@ public class SaleTests : EconomyTest
 		Assert.Contains(sale.sale, new[] { 5f, 7f, 9f, 11f });
 		Assert.InRange((sale.end - DateTime.UtcNow).TotalMinutes, 15, 60);
 		Assert.True(BillingManager.Instance.GetRewardNumber("GemLarge").Gold > BillingManager.Instance.GetOrigRewardNumber("GemLarge").Gold);
+		Assert.Contains($"Text: +{sale.sale}% ", Run("call PopupCanvas.Show DIAMOND_SHOP", "wait 2", "show"));
 	}
 
 	[Fact]

@@ -15,8 +15,7 @@ public class StoreTests : EconomyTest
 	public void BuyingGemsIsCancelledByTheStoreAndAwardsNothing()
 	{
 		StartGame();
-		BuyDialog.Instance.BuyItem("GemSmall");
-		Run("wait 0.5", "click $0.99");
+		Run("call PopupCanvas.Show DIAMOND_SHOP", "wait 1", "click GemSmall");
 		Engine.Run(1);
 
 		Assert.Equal(0, ItemManager.Gems);
@@ -59,9 +58,8 @@ public class StoreTests : EconomyTest
 	public void RestoreButtonIsIosOnlyAndReloadRestoresNothing()
 	{
 		StartGame();
-		var button = Engine.CreateSceneObject<RestoreButtonIos>("RestoreButtonIos");
-		Engine.Step();
-		Assert.True(button == null);
+		Run("call PopupCanvas.Show DIAMOND_SHOP", "wait 1");
+		Assert.Null(UnityEngine.Object.FindObjectOfType<RestoreButtonIos>());
 
 		BillingManager.Instance.Reload();
 		Engine.Run(1);

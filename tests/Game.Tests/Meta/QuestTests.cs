@@ -42,7 +42,7 @@ public class QuestTests : MetaTest
 
 		Run("wait 3", "scene 3", "wait 2");
 		int gems = ItemManager.Gems;
-		string output = Run("click QuestButton", "wait 1", "call WelrinorQuestUI.ClaimReward", "wait 3");
+		string output = Run("click QuestButton", "wait 1", "click rewardButton", "wait 3");
 		Assert.False(output.Contains("[host]"), output);
 		Assert.Equal(gems + 20, ItemManager.Gems);
 		Assert.False(UnityEngine.Object.FindObjectOfType<WelrinorQuestUI>().rewardButton.interactable);

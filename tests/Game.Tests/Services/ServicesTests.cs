@@ -32,7 +32,8 @@ public class ServicesTests : Social.SocialTest
 		ServeVersions("FrozenPop,Android,1.0,1.1");
 		Boot();
 		Run("wait 3", "call HomeCanvas.ShowUpdateUI");
-		Assert.NotNull(Object.FindObjectOfType<UpdateUIContent>());
+		Assert.Contains("OpenURL: market://", Run("click ShowStorePage", "click btnClose", "wait 1"));
+		Assert.Null(Object.FindObjectOfType<UpdateUIContent>());
 		bool onward = false;
 		UpdateUI.Instance.Show(() => onward = true);
 		Assert.True(onward);

@@ -16,7 +16,7 @@ namespace Slips
 			Boot();
 			LevelPlayerPrefs.SetUnlock(15);
 
-			Engine.CreateSceneObject<SpinWheelButton>("SpinWheelButton");
+			Run("scene 3");
 
 			Assert.Equal(1, ItemManager.Spins);
 		}

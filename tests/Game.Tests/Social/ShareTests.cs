@@ -19,17 +19,27 @@ public class ShareTests : SocialTest
 	}
 
 	[Fact]
+	public void LaterClosesTheRatePromptAndTheNextPromptOpensIt()
+	{
+		Boot();
+		Run("wait 3", "call RateDialog.Prompt", "wait 1", "click LaterClicked", "wait 1");
+		Assert.Null(UnityEngine.Object.FindObjectOfType<RateDialogUI>());
+		Run("call RateDialog.Prompt");
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<RateDialogUI>());
+	}
+
+	[Fact]
 	public void RatingPaysGemsOnlyWhenAwayLongerThan10Seconds()
 	{
 		Boot();
-		Run("wait 3", "call RateDialog.Prompt", "call RateDialogUI.RateNow");
+		Run("wait 3", "call RateDialog.Prompt", "click RateNow");
 		int gems = ItemManager.Gems;
 		Engine.Pause(true);
 		Engine.Pause(false);
 		Run("wait 5");
 		Assert.Equal(gems, ItemManager.Gems);
 
-		Run("call RateDialogUI.RateNow");
+		Run("click RateNow");
 		Engine.Pause(true);
 		var rate = UnityEngine.Object.FindObjectOfType<RateDialogUI>();
 		var exit = typeof(RateDialogUI).GetField("exitTime", BindingFlags.Instance | BindingFlags.NonPublic);

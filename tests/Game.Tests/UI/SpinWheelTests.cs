@@ -38,7 +38,7 @@ public class SpinWheelTests : GameTest
 	int BuySpin()
 	{
 		int before = ItemManager.Gems;
-		Run("call SpinWheelUI.BuySpinClicked");
+		Run("click buySpinButton");
 		return before - ItemManager.Gems;
 	}
 
