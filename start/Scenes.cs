@@ -42,12 +42,13 @@ public static partial class Scenes
 			var lb = Child<MogasLBCanvas>(popups, typeof(PlaneTweener));
 			Link(popups, "mogasLeaderboardPlane", lb.GetComponent<PlaneTweener>());
 			Link(popups, "buyLifeUI", Child<BuyLifeUI>(popups, typeof(PlaneTweener)));
+			MapWindows(popups);
 			Child<WelrinorText>(lb.friendPrefab.star, "Level", typeof(Text));
 			Child<Image>(lb.friendPrefab.star, "Message");
 			var shop = Place<ShopUI>();
 			shop.hostSkeletons = new[] { Child<Spine.Unity.SkeletonGraphic>(shop, "Host1"), Child<Spine.Unity.SkeletonGraphic>(shop, "Host2") };
 			var social = Place<SocialRewardsUI>();
-			Child<CollectReward>(social);
+			Child<CollectReward>(social, typeof(TweenMe));
 			foreach (RewardAction a in Enum.GetValues(typeof(RewardAction))) Child<SocialRewardActionButton>(social, a.ToString()).action = a;
 			var sprites = Place<SpriteLoader>();
 			sprites.levelSprites = new[] { new SpriteLoader.LevelButtonThemeSet { buttonPrefab = LevelButtonPrefab() } };
@@ -132,7 +133,7 @@ public static partial class Scenes
 			{
 				var box = Child<GiftBox>(treasure, "GiftBox" + i);
 				Link(box, "freeGiftUI", treasure);
-				Wire(Get<Button>(box, "button"), box.OnCollectReward);
+				Box(box);
 				return box;
 			}));
 			Set(popups, "localGiftUI", gift);
@@ -161,7 +162,8 @@ public static partial class Scenes
 			Link(next, "parentObj", next.transform.parent);
 			Link(map, "whatsNextButton", next);
 			Set(Place<WhatsNextButton>(), "isFloatingButton", false);
-			Place<QuestButton>();
+			Place<QuestButton>(typeof(QuestWiggleAnimator));
+			MapButtons(map, tourney, reward, tourneyButton);
 			// The partner-app offer, the free social rewards and the screenshot share.
 			Place<AppPromoAdButton>();
 			Place<FreeSocialRewardsButton>();

@@ -52,10 +52,7 @@ public class MenuAndTreasureTests : FlowTest
 		Assert.Equal(3, gift.Rewards.Length);
 		from = Log.Length;
 
-		Run("click GiftBox2");
-		// The opened box's reveal clip ends with its animation event.
-		boxes[1].SendMessage("AnimEvent_GiveSelectedReward");
-		Run("wait 5");
+		Run("click GiftBox2", "wait 6");
 		Assert.Equal("Awarding: " + gift.Rewards[1], Regex.Matches(Log.Substring(from), @"Awarding: \[.*\]").Single().Value);
 		Assert.Null(Object.FindObjectOfType<FreeGiftUI>());
 

@@ -29,8 +29,8 @@ public class SmallJobsTests : MetaTest
 	public void GiftSharingIconHidesItself()
 	{
 		StartGame();
-		Run("wait 1");
-		Assert.False(Engine.CreateSceneObject<GiftSharingIcon>("GiftSharingIcon").gameObject.activeSelf);
+		Run("wait 3", "scene 3", "wait 2");
+		Assert.False(Engine.FindComponent(typeof(GiftSharingIcon)).gameObject.activeSelf);
 	}
 
 	[Fact]

@@ -10,7 +10,7 @@ public class ThemeTests : MetaTest
 	public void ThePickedCharacterAndEnemyStayAfterARestart()
 	{
 		StartGame(320);
-		string output = Run("wait 1", "call ThemeUI.Show", "wait 1", "call ThemeUI.Next", "call ThemeUI.Next", "call ThemeUI.SelectClicked",
+		string output = Run("wait 3", "scene 3", "wait 2", "click ThemeButton", "wait 1", "call ThemeUI.Next", "call ThemeUI.Next", "call ThemeUI.SelectClicked",
 			"call ThemeUI.TabClicked DRAGON", "call ThemeUI.Next", "call ThemeUI.SelectClicked", "wait 1");
 		Assert.False(output.Contains("[host]"), output);
 		Assert.Equal(CharacterTheme.PlrCharacter_1, BubbleThemeManager.Instance.charTheme);
