@@ -43,6 +43,7 @@ public static partial class Scenes
 		Link(stars, "ToSpawn", Engine.CreatePrefab("Star"));
 		Link(stars, "Vfx", Engine.CreatePrefab("StarVfx"));
 		var timer = Child<TourneyTimer>(tourney);
+		Link(timer, "TourneyPopup", tourney);
 		Link(timer, "TourneyRewardPopupView", reward);
 		Link(timer, "LoadingPanel", tourney.LoadingPopup);
 		Link(Place<TourneyToggle>(), "PanelWithTourney", tourneyButton.gameObject);
