@@ -39,6 +39,17 @@ public class TourneyUITests : MetaTest
 	}
 
 	[Fact]
+	public void WithTheTourneyOpenTheMapStillOpensAPlayDialogAndTheProfileHasItsAvatar()
+	{
+		var button = OpenMap();
+		Run("call LevelSelectController.ShowPlayDialog 2", "wait 2");
+		Assert.True(LevelSelectController.Instance.preLevelPopup.gameObject.activeInHierarchy);
+		Run("call TourneyPopup.OnPlayerProfileClick", "wait 1");
+		Assert.DoesNotContain("catched error in set profile", Log);
+		Assert.NotNull(button.TourneyPopup.PlayerAvtaarImage.sprite);
+	}
+
+	[Fact]
 	public void OfflineTheButtonShowsTheNoNetworkNotice()
 	{
 		var button = OpenMap();
