@@ -34,7 +34,7 @@ public static partial class Scenes
 	{
 		Roots(typeof(ThemeButton), typeof(StarThemeButton), typeof(AddFbFriendButton), typeof(MyPhotoButton), typeof(TrackAchievements), typeof(GiftSharingIcon));
 		var sale = Place<SaleAdButton>(typeof(Image), typeof(LayoutElement));
-		Link(sale, "backupButton", Child<IAPProductAdButton>(sale).gameObject);
+		Link(sale, "backupButton", Place<IAPProductAdButton>().gameObject);
 		Child<MyPhotoImage>(map.squirrelIcon, typeof(Image));
 		Place<ShowMogasLeaderboard>().showOnlyIfFBConnected = true;
 		// The stars of a won level fly to the tourney button.
