@@ -67,6 +67,7 @@ public static partial class Scenes
 				row.transform.SetParent(quest.transform, false);
 				return row.GetComponent<WelrinorQuestTaskUI>();
 			}).ToArray();
+			ScreensStart();
 		});
 
 		// 1: the intro comic; its last frame's button goes on to the menu.
@@ -87,7 +88,7 @@ public static partial class Scenes
 		{
 			Camera();
 			var home = Place<HomeCanvas>();
-			Wire(Child<Button>(home, "Play"), home.Play);
+			Wire(Child<Button>(home.loginMenu, "Play"), home.Play);
 			Wire(Get<GameObject>(home, "FbLoginButton"), home.FbLogin);
 			Wire(Get<GameObject>(home, "fBInfoButton"), home.ShowFbConnectInfo);
 			Children(home, typeof(FbSettingButton), typeof(GooglePlayGamesButton), typeof(LeaderboardButton), typeof(AchievementsButton),
@@ -95,6 +96,7 @@ public static partial class Scenes
 				typeof(ChristmasSpecial), typeof(EnglishOnly), typeof(ImageLocalization));
 			Child<CurrentLanguage>(home, typeof(Text));
 			Place<QuitGame>();
+			ScreensMenu(home);
 		});
 
 		// 3: the level map; its sections are the additive scenes MapWorld001..025, loaded by name.
@@ -179,6 +181,7 @@ public static partial class Scenes
 			var marker = Place<MogasFriendsMap>().friendPrefab.star;
 			Child<WelrinorText>(marker, "Level", typeof(Text));
 			Child<Image>(marker, "Message");
+			ScreensMap(map, popups);
 			Gifts();
 		});
 		for (int w = 1; w <= 25; w++)
@@ -209,6 +212,7 @@ public static partial class Scenes
 		Wire(Child<Button>(scene.WinMenu, "CloseWinMenu"), scene.CloseWinMenu);
 		Wire(Child<Button>(scene.LoseMenu, "RestartGameUsingLife"), scene.RestartGameUsingLife);
 		Wire(Child<Button>(scene.LoseMenu, "GoToHomeScene"), scene.GoToHomeScene);
+		ScreensGame(scene);
 		var shooter = Place<Shooter>();
 		var game = Place<GameplayController>();
 		Link(game, "_bubbleBoard", Child<BubbleBoard>(shooter, neverland ? new[] { typeof(InfiniteBubbleBoard) } : new Type[0]));
@@ -255,7 +259,7 @@ public static partial class Scenes
 		{
 			var star = Engine.CreatePrefab("Star" + i);
 			star.transform.SetParent(level.StarContainer.transform, false);
-			Engine.CreatePrefab("Fill").transform.SetParent(star.transform, false);
+			Under(star.transform, Engine.CreatePrefab("Fill")).SetActive(false);
 			return star.GetComponent<Image>();
 		}).ToArray());
 		return root;

@@ -59,9 +59,8 @@ public class StoreTests : EconomyTest
 	public void RestoreButtonIsIosOnlyAndReloadRestoresNothing()
 	{
 		StartGame();
-		var button = Engine.CreateSceneObject<RestoreButtonIos>("RestoreButtonIos");
-		Engine.Step();
-		Assert.True(button == null);
+		Run("wait 1", "click settingButton", "wait 1");
+		Assert.True(PopupCanvas.Instance.settingUI.transform.Find("RestoreButtonIos") == null);
 
 		BillingManager.Instance.Reload();
 		Engine.Run(1);

@@ -14,7 +14,8 @@ public class FlowTests : FlowTest
 	public void IntroComicPlaysItsFramesThenItsButtonOpensTheMenu()
 	{
 		StartGame();
-		Run("scene 1", "wait 20");
+		Run("click settingButton", "wait 1", "click watchIntro", "wait 20");
+		Assert.Equal(1, Scene);
 		Assert.False(Active("goToMenuButton"));
 
 		Run("wait 20", "click goToMenuButton", "wait 3");
@@ -35,6 +36,7 @@ public class FlowTests : FlowTest
 	{
 		StartGame();
 		var loading = WelrinorLoading.Instance;
+		Assert.False(Active("raycastBlocker"));
 
 		Run("call WelrinorLoading.ShowLevelLoadingEffect 3");
 		Assert.False(loading.IsSnowFlakeHidden());
@@ -45,6 +47,13 @@ public class FlowTests : FlowTest
 		Assert.NotEmpty(MapWorldManager.Instance.worlds);
 		Assert.True(loading.IsSnowFlakeHidden());
 		Assert.False(Active("raycastBlocker"));
+	}
+
+	[Fact]
+	public void ASecondPlayPressDuringTheTransitionDoesNotLoadTheLevelAgain()
+	{
+		StartGame();
+		Assert.Single(Run("click Play", "click Play", "wait 3").Split('\n'), l => l.Contains("level_start level_name=0001"));
 	}
 
 	static bool PlayDialogShown => Object.FindObjectOfType<LevelSelectController>().preLevelPopup.gameObject.activeInHierarchy;

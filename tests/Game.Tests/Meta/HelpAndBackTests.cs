@@ -13,7 +13,7 @@ public class HelpAndBackTests : MetaTest
 	public void HelpScreensOpen()
 	{
 		StartGame();
-		string output = Run("wait 1", "call HowToPlayHelp.Show", "call HelpScreenUI.Show Boost", "wait 1");
+		string output = Run("wait 1", "call HowToPlayHelp.Show", "click settingButton", "wait 1", "click helpButton", "wait 1");
 		Assert.False(output.Contains("[host]"), output);
 		Assert.True(HowToPlayHelp.Instance.birdHelp.activeInHierarchy);
 		Assert.True(HowToPlayHelp.Instance.myTweener.gameObject.activeSelf);

@@ -15,8 +15,9 @@ public class SettingsTests : MetaTest
 	public void MusicAndSoundSwitchedOffStayOffAfterARestart()
 	{
 		StartGame();
-		string output = Run("wait 1", "call PopupCanvas.Show SETTING", "wait 1",
-			"call SettingToggle.SetMusicEnable false", "call SettingToggle.SetSoundEnable false");
+		Run("wait 3");
+		Assert.Contains(BgMusicManager.Instance.GetComponentsInChildren<AudioSource>(), s => s.isPlaying && s.loop);
+		string output = Run("click settingButton", "wait 1", "click MusicToggle", "click SoundToggle");
 		Assert.False(output.Contains("[host]"), output);
 
 		Restart();
@@ -31,8 +32,8 @@ public class SettingsTests : MetaTest
 	public void RecordingToggleIsHiddenOnAndroidButKeepsTheSetting()
 	{
 		StartGame();
-		Run("wait 1");
-		var toggle = Engine.CreateSceneObject<IosRecordingToggle>("IosRecordingToggle");
+		Run("wait 1", "click settingButton", "wait 1");
+		var toggle = PopupCanvas.Instance.settingUI.transform.Find("IosRecordingToggle").GetComponent<IosRecordingToggle>();
 		Assert.False(toggle.gameObject.activeSelf);
 
 		toggle.SetToggle(true);

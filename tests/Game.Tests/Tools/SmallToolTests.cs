@@ -120,6 +120,7 @@ public class SmallToolTests : Meta.MetaTest
 		var console = (GameObject)typeof(WelrinorTesterTool).GetField("debugConsole", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(WelrinorTesterTool.Instance);
 		Run("call TextStrings.Initialize DE", "call TextStrings.Initialize AR", "call TextStrings.Initialize FR");
 		Assert.False(WelrinorTesterTool.Instance.IsTester);
+		Assert.False(console.activeSelf);
 
 		WelrinorSingleton<ConfigDownloader>.Instance.config.IsTester = true; // the server's config marks this device
 		Run("call TextStrings.Initialize EN", "call TextStrings.Initialize DE", "call TextStrings.Initialize AR", "call TextStrings.Initialize FR");
