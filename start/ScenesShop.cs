@@ -20,7 +20,6 @@ public static partial class Scenes
 			item.productId = id;
 			item.preSaleCount.transform.SetParent(Child<Transform>(item, "PreSale"), false);
 		}
-		Child<RestoreButtonIos>(shop.myTweener);
 		// The plane scales in (its hosts and sale show once it is in); the sale footer tweens in while a sale is on, the sale's
 		// remaining time shows with it.
 		shop.myTweener.showEffect = TweenMe.ShowEffect.Scale0to1;

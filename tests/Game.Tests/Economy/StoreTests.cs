@@ -58,8 +58,8 @@ public class StoreTests : EconomyTest
 	public void RestoreButtonIsIosOnlyAndReloadRestoresNothing()
 	{
 		StartGame();
-		Run("call PopupCanvas.Show DIAMOND_SHOP", "wait 1");
-		Assert.Null(UnityEngine.Object.FindObjectOfType<RestoreButtonIos>());
+		Run("wait 1", "click settingButton", "wait 1");
+		Assert.True(PopupCanvas.Instance.settingUI.transform.Find("RestoreButtonIos") == null);
 
 		BillingManager.Instance.Reload();
 		Engine.Run(1);
