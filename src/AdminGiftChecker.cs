@@ -131,6 +131,10 @@ public class AdminGiftChecker : WelrinorSingleton<AdminGiftChecker> {
             }
         }
 
+        if(pushGift != null && IsValidGift(pushGift)) {
+            MyGiftAvailable = true;
+        }
+
         if(IsFirebaseChurnGiftAvailable()) {
             MyGiftAvailable = true;
         }
@@ -152,6 +156,11 @@ public class AdminGiftChecker : WelrinorSingleton<AdminGiftChecker> {
                     AwardAdminGift(gift);
                     return true;
                 }
+            }
+
+            if(pushGift != null && IsValidGift(pushGift)) {
+                AwardAdminGift(pushGift);
+                return true;
             }
 
             if(IsFirebaseChurnGiftAvailable()) {
@@ -286,5 +295,6 @@ public class AdminGiftChecker : WelrinorSingleton<AdminGiftChecker> {
 
     public void ReceivedPushAdminGift(string giftPushJson) {
         pushGift = WelrinorJsonConvert.DeserializeObject<AdminGift>(giftPushJson);
+        Check();
     }
 }

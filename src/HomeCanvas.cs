@@ -28,6 +28,9 @@ public class HomeCanvas : MonoBehaviour
         SPFacebook.OnUserDataRequestCompleteAction -= CheckFb;
         SPFacebook.OnUserDataRequestCompleteAction += CheckFb;
 
+        DalmelixLinkFriendsManager.ReferalFriendUpdated -= CheckReferalFriendUpdated;
+        DalmelixLinkFriendsManager.ReferalFriendUpdated += CheckReferalFriendUpdated;
+
         Check ();
         WelrinorSingleton<AdvLocationManager>.Instance.ShowAd (AdLocation.MENU_SCREEN, 0f);
         WelrinorSingleton<GoalManager>.Instance.MenuSceneLoaded ();
@@ -57,6 +60,7 @@ public class HomeCanvas : MonoBehaviour
     {
         FacebookManager.OnLogin -= Check;
         SPFacebook.OnUserDataRequestCompleteAction -= CheckFb;
+        DalmelixLinkFriendsManager.ReferalFriendUpdated -= CheckReferalFriendUpdated;
     }
 
     void CheckFb (FB_Result obj)
@@ -71,7 +75,7 @@ public class HomeCanvas : MonoBehaviour
         WelrinorSingleton<FacebookManager>.Instance.Login();
     }
 
-    public void CheckReferalFriendUpdated () {
+    public void CheckReferalFriendUpdated (LinkFriend friend = null) {
         LinkFriend referalFriend = WelrinorSingleton<DalmelixLinkFriendsManager>.Instance.GetReferalFriend();
 
         if (referalFriend != null && (WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked <=1)

@@ -248,7 +248,7 @@ public class NGameplayController : WelrinorSingletonScene<NGameplayController>
 
     public void OnCollectKey(int count, Vector3 position, bool isSilver)
     {
-        WelrinorSingleton<NItemManager>.Instance.AddKeys(1, isSilver);
+        WelrinorSingleton<NItemManager>.Instance.AddKeys(count, isSilver);
 
         if (isSilver)
         {

@@ -17,14 +17,16 @@ public class MenuAndTreasureTests : FlowTest
 	public void MenuGreetsAReferredNewPlayerOnceAndKeepsTheReferralGiftShown()
 	{
 		StartGame();
-		DalmelixLinkFriendsManager.Instance.SaveReferalFriendWithId("referrer-1", "Ann", "3");
 		int from = Log.Length;
 
-		Run("call HomeCanvas.CheckReferalFriendUpdated", "wait 1");
+		DalmelixLinkFriendsManager.Instance.SaveReferalFriendWithId("referrer-1", "Ann", "3");
+		Run("wait 1");
 		Assert.Single(Regex.Matches(Log.Substring(from), "Dialog: " + Regex.Escape(TextStrings.Get(rowIds.ID_INVITE_FRIEND_GIFT_TITLE)) + " : .*Ann"));
 		Assert.False(Active("ReferalGift"));
 
-		Run("click " + TextStrings.Get(rowIds.ID_OK), "wait 1", "call HomeCanvas.CheckReferalFriendUpdated", "wait 1");
+		Run("click " + TextStrings.Get(rowIds.ID_OK), "wait 1");
+		DalmelixLinkFriendsManager.Instance.SaveReferalFriendWithId("referrer-1", "Ann", "3");
+		Run("wait 1");
 		Assert.True(Active("ReferalGift"));
 		Assert.Single(Regex.Matches(Log.Substring(from), "Dialog: "));
 

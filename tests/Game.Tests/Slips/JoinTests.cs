@@ -1,0 +1,44 @@
+using System;
+using System.Reflection;
+using Firebase.Messaging;
+using Welrinor;
+using Xunit;
+using rowIds = Google2u.Localization.rowIds;
+
+namespace Slips
+{
+	/// <summary>A pushed admin gift is offered on the map.</summary>
+	public class PushGiftTests : Social.SocialTest
+	{
+		[Fact]
+		public void PushedGiftIsOfferedOnTheMap()
+		{
+			StartGame();
+			var received = typeof(FirebaseMessaging).GetField(nameof(FirebaseMessaging.MessageReceived), BindingFlags.Static | BindingFlags.NonPublic);
+			Assert.True(Until(() => received.GetValue(null) != null));
+			var gift = new AdminGift { Id = "p1", Title = "Gift", Message = "For you", AwardCoins = 25, ExpiryUtc = DateTime.UtcNow.AddDays(1) };
+			((EventHandler<MessageReceivedEventArgs>)received.GetValue(null))(null, new MessageReceivedEventArgs(new FirebaseMessage { Data = { ["AdminGift"] = gift.ToString() } }));
+			Run("scene 3", "wait 2", "click " + TextStrings.Get(rowIds.ID_OK), "wait 3");
+			Assert.Equal(25, ItemManager.Gems);
+		}
+	}
+
+	/// <summary>Neverland's Double Keys save the keys the results show.</summary>
+	public class DoubleKeysTests : Flow.FlowTest
+	{
+		[Fact]
+		public void DoubleKeysSaveTheKeysTheResultsShow()
+		{
+			StartGame(30);
+			Run("call NeverlandManager.StartNeverland false", "wait 5", "call BoostDialogUI.BoostButtonPressed DoubleCollectiable", "wait 2");
+			var game = GameplayController.Instance;
+			game._bubbleBoard.Load("1 1 1 1 0 0 0 0 0 0");
+			game.ConvertToBoostBubble(1);
+			var p = game._bubbleBoard.CellToWorld(0, 4);
+			Run($"call GameplayController.ShootAt {p.x} {p.y}", "wait 3");
+			var hud = NGameplayController.Instance;
+			Assert.Equal(2, hud.SilverKey + hud.GoldKey);
+			Assert.Equal(2, NItemManager.SilverKey + NItemManager.GoldKey);
+		}
+	}
+}
