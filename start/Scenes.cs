@@ -19,9 +19,11 @@ public static partial class Scenes
 			Place<BgMusicManager>().winClips = new[] { Resources.Load<AudioClip>("WinClip") };
 			Roots(typeof(BaseManager), typeof(WelrinorDialog), typeof(WelrinorToast),
 				typeof(SpineLoader), typeof(BoostDialogUI), typeof(CharactersUI), typeof(FBConnectUI), typeof(GameUpdateUIV2),
-				typeof(GlobalCoinsUI), typeof(HelpScreenUI), typeof(HowToPlayHelp), typeof(LanguagePopup), typeof(PhotoUI),
-				typeof(RateDialog), typeof(UnlockUI), typeof(UpdateUI), typeof(WelrinorTesterTool),
+				typeof(GlobalCoinsUI), typeof(HelpScreenUI), typeof(LanguagePopup), typeof(PhotoUI),
+				typeof(RateDialog), typeof(UpdateUI), typeof(WelrinorTesterTool),
 				typeof(BubbleHolder), typeof(GameSceneLoader), typeof(TutorialOverlay));
+			Place<HowToPlayHelp>().howToPlay.rowId = "ID_HOW_TO_PLAY";
+			Place<UnlockUI>().titleText.rowId = "ID_UNLOCKED";
 			// The theme screen's character stands on a panel that tweens in.
 			var theme = Place<ThemeUI>();
 			Link(theme, "skeletonGraphicsAnim", Child<Spine.Unity.SkeletonGraphic>(Child<TweenMe>(theme, "Character")));
@@ -140,6 +142,8 @@ public static partial class Scenes
 			Set(popups, "totalStarButton", Place<TotalStarButton>());
 			// The tournament views refer to one another.
 			var tourney = Place<TourneyPopup>();
+			tourney.NormalTourneyName.rowId = "ID_TOURNEY";
+			tourney.PremiumTourneyName.rowId = "ID_TOURYEY_VIP";
 			var reward = Place<TourneyRewardPopupView>();
 			var tourneyButton = Place<TourneyButton>();
 			var welcome = Place<TourneyWelcomPopupView>();
