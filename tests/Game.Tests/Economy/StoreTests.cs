@@ -24,6 +24,7 @@ public class StoreTests : EconomyTest
 		Assert.Equal(0, BillingManager.Instance.Awarded.Count());
 		Assert.False(BillingManager.Instance.IsProcessing);
 		Assert.Contains(TextStrings.Get(rowIds.ID_NO_CHARGE), Run("show"));
+		Assert.Contains("Dialog: Purchase failed : ", Log);
 	}
 
 	[Fact]

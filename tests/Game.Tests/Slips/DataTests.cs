@@ -1,10 +1,11 @@
 using System.Linq;
 using Flow;
 using Xunit;
+using rowIds = Google2u.Localization.rowIds;
 
 namespace Slips
 {
-	/// <summary>Level data past the first twenty: the levels through Crown Rush's (310 on) ship and are won.</summary>
+	/// <summary>The game's data: texts and names, and level data past the first twenty (Crown Rush's 310 on ship and are won).</summary>
 	public class DataTests : FlowTest
 	{
 		[Theory]
@@ -30,6 +31,24 @@ namespace Slips
 
 			Assert.True(GameSceneController.Instance.WinMenu.activeSelf);
 			Assert.True(LevelPlayerPrefs.GetScore(level) > 0);
+		}
+
+		[Fact]
+		public void NoTextShowsItsLanguageCodeInTheMenuALevelOrTheMap()
+		{
+			PlayLevel();
+			string shown = Run("show", "scene 3", "wait 8", "show");
+
+			Assert.DoesNotContain("TextString Id is invalid", Log);
+			Assert.DoesNotContain(": EN |", shown);
+			Assert.Contains("howToPlay: " + TextStrings.Get(rowIds.ID_HOW_TO_PLAY) + " |", shown);
+			Assert.Contains("titleText: " + TextStrings.Get(rowIds.ID_UNLOCKED) + " |", shown);
+		}
+
+		[Fact]
+		public void SuggestedNamesFitTheNameCheck()
+		{
+			for (int i = 0; i < 100; i++) Assert.InRange(RandomNameUtil.GetRandomName().Length, 3, 8);
 		}
 	}
 }
