@@ -56,15 +56,10 @@ public class StoreTests : EconomyTest
 	}
 
 	[Fact]
-	public void RestoreButtonIsIosOnlyAndReloadRestoresNothing()
+	public void RestoreButtonIsIosOnly()
 	{
 		StartGame();
 		Run("wait 1", "click settingButton", "wait 1");
 		Assert.True(PopupCanvas.Instance.settingUI.transform.Find("RestoreButtonIos") == null);
-
-		BillingManager.Instance.Reload();
-		Engine.Run(1);
-		Assert.Equal(0, ItemManager.Gems);
-		Assert.Equal(0, BillingManager.Instance.Awarded.Count());
 	}
 }

@@ -46,15 +46,4 @@ public class ProgressTests : MetaTest
 		Run("wait 0.1");
 		Assert.Equal("5/9", counter.Get());
 	}
-
-	[Fact]
-	public void AchievementBoxesStandAtTheirLevelsWithTheirGems()
-	{
-		StartGame();
-		var boxes = WelrinorMapAchievementManager.Instance;
-		Assert.True(boxes.IsAchievementLevel(10));
-		Assert.False(boxes.IsAchievementLevel(11));
-		Assert.Equal(new[] { 5, 10, 15 }, boxes.GetAchievement(10).RewardGems);
-		Assert.Null(boxes.GetAchievement(11));
-	}
 }

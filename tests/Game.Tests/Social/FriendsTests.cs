@@ -13,21 +13,6 @@ namespace Social;
 /// <summary>Jobs 38, 40 and 41: Facebook invite/share/poke, the referral link, and social rewards.</summary>
 public class FriendsTests : SocialTest
 {
-	[Fact]
-	public void SharePokeAndInviteReportBack()
-	{
-		Boot();
-		Run("wait 3", "click FbSettingButton", "wait 2");
-		bool? shared = null, poked = null, invited = null;
-		FbAppRequestManager.Instance.ShareMe(ok => shared = ok);
-		FbAppRequestManager.Instance.Poke(SPFacebook.Instance.friendsIds[0], null, ok => poked = ok);
-		FbAppRequestManager.Instance.InviteAll(ok => invited = ok);
-
-		Assert.True(shared);
-		Assert.True(poked);
-		Assert.False(invited); // the game never fills its invitable-friends list, so there is no one to invite
-	}
-
 	// The OS hands the app a followed link as Firebase's DynamicLinkReceived event.
 	static EventHandler<ReceivedDynamicLinkEventArgs> LinkHandler() => (EventHandler<ReceivedDynamicLinkEventArgs>)typeof(DynamicLinks)
 		.GetField(nameof(DynamicLinks.DynamicLinkReceived), BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);

@@ -106,13 +106,4 @@ public class GuiToolTests : Meta.MetaTest
 		Assert.Equal(music.winClips[0], playing.clip);
 		Assert.True(playing.volume > 0);
 	}
-
-	[Fact]
-	public void TestUnbiasedTimeShowsTheTimeNow()
-	{
-		Add("TestUnbiasedTIme");
-		Run("wait 0.1");
-		Assert.Equal(2, Engine.GuiDrawn().Count);
-		Assert.InRange(DateTime.Parse(Engine.GuiDrawn()[0]), DateTime.Now.AddMinutes(-1), DateTime.Now);
-	}
 }

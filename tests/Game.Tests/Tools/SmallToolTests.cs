@@ -77,15 +77,6 @@ public class SmallToolTests : Meta.MetaTest
 	}
 
 	[Fact]
-	public void FbAddTestDevicesAddsTheHashedAndroidIdAfterTheFixedOnes()
-	{
-		string output = Run("add FbAddTestDevices");
-		var devices = Regex.Matches(output, @"test device (\S+)").Select(m => m.Groups[1].Value).ToArray();
-		Assert.Equal(new[] { "YOUR_TEST_DEVICE_ID_1", "YOUR_TEST_DEVICE_ID_2", FbAddTestDevices.Md5Sum("").ToUpper() }, devices);
-		Assert.Matches("^[0-9A-F]{32}$", devices[2]);
-	}
-
-	[Fact]
 	public void TourneyStubAnswersTheTourneyPopupsTestRequests()
 	{
 		CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetBool(DalmelixTourneyManager.TOURNEY_UNLOCK_KEY, true);

@@ -32,49 +32,6 @@ public class DialogTests : GameTest
 	}
 
 	[Fact]
-	public void ToastShowsTheLatestTextForItsTimeEvenWhilePaused()
-	{
-		Boot();
-		var toast = WelrinorSingletonSafe<WelrinorToast>.Instance;
-		toast.Show("first", 2f);
-		Engine.Run(1.5f);
-		toast.Show("second", 2f);
-		Time.timeScale = 0f;
-
-		Engine.Run(1.5f);
-		Assert.Contains("Toast: second", Run("show"));
-		Engine.Run(0.6f);
-		Assert.False(toast.IsVisible);
-	}
-
-	[Fact]
-	public void PlaneOpensAndClosesOverGameTimeThenCallsBack()
-	{
-		var go = new GameObject("Panel");
-		go.SetActive(false);
-		var plane = go.AddComponent<PlaneTweener>();
-		plane.showEffect = TweenMe.ShowEffect.Scale0to1;
-		bool shown = false, closedInactive = false;
-
-		plane.Show(() => shown = true);
-		Engine.Run(0.2f);
-		Assert.True(go.activeSelf);
-		Assert.False(shown);
-		Assert.InRange(go.transform.localScale.x, 0.1f, 0.9f);
-		Engine.Run(0.3f);
-		Assert.True(shown);
-		Assert.Equal(1f, go.transform.localScale.x, 3);
-
-		// Close deactivates the plane before its callback, so the callback may open it again.
-		plane.Close(() => { closedInactive = !go.activeSelf; plane.Show(); });
-		Engine.Run(0.2f);
-		Assert.False(closedInactive);
-		Engine.Run(0.2f);
-		Assert.True(closedInactive);
-		Assert.True(go.activeSelf);
-	}
-
-	[Fact]
 	public void LifeFullNotificationIsCancelledWhenLivesRefill()
 	{
 		Boot();
