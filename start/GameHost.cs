@@ -1,5 +1,6 @@
-// The start's commands: wait, scene, click, call, add, gui, type, key, touch, release, show, prefs, quit.
+// The start's commands: wait, scene, click, call, add, gui, type, key, touch, release, pause, resume, lowmemory, link, push, tap, show, prefs, quit.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -8,14 +9,17 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Host;
 using UnityEngine.UI;
+using SA.Common.Pattern;
 
 public static class GameHost
 {
 	public static bool Quitting => Engine.QuitRequested;
+	static bool paused;
 
 	// Registers the scenes and loads build index 0, then runs its first frame.
 	public static void Boot()
 	{
+		paused = false;
 		Scenes.Register();
 		Engine.LoadScene(0);
 		Engine.Step();
@@ -29,9 +33,9 @@ public static class GameHost
 		{
 			switch (parts[0])
 			{
-				case "wait": Engine.Run(Float(parts[1])); break;
+				case "wait": if (paused) Engine.Away(Float(parts[1])); else Engine.Run(Float(parts[1])); break;
 				case "scene": UnityEngine.SceneManagement.SceneManager.LoadScene(int.Parse(parts[1])); Engine.Step(); break;
-				case "click": Click(parts[1], output); break;
+				case "click": Click(parts[1], parts.Length > 2 ? int.Parse(parts[2]) : 1, output); break;
 				case "call": Call(parts[1], parts.Skip(2).ToArray(), output); break;
 				case "add": Add(parts[1], parts.Length > 2 ? parts[2] : null, output); break;
 				case "gui": string label = string.Join(" ", parts.Skip(1)); if (!Engine.PressGuiButton(label)) output.WriteLine("[host] no GUI button " + label); break;
@@ -39,6 +43,12 @@ public static class GameHost
 				case "key": Key(Enum.Parse<KeyCode>(parts[1], true)); break;
 				case "touch": InputState.SetTouch(new Vector2(Float(parts[1]), Float(parts[2])), true); Engine.Step(); break;
 				case "release": InputState.SetTouch(new Vector2(Float(parts[1]), Float(parts[2])), false); Engine.Step(); InputState.Clear(); break;
+				case "pause": if (!paused) { paused = true; Engine.Pause(true); } break;
+				case "resume": Resume(); break;
+				case "lowmemory": Engine.LowMemory(); Engine.Step(); break;
+				case "link": Firebase.DynamicLinks.DynamicLinks.Follow(parts[1]); Engine.Step(); break;
+				case "push": Firebase.Messaging.FirebaseMessaging.Deliver(new Dictionary<string, string> { [parts[1]] = string.Join(" ", parts.Skip(2)) }); Engine.Step(); break;
+				case "tap": Tap(int.Parse(parts[1]), output); break;
 				case "show": Show(output); break;
 				case "prefs": foreach (var kv in Engine.PlayerPrefsEntries()) output.WriteLine(kv.Key + " = " + kv.Value); break;
 				case "quit": Engine.Quit(); break;
@@ -62,11 +72,30 @@ public static class GameHost
 
 	static float Float(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
-	// A click as the EventSystem would send it: the Button's onClick, else the pointer handlers, else OnMouseDown.
-	static void Click(string name, TextWriter output)
+	// The app back from the background: OnApplicationPause(false), then a frame.
+	static void Resume()
 	{
-		var go = Engine.FindActive(name);
-		if (go == null) { output.WriteLine("[host] no active object " + name); return; }
+		if (!paused) return;
+		paused = false;
+		Engine.Pause(false);
+		Engine.Step();
+	}
+
+	// The player taps the scheduled notification ID: the app comes back from the background opened by it.
+	static void Tap(int id, TextWriter output)
+	{
+		if (!Singleton<AndroidNotificationManager>.Instance.LoadPendingNotifications(true).Exists(n => n.id == id)) { output.WriteLine("[host] no notification " + id); return; }
+		if (!paused) { paused = true; Engine.Pause(true); }
+		AndroidNotificationManager.LaunchNotificationId = id;
+		try { Resume(); }
+		finally { AndroidNotificationManager.LaunchNotificationId = -1; }
+	}
+
+	// A click as the EventSystem would send it on the nth active object of that name: the Button's onClick, else the pointer handlers, else OnMouseDown.
+	static void Click(string name, int nth, TextWriter output)
+	{
+		var go = Engine.ActiveObjects().Where(g => g.name == name).Skip(nth - 1).FirstOrDefault();
+		if (go == null) { output.WriteLine("[host] no active object " + name + (nth > 1 ? " " + nth : "")); return; }
 		var handlers = go.GetComponents<Component>().OfType<IPointerClickHandler>().ToArray();
 		if (handlers.Length > 0)
 		{

@@ -1,4 +1,4 @@
-// Stand-in for the AWS Mobile SDK for Unity (Amazon.*): configuration is plain data; Cognito gives a local identity id kept in PlayerPrefs; Lambda calls go to the in-process game server (ServerStandIn.GameServer.InvokeLambda) and answer through the callback at once.
+// Stand-in for the AWS Mobile SDK for Unity (Amazon.*): configuration is plain data; Cognito gives a local identity id kept in PlayerPrefs, and for a provider login the identity the pool (the server stand-in) linked to that login; Lambda calls go to the in-process game server (ServerStandIn.GameServer.InvokeLambda) and answer through the callback at once.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -87,12 +87,12 @@ namespace Amazon.CognitoIdentity
 		public void GetIdentityIdAsync(AmazonCognitoIdentityCallback<string> callback)
 		{
 			string id = PlayerPrefs.GetString(prefsKey, string.Empty);
-			if (string.IsNullOrEmpty(id))
-			{
-				id = region.SystemName + ":" + Guid.NewGuid();
-				PlayerPrefs.SetString(prefsKey, id);
-				PlayerPrefs.Save();
-			}
+			if (string.IsNullOrEmpty(id)) id = region.SystemName + ":" + Guid.NewGuid();
+			// The pool checks each login with its provider (a Facebook token names its user) and answers the identity linked to it.
+			foreach (var login in logins)
+				id = ServerStandIn.GameServer.CognitoIdentity(login.Key + "|" + (Facebook.Unity.FB.TokenOwner(login.Value) ?? login.Value), id);
+			PlayerPrefs.SetString(prefsKey, id);
+			PlayerPrefs.Save();
 			callback(new AmazonCognitoIdentityResult<string> { Response = id });
 		}
 	}

@@ -1,6 +1,8 @@
-// Stand-in for the Facebook SDK for Unity (Facebook.Unity): starts logged out (SPFacebook.Login signs in the local test profile); share, feed and app-request dialogs report success at once; graph calls answer from the local profile.
+// Stand-in for the Facebook SDK for Unity (Facebook.Unity): starts logged out (SPFacebook.Login signs in the local test profile; the login lasts
+// across launches, its token kept in facebook-token in the data folder, until a logout); share, feed and app-request dialogs report success at once; graph calls answer from the local profile.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 
 namespace Facebook.Unity
@@ -32,7 +34,24 @@ namespace Facebook.Unity
 
 	public class AccessToken
 	{
-		public static AccessToken CurrentAccessToken { get; internal set; }
+		static AccessToken current;
+		static string loadedFrom;
+
+		// The token kept on this install, read again when the data folder changes (a new install, a new test).
+		public static AccessToken CurrentAccessToken
+		{
+			get
+			{
+				string file = FB.TokenFile;
+				if (file != loadedFrom) { loadedFrom = file; current = File.Exists(file) ? FB.LocalToken(File.ReadAllText(file)) : null; }
+				return current;
+			}
+			internal set
+			{
+				current = value;
+				if (value == null) File.Delete(FB.TokenFile); else File.WriteAllText(FB.TokenFile, value.TokenString);
+			}
+		}
 		public string UserId { get; private set; }
 		public string TokenString { get; private set; }
 		public IEnumerable<string> Permissions { get; private set; }
@@ -48,15 +67,17 @@ namespace Facebook.Unity
 
 		internal static string LocalId(string profileId) => "fb-" + profileId;
 
-		internal static void SignInLocal()
-		{
-			AccessToken.CurrentAccessToken = new AccessToken(LocalId(ServiceTestProfile.PlayerId), "local-token-" + Guid.NewGuid().ToString("N"),
-				new[] { "public_profile", "email", "user_friends", "publish_actions" });
-			UnityEngine.Host.Engine.Resetting -= SignOutLocal;
-			UnityEngine.Host.Engine.Resetting += SignOutLocal;
-		}
+		internal static string TokenFile => Path.Combine(UnityEngine.Application.persistentDataPath, "facebook-token");
+
+		internal static AccessToken LocalToken(string token) =>
+			new AccessToken(LocalId(ServiceTestProfile.PlayerId), token, new[] { "public_profile", "email", "user_friends", "publish_actions" });
+
+		internal static void SignInLocal() { AccessToken.CurrentAccessToken = LocalToken("local-token-" + Guid.NewGuid().ToString("N")); }
 
 		internal static void SignOutLocal() { AccessToken.CurrentAccessToken = null; }
+
+		// Whose token this is (as Facebook answers a service checking it), or null for one it did not issue.
+		internal static string TokenOwner(string token) => IsLoggedIn && AccessToken.CurrentAccessToken.TokenString == token ? AccessToken.CurrentAccessToken.UserId : null;
 
 		public static void ShareLink(Uri contentURL = null, string contentTitle = "", string contentDescription = "", Uri photoURL = null, FacebookDelegate<IShareResult> callback = null)
 		{

@@ -1,4 +1,4 @@
-// Stand-in for Firebase Dynamic Links (Firebase.DynamicLinks): a short link is made locally from the components (domain plus a hash of the long link); no link is ever received.
+// Stand-in for Firebase Dynamic Links (Firebase.DynamicLinks): a short link is made locally from the components (domain plus a hash of the long link); a link the player follows comes from the host (Follow).
 using System;
 using System.Security.Cryptography;
 using System.Text;
@@ -54,6 +54,10 @@ namespace Firebase.DynamicLinks
 	public static class DynamicLinks
 	{
 		public static event EventHandler<ReceivedDynamicLinkEventArgs> DynamicLinkReceived;
+
+		// The host's side: the OS hands the running app a link the player followed.
+		public static void Follow(string url) =>
+			DynamicLinkReceived?.Invoke(null, new ReceivedDynamicLinkEventArgs { ReceivedDynamicLink = new ReceivedDynamicLink { Url = new Uri(url) } });
 
 		public static Task<ShortDynamicLink> GetShortLinkAsync(DynamicLinkComponents components, DynamicLinkOptions options)
 		{

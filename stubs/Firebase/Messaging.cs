@@ -1,4 +1,5 @@
-// Stand-in for Firebase Cloud Messaging (Firebase.Messaging): the events exist; no message or token arrives here.
+// Stand-in for Firebase Cloud Messaging (Firebase.Messaging): a handler gets this install's registration token when it subscribes; a push message
+// comes from the host (Deliver).
 using System;
 using System.Collections.Generic;
 
@@ -32,6 +33,19 @@ namespace Firebase.Messaging
 	public static class FirebaseMessaging
 	{
 		public static event EventHandler<MessageReceivedEventArgs> MessageReceived;
-		public static event EventHandler<TokenReceivedEventArgs> TokenReceived;
+
+		static EventHandler<TokenReceivedEventArgs> tokenReceived;
+		public static event EventHandler<TokenReceivedEventArgs> TokenReceived
+		{
+			add { tokenReceived += value; value(null, new TokenReceivedEventArgs(Token)); }
+			remove { tokenReceived -= value; }
+		}
+
+		// One token an install (a data folder).
+		static string Token => "local-fcm-" + Convert.ToHexString(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(UnityEngine.Application.persistentDataPath))).Substring(0, 24).ToLowerInvariant();
+
+		// The host's side: a push message with this data reaches the running app.
+		public static void Deliver(IDictionary<string, string> data) =>
+			MessageReceived?.Invoke(null, new MessageReceivedEventArgs(new FirebaseMessage { Data = data }));
 	}
 }

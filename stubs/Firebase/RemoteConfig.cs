@@ -1,8 +1,14 @@
-// Stand-in for Firebase Remote Config (Firebase.RemoteConfig, static API): keeps the defaults the game sets and answers them; a fetch completes at once with no remote values.
+// Stand-in for Firebase Remote Config (Firebase.RemoteConfig, static API): keeps the defaults the game sets; a fetch completes at once with the values
+// set on the console, a JSON object of key and value in remoteconfig.json in the data folder beside the server stand-in's store; activated values
+// last across launches (remoteconfig-active.json) and answer before the defaults.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace Firebase.RemoteConfig
 {
@@ -47,15 +53,42 @@ namespace Firebase.RemoteConfig
 			foreach (var kv in values) defaults[kv.Key] = kv.Value;
 		}
 
-		public static ConfigValue GetValue(string key) => new ConfigValue(defaults.TryGetValue(key, out var v) ? v : null);
+		static Dictionary<string, string> fetched, active;
+		static string activeFile;
+
+		public static ConfigValue GetValue(string key) => new ConfigValue(Active.TryGetValue(key, out var s) ? s : defaults.TryGetValue(key, out var v) ? v : null);
 
 		public static Task FetchAsync(TimeSpan cacheExpiration)
 		{
+			_ = Active;
+			fetched = Read(Path.Combine(UnityEngine.Application.persistentDataPath, "remoteconfig.json"));
 			Info.LastFetchStatus = LastFetchStatus.Success;
 			Info.FetchTime = DateTime.UtcNow;
 			return Task.CompletedTask;
 		}
 
-		public static bool ActivateFetched() => false;
+		public static bool ActivateFetched()
+		{
+			_ = Active;
+			if (fetched == null) return false;
+			active = fetched;
+			fetched = null;
+			File.WriteAllText(activeFile, JsonConvert.SerializeObject(active));
+			return true;
+		}
+
+		// The values activated on this install, read again when the data folder changes (a new install, a new test).
+		static Dictionary<string, string> Active
+		{
+			get
+			{
+				string file = Path.Combine(UnityEngine.Application.persistentDataPath, "remoteconfig-active.json");
+				if (file != activeFile) { activeFile = file; active = Read(file); fetched = null; }
+				return active;
+			}
+		}
+
+		static Dictionary<string, string> Read(string file) => !File.Exists(file) ? new Dictionary<string, string>()
+			: JObject.Parse(File.ReadAllText(file)).Properties().ToDictionary(p => p.Name, p => p.Value.ToString());
 	}
 }

@@ -17,6 +17,9 @@ namespace ServerStandIn
 		public Dictionary<string, JObject> UserData = new Dictionary<string, JObject>();            // "game|userId" -> user data
 		public HashSet<string> IssuedReceipts = new HashSet<string>();                              // transaction ids the store issued
 		public Dictionary<string, JObject> Purchases = new Dictionary<string, JObject>();           // transaction id -> verified purchase
+		public Dictionary<string, string> Identities = new Dictionary<string, string>();            // "provider|user" -> Cognito identity id
+		public List<string> Testers = new List<string>();                                           // advertiser ids the operator marks as testers
+		public JObject GameConfig = new JObject();                                                  // the operator's additions to the served game config (e.g. toAward)
 	}
 
 	public static partial class GameServer

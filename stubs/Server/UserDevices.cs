@@ -1,4 +1,5 @@
-// Stand-in for the backend's "userdevice" call: registers or updates a device (by game and advertiser id) and answers with its record, the game's server config (from its config folder) and the purchase summary.
+// Stand-in for the backend's "userdevice" call: registers or updates a device (by game and advertiser id) and answers with its record, the game's server config
+// (from its config folder, with the operator's additions in the store's GameConfig, and IsTester for an advertiser id the store's Testers list) and the purchase summary.
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -28,8 +29,12 @@ namespace ServerStandIn
 			if ((bool?)r["OpGetGameConfig"] == true)
 			{
 				string file = Path.Combine(UnityEngine.Resources.Root, (game ?? "").ToLowerInvariant(), "gameconfig", (string)r["ConfigColName"] + ".json");
-				if (File.Exists(file))
-					res["GameConfig"] = JObject.Parse(File.ReadAllText(file));
+				var config = File.Exists(file) ? JObject.Parse(File.ReadAllText(file)) : new JObject();
+				config.Merge(Store.GameConfig);
+				if (Store.Testers.Contains(adv))
+					config["IsTester"] = true;
+				if (config.HasValues)
+					res["GameConfig"] = config;
 			}
 			return res;
 		}

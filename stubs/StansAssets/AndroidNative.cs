@@ -112,10 +112,22 @@ public class LocalNotificationTemplate
 	public DateTime fireDate;
 }
 
+public class AndroidNotificationBuilder
+{
+	public int Id { get; private set; }
+	public string Title { get; private set; }
+	public string Message { get; private set; }
+	public int Time { get; private set; }
+	public AndroidNotificationBuilder(int id, string title, string message, int time) { Id = id; Title = title; Message = message; Time = time; }
+}
+
+// The device's notifications: what the app scheduled, kept for this run; LaunchNotificationId is the one whose tap opened the app (the host's tap).
 public class AndroidNotificationManager : Singleton<AndroidNotificationManager>
 {
 	readonly List<LocalNotificationTemplate> scheduled = new List<LocalNotificationTemplate>();
 	int lastId;
+
+	public static int LaunchNotificationId = -1;
 
 	public int ScheduleLocalNotification(string title, string message, int seconds)
 	{
@@ -123,6 +135,14 @@ public class AndroidNotificationManager : Singleton<AndroidNotificationManager>
 		scheduled.Add(n);
 		Debug.Log("AndroidNotificationManager: notification " + n.id + " in " + seconds + " s: " + title + " / " + message);
 		return n.id;
+	}
+
+	// A notification under the app's own id: scheduling an id again replaces it.
+	public int ScheduleLocalNotification(AndroidNotificationBuilder b)
+	{
+		CancelLocalNotification(b.Id);
+		scheduled.Add(new LocalNotificationTemplate { id = b.Id, title = b.Title, message = b.Message, fireDate = DateTime.Now.AddSeconds(b.Time) });
+		return b.Id;
 	}
 
 	public void CancelLocalNotification(int id) { scheduled.RemoveAll(n => n.id == id); }

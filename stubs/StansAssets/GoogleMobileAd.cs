@@ -1,4 +1,5 @@
-// Stand-in for Stan's Assets GoogleMobileAd (static ads API): a load is ready at once, an interstitial opens and closes at once, a rewarded video opens, rewards and closes at once.
+// Stand-in for Stan's Assets GoogleMobileAd (static ads API): an interstitial load is ready at once, a rewarded video is reported loaded on the next
+// frame (as the SDK calls back later); an interstitial opens and closes at once, a rewarded video opens, rewards and closes at once.
 using System;
 
 public static class GoogleMobileAd
@@ -45,13 +46,15 @@ public static class GoogleMobileAd
 
 	public static void LoadRewardedVideo()
 	{
-		IsRewardedVideoReady = true;
-		OnRewardedVideoLoaded();
+		UnityEngine.Host.Engine.NextFrame(() =>
+		{
+			IsRewardedVideoReady = true;
+			OnRewardedVideoLoaded();
+		});
 	}
 
 	public static void ShowRewardedVideo()
 	{
-		if (!IsRewardedVideoReady) LoadRewardedVideo();
 		IsRewardedVideoReady = false;
 		UnityEngine.Debug.Log("GoogleMobileAd: rewarded video watched to the end");
 		OnRewardedVideoAdOpened();

@@ -1,4 +1,4 @@
-// Stand-in for Stan's Assets Ultimate Mobile (UM_*): game services start signed out and Connect() signs in the local test profile; billing connects and answers unpaid (every purchase ends cancelled) with prices from a local product list; local notifications go to AndroidNotificationManager.
+// Stand-in for Stan's Assets Ultimate Mobile (UM_*): game services start signed out and Connect() signs in the local test profile; billing connects and answers unpaid (every purchase ends cancelled; a restore finishes with nothing restored) with prices from a local product list; local notifications go to AndroidNotificationManager.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -146,6 +146,7 @@ public class UM_InAppClient
 {
 	public event Action<UM_BillingConnectionResult> OnServiceConnected = delegate { };
 	public event Action<UM_PurchaseResult> OnPurchaseFinished = delegate { };
+	public event Action<UM_BaseResult> OnRestoreFinished = delegate { };
 
 	public bool IsConnected { get; private set; }
 
@@ -163,7 +164,11 @@ public class UM_InAppClient
 		OnPurchaseFinished(new UM_PurchaseResult { isSuccess = false, product = product });
 	}
 
-	public void RestorePurchases() { Debug.Log("UM_InAppPurchaseManager: nothing to restore"); }
+	public void RestorePurchases()
+	{
+		Debug.Log("UM_InAppPurchaseManager: nothing to restore");
+		OnRestoreFinished(new UM_Result(true));
+	}
 }
 
 public static class UM_InAppPurchaseManager

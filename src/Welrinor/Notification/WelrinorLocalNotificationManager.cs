@@ -1,9 +1,10 @@
 /*
  * Keeps the local notifications the game schedules on Android, by id: scheduling an id again
- * replaces it, and Cancel removes it. This build has no system tray, so nothing is posted and the
- * app is never launched from a notification.
+ * replaces it, and Cancel removes it. Each is handed to the device's notifications under its id,
+ * and the id of the notification whose tap opened the app is read back from there.
  */
 using System.Collections.Generic;
+using SA.Common.Pattern;
 
 namespace Welrinor.Notification
 {
@@ -32,6 +33,7 @@ namespace Welrinor.Notification
 		public int ScheduleLocalNotification(WelrinorAndroidNotificationBuilder builder)
 		{
 			scheduled[builder.Id] = builder;
+			Singleton<AndroidNotificationManager>.Instance.ScheduleLocalNotification(new AndroidNotificationBuilder(builder.Id, builder.Title, builder.Message, (int)builder.TimeInSeconds));
 			WelrinorLog.Info("Notification " + builder.Id + " in " + builder.TimeInSeconds + " s: " + builder.Title + " , " + builder.Message);
 			return builder.Id;
 		}
@@ -41,7 +43,7 @@ namespace Welrinor.Notification
 		/// </summary>
 		public int GetAppLaunchNotificationId()
 		{
-			return -1;
+			return AndroidNotificationManager.LaunchNotificationId;
 		}
 
 		/// <summary>
@@ -50,11 +52,13 @@ namespace Welrinor.Notification
 		public void Cancel(int id)
 		{
 			scheduled.Remove(id);
+			Singleton<AndroidNotificationManager>.Instance.CancelLocalNotification(id);
 		}
 
 		public void CancelAll()
 		{
 			scheduled.Clear();
+			Singleton<AndroidNotificationManager>.Instance.CancelAllLocalNotifications();
 		}
 	}
 }

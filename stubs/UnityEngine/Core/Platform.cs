@@ -1,4 +1,5 @@
-// Stand-in for Unity's Time, Debug, Application, Screen and SystemInfo on a simulated Android device (game time runs in 1/60 s frames).
+// Stand-in for Unity's Time, Debug, Application, Screen and SystemInfo on a simulated device (game time runs in 1/60 s frames): Android, or an
+// iPhone when the environment variable GAME_PLATFORM says iPhone; the screen is 1080x1920 unless GAME_SCREEN names another (e.g. 1536x2048).
 using System;
 using System.IO;
 using System.Security.Cryptography;
@@ -82,7 +83,7 @@ namespace UnityEngine
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
 		public delegate void LowMemoryCallback();
 
-		public static RuntimePlatform platform => RuntimePlatform.Android;
+		public static RuntimePlatform platform => string.Equals(Environment.GetEnvironmentVariable("GAME_PLATFORM"), "iPhone", StringComparison.OrdinalIgnoreCase) ? RuntimePlatform.IPhonePlayer : RuntimePlatform.Android;
 		public static bool isPlaying => true;
 		public static bool isEditor => false;
 		public static bool isMobilePlatform => true;
@@ -135,12 +136,18 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static int width { get; internal set; } = 1080;
-		public static int height { get; internal set; } = 1920;
+		public static int width => Size(0, 1080);
+		public static int height => Size(1, 1920);
 		public static float dpi => 420f;
 		public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
 		public static bool fullScreen { get; set; } = true;
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+
+		static int Size(int part, int standard)
+		{
+			var wh = (Environment.GetEnvironmentVariable("GAME_SCREEN") ?? "").Split('x');
+			return wh.Length == 2 && int.TryParse(wh[part], out int n) && n > 0 ? n : standard;
+		}
 	}
 
 	public static class SleepTimeout

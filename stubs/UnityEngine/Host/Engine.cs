@@ -41,13 +41,19 @@ namespace UnityEngine.Host
 
 		public static void Step()
 		{
+			var due = later;
+			later = new List<Action>();
 			inFrame = true;
-			try { Loop.Step(); }
+			try { Loop.Step(); foreach (var a in due) a(); }
 			finally { inFrame = false; }
 			PlayerPrefs.SaveIfDirty();
 			if (quitPending) Quit();
 		}
 		static bool inFrame, quitPending;
+		static List<Action> later = new List<Action>();
+
+		// A stand-in's callback that the service makes on the next frame, not within the call.
+		internal static void NextFrame(Action callback) => later.Add(callback);
 
 		// A frame in whose OnGUI pass the button showing this text (blanks as one space) is clicked; false when none showed it.
 		public static bool PressGuiButton(string text)
@@ -80,6 +86,13 @@ namespace UnityEngine.Host
 			PlayerPrefs.Save();
 		}
 
+		// The app in the background for that long (between Pause(true) and Pause(false)): no frame runs, the wall clock and the real-time clock move on.
+		public static void Away(float seconds)
+		{
+			System.Threading.Thread.Sleep(TimeSpan.FromSeconds(seconds));
+			Time.unscaledNow += seconds;
+		}
+
 		public static void LowMemory() => Application.RaiseLowMemory();
 
 		// Application.Quit: OnApplicationQuit to every live behaviour, prefs saved; the host loop then ends.
@@ -103,6 +116,7 @@ namespace UnityEngine.Host
 		{
 			PlayerPrefs.SaveIfDirty();
 			Loop.Reset();
+			later.Clear();
 			Resetting?.Invoke();
 			SceneManager.Reset(keepScenes);
 			Resources.Reset();

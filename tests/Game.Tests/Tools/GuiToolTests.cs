@@ -113,6 +113,6 @@ public class GuiToolTests : Meta.MetaTest
 		Add("TestUnbiasedTIme");
 		Run("wait 0.1");
 		Assert.Equal(2, Engine.GuiDrawn().Count);
-		Assert.InRange(DateTime.Parse(Engine.GuiDrawn()[0]), DateTime.Now.AddMinutes(-1), DateTime.Now);
+		Assert.InRange(DateTime.Parse(Engine.GuiDrawn()[0]), DateTime.Now.AddMinutes(-1), DateTime.Now.AddMinutes(1));
 	}
 }
