@@ -9,13 +9,6 @@ public class LivesTests : EconomyTest
 {
 	const string Timer = ItemManager.EVENT_LIFE_TIMER;
 
-	// 960 s of trusted time pass: the timer's next hit comes 960 s closer.
-	static void Pass960Seconds()
-	{
-		var events = WelrinorEventManager.Instance;
-		events.ResetEventTo(Timer, 960, UnbiasedTime.Instance.UtcNow().Add(events.GetTimeRemaining(Timer)).AddSeconds(-960));
-	}
-
 	[Fact]
 	public void SpentLivesComeBackOnTheMapOneEvery960Seconds()
 	{
@@ -32,11 +25,9 @@ public class LivesTests : EconomyTest
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType<LifeTimer>());
 		Assert.Equal(full - 2, ItemManager.Lifes);
 
-		Pass960Seconds();
-		Engine.Run(2);
+		Run("wait 962");
 		Assert.Equal(full - 1, ItemManager.Lifes);
-		Pass960Seconds();
-		Engine.Run(2);
+		Run("wait 960");
 		Assert.Equal(full, ItemManager.Lifes);
 	}
 
