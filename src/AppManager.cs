@@ -39,13 +39,14 @@ public class AppManager : MonoBehaviour
 		// Firebase, then the remote-config listeners.
 		ValbeNexInitializer.Instance.Initialize();
 		SaleManager.Instance.Initialize();
-		AdminGiftChecker.Instance.Initialize();
 		AppVersionReader.Instance.Initialize();
 		AppInstallChecker.Instance.Initialize();
 		NeverlandManager.Instance.Initialize();
 
 		// Backend.
 		DalmelixAPI.Instance.Initialize();
+		// After DalmelixAPI has loaded the saved server config, which an unclaimed gift is read from.
+		AdminGiftChecker.Instance.Initialize();
 		Dalmelix.Instance.Initialize(Communicator.MOGAS_IDENTITY);
 		DalmelixTourneyManager.Instance.Initialize();
 		DalmelixLinkFriendsManager.Instance.Initialize();

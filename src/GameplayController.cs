@@ -537,14 +537,17 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
 		return _loadedBubble != null && shot == null;
 	}
 
+	/// <summary>
+	/// True when bubble id waits in the cannon or is the boost on its way there.
+	/// </summary>
 	public bool HasLoadedBoostBall(int bubbleId)
 	{
-		return queue.Contains(bubbleId);
+		return queue.Contains(bubbleId) || (pendingBoost != BoostType.None && BubbleIds.GetBoostBubbleId(pendingBoost) == bubbleId);
 	}
 
 	public bool HasLoadedBoostBall(List<int> bubbleIds)
 	{
-		return queue.Exists(bubbleIds.Contains);
+		return bubbleIds.Exists(HasLoadedBoostBall);
 	}
 
 	public void SwapCannonBubbles()
@@ -884,6 +887,7 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
 		AddScore(remainBubbles * BALL_BONUS);
 		currentScore = Mathf.Max(currentScore, LevelPlayerPrefs.GetScoreForStar(level, 1));
 		int oldStars = LevelPlayerPrefs.GetStar(level);
+		bool topLevel = level == WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked;
 		LevelPlayerPrefs.SetScore(level, currentScore);
 		int stars = Mathf.Max(1, LevelPlayerPrefs.GetStar(level, currentScore));
 		canPlayNextLevel = level < BranchPairSetup.MAXLEVEL && GlobalData.LevelConfigDataMap.ContainsKey(level + 1);
@@ -895,7 +899,7 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
 		}
 		GlobalData.PreviousLevelNewStar = Mathf.Max(0, LevelPlayerPrefs.GetStar(level) - oldStars);
 		PlayerPrefs.Save();
-		ReportWin(stars);
+		ReportWin(stars, topLevel);
 		Anims.Win();
 		if (GlobalData.IsDragonLevel(level))
 		{
@@ -919,8 +923,9 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
 
 	/// <summary>
 	/// Hands a win to the managers that track progress; a failing report does not stop the game.
+	/// A win at the top unlocked level (topLevel) while Crown Rush is live raises its streak.
 	/// </summary>
-	void ReportWin(int stars)
+	void ReportWin(int stars, bool topLevel)
 	{
 		try
 		{
@@ -935,14 +940,21 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
 					Quests.KilledDragon(LevelCharacterManager.Instance.selectedDragon.me);
 				}
 			}
-			if (GameType == GameType.Crown)
+			if (topLevel && WelrinorSingleton<CrownRushManager>.Instance.IsCrownRushLive())
 			{
 				WelrinorSingleton<CrownRushManager>.Instance.CrownRushLevelUP();
 			}
+			// SendScore posts to the player's league, or signs a player not yet in one up.
 			Welrinor.Dalmelix.API.DalmelixTourneyManager tourney = WelrinorSingleton<Welrinor.Dalmelix.API.DalmelixTourneyManager>.Instance;
-			if (tourney.IsTourneyEnable && tourney.GetIsTourneyUnlocked() && tourney.LocalTourneyData != null)
+			if (tourney.LocalTourneyData != null)
 			{
 				tourney.SendScore(tourney.GetPlayerId(), new Welrinor.Dalmelix.API.ScoreFormat().AddScore(level.ToString(), stars), level);
+			}
+			int reached = WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked;
+			WelrinorSingleton<GameServiceManager>.Instance.ReportAllLevelAchievements(reached);
+			if (WelrinorSingleton<LoginManager>.Instance.IsConnected)
+			{
+				SA.Common.Pattern.Singleton<UM_GameServiceManager>.Instance.SubmitScore(GameServiceManager.SCORE_LEADERBOARD_ID, reached);
 			}
 			WelrinorSingleton<MogasGoalManager>.Instance.ReportLevelCompleted(level);
 			if (UnlockManager.IOS_NATIVE_RATE_LEVELS.Contains(level))

@@ -1,15 +1,23 @@
 /*
  * A popup plane: Show opens it with its TweenMe effect, and Close plays the close effect and then
  * deactivates the plane before calling back, so a callback may open it again. CloseWithoutDisable
- * plays the close effect and leaves the plane active, ready for the next Show.
+ * plays the close effect and leaves the plane active, ready for the next Show. As a pop-up it
+ * reports its opening and closing to the FrostOverlay, which stands behind it while it is open.
  */
 using System;
+using Welrinor;
 
 /// <summary>
 /// Tweens a popup plane in and out.
 /// </summary>
 public class PlaneTweener : TweenMe
 {
+	public new void Show(Action onComplete = null)
+	{
+		base.Show(onComplete);
+		WelrinorSingleton<FrostOverlay>.Instance.ReportOpen(transform);
+	}
+
 	public new void Close()
 	{
 		Close(null);
@@ -20,6 +28,7 @@ public class PlaneTweener : TweenMe
 	/// </summary>
 	public new void Close(Action onClose)
 	{
+		ReportClose();
 		base.Close(() =>
 		{
 			if (this != null)
@@ -38,6 +47,15 @@ public class PlaneTweener : TweenMe
 	/// </summary>
 	public void CloseWithoutDisable()
 	{
+		ReportClose();
 		base.Close(null);
+	}
+
+	void ReportClose()
+	{
+		if (WelrinorSingleton<FrostOverlay>.HasInstance)
+		{
+			WelrinorSingleton<FrostOverlay>.Instance.ReportClose(transform);
+		}
 	}
 }

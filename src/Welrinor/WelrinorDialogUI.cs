@@ -2,8 +2,8 @@
  * One shown dialog: a title, a message, an optional icon, a button per given text and, when the
  * dialog may be dismissed, a Close button that the back key also presses. Pressing a button
  * reports its text to the Closed listeners at once (empty text for a dismissal), then the dialog
- * plays its close effect and destroys itself. ShowOverlayButton adds a button at a screen point,
- * as a tutorial uses to point at the real one.
+ * plays its close effect and destroys itself. While it is open the FrostOverlay stands behind it.
+ * ShowOverlayButton adds a button at a screen point, as a tutorial uses to point at the real one.
  */
 using System;
 using UnityEngine;
@@ -63,6 +63,7 @@ namespace Welrinor
 			tween = gameObject.AddComponent<TweenMe>();
 			tween.showEffect = effect;
 			tween.Show();
+			WelrinorSingleton<FrostOverlay>.Instance.ReportOpen(transform);
 		}
 
 		/// <summary>
@@ -115,6 +116,10 @@ namespace Welrinor
 			if (WelrinorSingleton<WelrinorEscape>.HasInstance)
 			{
 				WelrinorSingleton<WelrinorEscape>.Instance.Remove(this);
+			}
+			if (WelrinorSingleton<FrostOverlay>.HasInstance)
+			{
+				WelrinorSingleton<FrostOverlay>.Instance.ReportClose(transform);
 			}
 
 			if (Closed != null)
