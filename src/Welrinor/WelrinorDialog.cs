@@ -2,9 +2,9 @@
  * Opens the game's dialogs. It sits in the first scene; every Show builds a new WelrinorDialogUI
  * under it, so dialogs can stack, and returns that view for its Closed event. A caller that keeps
  * the result as a WelrinorDialog gets this object, whose Closed belongs to the dialog shown last.
- * The exit and buy dialogs are message dialogs with their own buttons. Options that only style the
- * view (opening corner, stacking, life and streak warnings, timer, pack theme) draw nothing in
- * this build.
+ * The exit and buy dialogs are message dialogs with their own buttons; a pack's buy dialog themes
+ * the view's pack-themed parts. Options that only style the view (opening corner, stacking, life
+ * and streak warnings, timer) draw nothing in this build.
  */
 using System;
 using System.Collections.Generic;
@@ -92,7 +92,9 @@ namespace Welrinor
 		/// </summary>
 		public IWelrinorDialog ShowBuyPack(SeasonalPackManager.PackType theme, Sprite imageIcon, string message, BillingManager.Currency reward, string title, string buyText, WelrinorPivot eAlign)
 		{
-			return Show(message + RewardText(reward), title, new string[] { buyText }, true, imageIcon, TweenMe.ShowEffect.Scale0to1, eAlign);
+			WelrinorDialogUI dialog = Show(message + RewardText(reward), title, new string[] { buyText }, true, imageIcon, TweenMe.ShowEffect.Scale0to1, eAlign);
+			dialog.SetTheme(theme);
+			return dialog;
 		}
 
 		private static string RewardText(BillingManager.Currency reward)

@@ -87,6 +87,21 @@ namespace Welrinor
 			overlay.transform.position = position;
 		}
 
+		/// <summary>
+		/// Themes the view's pack-themed parts for a seasonal pack.
+		/// </summary>
+		public void SetTheme(SeasonalPackManager.PackType theme)
+		{
+			foreach (PackThemeUIController part in GetComponentsInChildren<PackThemeUIController>(true))
+			{
+				part.SetTheme(theme);
+			}
+			foreach (PackThemeItem item in GetComponentsInChildren<PackThemeItem>(true))
+			{
+				item.SetTheme(theme);
+			}
+		}
+
 		public void SubscribeClosed(Action<string> onClosed)
 		{
 			Closed += onClosed;
