@@ -4,10 +4,12 @@
  * balls), lays out its map (Resources MapData/Levels/config_level_data_N, or the rigged map on a
  * paywall level) and loads the cannon. Update reads the pointer through Input to aim the Canon and
  * shoot (see Update); ShootAt does the same from code. The shot flies SHOT_SPEED units a second, bounces off the side walls and sticks where it touches
- * the map. Each shot costs a ball and scores by MapData/config_high_score_rules (row = number of
+ * the map (a bomb bursts with BubblePfxSpawner's bomb particles; a rotating board turns with the
+ * shot, see RotateBoard). Each shot costs a ball and scores by MapData/config_high_score_rules (row = number of
  * bubbles - 1; columns: count, points per popped bubble, points per dropped bubble, bonus).
  * A level is won when its birds are all freed (a level without birds: when its map is cleared);
- * the balls left add a bonus, the score, stars and next level are saved and the win menu shows.
+ * the balls left add a bonus, the score, stars and next level are saved, the win is reported (goals,
+ * quests, Crown Rush, tourney, game services) and the win menu shows.
  * With no ball left the continue menu opens; declining it loses the level. Neverland has no balls:
  * it is lost when the rows reach the danger line, and then shows its results.
  */
@@ -349,12 +351,38 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
 		else
 		{
 			_bubbleBoard.Attach(shotId, shotPosition, popped, dropped);
+			RotateBoard(shotPosition);
+		}
+		if (shotId == (int)BubbleColor.Gold_Bomb)
+		{
+			WelrinorSingletonScene<BubblePfxSpawner>.Instance.SpawnBombParticleEffect(shotPosition);
 		}
 		Destroy(shot.gameObject);
 		shot = null;
 		BubblesRemoved(popped, dropped);
 		AfterShot();
 		Anims.SpecialAnim(popped.Count >= COMBO_COUNT ? SpecialState.Combo : popped.Count > 0 ? SpecialState.BubbleHit : SpecialState.BubbleMiss);
+	}
+
+	/// <summary>
+	/// On a rotating board (its Shooter has a rotation unit) a bubble stuck left of the axis turns
+	/// the board one way, one stuck right of it the other.
+	/// </summary>
+	void RotateBoard(Vector3 hit)
+	{
+		Shooter shooter = _bubbleBoard.GetComponentInParent<Shooter>();
+		if (shooter == null || shooter.rotationUnit == 0f)
+		{
+			return;
+		}
+		if (hit.x < shooter.axisPoint.position.x)
+		{
+			shooter.OnLeftShoot();
+		}
+		else
+		{
+			shooter.OnRightShoot();
+		}
 	}
 
 	/// <summary>

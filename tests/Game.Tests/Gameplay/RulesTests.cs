@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Welrinor.Dalmelix.API;
 using Flow;
@@ -61,5 +62,18 @@ public class RulesTests : FlowTest
 
 		Run("click No", "wait 1");
 		Assert.False(frost.gameObject.activeInHierarchy);
+	}
+
+	[Fact]
+	public void ABombShotBurstsWithTheSpawnersBombParticles()
+	{
+		StartGame(100);
+		Run("scene 4", "wait 3");
+		CloseLevelHelp();
+		BoostManager.Instance.AddBoost(BoostType.Bomb, 1);
+		Run("call BoostDialogUI.BoostButtonPressed Bomb", "wait 3", "call GameplayController.ShootAt 0 4", "wait 2");
+
+		var pfx = BubblePfxSpawner.Instance.transform;
+		Assert.Contains(pfx.Cast<Transform>(), t => t.name.StartsWith("bombBurstParticle") && t.gameObject.activeSelf);
 	}
 }
