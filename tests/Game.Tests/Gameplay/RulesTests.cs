@@ -65,15 +65,18 @@ public class RulesTests : FlowTest
 	}
 
 	[Fact]
-	public void ABombShotBurstsWithTheSpawnersBombParticles()
+	public void ABombCountsAsLoadedWhileThrownAndBurstsWithTheSpawnersBombParticles()
 	{
 		StartGame(100);
 		Run("scene 4", "wait 3");
 		CloseLevelHelp();
 		BoostManager.Instance.AddBoost(BoostType.Bomb, 1);
-		Run("call BoostDialogUI.BoostButtonPressed Bomb", "wait 3", "call GameplayController.ShootAt 0 4", "wait 2");
+		Run("call BoostDialogUI.BoostButtonPressed Bomb");
+		// While it is thrown into the cannon the bomb already counts as loaded.
+		Assert.True(GameplayController.Instance.HasLoadedBoostBall(BubbleIds.GetBoostBubbleId(BoostType.Bomb)));
+		Run("wait 3", "call GameplayController.ShootAt 0 4", "wait 2");
 
 		var pfx = BubblePfxSpawner.Instance.transform;
-		Assert.Contains(pfx.Cast<Transform>(), t => t.name.StartsWith("bombBurstParticle") && t.gameObject.activeSelf);
+		Assert.Contains(pfx.Cast<Transform>(), t => t.name == "bombBurstParticle(Clone)" && t.gameObject.activeSelf);
 	}
 }
