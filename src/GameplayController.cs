@@ -4,10 +4,12 @@
  * balls), lays out its map (Resources MapData/Levels/config_level_data_N, or the rigged map on a
  * paywall level) and loads the cannon. Update reads the pointer through Input to aim the Canon and
  * shoot (see Update); ShootAt does the same from code. The shot flies SHOT_SPEED units a second, bounces off the side walls and sticks where it touches
- * the map. Each shot costs a ball and scores by MapData/config_high_score_rules (row = number of
+ * the map (a bomb bursts with BubblePfxSpawner's bomb particles; a rotating board turns with the
+ * shot, see RotateBoard). Each shot costs a ball and scores by MapData/config_high_score_rules (row = number of
  * bubbles - 1; columns: count, points per popped bubble, points per dropped bubble, bonus).
  * A level is won when its birds are all freed (a level without birds: when its map is cleared);
- * the balls left add a bonus, the score, stars and next level are saved and the win menu shows.
+ * the balls left add a bonus, the score, stars and next level are saved, the win is reported (goals,
+ * quests, Crown Rush, tourney, game services) and the win menu shows.
  * With no ball left the continue menu opens; declining it loses the level. Neverland has no balls:
  * it is lost when the rows reach the danger line, and then shows its results.
  */
@@ -349,12 +351,38 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
 		else
 		{
 			_bubbleBoard.Attach(shotId, shotPosition, popped, dropped);
+			RotateBoard(shotPosition);
+		}
+		if (shotId == (int)BubbleColor.Gold_Bomb)
+		{
+			WelrinorSingletonScene<BubblePfxSpawner>.Instance.SpawnBombParticleEffect(shotPosition);
 		}
 		Destroy(shot.gameObject);
 		shot = null;
 		BubblesRemoved(popped, dropped);
 		AfterShot();
 		Anims.SpecialAnim(popped.Count >= COMBO_COUNT ? SpecialState.Combo : popped.Count > 0 ? SpecialState.BubbleHit : SpecialState.BubbleMiss);
+	}
+
+	/// <summary>
+	/// On a rotating board (its Shooter has a rotation unit) a bubble stuck left of the axis turns
+	/// the board one way, one stuck right of it the other.
+	/// </summary>
+	void RotateBoard(Vector3 hit)
+	{
+		Shooter shooter = _bubbleBoard.GetComponentInParent<Shooter>();
+		if (shooter == null || shooter.rotationUnit == 0f)
+		{
+			return;
+		}
+		if (hit.x < shooter.axisPoint.position.x)
+		{
+			shooter.OnLeftShoot();
+		}
+		else
+		{
+			shooter.OnRightShoot();
+		}
 	}
 
 	/// <summary>
@@ -537,14 +565,17 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
 		return _loadedBubble != null && shot == null;
 	}
 
+	/// <summary>
+	/// True when bubble id waits in the cannon or is the boost on its way there.
+	/// </summary>
 	public bool HasLoadedBoostBall(int bubbleId)
 	{
-		return queue.Contains(bubbleId);
+		return queue.Contains(bubbleId) || (pendingBoost != BoostType.None && BubbleIds.GetBoostBubbleId(pendingBoost) == bubbleId);
 	}
 
 	public bool HasLoadedBoostBall(List<int> bubbleIds)
 	{
-		return queue.Exists(bubbleIds.Contains);
+		return bubbleIds.Exists(HasLoadedBoostBall);
 	}
 
 	public void SwapCannonBubbles()
@@ -884,6 +915,7 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
 		AddScore(remainBubbles * BALL_BONUS);
 		currentScore = Mathf.Max(currentScore, LevelPlayerPrefs.GetScoreForStar(level, 1));
 		int oldStars = LevelPlayerPrefs.GetStar(level);
+		bool topLevel = level == WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked;
 		LevelPlayerPrefs.SetScore(level, currentScore);
 		int stars = Mathf.Max(1, LevelPlayerPrefs.GetStar(level, currentScore));
 		canPlayNextLevel = level < BranchPairSetup.MAXLEVEL && GlobalData.LevelConfigDataMap.ContainsKey(level + 1);
@@ -895,7 +927,7 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
 		}
 		GlobalData.PreviousLevelNewStar = Mathf.Max(0, LevelPlayerPrefs.GetStar(level) - oldStars);
 		PlayerPrefs.Save();
-		ReportWin(stars);
+		ReportWin(stars, topLevel);
 		Anims.Win();
 		if (GlobalData.IsDragonLevel(level))
 		{
@@ -919,8 +951,9 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
 
 	/// <summary>
 	/// Hands a win to the managers that track progress; a failing report does not stop the game.
+	/// A win at the top unlocked level (topLevel) while Crown Rush is live raises its streak.
 	/// </summary>
-	void ReportWin(int stars)
+	void ReportWin(int stars, bool topLevel)
 	{
 		try
 		{
@@ -935,14 +968,21 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
 					Quests.KilledDragon(LevelCharacterManager.Instance.selectedDragon.me);
 				}
 			}
-			if (GameType == GameType.Crown)
+			if (topLevel && WelrinorSingleton<CrownRushManager>.Instance.IsCrownRushLive())
 			{
 				WelrinorSingleton<CrownRushManager>.Instance.CrownRushLevelUP();
 			}
+			// SendScore posts to the player's league, or signs a player not yet in one up.
 			Welrinor.Dalmelix.API.DalmelixTourneyManager tourney = WelrinorSingleton<Welrinor.Dalmelix.API.DalmelixTourneyManager>.Instance;
-			if (tourney.IsTourneyEnable && tourney.GetIsTourneyUnlocked() && tourney.LocalTourneyData != null)
+			if (tourney.LocalTourneyData != null)
 			{
 				tourney.SendScore(tourney.GetPlayerId(), new Welrinor.Dalmelix.API.ScoreFormat().AddScore(level.ToString(), stars), level);
+			}
+			int reached = WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked;
+			WelrinorSingleton<GameServiceManager>.Instance.ReportAllLevelAchievements(reached);
+			if (WelrinorSingleton<LoginManager>.Instance.IsConnected)
+			{
+				SA.Common.Pattern.Singleton<UM_GameServiceManager>.Instance.SubmitScore(GameServiceManager.SCORE_LEADERBOARD_ID, reached);
 			}
 			WelrinorSingleton<MogasGoalManager>.Instance.ReportLevelCompleted(level);
 			if (UnlockManager.IOS_NATIVE_RATE_LEVELS.Contains(level))
