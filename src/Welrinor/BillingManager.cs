@@ -205,6 +205,8 @@ namespace Welrinor
             UM_InAppPurchaseManager.Client.OnServiceConnected += BillingFinished;
             UM_InAppPurchaseManager.Client.OnPurchaseFinished -= PurchaseFinished;
             UM_InAppPurchaseManager.Client.OnPurchaseFinished += PurchaseFinished;
+            UM_InAppPurchaseManager.Client.OnRestoreFinished -= RestoreFinished;
+            UM_InAppPurchaseManager.Client.OnRestoreFinished += RestoreFinished;
             UM_InAppPurchaseManager.Client.Connect();
             WelrinorSingleton<Welrinor.Dalmelix.API.DalmelixPurchaseValidator>.Instance.Initialize();
             isCancelDialogVisible = false;

@@ -56,10 +56,15 @@ public class StoreTests : EconomyTest
 	}
 
 	[Fact]
-	public void RestoreButtonIsIosOnly()
+	public void RestoreFromTheSettingsOnIPhoneConfirmsTheRestore()
 	{
-		StartGame();
-		Run("wait 1", "click settingButton", "wait 1");
-		Assert.True(PopupCanvas.Instance.settingUI.transform.Find("RestoreButtonIos") == null);
+		System.Environment.SetEnvironmentVariable("GAME_PLATFORM", "iPhone");
+		try
+		{
+			StartGame();
+			Run("wait 1", "click settingButton", "wait 1", "click RestoreButtonIos", "wait 2");
+			Assert.Contains("Toast: " + TextStrings.Get(rowIds.ID_RESTORE_COMPLETED), Log);
+		}
+		finally { System.Environment.SetEnvironmentVariable("GAME_PLATFORM", null); }
 	}
 }
