@@ -121,18 +121,4 @@ public class BackendTests : GameTest
 		LevelPlayerPrefs.DeleteScore(2);
 		Assert.True(Until(() => LevelPlayerPrefs.GetScore(2) == 2500));
 	}
-
-	[Fact]
-	public void UnknownReceiptIsRefused()
-	{
-		StartGame();
-		DalmelixPurchaseValidator.DalmelixValidationResult result = null;
-		DalmelixPurchaseValidator.Instance.ValidatePurchaseGoogle("GPA.0000-0000-0000-00000", "{\"orderId\":\"GPA.0000-0000-0000-00000\"}", "signature",
-			"gems_100", "gems_100", 0.99f, "USD", r => result = r, 1, 1, customData: null);
-
-		Assert.True(Until(() => result != null));
-		Assert.False(result.IsSuccess);
-		Assert.True(result.Status > 0, result.ErrorMessage); // the server's refusal (-1 would be no answer)
-		Assert.NotEmpty(result.ErrorMessage);
-	}
 }

@@ -73,10 +73,12 @@ public class GameSceneTests : FlowTest
 		PlayLevel();
 		int lives = ItemManager.Lifes;
 
-		Run("call GameSceneController.QuitAndGoHome", "click No", "wait 3");
+		Run("click settingButton", "wait 1", "click ExitButton", "wait 1");
+		Assert.Contains("Dialog: Leave the game : Are you sure you want to leave the game?", Log);
+		Run("click No", "wait 3");
 		Assert.Equal(4, Scene);
 
-		Run("call GameSceneController.QuitAndGoHome", "click Yes", "wait 3");
+		Run("click ExitButton", "click Yes", "wait 3");
 		Assert.Equal(3, Scene);
 		Assert.Equal(lives, ItemManager.Lifes);
 	}

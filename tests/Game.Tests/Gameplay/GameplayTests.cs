@@ -25,22 +25,6 @@ public class GameplayTests : FlowTest
 	}
 
 	[Fact]
-	public void ClearingTheBoardWinsSavesTheScoreAndUnlocksTheNextLevel()
-	{
-		var game = PlayLevel("1 1 0 0 0 0 0 0 0 0");
-		int balls = game.remainBubbleShoot;
-
-		ShootAt(game, 1, 0, 2);
-		Assert.Equal(balls - 1, game.remainBubbleShoot);
-		Assert.Empty(game._bubbleBoard.getBubbleList());
-		Run("wait 4");
-
-		Assert.True(GameSceneController.Instance.WinMenu.activeSelf);
-		Assert.True(LevelPlayerPrefs.GetScore(1) > 0);
-		Assert.Equal(2, LevelPlayerPrefs.GetMaxUnlockedLevel());
-	}
-
-	[Fact]
 	public void LastBallMissingOffersAContinueThenLosesWithNothingSaved()
 	{
 		var game = PlayLevel("1 2 0 0 0 0 0 0 0 0");

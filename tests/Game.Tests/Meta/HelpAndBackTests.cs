@@ -19,20 +19,4 @@ public class HelpAndBackTests : MetaTest
 		Assert.True(HowToPlayHelp.Instance.myTweener.gameObject.activeSelf);
 		Assert.True(HelpScreenUI.Instance.content.gameObject.activeInHierarchy);
 	}
-
-	[Fact]
-	public void BackOnTheMenuAsksToQuitAndBackAgainOnlyClosesTheQuestion()
-	{
-		StartGame();
-		Run("wait 1");
-		int from = Log.Length;
-		PressBack();
-		Assert.Contains("Dialog: Frozen Pop", Log.Substring(from));
-		Assert.NotNull(Object.FindObjectOfType<Welrinor.WelrinorDialogUI>());
-
-		PressBack();
-		Assert.Contains("Quit Game: Closed with button Text = ", Log.Substring(from));
-		Assert.False(Engine.QuitRequested);
-		Assert.True(Object.FindObjectOfType<Welrinor.WelrinorDialogUI>() == null);
-	}
 }

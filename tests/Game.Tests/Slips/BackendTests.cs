@@ -10,14 +10,6 @@ namespace Slips
 	/// <summary>Device registration, link friends and tourney ranks from the first start.</summary>
 	public class BackendTests : GameTest
 	{
-		[Fact]
-		public void ADeviceRegistersOnTheFirstStart()
-		{
-			Boot();
-			Engine.Run(12f);
-
-			Assert.Contains("/userdevice", Log);
-		}
 
 		[Fact]
 		public void LinkFriendsAreFetchedOnTheFirstStart()

@@ -36,17 +36,5 @@ namespace Slips
 				GlobalData.SetCurrentLevel(0);
 			}
 		}
-
-		[Fact]
-		public void TheQuitDialogHasItsTitleAndQuestion()
-		{
-			Boot();
-			var texts = TextStrings.Instance;
-			Run("scene 4", "wait 2");
-
-			GameSceneController.Instance.QuitAndGoHome();
-
-			Assert.Contains("Dialog: Leave the game : Are you sure you want to leave the game?", Log);
-		}
 	}
 }

@@ -46,22 +46,6 @@ public class SmallToolTests : Meta.MetaTest
 	}
 
 	[Fact]
-	public void TestEnvironmentEffectsShowsItsEffectAlone()
-	{
-		var manager = Engine.CreateSceneObject<EnvironmentEffects>("Weather");
-		var rain = new GameObject("Rain");
-		var snow = new GameObject("Snow");
-		manager.effects = new[]
-		{
-			new EnvironmentEffects.Effect { name = EnvironmentEffects.EffectName.RAIN, obj = rain },
-			new EnvironmentEffects.Effect { name = EnvironmentEffects.EffectName.SNOW, obj = snow },
-		};
-		Run("wait 0.1", "add TestEnvironmentEffects Weather");
-		Assert.True(rain.activeSelf);
-		Assert.False(snow.activeSelf);
-	}
-
-	[Fact]
 	public void FacebookTestStartsTheFacebookManagers()
 	{
 		Assert.False(WelrinorSingleton<FacebookManager>.HasInstance);

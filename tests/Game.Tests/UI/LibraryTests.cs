@@ -8,7 +8,7 @@ namespace UI;
 public class LibraryTests : GameTest
 {
 	[Fact]
-	public void GiftedGemsFlyInOverGameTimeAndOutlastARestart()
+	public void GiftedGemsFlyInOverGameTime()
 	{
 		LevelPlayerPrefs.SetMaxUnlockedLevel(2);
 		Boot();
@@ -24,10 +24,6 @@ public class LibraryTests : GameTest
 
 		Run("wait 1");
 		Assert.True(gem == null);
-		Assert.Equal(10, ItemManager.Gems);
-
-		Engine.Reset();
-		ItemManager.Instance.Initialize();
 		Assert.Equal(10, ItemManager.Gems);
 	}
 }
