@@ -1,3 +1,7 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Object = UnityEngine.Object;
 using UnityEngine.Host;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -21,6 +25,8 @@ public abstract class FlowTest : GameTest
 
 	static void FreshStatics()
 	{
+		// The level's colours come from Random: each test plays the same bubbles.
+		UnityEngine.Random.InitState(1);
 		GlobalData.SetCurrentLevel(1);
 		LevelSelectController.LastVisit = LevelSelectController.NewUnlockedLevel = -1;
 		LevelSelectController.QueuedLevel = 0;
@@ -61,17 +67,48 @@ public abstract class FlowTest : GameTest
 	/// <summary>A level's help (a tutorial or a new-bubble card) pauses play until the player closes it.</summary>
 	protected void CloseLevelHelp()
 	{
-		var help = UnityEngine.Object.FindObjectOfType<NewBallHelper>();
+		var help = Object.FindObjectOfType<NewBallHelper>();
 		if (help != null) Run(help.content.gameObject.activeSelf ? "call NewBallHelper.Close" : "call NewBallHelper.CloseTutorial", "wait 1");
 	}
 
-	/// <summary>In the game scene: one shot clears a two-bubble board, and the win menu opens.</summary>
+	/// <summary>A finger down and up at a world point, in screen pixels.</summary>
+	protected void Tap(Vector3 world)
+	{
+		var s = Camera.main.WorldToScreenPoint(world);
+		Run(FormattableString.Invariant($"touch {s.x} {s.y}"), FormattableString.Invariant($"release {s.x} {s.y}"));
+	}
+
+	/// <summary>In the game scene: plays the level's own board by touch until the win menu opens. As a player, it aims
+	/// at a bubble of a cannon colour that the shot can reach, nearest a bird (else lowest) and best beside its colour,
+	/// and first taps the next bubble to swap it in when that is its colour.</summary>
 	protected void WinWithOneShot()
 	{
 		var game = GameplayController.Instance;
-		game._bubbleBoard.Load("1 1 0 0 0 0 0 0 0 0");
-		game.ConvertToBoostBubble(1);
-		var p = game._bubbleBoard.CellToWorld(0, 2);
-		Run($"call GameplayController.ShootAt {p.x} {p.y}", "wait 5");
+		var cannon = game.GetLoadedBubblePos();
+		var next = cannon + new Vector3(-0.9f, -0.3f, 0f);
+		for (int shot = 0; shot < 60 && !game.gameEnded; shot++)
+		{
+			if (game._loadedBubble == null) Run("wait 1", "call ContinueUI.RewardedVideoPressed", "wait 1");
+			var all = game._bubbleBoard.getBubbleList().Where(b => b != null).ToList();
+			var birds = all.Where(b => b.originalId == BubbleIds.BIRD).Select(b => b.transform.position).ToList();
+			int nextId = Object.FindObjectsOfType<Bubble>().Where(b => (b.transform.position - next).magnitude < 0.1f).Select(b => b.originalId).FirstOrDefault();
+			var target = all.Where(b => (b.originalId == game._loadedBubble.originalId || b.originalId == nextId) && Reachable(all, cannon, b))
+				.OrderBy(b => (birds.Count > 0 ? birds.Min(p => (p - b.transform.position).magnitude) : b.transform.position.y)
+					- (all.Count(o => o != b && o.originalId == b.originalId && (o.transform.position - b.transform.position).magnitude < 0.6f) > 0 ? 2 : 0))
+				.FirstOrDefault() ?? all.OrderBy(b => b.transform.position.y).First();
+			if (target.originalId != game._loadedBubble.originalId && target.originalId == nextId) Tap(next);
+			Tap(target.transform.position);
+			Run("wait 1");
+		}
+		Run("wait 5");
+		Assert.True(GameSceneController.Instance.WinMenu.activeSelf, "the level was not won");
+	}
+
+	// No other bubble stops a shot from the cannon before it touches b.
+	static bool Reachable(System.Collections.Generic.List<Bubble> all, Vector3 cannon, Bubble b)
+	{
+		var to = b.transform.position - cannon;
+		return all.All(o => o == b || Vector3.Cross(to.normalized, o.transform.position - cannon).magnitude > 0.85f * BubbleBoard.DIAMETER
+			|| Vector3.Dot(o.transform.position - cannon, to) > to.sqrMagnitude - 0.3f);
 	}
 }

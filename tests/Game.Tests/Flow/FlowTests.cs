@@ -60,6 +60,9 @@ public class FlowTests : FlowTest
 
 	static SelectLevel Button(int level) => Object.FindObjectsOfType<SelectLevel>().Single(b => b.ID == level);
 
+	// The start's click on the map's button of that level.
+	static string Click(int level) => "click SelectLevel " + (UnityEngine.Host.Engine.ActiveObjects().Where(g => g.name == "SelectLevel").ToList().FindIndex(g => g.GetComponent<SelectLevel>().ID == level) + 1);
+
 	[Fact]
 	public void MapShowsLevelsUpToTheHighestUnlockedAndOnlyThoseOpenThePlayDialog()
 	{
@@ -69,12 +72,10 @@ public class FlowTests : FlowTest
 		Assert.True(Button(5).IsInteractable);
 		Assert.False(Button(6).IsInteractable);
 
-		Button(6).FireClick();
-		Run("wait 1");
+		Run(Click(6), "wait 1");
 		Assert.False(PlayDialogShown);
 
-		Button(5).FireClick();
-		Run("wait 1");
+		Run(Click(5), "wait 1");
 		Assert.True(PlayDialogShown);
 		Assert.Equal(5, LevelSelectController.QueuedLevel);
 	}
@@ -85,16 +86,14 @@ public class FlowTests : FlowTest
 		StartGame(5);
 		Run("click Play", "wait 3");
 		int lives = ItemManager.Lifes;
-		Button(4).FireClick();
-		Run("wait 1", "click PlayGame", "wait 3");
+		Run(Click(4), "wait 1", "click PlayGame", "wait 3");
 		Assert.Equal(4, Scene);
 		Assert.Equal(4, GlobalData.GetCurrentLevel());
 		Assert.Equal(lives - 1, ItemManager.Lifes);
 
 		ItemManager.Instance.SpendLife(ItemManager.Lifes);
 		Run("call GameSceneController.GoToHomeScene", "wait 3");
-		Button(4).FireClick();
-		Run("wait 1", "click PlayGame", "wait 1");
+		Run(Click(4), "wait 1", "click PlayGame", "wait 1");
 		Assert.Equal(3, Scene);
 		Assert.True(PopupCanvas.Instance.buyLifeUI.gameObject.activeSelf);
 	}

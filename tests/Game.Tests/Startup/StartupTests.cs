@@ -38,8 +38,8 @@ namespace Startup
 			Run("wait 3", "call HomeCanvas.Play", "wait 3");
 			Assert.Equal(4, Scene);
 			Assert.Equal(1, GlobalData.GetCurrentLevel());
-			// The aim tutorial pauses play until it is closed.
-			Run("call NewBallHelper.CloseTutorial", "wait 1");
+			// The aim tutorial pauses play until its button closes it.
+			Run("wait 3", "click button", "wait 1");
 
 			var game = GameplayController.Instance;
 			var won = GameSceneController.Instance.WinMenu;
@@ -54,13 +54,8 @@ namespace Startup
 				// As a player would: bring the lowest bubble's colour into the cannon if the next bubble has it,
 				// then aim at the lowest bubble of the loaded colour.
 				var bubbles = game._bubbleBoard.getBubbleList().Where(b => b != null).OrderBy(b => b.transform.position.y).ToList();
-				if (game._loadedBubble.originalId != bubbles[0].originalId)
-				{
-					game.SwapCannonBubbles();
-					if (game._loadedBubble.originalId != bubbles[0].originalId) game.SwapCannonBubbles();
-				}
-				var target = bubbles.FirstOrDefault(b => b.originalId == game._loadedBubble.originalId) ?? bubbles[0];
-				game.ShootAt(target.transform.position.x, target.transform.position.y);
+				if (game._loadedBubble.originalId != bubbles[0].originalId) Tap(game.GetLoadedBubblePos() + new Vector3(-0.9f, -0.3f, 0f));
+				Tap((bubbles.FirstOrDefault(b => b.originalId == game._loadedBubble.originalId) ?? bubbles[0]).transform.position);
 				Run("wait 1");
 			}
 			Assert.True(won.activeInHierarchy, "level 1 was not won");
@@ -72,6 +67,13 @@ namespace Startup
 
 			// A new run of the start with the same data folder finds level 2 open.
 			Assert.Contains("LevelPlayerPrefs.GetUnlock -> True", Restart("call LevelPlayerPrefs.GetUnlock 2"));
+		}
+
+		// A finger down and up on the bubble at a world point (the next bubble swaps in; one above the cannon is shot at).
+		void Tap(Vector3 world)
+		{
+			var s = Camera.main.WorldToScreenPoint(world);
+			Run(FormattableString.Invariant($"touch {s.x} {s.y}"), FormattableString.Invariant($"release {s.x} {s.y}"));
 		}
 
 		// Runs the built start program as a new process on this test's data folder.
