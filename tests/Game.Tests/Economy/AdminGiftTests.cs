@@ -1,74 +1,63 @@
 using System;
-using UnityEngine.Host;
-using Welrinor;
-using Welrinor.Dalmelix.API;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
-using rowIds = Google2u.Localization.rowIds;
 
 namespace Economy;
 
 /// <summary>Jobs 26–27: server-targeted admin gifts and the one-time churn gift.</summary>
 public class AdminGiftTests : EconomyTest
 {
-	static AdminGift Gift(string id, DateTime expiry, string deviceId) =>
-		new AdminGift { Id = id, Title = "Gift", Message = "For you", DeviceId = deviceId, AwardCoins = 25, ExpiryUtc = expiry };
+	// The operator lists gifts of 25 gems (id, days to expiry, device) in the server's game config.
+	void ServerOffers(params (string id, int days, string device)[] gifts) => Operator("server.json", "{\"GameConfig\":{\"toAward\":[" + string.Join(",", gifts.Select(g =>
+		$"{{\"Id\":\"{g.id}\",\"Title\":\"Gift {g.id}\",\"Message\":\"25 gems\",\"DeviceId\":\"{g.device}\",\"AwardCoins\":25,\"ExpiryUtc\":\"{DateTime.UtcNow.AddDays(g.days):o}\"}}")) + "]}}");
 
-	// The server's device call answers a config with these gifts.
-	static void ServerSends(params AdminGift[] gifts)
-	{
-		var config = new ConfigDownloader.Config();
-		config.toAward.AddRange(gifts);
-		DalmelixAPIUserDeviceManager.Instance.lastFetchConfig = config;
-		ConfigDownloader.Instance.ConfigDownloaded(config);
-	}
+	static string Me => UnityEngine.SystemInfo.deviceUniqueIdentifier;
 
-	static string Me => WelrinorIdentifiers.Instance.DeviceId;
+	// The server is asked 10 s after the start; then the map offers what it served.
+	void ToMap() { Run("wait 8"); OpenMap(); }
+
+	int Offered(string title) => Regex.Matches(Log, "Dialog: " + title).Count;
 
 	[Fact]
 	public void TargetedGiftIsAwardedOnceAndStaysUsedAfterARestart()
 	{
+		ServerOffers(("g1", 1, Me));
 		StartGame();
-		var gift = Gift("g1", DateTime.UtcNow.AddDays(1), Me);
-		ServerSends(gift);
-		OpenMap();
-		Run("click " + TextStrings.Get(rowIds.ID_OK), "wait 3");
+		ToMap();
+		Run("click OK", "wait 3");
 		Assert.Equal(25, ItemManager.Gems);
-		Assert.False(AdminGiftChecker.Instance.AwardGiftIfAny());
 
 		Restart();
-		ServerSends(gift);
-		Assert.False(AdminGiftChecker.Instance.AwardGiftIfAny());
+		ToMap();
+		Assert.Equal(1, Offered("Gift g1"));
 		Assert.Equal(25, ItemManager.Gems);
 	}
 
 	[Fact]
 	public void ExpiredOrOthersGiftsAreNotOfferedAndClosingSnoozesTheGift()
 	{
+		ServerOffers(("old", -1, Me), ("theirs", 1, "another-device"), ("g2", 1, Me));
 		StartGame();
-		ServerSends(Gift("old", DateTime.UtcNow.AddMinutes(-1), Me), Gift("theirs", DateTime.UtcNow.AddDays(1), "another-device"));
-		Assert.False(AdminGiftChecker.Instance.AwardGiftIfAny());
-
-		ServerSends(Gift("g2", DateTime.UtcNow.AddDays(1), Me));
-		Assert.True(AdminGiftChecker.Instance.AwardGiftIfAny());
-		Run("wait 0.5", "click Close");
-		Assert.False(AdminGiftChecker.Instance.AwardGiftIfAny());
+		ToMap();
+		Run("click Close", "wait 1");
+		ToMap();
+		Assert.Equal(1, Offered("Gift g2"));
+		Assert.Equal(0, Offered("Gift old") + Offered("Gift theirs"));
 		Assert.Equal(0, ItemManager.Gems);
 	}
 
 	[Fact]
 	public void PredictedChurnerGetsTheChurnGiftOnce()
 	{
+		Operator("remoteconfig.json", "{\"predicted_churn\": true, \"will_churn_strategy\": 1}");
 		StartGame();
-		var churner = new[] { ("predicted_churn", (object)true), ("will_churn_strategy", 1L) };
-		RemoteConfig(churner);
-		AdminGiftChecker.Instance.Check();
-		Assert.True(AdminGiftChecker.Instance.AwardGiftIfAny());
-		Run("wait 0.5", "click " + TextStrings.Get(rowIds.ID_COLLECT), "wait 3");
-		Assert.True(ItemManager.Gems > 0 || ItemManager.Instance.HasInfiniteLife);
+		ToMap();
+		Run("click Collect", "wait 3");
+		Assert.Matches(@"Awarding: \[(GEMS|INFINITE_LIFE):\d+:FirebaseChurnGift\]", Log);
 
 		Restart();
-		RemoteConfig(churner);
-		AdminGiftChecker.Instance.Check();
-		Assert.False(AdminGiftChecker.Instance.AwardGiftIfAny());
+		ToMap();
+		Assert.Equal(1, Offered("Welcome back!"));
 	}
 }

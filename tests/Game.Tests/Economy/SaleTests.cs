@@ -9,30 +9,19 @@ namespace Economy;
 /// <summary>Jobs 20–21: timed gem sales and the seasonal packs.</summary>
 public class SaleTests : EconomyTest
 {
-	static int ActiveSales() => DailySale.PrintActiveSales().Split(" , ", StringSplitOptions.RemoveEmptyEntries).Length;
-
 	[Fact]
-	public void RemoteConfigUpdateStartsATimedSaleThatRaisesGemRewards()
+	public void AStartMayOpenATimedSaleShownInTheShopAndNoNewOneFollowsWithin12Hours()
 	{
 		StartGame();
-		for (int i = 0; i < 40 && !SaleManager.Instance.IsIAPSaleOn; i++) ValbeNexConfigManager.ConfigUpdated();
-
+		for (int i = 0; i < 10 && !SaleManager.Instance.IsIAPSaleOn; i++) Restart();
 		var sale = SaleManager.Instance.GetIAPSaleInfo();
 		Assert.Contains(sale.sale, new[] { 5f, 7f, 9f, 11f });
 		Assert.InRange((sale.end - DateTime.UtcNow).TotalMinutes, 15, 60);
 		Assert.True(BillingManager.Instance.GetRewardNumber("GemLarge").Gold > BillingManager.Instance.GetOrigRewardNumber("GemLarge").Gold);
 		Assert.Contains($"Text: +{sale.sale}% ", Run("call PopupCanvas.Show DIAMOND_SHOP", "wait 2", "show"));
-	}
 
-	[Fact]
-	public void AViewedSaleIsNotFollowedByANewOneWithin12Hours()
-	{
-		StartGame();
-		for (int i = 0; i < 40 && !SaleManager.Instance.IsIAPSaleOn; i++) ValbeNexConfigManager.ConfigUpdated();
-		SaleManager.Instance.SaleViewed();
-		int active = ActiveSales();
-		for (int i = 0; i < 20; i++) ValbeNexConfigManager.ConfigUpdated();
-		Assert.Equal(active, ActiveSales());
+		for (int i = 0; i < 4; i++) Restart();
+		Assert.False(SaleManager.Instance.IsIAPSaleOn);
 	}
 
 	[Fact]

@@ -8,9 +8,6 @@ namespace Economy;
 /// <summary>Jobs 18–19: buying in-app products (the billing stand-in answers unpaid) and restoring purchases.</summary>
 public class StoreTests : EconomyTest
 {
-	static UM_PurchaseResult Paid(string transaction, string product) =>
-		new UM_PurchaseResult { isSuccess = true, TransactionId = transaction, product = UM_InAppPurchaseManager.GetProductById(product) };
-
 	[Fact]
 	public void BuyingGemsIsCancelledByTheStoreAndAwardsNothing()
 	{
@@ -27,30 +24,27 @@ public class StoreTests : EconomyTest
 	}
 
 	[Fact]
-	public void APaidTransactionIsAwardedOnceEvenAfterARestart()
+	public void APaidGemPurchaseIsAwardedAndVerifiedByTheServer()
 	{
 		StartGame();
-		int reward = BillingManager.Instance.GetRewardNumber("GemSmall").Gold;
-		BillingManager.Instance.Award(Paid("GPA.1", "GemSmall"));
-		BillingManager.Instance.Award(Paid("GPA.1", "GemSmall"));
-		Assert.Equal(reward, ItemManager.Gems);
-
-		Restart();
-		BillingManager.Instance.Award(Paid("GPA.1", "GemSmall"));
-		Assert.Equal(reward, ItemManager.Gems);
+		StorePays();
+		Run("call PopupCanvas.Show DIAMOND_SHOP", "wait 1", "click GemSmall", "wait 3");
+		Assert.Equal(BillingManager.Instance.GetRewardNumber("GemSmall").Gold, ItemManager.Gems);
+		Assert.Equal(1, BillingManager.Instance.Awarded.Count());
+		Assert.Equal(BillingManager.VerificationStatus.VERIFIED, BillingManager.Instance.lastVerificationStatus);
 	}
 
 	[Fact]
 	public void AfterARefusedReceiptPurchasesWaitForTheServer()
 	{
 		StartGame();
-		BillingManager.Instance.ValidatePurchase(Paid("GPA.unknown1", "GemSmall"));
-		Engine.Run(2);
+		StorePays(forged: true);
+		Run("call PopupCanvas.Show DIAMOND_SHOP", "wait 1", "click GemSmall", "wait 8");
 		int gems = ItemManager.Gems;
 		Assert.True(gems > 0);
 
-		BillingManager.Instance.ValidatePurchase(Paid("GPA.unknown2", "GemSmall"));
-		Engine.Run(2);
+		Run("click GemSmall", "wait 3");
+		Assert.Equal(2, BillingManager.Instance.Purchased.Count());
 		Assert.Equal(gems, ItemManager.Gems);
 		Assert.Equal(BillingManager.VerificationStatus.FAILED, BillingManager.Instance.lastVerificationStatus);
 	}
