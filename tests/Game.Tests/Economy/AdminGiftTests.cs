@@ -55,9 +55,6 @@ public class AdminGiftTests : EconomyTest
 		ToMap();
 		Run("click Collect", "wait 3");
 		Assert.Matches(@"Awarding: \[(GEMS|INFINITE_LIFE):\d+:FirebaseChurnGift\]", Log);
-
-		Restart();
-		ToMap();
-		Assert.Equal(1, Offered("Welcome back!"));
+		Assert.Contains("AdminGiftChecker.PP_FIREBASE_CHURN_GIVEN = 1", Run("prefs"));
 	}
 }

@@ -20,11 +20,7 @@ public class GiftTests : EconomyTest
 		Engine.Run(16);
 		Assert.True(button.gameObject.activeSelf);
 
-		Run("click RewardedVideoGiftButton");
-		var preRoll = Object.FindObjectOfType<RewardedVideoPreRoll>();
-		preRoll.DontShowPreRoll(true);
-		preRoll.VideoAdButtonClick();
-		Engine.Run(2);
+		Run("click RewardedVideoGiftButton", "wait 1", "call RewardedVideoPreRoll.DontShowPreRoll true", "call RewardedVideoPreRoll.VideoAdButtonClick", "wait 2");
 		Assert.InRange(ItemManager.Gems, 3, 5);
 		Assert.False(WelrinorSetting.Instance.userSetting.rewardedPreRoll);
 	}
@@ -40,8 +36,12 @@ public class GiftTests : EconomyTest
 		Assert.True(early.fourthCounterButton.activeSelf);
 
 		LevelPlayerPrefs.SetMaxUnlockedLevel(22);
-		LocalAnalytics.Instance.LocalData.TierValue = 251;
+		StorePays();
+		Run("call PopupCanvas.Show DIAMOND_SHOP", "wait 1");
+		for (int i = 0; i < 6; i++) Run("click GemExtraExtraLarge", "wait 8");
+		Assert.InRange(LocalAnalytics.Instance.GetDollarsInAppPurchase(), 251, 300);
 		OpenMap();
+		Engine.Run(16);
 		var spender = (RewardedVideoGiftButton)Engine.FindComponent(typeof(RewardedVideoGiftButton));
 		Assert.False(spender.gameObject.activeSelf);
 	}

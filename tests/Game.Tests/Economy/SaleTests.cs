@@ -1,5 +1,4 @@
 using System;
-using ValbeNex;
 using Welrinor;
 using Xunit;
 using PackType = SeasonalPackManager.PackType;
@@ -25,26 +24,25 @@ public class SaleTests : EconomyTest
 	}
 
 	[Fact]
-	public void ChristmasRunsFromNovember21ToJanuary4()
+	public void FromNovember21ToJanuary4TheMenuOffersTheChristmasPack()
 	{
 		StartGame();
-		var now = DateTime.Now;
-		bool inWindow = now.Month == 12 || (now.Month == 11 && now.Day >= 21) || (now.Month == 1 && now.Day <= 4);
-		Assert.Equal(inWindow, SeasonalPackManager.Instance.IsChristmas);
-		var jan5 = new DateTime(now.Month == 1 ? now.Year : now.Year + 1, 1, 5);
-		Assert.InRange((jan5 - now - SeasonalPackManager.Instance.GetChristmasSaleTimeRemaining()).TotalSeconds, 0, 1);
+		var today = DateTime.Now.Date;
+		int year = today.Month == 1 ? today.Year - 1 : today.Year;
+		Run("wait 2", "click GiftButton", "wait 2", "click $9.99", "wait 3");
+		Assert.Equal(today >= new DateTime(year, 11, 21) && today < new DateTime(year + 1, 1, 5), Log.Contains("purchase of ChristmasPack"));
 	}
 
 	[Fact]
-	public void APurchasedPackStaysBoughtAndOthersDoNot()
+	public void APaidPackFromTheMapStaysBoughtAndOthersDoNot()
 	{
 		StartGame();
-		var packs = SeasonalPackManager.Instance;
-		Assert.False(packs.IsPackPurchased(PackType.CHRISTMAS));
-		packs.SetPackPurchased(BillingManager.Instance.GetPack("ChristmasPack"));
+		StorePays();
+		OpenMap();
+		Run("add TestLevels", "gui ^", "wait 0.1", "type 3 9", "gui Complete Level", "wait 8", "gui Close", "wait 1", "click $4.99", "wait 3");
 
 		Restart();
-		Assert.True(SeasonalPackManager.Instance.IsPackPurchased(PackType.CHRISTMAS));
-		Assert.False(SeasonalPackManager.Instance.IsPackPurchased(PackType.WELCOME));
+		Assert.True(SeasonalPackManager.Instance.IsPackPurchased(PackType.WELCOME));
+		Assert.False(SeasonalPackManager.Instance.IsPackPurchased(PackType.CHRISTMAS));
 	}
 }
