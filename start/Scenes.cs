@@ -18,10 +18,11 @@ public static partial class Scenes
 			Place<AppManager>();
 			Place<BgMusicManager>().winClips = new[] { Resources.Load<AudioClip>("WinClip") };
 			Roots(typeof(BaseManager), typeof(WelrinorDialog), typeof(WelrinorToast),
-				typeof(SpineLoader), typeof(BoostDialogUI), typeof(CharactersUI), typeof(FBConnectUI), typeof(GameUpdateUIV2),
+				typeof(SpineLoader), typeof(CharactersUI), typeof(FBConnectUI), typeof(GameUpdateUIV2),
 				typeof(GlobalCoinsUI), typeof(HelpScreenUI), typeof(HowToPlayHelp), typeof(LanguagePopup), typeof(PhotoUI),
 				typeof(RateDialog), typeof(UnlockUI), typeof(UpdateUI), typeof(WelrinorTesterTool),
 				typeof(BubbleHolder), typeof(GameSceneLoader), typeof(TutorialOverlay));
+			BuyBoostItems(Place<BoostDialogUI>());
 			// The theme screen's character stands on a panel that tweens in.
 			var theme = Place<ThemeUI>();
 			Link(theme, "skeletonGraphicsAnim", Child<Spine.Unity.SkeletonGraphic>(Child<TweenMe>(theme, "Character")));
@@ -108,6 +109,7 @@ public static partial class Scenes
 			Child<Transform>(Get<MoveMeManipulated>(play, "lifeSpawnerIcon"), "Heart");
 			Wire(Child<Button>(play, "PlayGame"), play.PlayGame);
 			Wire(Child<Button>(play, "ClosePlayDialog"), play.ClosePlayDialog);
+			CrownRushMap(play);
 			Set(play, "preLevelBoostsBtn", Enum.GetValues(typeof(BoostType)).Cast<BoostType>().Where(b => b.IsPreLevelBoost() && !b.IsNeverlandBoost())
 				.Select(b => { var button = Child<BoostButton>(Child<Image>(play, "Slot" + b), b.ToString()); button.myBoost = b; return button; }).ToArray());
 			// A boost button is an image inside an image.
@@ -152,7 +154,7 @@ public static partial class Scenes
 			Set(popups, "TourneyWelcomPopupView", welcome);
 			Set(popups, "TourneyRewardPopupView", reward);
 			Set(popups, "CrownRushEventPopup", Place<CrownRushIntroPopup>());
-			Set(popups, "CrownrushOverlay", new GameObject("CrownrushOverlay"));
+			Set(popups, "CrownrushOverlay", Engine.CreateSceneObject("CrownrushOverlay", typeof(CrownrushOverlay)));
 			// Its pop-ups start hidden.
 			foreach (var hidden in new[] { tourneyButton.NoNetworkPopup, tourneyButton.NoParticipationPopup, tourney.TourneyPopupContent, tourney.GlobalParent })
 				hidden.SetActive(false);
@@ -209,13 +211,14 @@ public static partial class Scenes
 		Wire(Child<Button>(scene.WinMenu, "CloseWinMenu"), scene.CloseWinMenu);
 		Wire(Child<Button>(scene.LoseMenu, "RestartGameUsingLife"), scene.RestartGameUsingLife);
 		Wire(Child<Button>(scene.LoseMenu, "GoToHomeScene"), scene.GoToHomeScene);
+		Level(scene);
 		var shooter = Place<Shooter>();
 		var game = Place<GameplayController>();
 		Link(game, "_bubbleBoard", Child<BubbleBoard>(shooter, neverland ? new[] { typeof(InfiniteBubbleBoard) } : new Type[0]));
 		Link(game, "canon", Place<Canon>());
 		Place<AimingController>(typeof(PlaneTweener));
 		Roots(typeof(GameplayAnimReporter), typeof(BubblePfxSpawner), typeof(Ash_PathToVGraph), typeof(TouchDetector));
-		var bird = Place<FlyingBird>();
+		var bird = Child<FlyingBird>(Place<SWS.splineMove>());
 		foreach (Animals a in Enum.GetValues(typeof(Animals))) if (a.IsFlyBird()) Child<AnimalItem>(bird, a.ToString()).me = a;
 		var theme = Place<LevelThemeManager>();
 		theme.topBgs = Enumerable.Range(1, 3).Select(i => Child<SpriteRenderer>(theme, "TopBg" + i)).ToArray();
