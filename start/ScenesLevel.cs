@@ -2,6 +2,7 @@
 // the scenery and Crown Rush; the boost dialog's buy items (scene 0) and the map's Crown Rush parts (scene 3).
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Host;
 using UnityEngine.UI;
 using Welrinor;
 
@@ -18,6 +19,12 @@ public static partial class Scenes
 		Link(scene, "boosterBar", bar);
 		foreach (var b in new[] { BoostType.PeekUp, BoostType.Bomb, BoostType.Magic, BoostType.Fireball, BoostType.Snake })
 			Child<BoostButton>(Child<Image>(bar, "Slot" + b), b.ToString(), typeof(Image)).myBoost = b;
+		// A boost's tutorial (from Resources) points at its button by its first child.
+		foreach (var name in new[] { NewBallHelper.PrefabNames.BOMB, NewBallHelper.PrefabNames.MAGIC, NewBallHelper.PrefabNames.FIREBALL, NewBallHelper.PrefabNames.SNAKE })
+		{
+			var tutorial = Resources.Load<GameObject>(name).transform;
+			if (tutorial.childCount == 0) Engine.CreatePrefab("Pointer").transform.SetParent(tutorial, false);
+		}
 		// Level Up: the icon is the button; the glow and the first-time help start hidden.
 		var levelUp = Get<Canvas>(scene, "levelUpButton").gameObject.AddComponent<LevelUpBoostVisibility>();
 		var icon = Child<LevelUpButton>(levelUp, "LevelUpButton", typeof(Image));

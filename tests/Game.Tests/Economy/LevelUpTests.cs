@@ -5,6 +5,19 @@ namespace Economy;
 /// <summary>Jobs 13–15: the adaptive level-up price, extra balls for stuck players and the paywall levels.</summary>
 public class LevelUpTests : EconomyTest
 {
+	// Job 13: at the third play, with half the balls shot, the lit Level Up button's help gives the first level up free.
+	[Fact]
+	public void TheLitLevelUpButtonsHelpGivesAFreeLevelUp()
+	{
+		StartGame();
+		for (int i = 0; i < 2; i++) LevelUpMonitor.Instance.LevelStarted(1);
+		Run("click Play", "wait 3");
+		CloseLevelHelp();
+		for (int i = 0; i < 16; i++) Run("touch 1060 800", "release 1060 800", "wait 1.5");
+		Run("wait 2", "click LevelUpBtnTutorial", "click PressFreeLevelUpTutorial", "wait 1");
+		Assert.True(LevelSelectController.UsingLevelUp);
+	}
+
 	[Fact]
 	public void LevelUpPriceRisesWithPurchasesAndIsKept()
 	{

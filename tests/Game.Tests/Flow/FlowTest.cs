@@ -24,7 +24,7 @@ public abstract class FlowTest : GameTest
 		GlobalData.SetCurrentLevel(1);
 		LevelSelectController.LastVisit = LevelSelectController.NewUnlockedLevel = -1;
 		LevelSelectController.QueuedLevel = 0;
-		LevelSelectController.NeedShowPlayDialog = LevelSelectController.NeedUpdateMoveSquirrelIcon = LevelSelectController.FinishedSetup = false;
+		LevelSelectController.NeedShowPlayDialog = LevelSelectController.NeedUpdateMoveSquirrelIcon = LevelSelectController.FinishedSetup = LevelSelectController.UsingLevelUp = false;
 		LevelSelectController.FinishedMoveSquirrelIcon = LevelSelectController.NewLevelRewardRecieved = LevelSelectController.HasAnyExtraWorldToLoad = true;
 	}
 
