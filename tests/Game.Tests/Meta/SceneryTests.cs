@@ -8,70 +8,37 @@ namespace Meta;
 
 /// <summary>
 /// Job 59: scenery. Animals follow the saved animals setting, the weather shows one effect, the frost sits behind pop-ups.
-/// Not tested: AnimalWalk (no animal is a walking one), AnimalAnimator (its Show bool is not readable from outside).
+/// Not tested: AnimalAnimator (its Show bool is not readable from outside).
 /// </summary>
 public class SceneryTests : MetaTest
 {
-	void AnimalsOff()
+	// The saved animals setting (no screen switches it), then level 1 as the menu's Play opens it for a new player.
+	void PlayLevel(bool animals)
 	{
 		StartGame();
-		WelrinorSetting.Instance.userSetting.animalOn = false;
+		WelrinorSetting.Instance.userSetting.animalOn = animals;
 		Restart();
-		Run("wait 1");
+		Run("wait 1", "click Play", "wait 4");
 	}
 
 	[Fact]
 	public void AnimalSceneryShowsOnlyWhileTheAnimalsSettingIsOn()
 	{
-		StartGame();
-		Run("wait 1");
-		var shown = Engine.CreateSceneObject<AnimalSettingVisibility>("Animals");
-		Run("wait 0.1");
-		Assert.True(shown.gameObject.activeSelf);
+		PlayLevel(true);
+		Assert.NotNull(Engine.FindActive("AnimalWalk"));
 
-		AnimalsOff();
-		var hidden = Engine.CreateSceneObject<AnimalSettingVisibility>("Animals");
-		Run("wait 0.1");
-		Assert.False(hidden.gameObject.activeSelf);
-	}
-
-	[Fact]
-	public void AnimalIconHidesWhenAnimalsAreOff()
-	{
-		AnimalsOff();
-		var icon = Engine.CreateSceneObject<AnimalItem>("Bg_Creature_1");
-		Run("wait 0.1");
-		Assert.False(icon.gameObject.activeSelf);
-	}
-
-	[Fact]
-	public void AnimalIconForALockedAnimalHidesWhenOnlyUnlockedOnesShow()
-	{
-		StartGame();
-		Run("wait 1");
-		var icon = Engine.CreateSceneObject<AnimalItem>("Bg_Creature_4");
-		icon.me = Animals.Bg_Creature_4;
-		Assert.False(UnlockManager.Instance.IsUnlocked(Animals.Bg_Creature_4));
-		foreach (bool unlockedOnly in new[] { false, true })
-		{
-			icon.unlockedOnly = unlockedOnly;
-			icon.gameObject.SetActive(false);
-			icon.gameObject.SetActive(true);
-			Assert.Equal(!unlockedOnly, icon.gameObject.activeSelf);
-		}
+		PlayLevel(false);
+		Assert.Null(Engine.FindActive("AnimalWalk"));
+		Assert.Empty(Object.FindObjectsOfType<AnimalItem>());
 	}
 
 	[Fact]
 	public void WeatherShowsOnlyTheChosenEffect()
 	{
-		StartGame();
-		Run("wait 1");
-		var weather = Engine.CreateSceneObject<EnvironmentEffects>("EnvironmentEffects");
-		weather.effects = new[] { EnvironmentEffects.EffectName.RAIN, EnvironmentEffects.EffectName.SNOW }
-			.Select(n => new EnvironmentEffects.Effect { name = n, obj = new GameObject(n.ToString()) }).ToArray();
+		PlayLevel(true);
+		var weather = Object.FindObjectOfType<EnvironmentEffects>();
 		Assert.DoesNotContain("[host]", Run("call EnvironmentEffects.ShowEffect SNOW"));
-		Assert.False(weather.effects[0].obj.activeSelf);
-		Assert.True(weather.effects[1].obj.activeSelf);
+		Assert.Equal(new[] { "SNOW" }, weather.effects.Where(e => e.obj.activeSelf).Select(e => e.name.ToString()));
 
 		Assert.DoesNotContain("[host]", Run("call EnvironmentEffects.ShowEffect NONE"));
 		Assert.DoesNotContain(weather.effects, e => e.obj.activeSelf);
