@@ -64,6 +64,17 @@ public abstract class FlowTest : GameTest
 		return GameplayController.Instance;
 	}
 
+	/// <summary>Every ball at the right wall, low: they bounce and stick without clearing the board, and the continue offer opens.</summary>
+	protected void LoseAllBalls(GameplayController game)
+	{
+		for (int shot = 0; shot < 40 && !game.gameEnded; shot++)
+		{
+			Tap(new Vector3(2.7f, -2.5f, 0f));
+			Run("wait 1");
+		}
+		Assert.True(GameSceneController.Instance.ContinueMenu.activeSelf);
+	}
+
 	/// <summary>A level's help (a tutorial or a new-bubble card) pauses play until the player closes it.</summary>
 	protected void CloseLevelHelp()
 	{

@@ -11,13 +11,7 @@ public class GameplayTests : FlowTest
 	public void LastBallMissingOffersAContinueThenLosesWithNothingSaved()
 	{
 		var game = PlayLevel();
-		// Every ball at the right wall, low: they bounce and stick without clearing the board.
-		for (int shot = 0; shot < 40 && !game.gameEnded; shot++)
-		{
-			Tap(new Vector3(2.7f, -2.5f, 0f));
-			Run("wait 1");
-		}
-		Assert.True(GameSceneController.Instance.ContinueMenu.activeSelf);
+		LoseAllBalls(game);
 		Assert.False(GameSceneController.Instance.LoseMenu.activeSelf);
 
 		Run("wait " + (ContinueUI.CONTINUE_TIME + 5));
