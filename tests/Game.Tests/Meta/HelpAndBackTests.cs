@@ -17,6 +17,6 @@ public class HelpAndBackTests : MetaTest
 		Assert.False(output.Contains("[host]"), output);
 		Assert.True(HowToPlayHelp.Instance.birdHelp.activeInHierarchy);
 		Assert.True(HowToPlayHelp.Instance.myTweener.gameObject.activeSelf);
-		Assert.True(HelpScreenUI.Instance.content.gameObject.activeInHierarchy);
+		Assert.Contains("txt: Boosters", Run("show"));
 	}
 }

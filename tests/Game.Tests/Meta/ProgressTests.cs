@@ -37,13 +37,11 @@ public class ProgressTests : MetaTest
 	[Fact]
 	public void TotalStarsCountTheBestScoreOfEachLevel()
 	{
-		StartGame(3);
-		Run("wait 1");
 		LevelPlayerPrefs.SetScore(1, 3000);
 		LevelPlayerPrefs.SetScore(1, 600);
 		LevelPlayerPrefs.SetScore(2, 1600);
-		var counter = Engine.CreateSceneObject("TotalStarsCounter", typeof(Text), typeof(TotalStarsCounter)).GetComponent<TotalStarsCounter>();
-		Run("wait 0.1");
-		Assert.Equal("5/9", counter.Get());
+		StartGame(3);
+		Run("wait 3");
+		Assert.Equal("5/9", UnityEngine.Object.FindObjectOfType<TotalStarsCounter>().Get());
 	}
 }

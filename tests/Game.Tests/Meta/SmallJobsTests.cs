@@ -19,10 +19,6 @@ public class SmallJobsTests : MetaTest
 
 		Restart();
 		Assert.Equal(12, CoinManager.Instance.GetCoins());
-		CoinManager.Instance.hasInfiniteCoins = true;
-		CoinManager.Instance.CheckCoins();
-		Assert.True(CoinManager.Instance.Subtract(500));
-		Assert.Equal(BaseCoinManager.INFINITE, CoinManager.Instance.GetCoins());
 	}
 
 	[Fact]

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Host;
 using Xunit;
@@ -11,21 +12,13 @@ namespace Slips
 		public void OnlyLevelsThatUnlockSomethingAreDrawnAsPowerLevels()
 		{
 			Boot();
+			Run("wait 3", "scene 3", "wait 3");
 			string power = SpriteLoader.Instance.effects.PowerMapButton.name;
+			var buttons = Object.FindObjectsOfType<SelectLevel>();
+			bool Drawn(int level) => buttons.Single(b => b.ID == level).GetComponentsInChildren<Transform>(true).Any(t => t.name.StartsWith(power));
 
-			var plain = Button(5);
-			var bomb = Button(7);
-
-			Assert.DoesNotContain(plain.GetComponentsInChildren<Transform>(true), t => t.name.StartsWith(power));
-			Assert.Contains(bomb.GetComponentsInChildren<Transform>(true), t => t.name.StartsWith(power));
-		}
-
-		static SelectLevel Button(int level)
-		{
-			var button = Engine.CreateSceneObject<SelectLevel>("Level" + level);
-			button.bgroundSprite.gameObject.AddComponent<Animation>();
-			button.SetLevel(level);
-			return button;
+			Assert.False(Drawn(5));
+			Assert.True(Drawn(7));
 		}
 
 		[Fact]

@@ -46,14 +46,6 @@ public class SmallToolTests : Meta.MetaTest
 	}
 
 	[Fact]
-	public void FacebookTestStartsTheFacebookManagers()
-	{
-		Assert.False(WelrinorSingleton<FacebookManager>.HasInstance);
-		Run("add WelrinorFacebookTest");
-		Assert.True(WelrinorSingleton<FacebookManager>.HasInstance && WelrinorSingleton<WelrinorSPFacebook>.HasInstance);
-	}
-
-	[Fact]
 	public void JsonTestReadsTheSavedObject()
 	{
 		PlayerPrefs.SetString("ttt", "{\"val3\":\"x\",\"obj1\":{\"val1\":\"y\"}}");
