@@ -25,14 +25,6 @@ public class DeviceAndServiceTests : Social.SocialTest
 	}
 
 	[Fact]
-	public void AFollowedLinkSavesTheReferrer()
-	{
-		StartGame();
-		Run("link https://frozenpop.calvolin.example/?invitedby=friend-a&name=Ann&dp=0", "wait 1");
-		Assert.Equal("friend-a", DalmelixLinkFriendsManager.Instance.LocalLinkFriendData.ReferralLinkFriend.FriendId);
-	}
-
-	[Fact]
 	public void ATapOnAScheduledNotificationIsTracked()
 	{
 		StartGame();
@@ -58,10 +50,12 @@ public class DeviceAndServiceTests : Social.SocialTest
 	}
 
 	[Fact]
-	public void TheRateRewardPaysWhenTheAppWasAwayTenSeconds()
+	public void TheRateRewardPaysOnlyWhenTheAppWasAwayLongerThanTenSeconds()
 	{
 		StartGame();
-		Run("wait 3", "add TestDummy", "wait 1.5", "call RateDialogUI.RateNow", "pause", "wait 11", "resume", "wait 3");
+		Run("call RateDialog.Prompt", "wait 1", "click RateNow", "pause", "wait 5", "resume", "wait 3");
+		Assert.DoesNotContain("RateGift", Log);
+		Run("click RateNow", "pause", "wait 11", "resume", "wait 3");
 		Assert.Contains("RateGift", Log);
 	}
 

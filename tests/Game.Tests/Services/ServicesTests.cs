@@ -1,6 +1,5 @@
 using System.IO;
 using UnityEngine;
-using UnityEngine.Host;
 using Welrinor;
 using ServerStandIn;
 using Xunit;
@@ -40,9 +39,7 @@ public class ServicesTests : Social.SocialTest
 
 		ServeVersions("FrozenPop,Android,1.1,1.1");
 		WelrinorEventManager.Instance.ResetEventTo("AppVersionReader.EVENT_LOAD_APPVERSION_CSV", 3600, UnbiasedTime.Instance.UtcNow());
-		Engine.Pause(true);
-		Engine.Pause(false);
-		Run("wait 1");
+		Run("pause", "resume", "wait 1");
 		onward = false;
 		UpdateUI.Instance.Show(() => onward = true);
 		Assert.False(onward);
@@ -70,19 +67,19 @@ public class ServicesTests : Social.SocialTest
 	int Scheduled() => System.Text.RegularExpressions.Regex.Matches(Log, @"Notification \d+ in \d+ s:").Count;
 
 	[Fact]
-	public void MissYouNotificationsAreScheduledUnlessNotificationsAreOff()
+	public void MissYouNotificationsAreScheduledAt25_48_120And350Hours()
 	{
 		Boot();
-		Run("wait 30");
-		Assert.True(Scheduled() >= 3);
+		var said = Run("wait 30");
+		foreach (var s in new[] { 90000, 172800, 432000, 1260000 })
+			Assert.Matches(@"Notification \d+ in " + s + " s:", said);
 	}
 
 	[Fact]
 	public void NoNotificationsAreScheduledWhenTheyAreOff()
 	{
 		Boot();
-		WelrinorSetting.Instance.userSetting.notificationOn = false;
-		Run("wait 30");
+		Run("wait 3", "click settingButton", "wait 1", "click NotificationToggle", "wait 30");
 		Assert.Equal(0, Scheduled());
 	}
 

@@ -1,6 +1,3 @@
-using System;
-using System.Reflection;
-using Firebase.Messaging;
 using Welrinor;
 using Xunit;
 using rowIds = Google2u.Localization.rowIds;
@@ -14,11 +11,7 @@ namespace Slips
 		public void PushedGiftIsOfferedOnTheMap()
 		{
 			StartGame();
-			var received = typeof(FirebaseMessaging).GetField(nameof(FirebaseMessaging.MessageReceived), BindingFlags.Static | BindingFlags.NonPublic);
-			Assert.True(Until(() => received.GetValue(null) != null));
-			var gift = new AdminGift { Id = "p1", Title = "Gift", Message = "For you", AwardCoins = 25, ExpiryUtc = DateTime.UtcNow.AddDays(1) };
-			((EventHandler<MessageReceivedEventArgs>)received.GetValue(null))(null, new MessageReceivedEventArgs(new FirebaseMessage { Data = { ["AdminGift"] = gift.ToString() } }));
-			Run("scene 3", "wait 2", "click " + TextStrings.Get(rowIds.ID_OK), "wait 3");
+			Run("wait 3", "push AdminGift {\"Id\":\"p1\",\"Title\":\"Gift\",\"Message\":\"For you\",\"AwardCoins\":25,\"ExpiryUtc\":\"2030-01-01T00:00:00Z\"}", "scene 3", "wait 2", "click " + TextStrings.Get(rowIds.ID_OK), "wait 3");
 			Assert.Equal(25, ItemManager.Gems);
 		}
 	}

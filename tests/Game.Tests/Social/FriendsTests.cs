@@ -1,7 +1,3 @@
-using System;
-using System.Reflection;
-using Firebase.DynamicLinks;
-using UnityEngine.Host;
 using ValbeNex;
 using Welrinor;
 using Welrinor.Dalmelix;
@@ -13,32 +9,16 @@ namespace Social;
 /// <summary>Jobs 38, 40 and 41: Facebook invite/share/poke, the referral link, and social rewards.</summary>
 public class FriendsTests : SocialTest
 {
-	// The OS hands the app a followed link as Firebase's DynamicLinkReceived event.
-	static EventHandler<ReceivedDynamicLinkEventArgs> LinkHandler() => (EventHandler<ReceivedDynamicLinkEventArgs>)typeof(DynamicLinks)
-		.GetField(nameof(DynamicLinks.DynamicLinkReceived), BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-
-	static void Receive(string url)
-	{
-		LinkHandler()(null, With<ReceivedDynamicLinkEventArgs>("ReceivedDynamicLink", With<ReceivedDynamicLink>("Url", new Uri(url))));
-	}
-
-	static T With<T>(string property, object value) where T : new()
-	{
-		var o = new T();
-		typeof(T).GetProperty(property).SetValue(o, value);
-		return o;
-	}
-
 	[Fact]
 	public void InviteLinkIsMadeAndAFollowedLinkSavesTheReferrer()
 	{
 		Boot();
-		Assert.True(Until(() => LinkHandler() != null && ValbeNexDynamicLinks.Instance.GetDynamicLink().StartsWith("https://frozenpop.page.link/")));
+		Assert.True(Until(() => ValbeNexDynamicLinks.Instance.GetDynamicLink().StartsWith("https://frozenpop.page.link/")));
 
-		Receive("https://frozenpop.calvolin.example/?invitedby=" + Dalmelix.Instance.UserId + "&name=Me&dp=1");
+		Run("link https://frozenpop.calvolin.example/?invitedby=" + Dalmelix.Instance.UserId + "&name=Me&dp=1", "wait 1");
 		Assert.Null(DalmelixLinkFriendsManager.Instance.GetReferalFriend());
 
-		Receive("https://frozenpop.calvolin.example/?invitedby=referrer-7&name=Ann&dp=3");
+		Run("link https://frozenpop.calvolin.example/?invitedby=referrer-7&name=Ann&dp=3", "wait 1");
 		Assert.Equal("referrer-7", DalmelixLinkFriendsManager.Instance.GetReferalFriend().FriendId);
 	}
 

@@ -1,11 +1,9 @@
-using System.Reflection;
-using UnityEngine.Host;
 using Welrinor;
 using Xunit;
 
 namespace Social;
 
-/// <summary>Jobs 42, 44 and 54: screenshot sharing, the rate prompt's gems, and the menu funnel goal.</summary>
+/// <summary>Jobs 42, 44 and 54: screenshot sharing, the rate prompt, and the menu funnel goal.</summary>
 public class ShareTests : SocialTest
 {
 	[Fact]
@@ -26,27 +24,6 @@ public class ShareTests : SocialTest
 		Assert.Null(UnityEngine.Object.FindObjectOfType<RateDialogUI>());
 		Run("call RateDialog.Prompt");
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType<RateDialogUI>());
-	}
-
-	[Fact]
-	public void RatingPaysGemsOnlyWhenAwayLongerThan10Seconds()
-	{
-		Boot();
-		Run("wait 3", "call RateDialog.Prompt", "click RateNow");
-		int gems = ItemManager.Gems;
-		Engine.Pause(true);
-		Engine.Pause(false);
-		Run("wait 5");
-		Assert.Equal(gems, ItemManager.Gems);
-
-		Run("click RateNow");
-		Engine.Pause(true);
-		var rate = UnityEngine.Object.FindObjectOfType<RateDialogUI>();
-		var exit = typeof(RateDialogUI).GetField("exitTime", BindingFlags.Instance | BindingFlags.NonPublic);
-		exit.SetValue(rate, ((System.DateTime)exit.GetValue(rate)).AddSeconds(-11)); // the player spent 11 s in the store
-		Engine.Pause(false);
-		Run("wait 5");
-		Assert.True(ItemManager.Gems > gems);
 	}
 
 	[Fact]
