@@ -25,6 +25,21 @@ public class DeviceAndServiceTests : Social.SocialTest
 	}
 
 	[Fact]
+	public void TheDeviceReportsItsIdsFindsTheNetAndItsTimersRunOnTrustedTime()
+	{
+		StartGame();
+		string adv = Regex.Match(Run("wait 12"), @"Welrinor AdvId = (\S+)").Groups[1].Value;
+		Assert.Contains("user property adv_id=" + adv, Log);
+		Assert.Contains("InternetStatusChanged = NetVerified", Log);
+		ItemManager.Instance.SpendLife(1);
+		Run("scene 3", "wait 2");
+		int Seconds() => (int)TimeSpan.Parse("00:" + Regex.Match(Run("show"), @"lifeTimerText: (\d+:\d+)").Groups[1].Value).TotalSeconds;
+		int before = Seconds();
+		Run("wait 300");
+		Assert.InRange(before - Seconds(), 290, 310);
+	}
+
+	[Fact]
 	public void ATapOnAScheduledNotificationIsTracked()
 	{
 		StartGame();
