@@ -17,21 +17,6 @@ public abstract class EconomyTest : Flow.FlowTest
 	Action<UM_PurchaseResult> paid;
 	int sold;
 
-	protected EconomyTest() => NewProcess();
-
-	protected new void Restart()
-	{
-		NewProcess();
-		base.Restart();
-	}
-
-	/// <summary>As in a new process: Firebase starts uninitialised and no sale is on (the game keeps both in statics).</summary>
-	static void NewProcess()
-	{
-		ValbeNex.ValbeNex.isInitialized = false;
-		typeof(Welrinor.DailySale).GetField("sales", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new List<Welrinor.DailySale.SaleInfo>());
-	}
-
 	/// <summary>The level map, as the menu's Play opens it for a returning player.</summary>
 	protected void OpenMap() => Run("scene 3", "wait 2");
 
