@@ -64,7 +64,7 @@ public static partial class Scenes
 		foreach (var e in weather.effects) e.obj.SetActive(false);
 		var walk = Child<SWS.splineMove>(Place<AnimalWalk>(typeof(AnimalSettingVisibility)));
 		foreach (Animals a in System.Enum.GetValues(typeof(Animals))) if (!a.IsFlyBird()) Child<AnimalAnimator>(walk, a.ToString(), typeof(Animator)).me = a;
-		Place<FbFriend>();
+		Link(Place<FbFriend>(), "gameSceneController", scene);
 	}
 
 	// The boost dialog's buy items: 1, 2 (the free one), 5 and 10 of a boost.
