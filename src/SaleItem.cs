@@ -24,7 +24,7 @@ public class SaleItem : MonoBehaviour
 
         if (text == null)
         {
-            text = GetComponentInChildren<WelrinorText>();
+            text = GetComponentInChildren<WelrinorText>(true);
         }
         if (!gameObject.activeInHierarchy)
         {

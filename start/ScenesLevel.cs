@@ -1,4 +1,4 @@
-// The level's parts of the scene list (build index 4, and Neverland 6): the boost bar, Level Up, the continue menu,
+// The level's parts of the scene list (build index 4, and Neverland 6): the boost bar and side boost panel, Level Up, the continue menu,
 // the scenery and Crown Rush; the boost dialog's buy items (scene 0) and the map's Crown Rush parts (scene 3).
 using System.Linq;
 using UnityEngine;
@@ -19,11 +19,22 @@ public static partial class Scenes
 		Link(scene, "boosterBar", bar);
 		foreach (var b in new[] { BoostType.PeekUp, BoostType.Bomb, BoostType.Magic, BoostType.Fireball, BoostType.Snake })
 			Child<BoostButton>(Child<Image>(bar, "Slot" + b), b.ToString(), typeof(Image)).myBoost = b;
-		// A boost's tutorial (from Resources) points at its button by its first child.
-		foreach (var name in new[] { NewBallHelper.PrefabNames.BOMB, NewBallHelper.PrefabNames.MAGIC, NewBallHelper.PrefabNames.FIREBALL, NewBallHelper.PrefabNames.SNAKE })
+		// A boost's tutorial (from Resources) points at its button by its first child, a button that opens the boost's dialog.
+		foreach (var (name, boost) in new[] { (NewBallHelper.PrefabNames.BOMB, BoostType.Bomb), (NewBallHelper.PrefabNames.MAGIC, BoostType.Magic),
+			(NewBallHelper.PrefabNames.FIREBALL, BoostType.Fireball), (NewBallHelper.PrefabNames.SNAKE, BoostType.Snake) })
 		{
 			var tutorial = Resources.Load<GameObject>(name).transform;
-			if (tutorial.childCount == 0) Engine.CreatePrefab("Pointer").transform.SetParent(tutorial, false);
+			if (tutorial.childCount == 0) Set(Part<TutorialBoostButton>(tutorial, "Pointer"), "myBoost", boost);
+		}
+		// The side toggle opens its own boost panel (its close button closes it): a row a boost, its info or its lock.
+		var side = Child<VerticalBoostButton>(boosts);
+		Wire(side.closeButton, side.FireClick);
+		foreach (var b in new[] { BoostType.PeekUp, BoostType.Bomb, BoostType.Magic, BoostType.Fireball, BoostType.Snake })
+		{
+			var info = Child<BoosterInfoUI>(side.myTweener, "Info" + b);
+			Set(info, "myBoost", b);
+			Set(info, "enableWithBoost", new[] { Child<Transform>(info, "Unlocked").gameObject });
+			Set(info, "disableWithBoost", new[] { Child<Transform>(info, "Locked").gameObject });
 		}
 		// Level Up: the icon is the button; the glow and the first-time help start hidden.
 		var levelUp = Get<Canvas>(scene, "levelUpButton").gameObject.AddComponent<LevelUpBoostVisibility>();
@@ -35,6 +46,8 @@ public static partial class Scenes
 		help.gameObject.SetActive(false);
 		Wire(Get<GameObject>(help, "LevelUpBtnTutorial"), help.OnTutorialClick);
 		Wire(Get<GameObject>(help, "PressFreeLevelUpTutorial"), help.OnFreeClick);
+		// The lit button's panel offers Level Up to buy at once.
+		InApp(Child<LevelUpShop>(levelUp.content)).productId = BillingManager.Ids.LEVELUP_1;
 		// The continue menu tweens itself in and starts hidden.
 		var menu = scene.ContinueMenu;
 		menu.AddComponent<PlaneTweener>();

@@ -12,14 +12,10 @@ public static partial class Scenes
 	// Start-up scene: the diamond shop's contents and the Resources windows.
 	static void ShopAndWindows(ShopUI shop)
 	{
-		// The products on the shop's plane: a product's pre-sale count sits on a panel of its own (hidden without a sale).
+		// The products on the shop's plane.
 		var items = Child<Transform>(shop.myTweener, "InAppItems");
 		foreach (var id in new[] { BillingManager.Ids.GOLD_S, BillingManager.Ids.GOLD_M, BillingManager.Ids.GOLD_L, BillingManager.Ids.GOLD_XL, BillingManager.Ids.GOLD_XXL })
-		{
-			var item = Child<InAppItem>(items, id);
-			item.productId = id;
-			item.preSaleCount.transform.SetParent(Child<Transform>(item, "PreSale"), false);
-		}
+			InApp(Child<InAppItem>(items, id)).productId = id;
 		// The plane scales in (its hosts and sale show once it is in); the sale footer tweens in while a sale is on, the sale's
 		// remaining time shows with it.
 		shop.myTweener.showEffect = TweenMe.ShowEffect.Scale0to1;
@@ -83,6 +79,14 @@ public static partial class Scenes
 		var christmas = home.GetComponentInChildren<ChristmasSpecial>(true);
 		Set(christmas, "giftButtons", new[] { Child<WelrinorButtonInteractable>(christmas, "GiftButton") });
 		Child<PackSaleFooter>(christmas);
+	}
+
+	// A product button: its pre-sale count sits on a panel of its own (hidden without a sale), its sale badge's percent on a text inside.
+	static InAppItem InApp(InAppItem item)
+	{
+		item.preSaleCount.transform.SetParent(Child<Transform>(item, "PreSale"), false);
+		Child<WelrinorText>(item.hangerDiscount, "Text", typeof(Text));
+		return item;
 	}
 
 	// A part of a Resources prefab under parent holding T, named after T unless named.

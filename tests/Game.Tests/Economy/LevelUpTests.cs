@@ -5,17 +5,30 @@ namespace Economy;
 /// <summary>Jobs 13–15: the adaptive level-up price, extra balls for stuck players and the paywall levels.</summary>
 public class LevelUpTests : EconomyTest
 {
-	// Job 13: at the third play, with half the balls shot, the lit Level Up button's help gives the first level up free.
+	// Job 13: at the third play, with half the balls shot, the lit Level Up button's help gives the first level up free;
+	// at the next, the lit button opens the buy dialog and its panel's shop buys at once (the store stand-in declines both).
 	[Fact]
-	public void TheLitLevelUpButtonsHelpGivesAFreeLevelUp()
+	public void TheLitLevelUpButtonGivesTheFirstLevelUpFreeThenSellsIt()
 	{
 		StartGame();
 		for (int i = 0; i < 2; i++) LevelUpMonitor.Instance.LevelStarted(1);
 		Run("click Play", "wait 3");
+		ShootHalfTheBalls();
+		Run("click LevelUpBtnTutorial", "click PressFreeLevelUpTutorial", "wait 1");
+		Assert.True(LevelSelectController.UsingLevelUp);
+
+		Run("click settingButton", "wait 1", "click GameRestartButton", "wait 1", "click Yes", "wait 8");
+		ShootHalfTheBalls();
+		Assert.Contains("Title: Level Up", Run("click LevelUpButton", "wait 1", "show"));
+		Run("click $0.99", "wait 2", "click Close", "click LevelUpShop", "wait 2");
+		Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(Log, "purchase of LevelUp1 cancelled").Count);
+	}
+
+	void ShootHalfTheBalls()
+	{
 		CloseLevelHelp();
 		for (int i = 0; i < 16; i++) Run("touch 1060 800", "release 1060 800", "wait 1.5");
-		Run("wait 2", "click LevelUpBtnTutorial", "click PressFreeLevelUpTutorial", "wait 1");
-		Assert.True(LevelSelectController.UsingLevelUp);
+		Run("wait 2");
 	}
 
 	[Fact]
