@@ -5,7 +5,8 @@
  * paywall level) and loads the cannon. Update reads the pointer through Input to aim the Canon and
  * shoot (see Update); ShootAt does the same from code. The shot flies SHOT_SPEED units a second, bounces off the side walls and sticks where it touches
  * the map (a bomb bursts with BubblePfxSpawner's bomb particles; a rotating board turns with the
- * shot, see RotateBoard). Each shot costs a ball and scores by MapData/config_high_score_rules (row = number of
+ * shot, see RotateBoard). A popped colour bubble bursts in its colour; a shot popping COMBO_COUNT or more shows the
+ * combo praise (TextEffects). Each shot costs a ball and scores by MapData/config_high_score_rules (row = number of
  * bubbles - 1; columns: count, points per popped bubble, points per dropped bubble, bonus).
  * A level is won when its birds are all freed (a level without birds: when its map is cleared);
  * the balls left add a bonus, the score, stars and next level are saved, the win is reported (goals,
@@ -46,6 +47,8 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
 	public BubbleBoard _bubbleBoard;
 	[SerializeField]
 	TextEffects textEffects;
+	[SerializeField]
+	PaintPowerupDrop paintDrop;
 
 	public bool gameStarted;
 	public bool gameEnded;
@@ -360,6 +363,10 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
 		Destroy(shot.gameObject);
 		shot = null;
 		BubblesRemoved(popped, dropped);
+		if (popped.Count >= COMBO_COUNT)
+		{
+			textEffects.Combo(popped.Count);
+		}
 		AfterShot();
 		Anims.SpecialAnim(popped.Count >= COMBO_COUNT ? SpecialState.Combo : popped.Count > 0 ? SpecialState.BubbleHit : SpecialState.BubbleMiss);
 	}
@@ -393,11 +400,16 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
 	{
 		foreach (BubbleGrid.Cell cell in popped)
 		{
-			if (BubbleIds.IsColor(cell.Id) && Quests != null)
+			Vector3 position = _bubbleBoard.CellToWorld(cell.Row, cell.Col);
+			if (BubbleIds.IsColor(cell.Id))
 			{
-				Quests.BallBursed(cell.Id);
+				WelrinorSingletonScene<BubblePfxSpawner>.Instance.SpawnColoredParticleEffect(cell.Id - BubbleIds.MIN_COLOR, position);
+				if (Quests != null)
+				{
+					Quests.BallBursed(cell.Id);
+				}
 			}
-			OnBubbleGone(cell.Id, _bubbleBoard.CellToWorld(cell.Row, cell.Col));
+			OnBubbleGone(cell.Id, position);
 		}
 		foreach (Bubble bubble in dropped)
 		{
@@ -703,7 +715,7 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
 	/// <summary>
 	/// Switches a pre-level boost on and applies it: Arrow lengthens the guide, ThreeBubbles adds a
 	/// third cannon bubble, DoubleScore doubles points, PlusBalls adds balls, ThunderBubble loads a
-	/// thunderball, Splash paints bubbles in the map's most common colour.
+	/// thunderball, Splash sends paint drops that paint bubbles in the map's most common colour.
 	/// </summary>
 	public void MarkPreLvlBoostActive(BoostType boost, bool active)
 	{
@@ -755,7 +767,10 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
 		{
 			Bubble target = targets[Random.Range(0, targets.Count)];
 			targets.Remove(target);
-			target.SetBubbleColor(MapData.GetReplacedBubbleId(target.originalId, paint), true);
+			PaintPowerupDrop drop = Instantiate(paintDrop, canon.transform.position, Quaternion.identity);
+			drop.target = target;
+			drop.ColorID = paint;
+			drop.isAlive = true;
 		}
 	}
 

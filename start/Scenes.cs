@@ -215,7 +215,8 @@ public static partial class Scenes
 		Link(game, "_bubbleBoard", Child<BubbleBoard>(shooter, neverland ? new[] { typeof(InfiniteBubbleBoard) } : new Type[0]));
 		Link(game, "canon", Place<Canon>());
 		Place<AimingController>(typeof(PlaneTweener));
-		Roots(typeof(GameplayAnimReporter), typeof(BubblePfxSpawner), typeof(Ash_PathToVGraph), typeof(TouchDetector));
+		Roots(typeof(GameplayAnimReporter), typeof(Ash_PathToVGraph), typeof(TouchDetector));
+		Effects(game);
 		var bird = Child<FlyingBird>(Place<SWS.splineMove>());
 		foreach (Animals a in Enum.GetValues(typeof(Animals))) if (a.IsFlyBird()) Child<AnimalItem>(bird, a.ToString()).me = a;
 		var theme = Place<LevelThemeManager>();
@@ -242,6 +243,42 @@ public static partial class Scenes
 		var reward = Get<GameObject>(Place<NGameplayController>(), "rewardPrefab");
 		Child<Transform>(reward, "Effect");
 		Child<Image>(reward, "Icon");
+	}
+
+	// The level's effects: a popped colour bubble's burst, the combo praise and Splash's paint drop.
+	static void Effects(GameplayController game)
+	{
+		// The burst: a particle prefab (its pooled copies start off and switch off after a second), a colour and gradient a bubble colour (BubbleColor 1..7).
+		var pfx = Place<BubblePfxSpawner>();
+		var burst = Engine.CreatePrefab("BubbleBurst");
+		burst.AddComponent<ParticleSystem>();
+		var off = burst.AddComponent<DelayedDisable>();
+		off.delay = 1f;
+		off.toDisable = new[] { burst };
+		burst.SetActive(false);
+		Link(pfx, "bubbleBurstParticle", burst);
+		Set(pfx, "bubbleBurstColors", new[] { Color.yellow, new Color(1f, 0.5f, 0.8f), Color.green, Color.blue, Color.red, new Color(0.6f, 0.2f, 0.9f), new Color(1f, 0.6f, 0f) });
+		Set(pfx, "bubbleBurstGradient", Enumerable.Range(0, 7).Select(i => new Gradient()).ToArray());
+		// The combo: its texts and image inside the effect (it closes itself), a style (sprite, count colour, outline colour) a sprite; the effects start hidden.
+		var effects = Get<TextEffects>(game, "textEffects");
+		var combo = Get<GameObject>(effects, "comboEffect");
+		foreach (var f in new[] { "comboText", "comboCountText", "comboImage" }) Get<Component>(effects, f).transform.SetParent(combo.transform, false);
+		Set(effects, "comboSprites", Enumerable.Range(1, 3).Select(i => Resources.Load<Sprite>("Combo" + i)).ToArray());
+		Set(effects, "comboCountColor", new[] { Color.yellow, Color.cyan, Color.magenta });
+		Set(effects, "comboTextOutlineColor", new[] { Color.red, Color.blue, Color.black });
+		foreach (var f in new[] { "winUIEffect", "loseUIEffect", "comboEffect" }) Get<GameObject>(effects, f).SetActive(false);
+		// The paint drop (Splash sends one a bubble): its sound on itself, the drop (child 0) and its splash (child 1, off), a texture of each kind a bubble colour.
+		var drop = Engine.CreatePrefab("PaintDrop").AddComponent<PaintPowerupDrop>();
+		Link(drop, "audioSource", drop.gameObject.AddComponent<WelrinorAudioSource>());
+		Link(drop, "target", null);
+		// The prefab's path: a slight bend (a bend of a full distance would carry the drop away) reaching the bubble in about a second.
+		Set(drop, "curveFactor", 0.2f);
+		Set(drop, "distSpeedFactor", 3f);
+		Part<SpriteRenderer>(drop, "Drop");
+		Part<Transform>(drop, "Splash").gameObject.SetActive(false);
+		foreach (var f in new[] { "dropSprites", "splashSprites", "slpashDropSprites" })
+			Set(drop, f, Enumerable.Range(1, 7).Select(i => Resources.Load<Texture2D>(f + i)).ToArray());
+		Link(game, "paintDrop", drop);
 	}
 
 	// A level button as the map spawns it: a root holding the SelectLevel object (stars, label, background).

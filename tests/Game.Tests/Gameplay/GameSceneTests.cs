@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 using Welrinor;
 using Flow;
@@ -93,6 +94,22 @@ public class GameSceneTests : FlowTest
 		Assert.Equal(4, Scene);
 		Assert.Equal(2, GlobalData.GetCurrentLevel());
 		Assert.True(GameplayController.Instance.gameStarted);
+	}
+
+	[Fact]
+	public void SplashSendsPaintDropsThatRecolourBubblesInTheCommonestColourOnArrival()
+	{
+		StartGame(100);
+		BoostManager.Instance.AddBoost(BoostType.Splash, 1);
+		Run("click Play", "wait 3", "call LevelSelectController.ShowPlayDialog 60", "wait 1", "click Splash", "click PlayGame", "wait 3");
+		var grid = GameplayController.Instance._bubbleBoard.Grid;
+		int paint = grid.Colors().OrderByDescending(grid.Count).First(), before = grid.Count(paint);
+		int drops = Object.FindObjectsOfType<PaintPowerupDrop>().Length;
+		Assert.True(drops > 0);
+
+		Run("wait 2");
+		Assert.Empty(Object.FindObjectsOfType<PaintPowerupDrop>());
+		Assert.Equal(before + drops, grid.Count(paint));
 	}
 
 	[Fact]

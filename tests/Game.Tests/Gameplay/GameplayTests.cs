@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Flow;
 using Xunit;
@@ -19,6 +20,18 @@ public class GameplayTests : FlowTest
 		Assert.False(GameSceneController.Instance.WinMenu.activeSelf);
 		Assert.Equal(0, LevelPlayerPrefs.GetScore(1));
 		Assert.Equal(1, LevelPlayerPrefs.GetMaxUnlockedLevel());
+	}
+
+	[Fact]
+	public void AShotPoppingManyShowsTheComboAndABurstEachPoppedColourBubble()
+	{
+		PlayLevel();
+		Tap(new Vector3(-2f, 4f, 0f));
+		Run("wait 0.5");
+		var count = Object.FindObjectOfType<TextEffects>().comboCountText;
+		Assert.True(count.gameObject.activeInHierarchy);
+		Assert.Equal(int.Parse(count.text), BubblePfxSpawner.Instance.GetComponentsInChildren<ParticleSystem>().Count(p => p.isPlaying));
+		Assert.True(int.Parse(count.text) >= 6);
 	}
 
 	[Fact]
