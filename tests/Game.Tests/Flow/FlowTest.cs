@@ -78,11 +78,12 @@ public abstract class FlowTest : GameTest
 		Assert.True(GameSceneController.Instance.ContinueMenu.activeSelf);
 	}
 
-	/// <summary>A level's help (a tutorial or a new-bubble card) pauses play until the player closes it.</summary>
+	/// <summary>A level's help (a tutorial or a new-bubble card) pauses play until the player closes it by its button
+	/// (a tutorial's button takes 2.5 s to come alive).</summary>
 	protected void CloseLevelHelp()
 	{
 		var help = Object.FindObjectOfType<NewBallHelper>();
-		if (help != null) Run(help.content.gameObject.activeSelf ? "call NewBallHelper.Close" : "call NewBallHelper.CloseTutorial", "wait 1");
+		if (help != null) Run("wait 2", help.content.gameObject.activeSelf ? "click Close" : "click button", "wait 1");
 	}
 
 	/// <summary>A finger down and up at a world point, in screen pixels.</summary>
@@ -98,24 +99,27 @@ public abstract class FlowTest : GameTest
 	protected void WinWithOneShot()
 	{
 		var game = GameplayController.Instance;
-		var cannon = game.GetLoadedBubblePos();
-		var next = cannon + new Vector3(-0.9f, -0.3f, 0f);
-		for (int shot = 0; shot < 60 && !game.gameEnded; shot++)
-		{
-			if (game._loadedBubble == null) Run("wait 1", "call ContinueUI.RewardedVideoPressed", "wait 1");
-			var all = game._bubbleBoard.getBubbleList().Where(b => b != null).ToList();
-			var birds = all.Where(b => b.originalId == BubbleIds.BIRD).Select(b => b.transform.position).ToList();
-			int nextId = Object.FindObjectsOfType<Bubble>().Where(b => (b.transform.position - next).magnitude < 0.1f).Select(b => b.originalId).FirstOrDefault();
-			var target = all.Where(b => (b.originalId == game._loadedBubble.originalId || b.originalId == nextId) && Reachable(all, cannon, b))
-				.OrderBy(b => (birds.Count > 0 ? birds.Min(p => (p - b.transform.position).magnitude) : b.transform.position.y)
-					- (all.Count(o => o != b && o.originalId == b.originalId && (o.transform.position - b.transform.position).magnitude < 0.6f) > 0 ? 2 : 0))
-				.FirstOrDefault() ?? all.OrderBy(b => b.transform.position.y).First();
-			if (target.originalId != game._loadedBubble.originalId && target.originalId == nextId) Tap(next);
-			Tap(target.transform.position);
-			Run("wait 1");
-		}
+		for (int shot = 0; shot < 60 && !game.gameEnded; shot++) Shoot(game);
 		Run("wait 5");
 		Assert.True(GameSceneController.Instance.WinMenu.activeSelf, "the level was not won");
+	}
+
+	/// <summary>One shot aimed as WinWithOneShot aims.</summary>
+	protected void Shoot(GameplayController game)
+	{
+		var cannon = game.GetLoadedBubblePos();
+		var next = cannon + new Vector3(-0.9f, -0.3f, 0f);
+		if (game._loadedBubble == null) Run("wait 1", "call ContinueUI.RewardedVideoPressed", "wait 1");
+		var all = game._bubbleBoard.getBubbleList().Where(b => b != null).ToList();
+		var birds = all.Where(b => b.originalId == BubbleIds.BIRD).Select(b => b.transform.position).ToList();
+		int nextId = Object.FindObjectsOfType<Bubble>().Where(b => (b.transform.position - next).magnitude < 0.1f).Select(b => b.originalId).FirstOrDefault();
+		var target = all.Where(b => (b.originalId == game._loadedBubble.originalId || b.originalId == nextId) && Reachable(all, cannon, b))
+			.OrderBy(b => (birds.Count > 0 ? birds.Min(p => (p - b.transform.position).magnitude) : b.transform.position.y)
+				- (all.Count(o => o != b && o.originalId == b.originalId && (o.transform.position - b.transform.position).magnitude < 0.6f) > 0 ? 2 : 0))
+			.FirstOrDefault() ?? all.OrderBy(b => b.transform.position.y).First();
+		if (target.originalId != game._loadedBubble.originalId && target.originalId == nextId) Tap(next);
+		Tap(target.transform.position);
+		Run("wait 1");
 	}
 
 	// No other bubble stops a shot from the cannon before it touches b.

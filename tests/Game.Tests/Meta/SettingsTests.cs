@@ -32,11 +32,11 @@ public class SettingsTests : MetaTest
 	public void RecordingToggleIsHiddenOnAndroidButKeepsTheSetting()
 	{
 		StartGame();
-		Run("wait 1", "click settingButton", "wait 1");
-		var toggle = PopupCanvas.Instance.settingUI.transform.Find("IosRecordingToggle").GetComponent<IosRecordingToggle>();
-		Assert.False(toggle.gameObject.activeSelf);
+		string settings = Run("wait 1", "click settingButton", "wait 1", "show");
+		Assert.DoesNotContain("IosRecordingToggle", settings);
+		Assert.False(Setting.recordingOn);
 
-		toggle.SetToggle(true);
+		Run("click RecordingToggle", "wait 1");
 		Restart();
 		Assert.True(Setting.recordingOn);
 	}

@@ -1,20 +1,23 @@
-using System;
-using UnityEngine.Host;
-using Welrinor;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Slips
 {
-	/// <summary>The downloaded-image cache that is cleaned every 15 days.</summary>
-	public class ImageCacheTests : GameTest
+	/// <summary>The downloaded-image cache: an image downloaded once is read from the cache for 120 hours.</summary>
+	public class ImageCacheTests : Social.SocialTest
 	{
 		[Fact]
-		public void TheFirstStartRecordsWhenTheCacheWasCleaned()
+		public void ThePromoIconIsDownloadedOnceAndThenReadFromTheCache()
 		{
-			var images = DownloadImage.Instance;
-			Engine.Step();
-
-			Assert.NotEqual(DateTime.MinValue, WelrinorPlayerPrefs.GetDate("LastClean", DateTime.MinValue));
+			LevelPlayerPrefs.SetMaxUnlockedLevel(16);
+			for (int start = 0; start < 2; start++)
+			{
+				if (start > 0) Restart(); else Boot();
+				Assert.True(Until(() => AppInstallChecker.Instance.AllChecked && AppInstallChecker.Instance.canPromote.Count > 0));
+				Run("scene 3", "wait 3");
+				Assert.Contains("AppPromoAdButton", Run("show"));
+			}
+			Assert.Single(Regex.Matches(Log, @"\[server\] GET \S*/icon.png"));
 		}
 	}
 }

@@ -23,13 +23,10 @@ namespace Slips
 		public void DoubleKeysSaveTheKeysTheResultsShow()
 		{
 			StartGame(30);
-			Run("call NeverlandManager.StartNeverland false", "wait 5", "call BoostDialogUI.BoostButtonPressed DoubleCollectiable", "wait 2");
-			var game = GameplayController.Instance;
-			game._bubbleBoard.Load("1 1 1 1 0 0 0 0 0 0");
-			game.ConvertToBoostBubble(1);
-			var p = game._bubbleBoard.CellToWorld(0, 4);
-			Run($"call GameplayController.ShootAt {p.x} {p.y}", "wait 3");
+			Run("scene 3", "wait 3", "click NeverlandButton", "wait 2", "click DoubleCollectiable", "click playBtnObj", "wait 5");
 			var hud = NGameplayController.Instance;
+			for (int shot = 0; shot < 30 && NItemManager.SilverKey + NItemManager.GoldKey == 0; shot++) Shoot(GameplayController.Instance);
+			Run("wait 2");
 			Assert.Equal(2, hud.SilverKey + hud.GoldKey);
 			Assert.Equal(2, NItemManager.SilverKey + NItemManager.GoldKey);
 		}

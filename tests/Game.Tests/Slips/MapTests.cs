@@ -1,12 +1,11 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Host;
 using Xunit;
 
 namespace Slips
 {
 	/// <summary>Level buttons and map buttons.</summary>
-	public class MapTests : GameTest
+	public class MapTests : Flow.FlowTest
 	{
 		[Fact]
 		public void OnlyLevelsThatUnlockSomethingAreDrawnAsPowerLevels()
@@ -24,15 +23,16 @@ namespace Slips
 		[Fact]
 		public void ANeverlandClickStopsTheAutomaticPlayDialog()
 		{
-			Boot();
-			LevelPlayerPrefs.SetUnlock(25);
-			var button = Engine.CreateSceneObject<NeverlandButton>("NeverlandButton");
-			Engine.Step();
-			LevelSelectController.NeedShowPlayDialog = true;
+			// Level 25 won, the map opens the next level's play dialog once the player's icon has moved on; Neverland is clicked before.
+			StartGame(25);
+			Run("click Play", "wait 3", "call LevelSelectController.ShowPlayDialog 25", "wait 1", "click PlayGame", "wait 3");
+			CloseLevelHelp();
+			WinWithOneShot();
+			Run("click NextLevel", "wait 1", "click NeverlandButton", "wait 2");
+			Assert.Contains("playBtnObj", Run("show"));
 
-			button.FireClick();
-
-			Assert.False(LevelSelectController.NeedShowPlayDialog);
+			Run("click closeButton", "wait 5");
+			Assert.False(Object.FindObjectOfType<LevelSelectController>().preLevelPopup.gameObject.activeInHierarchy);
 		}
 	}
 }

@@ -80,19 +80,22 @@ public class SmallToolTests : Meta.MetaTest
 	}
 
 	[Fact]
-	public void TesterOpensTheDebugConsoleByPickingGermanArabicFrench()
+	public void ADeviceTheServerListsAsTesterOpensTheDebugConsoleByPickingGermanArabicFrench()
 	{
+		string adv = null;
+		Application.RequestAdvertisingIdentifierAsync((id, tracking, error) => adv = id);
+		System.IO.File.WriteAllText(System.IO.Path.Combine(DataDir, "server.json"), "{\"Testers\":[\"" + adv + "\"]}");
 		StartGame();
-		Run("wait 3");
-		var console = (GameObject)typeof(WelrinorTesterTool).GetField("debugConsole", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(WelrinorTesterTool.Instance);
-		Run("call TextStrings.Initialize DE", "call TextStrings.Initialize AR", "call TextStrings.Initialize FR");
+		Run("wait 12");
+		// The language screen lists English, Deutsch, Français, العربية ...
+		void Pick(int n) => Run("click LanguageUIButton", "wait 1", "click buttonPrefab(Clone) " + n, "wait 1");
+		Pick(4); Pick(2); Pick(3);
 		Assert.False(WelrinorTesterTool.Instance.IsTester);
-		Assert.False(console.activeSelf);
+		Assert.DoesNotContain("debugConsole", Run("show"));
 
-		WelrinorSingleton<ConfigDownloader>.Instance.config.IsTester = true; // the server's config marks this device
-		Run("call TextStrings.Initialize EN", "call TextStrings.Initialize DE", "call TextStrings.Initialize AR", "call TextStrings.Initialize FR");
+		Pick(2); Pick(4); Pick(3);
 		Assert.True(WelrinorTesterTool.Instance.IsTester);
-		Assert.True(console.activeSelf);
+		Assert.Contains("debugConsole", Run("show"));
 	}
 
 	[Fact]
