@@ -1,7 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
-using System.Reflection;
-using Facebook.Unity;
+using Newtonsoft.Json.Linq;
 using UnityEngine.Host;
 using Welrinor;
 using Welrinor.Dalmelix;
@@ -9,40 +9,16 @@ using Welrinor.Dalmelix.API;
 using Xunit;
 
 /// <summary>
-/// Issue 10: the backend jobs through the game's own managers against the in-process game server. The game
-/// starts as AppManager starts it, as far as the backend needs: the first scene's objects a reward reaches,
-/// settings, timers, game state, then the backend.
+/// Issue 10: the backend jobs through the game's own managers against the in-process game server, from the start.
 /// </summary>
-public class BackendTests : GameTest
+public class BackendTests : Social.SocialTest
 {
-	static void StartGame()
-	{
-		Engine.CreateSceneObject<BaseManager>("BaseManager");
-		Engine.CreateSceneObject<WelrinorToast>("WelrinorToast");
-		WelrinorSetting.Instance.Initialize();
-		WelrinorEventManager.Instance.Initialize();
-		UnlockManager.Instance.Initialize();
-		ItemManager.Instance.Initialize();
-		DalmelixAPI.Instance.Initialize();
-		Dalmelix.Instance.Initialize(Communicator.MOGAS_IDENTITY);
-		DalmelixTourneyManager.Instance.Initialize();
-		DalmelixLinkFriendsManager.Instance.Initialize();
-		FacebookManager.Instance.Initialize();
-		Engine.Step();
-	}
-
-	// Runs frames until done() holds, for at most the given game time.
-	static bool Until(Func<bool> done, float seconds = 30)
-	{
-		for (float t = 0; t < seconds && !done(); t += 0.25f)
-			Engine.Run(0.25f);
-		return done();
-	}
+	const string Invite = "https://frozenpop.calvolin.example/?invitedby=";
 
 	[Fact]
 	public void DeviceIsRegisteredAndGetsTheServerConfig()
 	{
-		StartGame();
+		Boot();
 		var devices = DalmelixAPIUserDeviceManager.Instance;
 
 		Assert.True(Until(() => devices.lastFetchDevice != null));
@@ -55,33 +31,34 @@ public class BackendTests : GameTest
 	[Fact]
 	public void ReferralIsRewardedOnce()
 	{
-		StartGame();
+		Boot();
+		Run("wait 3");
+		Assert.True(Until(() => ValbeNex.ValbeNexDynamicLinks.Instance.GetDynamicLink().StartsWith("https://")));
 		var links = DalmelixLinkFriendsManager.Instance;
 		int gems = ItemManager.Gems;
-		links.SaveReferalFriendWithId("referrer-1", "Ann", "3");
-		FacebookManager.Instance.Login();
-
+		// A new player follows an invite link and logs in with Facebook.
+		Run("link " + Invite + "referrer-1&name=Ann&dp=3", "wait 1", "click FbSettingButton");
 		Assert.True(Until(() => links.GetLocalLinkFriends().Any(f => f.IsReferral)));
-		Dalmelix.OnDataLoaded();
-		Engine.Run(1);
 		Assert.Equal(gems + 10, ItemManager.Gems);
 
-		// Referred again by someone else (another invite link): the server keeps the first referral and its reward.
-		var again = new LinkFriend { GameId = Dalmelix.Instance.GameId, UserId = Dalmelix.Instance.UserId, FriendId = "referrer-2", IsReferral = true };
-		links.CreateFriendNow(again);
-		Engine.Run(1);
-		links.GetLinkFriendsNow();
-		Engine.Run(1);
+		// Referred again by someone else (another invite link): the first referral and its reward stay.
+		Run("link " + Invite + "referrer-2&name=Bob&dp=4", "wait 3");
 		var referral = links.GetLocalLinkFriends().Single(f => f.IsReferral);
 		Assert.Equal("referrer-1", referral.FriendId);
 		Assert.Equal(10, referral.FriendRewards.Single().Coins);
+		Assert.Equal(gems + 10, ItemManager.Gems);
 	}
 
 	[Fact]
-	public void TourneyIsJoinedAndRanked()
+	public void TourneyIsJoinedAndRankedAndAClimbIsShown()
 	{
-		StartGame();
-		DalmelixLogin.Instance.LoginAnonymous(); // as the menu scene does
+		// On the server, another player of the week's tourney (Monday to Monday, UTC) has 6 stars in the first league.
+		var monday = DateTime.UtcNow.Date.AddDays(-(((int)DateTime.UtcNow.DayOfWeek + 6) % 7));
+		string id = "FrozenPop-" + monday.ToString("yyyyMMdd");
+		var rival = new JObject { ["PlayerId"] = "rival", ["LeagueId"] = "1", ["Score"] = 6 };
+		File.WriteAllText(Path.Combine(DataDir, "server.json"), new JObject { ["Tourneys"] = new JObject { [id] =
+			new JObject { ["Id"] = id, ["Start"] = monday, ["End"] = monday.AddDays(7), ["Leagues"] = 1, ["Entries"] = new JArray(rival) } } }.ToString());
+		Boot();
 		var tourney = DalmelixTourneyManager.Instance;
 		Assert.True(Until(() => tourney.GetOngoingTourneyId() != null && tourney.GetPlayerId() != null));
 		string me = tourney.GetPlayerId();
@@ -97,20 +74,26 @@ public class BackendTests : GameTest
 		Assert.True(Until(() => tourney.IsPlayerInLeague()));
 
 		var league = tourney.LocalTourneyData.GetOnGoingTourney().LeagueLeaderboard;
-		Assert.Equal(5, league.Single(e => e.PlayerId == me).Score);
-		Assert.True(league.Count > 1);
-		Assert.Equal(league.Select(e => e.Score).OrderByDescending(s => s), league.Select(e => e.Score));
+		Assert.Equal(new[] { "rival", me }, league.Select(e => e.PlayerId));
+		Assert.Equal(5, league[1].Score);
 		Assert.Contains(tourney.LocalTourneyData.GetOnGoingTourney().GlobalLeaderboard, e => e.PlayerId == me);
+
+		// A third level's 3 stars take the player past the rival: the boards, fetched again after 90 s, show the climb.
+		tourney.SendScore(me, new ScoreFormat().AddScore("3", 3), 3);
+		Run("wait 91");
+		tourney.GetAllLeaderboards();
+		Assert.True(Until(() => tourney.GetPlayerRankStatus(me, TourneyType.LEAGUE) == RankStatus.UP));
+		Assert.Equal(RankStatus.DOWN, tourney.GetPlayerRankStatus("rival", TourneyType.LEAGUE));
 	}
 
 	[Fact]
 	public void CloudScoreIsSavedThenLoaded()
 	{
-		StartGame();
+		Boot();
 		LevelPlayerPrefs.SetUnlock(3);
 		LevelPlayerPrefs.SetScore(1, 1200);
 		LevelPlayerPrefs.SetScore(2, 2500);
-		FacebookManager.Instance.Login();
+		Run("wait 3", "click FbSettingButton");
 		var dalmelix = Dalmelix.Instance;
 		Assert.True(Until(() => dalmelix.IsAuthConnected));
 

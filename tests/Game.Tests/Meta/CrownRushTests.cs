@@ -1,42 +1,97 @@
+using System.IO;
+using UnityEngine;
 using Xunit;
 
 namespace Meta;
 
 /// <summary>Job 29: Crown Rush — a win streak of free boosts for 24 h windows from level 310, if remote config enables it.</summary>
-public class CrownRushTests : MetaTest
+public class CrownRushTests : Social.SocialTest
 {
 	static CrownRushManager Rush => CrownRushManager.Instance;
+	static int Top => UnlockManager.Instance.MaxLevelUnlocked;
 
-	[Fact]
-	public void WinsRaiseTheStreakToFiveAndALossResetsIt()
+	// The tester tool unlocks the levels up to n and opens the map.
+	void UnlockTill(int n)
 	{
-		StartGame(320);
-		Assert.True(Rush.IsCrownRushLive());
-		Assert.InRange(Rush.GetCrownRemainingTime().TotalHours, 23.9, 24);
+		StartGame();
+		Run("add TestLevels", "gui ^", "wait 0.1", "type 1 " + n, "gui Unlock Till", "wait 14");
+		Assert.Equal(n, Top);
+	}
 
-		for (int i = 0; i < 6; i++) Rush.CrownRushLevelUP();
-		Assert.Equal(5, Rush.GetCurrentLevel());
-		Assert.Equal(5, Rush.GetBoostForCurrentLevel().Count);
-		Restart();
-		Assert.Equal(5, Rush.GetCurrentLevel());
+	// From the map: the top level's play dialog, then the level.
+	GameplayController PlayTop()
+	{
+		Run("call LevelSelectController.ShowPlayDialog " + Top, "wait 2", "click PlayGame", "wait 3");
+		CloseLevelHelp();
+		Assert.Equal(Top, GlobalData.GetCurrentLevel());
+		return GameplayController.Instance;
+	}
 
-		Rush.CrownRushReset();
-		Assert.Equal(0, Rush.GetCurrentLevel());
-		Assert.Null(Rush.GetBoostForCurrentLevel());
+	void Win()
+	{
+		WinWithOneShot();
+		Run("click NextLevel", "wait 8");
 	}
 
 	[Fact]
-	public void NoRushBelowLevel310OrWhenRemoteConfigTurnsItOff()
+	public void WinsAtTheTopLevelRaiseTheStreakToFiveAndALossResetsIt()
 	{
-		StartGame(309);
-		Assert.False(Rush.IsCrownRushLive());
-
-		LevelPlayerPrefs.SetMaxUnlockedLevel(320);
-		RemoteConfig("enable_icerush", false);
-		Rush.CheckForCrownRush();
-		Assert.False(Rush.IsCrownRushLive());
-		RemoteConfig("enable_icerush", true);
-		Rush.CheckForCrownRush();
+		File.WriteAllText(Path.Combine(DataDir, "remoteconfig.json"), "{\"enable_icerush\": true}");
+		UnlockTill(311);
 		Assert.True(Rush.IsCrownRushLive());
+		Assert.InRange(Rush.GetCrownRemainingTime().TotalHours, 23.9, 24);
+		Assert.Equal(GameType.Classic, PlayTop().GameType);
+		Win();
+		Assert.Equal(1, Rush.GetCurrentLevel());
+
+		// The streak-1 level is a Crown level: its free boost is thrown into the cannon, then it plays.
+		int from = Log.Length;
+		var game = PlayTop();
+		Assert.Equal(GameType.Crown, game.GameType);
+		Run("wait 3");
+		int balls = game.remainBubbleShoot;
+		Tap(new Vector3(0f, 4f, 0f));
+		Run("wait 2");
+		Assert.Equal(balls - 1, game.remainBubbleShoot);
+		Assert.DoesNotContain("Exception", Log.Substring(from));
+
+		// Lost (the continue offer declined, past the streak warning if it shows): the streak ends.
+		LoseAllBalls(game);
+		Run("click ClosePressed", "wait 1", "click ClosePressed", "wait 3");
+		Assert.Equal(0, Rush.GetCurrentLevel());
+		Assert.Null(Rush.GetBoostForCurrentLevel());
+		Run("click GoToHomeScene", "wait 5");
+
+		for (int i = 0; i < 3; i++) { PlayTop(); Win(); }
+		Assert.Equal(3, Rush.GetCurrentLevel());
+
+		// The five lives are spent; an hour later in the menu three are back. The streak stops at five.
+		Restart();
+		Assert.Equal(3, Rush.GetCurrentLevel());
+		Run("wait 3600", "click Play", "wait 3");
+		for (int i = 0; i < 3; i++) { PlayTop(); Win(); }
+		Assert.Equal(5, Rush.GetCurrentLevel());
+		Assert.Equal(5, Rush.GetBoostForCurrentLevel().Count);
+	}
+
+	[Fact]
+	public void TheRushOpensAtLevel310()
+	{
+		UnlockTill(309);
+		Assert.False(Rush.IsCrownRushLive());
+		PlayTop();
+		Win();
+		Run("call LevelSelectController.ShowPlayDialog 310", "wait 2");
+		Assert.True(Rush.IsCrownRushLive());
+	}
+
+	[Fact]
+	public void RemoteConfigTurnsItOff()
+	{
+		File.WriteAllText(Path.Combine(DataDir, "remoteconfig.json"), "{\"enable_icerush\": false}");
+		UnlockTill(311);
+		Assert.True(Until(() => Log.Contains("Remote data loaded and ready")));
+		Run("call LevelSelectController.ShowPlayDialog 311", "wait 2");
+		Assert.False(Rush.IsCrownRushLive());
 	}
 }

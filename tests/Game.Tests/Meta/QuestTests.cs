@@ -1,89 +1,82 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
+using Flow;
 using Newtonsoft.Json.Linq;
-using UnityEngine;
-using UnityEngine.Host;
-using Welrinor;
 using Xunit;
 
 namespace Meta;
 
 /// <summary>Job 28: daily quests — 2 or 3 tasks a day from 04:00, progress from play, one reward.</summary>
-public class QuestTests : MetaTest
+public class QuestTests : FlowTest
 {
 	const string Key = "WelrinorQuestManager.PP_KEY_ACTIVE_QUEST";
-	static WelrinorQuestManager Quests => WelrinorQuestManager.Instance;
+	static WelrinorQuest Quest => WelrinorQuestManager.Instance.ActiveQuest;
 
-	// What a level reports to the quest manager, enough times to finish every task.
-	static void PlayUntilDone(WelrinorQuest quest)
-	{
-		foreach (var t in quest.tasks)
-			for (int i = 0; i < t.endCounter; i++)
-				switch (t.type)
-				{
-					case WelrinorQuestType.BUBBLE: Quests.BallBursed(int.Parse(t.identifier)); break;
-					case WelrinorQuestType.DRAGON: Quests.KilledDragon(Enum.Parse<EnemyTheme>(t.identifier)); break;
-					case WelrinorQuestType.BOOST: Quests.BoostUsed(Enum.Parse<BoostType>(t.identifier)); break;
-					case WelrinorQuestType.STARS: Quests.LevelWon(3); break;
-				}
-	}
+	// What the player holds of the quest's reward (gems or a boost: lives are full when it is drawn).
+	static int Held(GiftManager.GiftType type) => type == GiftManager.GiftType.GEMS ? ItemManager.Gems
+		: BoostManager.Instance.GetBoostCount(type == GiftManager.GiftType.COLORFUL ? BoostType.Magic : Enum.Parse<BoostType>(type.ToString(), true));
+
+	static bool Has(WelrinorQuestType type) => Quest.tasks.Any(t => t.type == type);
 
 	[Fact]
-	public void FinishedTasksLetTheQuestWindowPayItsRewardOnce()
+	public void WonLevelsCountTowardTheQuestAndItsWindowPaysTheFinishedQuestOnce()
 	{
 		StartGame(320);
-		var quest = Quests.ActiveQuest;
-		Assert.InRange(quest.tasks.Count, 2, 3);
-		Assert.InRange(quest.GetTimeRemaining().TotalHours, 0, 24);
-		quest.reward = new GiftManager.GiftReward(GiftManager.GiftType.GEMS, 20, ReasonLabel.QuestGift);
+		Assert.InRange(Quest.tasks.Count, 2, 3);
+		Assert.InRange(Quest.GetTimeRemaining().TotalHours, 0, 24);
+		// The tester tool draws quests until one counts stars and bubbles.
+		Run("add TestLevels", "gui ^", "wait 0.1");
+		for (int i = 0; i < 30 && !(Has(WelrinorQuestType.STARS) && Has(WelrinorQuestType.BUBBLE)); i++) Run("gui RefresgQuest");
+		Run("gui Close");
+		var quest = Quest;
 
-		PlayUntilDone(quest);
-		Assert.True(quest.IsCompleted());
+		// Levels from the map, until each bubble task's colour has burst (one level at most, nearly always).
+		Run("click Play", "wait 3", "call LevelSelectController.ShowPlayDialog 15", "wait 1");
+		var won = new List<int>();
+		for (int level = 15; level < 18 && (won.Count == 0 || quest.tasks.Any(t => t.type == WelrinorQuestType.BUBBLE && t.counter == 0)); level++)
+		{
+			Run("click PlayGame", "wait 3");
+			CloseLevelHelp();
+			WinWithOneShot();
+			Run("click NextLevel", "wait 8");
+			won.Add(level);
+		}
+		// Bubbles count their colour, a win its 1 to 3 stars; no dragon was knocked out, no boost used.
+		foreach (var t in quest.tasks)
+			Assert.True(t.type == WelrinorQuestType.BUBBLE ? t.counter > 0
+				: t.counter == (t.type == WelrinorQuestType.STARS ? won.Sum(l => Math.Max(1, LevelPlayerPrefs.GetStar(l))) : 0), t.ToString());
 
-		Run("wait 3", "scene 3", "wait 2");
-		int gems = ItemManager.Gems;
-		string output = Run("click QuestButton", "wait 1", "click rewardButton", "wait 3");
+		// The tester tool finishes the rest (hundreds of bubbles); the quest window pays once.
+		var reward = quest.reward;
+		int held = Held(reward.type);
+		string output = Run("gui ^", "wait 0.1", "gui Complete Quest", "gui Close", "wait 1",
+			"click QuestButton", "wait 1", "click rewardButton", "wait 3", "click rewardButton", "wait 3");
 		Assert.False(output.Contains("[host]"), output);
-		Assert.Equal(gems + 20, ItemManager.Gems);
+		Assert.Equal(held + reward.quantity, Held(reward.type));
 		Assert.False(UnityEngine.Object.FindObjectOfType<WelrinorQuestUI>().rewardButton.interactable);
 
 		Restart();
-		Assert.True(Quests.ActiveQuest.IsAwarded);
-	}
-
-	[Fact]
-	public void WinsCountOneToThreeStarsAndBubblesOnlyTheirColour()
-	{
-		StartGame(320);
-		var quest = Quests.ActiveQuest;
-		quest.tasks.Clear();
-		quest.tasks.Add(new WelrinorQuestTask { type = WelrinorQuestType.STARS, identifier = "STARS", endCounter = 40 });
-		quest.tasks.Add(new WelrinorQuestTask { type = WelrinorQuestType.BUBBLE, identifier = "1", endCounter = 200 });
-
-		Quests.LevelWon(5);
-		Quests.LevelWon(0);
-		Quests.BallBursed(2);
-		Quests.BallBursed(1);
-		Assert.Equal(4, quest.tasks[0].counter);
-		Assert.Equal(1, quest.tasks[1].counter);
+		Assert.True(Quest.IsAwarded);
 	}
 
 	[Fact]
 	public void TheQuestLastsItsDayAndYesterdaysIsReplaced()
 	{
 		StartGame(320);
-		var id = Quests.ActiveQuest.reward.Id;
+		var id = Quest.reward.Id;
 		Restart();
-		Assert.Equal(id, Quests.ActiveQuest.reward.Id);
+		Assert.Equal(id, Quest.reward.Id);
 
-		Restart(() =>
-		{
-			var saved = JObject.Parse(ObscuredPrefs.GetString(Key));
-			saved["start"] = saved["start"].Value<DateTime>().AddDays(-1);
-			saved["end"] = saved["end"].Value<DateTime>().AddDays(-1);
-			ObscuredPrefs.SetString(Key, saved.ToString());
-		});
-		Assert.NotEqual(id, Quests.ActiveQuest.reward.Id);
-		Assert.True(Quests.ActiveQuest.IsActive());
+		// Back in the app a day later: the saved quest is yesterday's.
+		Run("pause");
+		var saved = JObject.Parse(ObscuredPrefs.GetString(Key));
+		saved["start"] = saved["start"].Value<DateTime>().AddDays(-1);
+		saved["end"] = saved["end"].Value<DateTime>().AddDays(-1);
+		ObscuredPrefs.SetString(Key, saved.ToString());
+		Run("resume");
+		Assert.NotEqual(id, Quest.reward.Id);
+		Assert.True(Quest.IsActive());
 	}
 }
