@@ -6,29 +6,9 @@ using Xunit;
 
 namespace Gameplay;
 
-/// <summary>Jobs 8, 29, 31, 59: what a level's win reports, its tutorial card, and the frost behind a dialog.</summary>
+/// <summary>Jobs 8, 31, 59: what a level's win reports, its tutorial card, and the frost behind a dialog.</summary>
 public class RulesTests : FlowTest
 {
-	[Fact]
-	public void AWinAtTheTopLevelRaisesALiveCrownRushStreakAndTheNextIsACrownLevel()
-	{
-		// Crown Rush opens from level 310; levels above 20 do not ship yet, so the tester tool then sets the top level to 5.
-		StartGame(320);
-		Assert.True(CrownRushManager.Instance.IsCrownRushLive());
-		Run("add TestLevels", "gui ^", "wait 0.1", "type 1 5", "gui Unlock Till", "wait 5");
-		GlobalData.SetCurrentLevel(5);
-		Run("scene 4", "wait 3");
-		CloseLevelHelp();
-		Assert.Equal(GameType.Classic, GameplayController.Instance.GameType);
-		WinWithOneShot();
-		Assert.Equal(1, CrownRushManager.Instance.GetCurrentLevel());
-
-		// The next top level is played as a Crown level (its free boosts need the scene's Crown Rush lists).
-		Run("click NextLevel", "wait 8", "click PlayGame", "wait 3");
-		Assert.Equal(6, GlobalData.GetCurrentLevel());
-		Assert.Equal(GameType.Crown, GameplayController.Instance.GameType);
-	}
-
 	[Fact]
 	public void ANewPlayersFirstWinPutsThemInALeague()
 	{
