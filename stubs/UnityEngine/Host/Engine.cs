@@ -86,10 +86,14 @@ namespace UnityEngine.Host
 			PlayerPrefs.Save();
 		}
 
-		// The app in the background for that long (between Pause(true) and Pause(false)): no frame runs, the wall clock and the real-time clock move on.
+		// The app in the background for that long (between Pause(true) and Pause(false)): no frame runs; the engine's real-time
+		// clock (and the trusted time that follows it) moves on by the whole span at once, so hours-long cooldowns pass, while the
+		// wall clock (DateTime.UtcNow) moves only by the span's first 11 s, slept for real: enough for the rate prompt's check of
+		// more than 10 s away, and a short absence stays exact.
+		const float AwayRealCap = 11;
 		public static void Away(float seconds)
 		{
-			System.Threading.Thread.Sleep(TimeSpan.FromSeconds(seconds));
+			System.Threading.Thread.Sleep(TimeSpan.FromSeconds(Math.Min(seconds, AwayRealCap)));
 			Time.unscaledNow += seconds;
 		}
 

@@ -30,9 +30,9 @@ public class NeverlandTests : MetaTest
 		Run("call NeverlandManager.StartNeverland false", "wait 2");
 		Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
 		Assert.InRange(NeverlandManager.Instance.GetRemainingTime().TotalHours, 5.9, 6);
+		Assert.Equal(0, NItemManager.Ticket);
 
-		WelrinorEventManager.Instance.ResetEventTo("Neverland.PlayTimeRemaining", 21600, UnbiasedTime.Instance.UtcNow().AddSeconds(-1));
-		Run("wait 1");
+		Run("pause", "wait 21600", "resume", "wait 1");
 		Assert.Equal(1, NItemManager.Ticket);
 		NItemManager.Instance.AddTicket();
 		Assert.Equal(1, NItemManager.Ticket);

@@ -38,8 +38,11 @@ public class ServicesTests : Social.SocialTest
 		Assert.True(onward);
 
 		ServeVersions("FrozenPop,Android,1.1,1.1");
-		WelrinorEventManager.Instance.ResetEventTo("AppVersionReader.EVENT_LOAD_APPVERSION_CSV", 3600, UnbiasedTime.Instance.UtcNow());
-		Run("pause", "resume", "wait 1");
+		Run("pause", "resume", "wait 1"); // the versions are read again only after 12 h
+		onward = false;
+		UpdateUI.Instance.Show(() => onward = true);
+		Assert.True(onward);
+		Run("pause", "wait 43200", "resume", "wait 1");
 		onward = false;
 		UpdateUI.Instance.Show(() => onward = true);
 		Assert.False(onward);

@@ -36,7 +36,7 @@ public class FriendsTests : SocialTest
 		Assert.True(button.interactable);
 
 		Assert.False(WelrinorSocialRewarder.Instance.IsAvailable(RewardAction.FB_LOGIN)); // not in the first 24 hours
-		WelrinorEventManager.Instance.ResetEventTo("SocialRewarder.FbLoginKey", 3600, UnbiasedTime.Instance.UtcNow());
+		Run("pause", "wait 86400", "resume", "wait 1");
 		int gems = ItemManager.Gems;
 		Run("call FreeSocialRewardsButton.ButtonClicked", "wait 1", "click FB_LOGIN", "wait 3", "click CollectReward", "wait 3");
 		Assert.True(ItemManager.Gems > gems);
