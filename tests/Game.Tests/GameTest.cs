@@ -42,7 +42,7 @@ public abstract class GameTest : IDisposable
 	/// <summary>
 	/// As in a new process: handlers that destroyed objects of earlier tests left on static events are dropped.
 	/// </summary>
-	static void DropStaleHandlers()
+	protected static void DropStaleHandlers()
 	{
 		var fields = new[] { typeof(GameHost).Assembly, typeof(AppConfig).Assembly, typeof(Engine).Assembly }
 			.SelectMany(a => a.GetTypes()).Where(t => !t.ContainsGenericParameters)

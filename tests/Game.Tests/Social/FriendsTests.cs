@@ -1,4 +1,5 @@
-using ValbeNex;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Welrinor;
 using Welrinor.Dalmelix;
 using Welrinor.Dalmelix.API;
@@ -10,16 +11,26 @@ namespace Social;
 public class FriendsTests : SocialTest
 {
 	[Fact]
-	public void InviteLinkIsMadeAndAFollowedLinkSavesTheReferrer()
+	public void AnInviteLinkFollowedOnAnotherInstallPaysBothPlayersOnce()
 	{
-		Boot();
-		Assert.True(Until(() => ValbeNexDynamicLinks.Instance.GetDynamicLink().StartsWith("https://frozenpop.page.link/")));
+		StartGame();
+		string a = null, link = null;
+		Run("click FbSettingButton"); // the invite link names the signed-in player, once Firebase is up
+		Assert.True(Until(() => (link = Regex.Match(Log, @"Generated base link : (\S+invitedby=" + (a = Dalmelix.Instance.UserId) + @"&\S+)").Groups[1].Value) != ""));
+		Run("link " + link, "wait 1");
+		Assert.Null(DalmelixLinkFriendsManager.Instance.GetReferalFriend()); // not oneself
 
-		Run("link https://frozenpop.calvolin.example/?invitedby=" + Dalmelix.Instance.UserId + "&name=Me&dp=1", "wait 1");
-		Assert.Null(DalmelixLinkFriendsManager.Instance.GetReferalFriend());
+		OtherInstall("b", "new-player"); // not a friend: a friend's entry on the friends board carries no referral gift
+		Run("link " + link, "wait 1", "click FbSettingButton", "wait 8");
+		Assert.Equal(a, DalmelixLinkFriendsManager.Instance.GetReferalFriend().FriendId);
+		Run("link " + link.Replace(a, "someone-else"), "wait 2");
+		Assert.Single(Regex.Matches(Log, "Adding Gems: 10 Reason: FriendReferal_Accept"));
 
-		Run("link https://frozenpop.calvolin.example/?invitedby=referrer-7&name=Ann&dp=3", "wait 1");
-		Assert.Equal("referrer-7", DalmelixLinkFriendsManager.Instance.GetReferalFriend().FriendId);
+		OtherInstall(null, null); // the referrer's link friends are fetched again 6 h after its first start
+		Run("pause", "wait 21600", "resume", "wait 3", "scene 3", "wait 3", "call PopupCanvas.ShowFBPopup Map true 99", "wait 3");
+		UnityEngine.Object.FindObjectsOfType<MogasLBFriendUI>().Single(f => f.ReferalGift.activeSelf).FriendClicked(); // the entry showing the gift
+		Run("wait 3");
+		Assert.Contains("Adding Gems: 10 Reason: FriendReferal_Invite", Log);
 	}
 
 	[Fact]
