@@ -13,8 +13,6 @@ using Xunit;
 /// </summary>
 public class BackendTests : Social.SocialTest
 {
-	const string Invite = "https://frozenpop.calvolin.example/?invitedby=";
-
 	[Fact]
 	public void DeviceIsRegisteredAndGetsTheServerConfig()
 	{
@@ -26,27 +24,6 @@ public class BackendTests : Social.SocialTest
 		Assert.Equal(WelrinorIdentifiers.Instance.DeviceId, devices.lastFetchDevice.DeviceId);
 		Assert.Equal(0, devices.lastFetchPurchases.TierValue);
 		Assert.Equal("Sample Pop", ConfigDownloader.Instance.config.toPromote.Single().name);
-	}
-
-	[Fact]
-	public void ReferralIsRewardedOnce()
-	{
-		Boot();
-		Run("wait 3");
-		Assert.True(Until(() => ValbeNex.ValbeNexDynamicLinks.Instance.GetDynamicLink().StartsWith("https://")));
-		var links = DalmelixLinkFriendsManager.Instance;
-		int gems = ItemManager.Gems;
-		// A new player follows an invite link and logs in with Facebook.
-		Run("link " + Invite + "referrer-1&name=Ann&dp=3", "wait 1", "click FbSettingButton");
-		Assert.True(Until(() => links.GetLocalLinkFriends().Any(f => f.IsReferral)));
-		Assert.Equal(gems + 10, ItemManager.Gems);
-
-		// Referred again by someone else (another invite link): the first referral and its reward stay.
-		Run("link " + Invite + "referrer-2&name=Bob&dp=4", "wait 3");
-		var referral = links.GetLocalLinkFriends().Single(f => f.IsReferral);
-		Assert.Equal("referrer-1", referral.FriendId);
-		Assert.Equal(10, referral.FriendRewards.Single().Coins);
-		Assert.Equal(gems + 10, ItemManager.Gems);
 	}
 
 	[Fact]

@@ -24,7 +24,7 @@ public class StoreTests : EconomyTest
 	}
 
 	[Fact]
-	public void APaidGemPurchaseIsAwardedAndVerifiedByTheServer()
+	public void APaidGemPurchaseIsAwardedVerifiedByTheServerAndEndsTheAds()
 	{
 		StartGame();
 		StorePays();
@@ -32,6 +32,11 @@ public class StoreTests : EconomyTest
 		Assert.Equal(BillingManager.Instance.GetRewardNumber("GemSmall").Gold, ItemManager.Gems);
 		Assert.Equal(1, BillingManager.Instance.Awarded.Count());
 		Assert.Equal(BillingManager.VerificationStatus.VERIFIED, BillingManager.Instance.lastVerificationStatus);
+		// A payer sees no ads (the interstitial is cached 15 s after the start).
+		int from = Log.Length;
+		Run("wait 16", "call AdvManager.ShowInterstitial", "wait 1");
+		Assert.DoesNotContain("interstitial shown", Log.Substring(from));
+		Assert.False(AdvLocationManager.Instance.ShowAd(AdLocation.MENU_SCREEN));
 	}
 
 	[Fact]

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CodeStage.AntiCheat.ObscuredTypes;
 using Flow;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Meta;
@@ -11,7 +9,6 @@ namespace Meta;
 /// <summary>Job 28: daily quests — 2 or 3 tasks a day from 04:00, progress from play, one reward.</summary>
 public class QuestTests : FlowTest
 {
-	const string Key = "WelrinorQuestManager.PP_KEY_ACTIVE_QUEST";
 	static WelrinorQuest Quest => WelrinorQuestManager.Instance.ActiveQuest;
 
 	// What the player holds of the quest's reward (gems or a boost: lives are full when it is drawn).
@@ -70,12 +67,7 @@ public class QuestTests : FlowTest
 		Assert.Equal(id, Quest.reward.Id);
 
 		// Back in the app a day later: the saved quest is yesterday's.
-		Run("pause");
-		var saved = JObject.Parse(ObscuredPrefs.GetString(Key));
-		saved["start"] = saved["start"].Value<DateTime>().AddDays(-1);
-		saved["end"] = saved["end"].Value<DateTime>().AddDays(-1);
-		ObscuredPrefs.SetString(Key, saved.ToString());
-		Run("resume");
+		Run("pause", "wait 86400", "resume");
 		Assert.NotEqual(id, Quest.reward.Id);
 		Assert.True(Quest.IsActive());
 	}

@@ -49,7 +49,7 @@ public class ServicesTests : Social.SocialTest
 	}
 
 	[Fact]
-	public void AdsShowAndRewardButNotForPayers()
+	public void AdsShowAndReward()
 	{
 		Boot();
 		Run("wait 16"); // the first video is cached 15 s after the start
@@ -58,12 +58,6 @@ public class ServicesTests : Social.SocialTest
 		Run("call AdvManager.ShowInterstitial", "wait 1");
 		Assert.True(rewarded);
 		Assert.Contains("interstitial shown", Log);
-
-		LocalAnalytics.Instance.LocalData.TierValue = 10;
-		int from = Log.Length;
-		Run("call AdvManager.ShowInterstitial", "wait 1");
-		Assert.DoesNotContain("interstitial shown", Log.Substring(from));
-		Assert.False(AdvLocationManager.Instance.ShowAd(AdLocation.MENU_SCREEN));
 	}
 
 	// Each scheduled notification is logged by WelrinorLocalNotificationManager as "Notification ID in SECONDS s: ...".

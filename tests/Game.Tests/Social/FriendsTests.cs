@@ -24,6 +24,7 @@ public class FriendsTests : SocialTest
 		Run("link " + link, "wait 1", "click FbSettingButton", "wait 8");
 		Assert.Equal(a, DalmelixLinkFriendsManager.Instance.GetReferalFriend().FriendId);
 		Run("link " + link.Replace(a, "someone-else"), "wait 2");
+		Assert.Equal(a, DalmelixLinkFriendsManager.Instance.GetLocalLinkFriends().Single(f => f.IsReferral).FriendId);
 		Assert.Single(Regex.Matches(Log, "Adding Gems: 10 Reason: FriendReferal_Accept"));
 
 		OtherInstall(null, null); // the referrer's link friends are fetched again 6 h after its first start
