@@ -17,15 +17,17 @@ public static class GameHost
 	static bool paused;
 
 	// Registers the scenes and loads build index 0, then runs its first frame.
-	public static void Boot()
+	public static void Boot() => Engine.OnMain(() =>
 	{
 		paused = false;
 		Scenes.Register();
 		Engine.LoadScene(0);
 		Engine.Step();
-	}
+	});
 
-	public static void Execute(string line, TextWriter output)
+	public static void Execute(string line, TextWriter output) => Engine.OnMain(() => Run(line, output));
+
+	static void Run(string line, TextWriter output)
 	{
 		var parts = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		if (parts.Length == 0 || parts[0].StartsWith("#")) return;

@@ -1,7 +1,10 @@
 // Host-side control of the Unity engine stand-in (not part of Unity's API): scenes, frames, pause and quit for the start program and tests.
 using System;
 using System.Collections.Generic;
+using System.Collections.Concurrent;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine.Host
@@ -39,8 +42,9 @@ namespace UnityEngine.Host
 		// A blank prefab asset (outside every scene) that gives any component asked of it.
 		public static GameObject CreatePrefab(string name) => SceneFill.Prefab(name);
 
-		public static void Step()
+		public static void Step() => OnMain(() =>
 		{
+			main.RunQueued();
 			var due = later;
 			later = new List<Action>();
 			inFrame = true;
@@ -48,6 +52,29 @@ namespace UnityEngine.Host
 			finally { inFrame = false; }
 			PlayerPrefs.SaveIfDirty();
 			if (quitPending) Quit();
+		});
+
+		// Runs host work (a command, a frame) as the main thread: a task the game continues from there (Firebase's ContinueWith)
+		// runs at the start of the next frame, as a device's worker thread finishes within a frame while game time here runs fast.
+		public static void OnMain(Action action)
+		{
+			if (TaskScheduler.Current == main) { action(); return; }
+			main.owner = Thread.CurrentThread;
+			var task = new Task(action);
+			task.RunSynchronously(main);
+			task.GetAwaiter().GetResult();
+		}
+		static readonly MainThread main = new MainThread();
+
+		sealed class MainThread : TaskScheduler
+		{
+			readonly ConcurrentQueue<Task> queued = new ConcurrentQueue<Task>();
+			internal Thread owner;
+			protected override void QueueTask(Task task) => queued.Enqueue(task);
+			protected override bool TryExecuteTaskInline(Task task, bool wasQueued) => !wasQueued && Thread.CurrentThread == owner && TryExecuteTask(task);
+			protected override IEnumerable<Task> GetScheduledTasks() => queued.ToArray();
+			internal void RunQueued() { for (int n = queued.Count; n > 0 && queued.TryDequeue(out var t); n--) TryExecuteTask(t); }
+			internal void Clear() => queued.Clear();
 		}
 		static bool inFrame, quitPending;
 		static List<Action> later = new List<Action>();
@@ -121,6 +148,7 @@ namespace UnityEngine.Host
 			PlayerPrefs.SaveIfDirty();
 			Loop.Reset();
 			later.Clear();
+			main.Clear();
 			Resetting?.Invoke();
 			SceneManager.Reset(keepScenes);
 			Resources.Reset();

@@ -104,8 +104,8 @@ public abstract class FlowTest : GameTest
 		Assert.True(GameSceneController.Instance.WinMenu.activeSelf, "the level was not won");
 	}
 
-	/// <summary>One shot aimed as WinWithOneShot aims.</summary>
-	protected void Shoot(GameplayController game)
+	/// <summary>One shot aimed as WinWithOneShot aims, then a wait of that many seconds.</summary>
+	protected void Shoot(GameplayController game, float wait = 1)
 	{
 		var cannon = game.GetLoadedBubblePos();
 		var next = cannon + new Vector3(-0.9f, -0.3f, 0f);
@@ -119,7 +119,7 @@ public abstract class FlowTest : GameTest
 			.FirstOrDefault() ?? all.OrderBy(b => b.transform.position.y).First();
 		if (target.originalId != game._loadedBubble.originalId && target.originalId == nextId) Tap(next);
 		Tap(target.transform.position);
-		Run("wait 1");
+		Run(FormattableString.Invariant($"wait {wait}"));
 	}
 
 	// No other bubble stops a shot from the cannon before it touches b.

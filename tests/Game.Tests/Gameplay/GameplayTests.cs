@@ -25,10 +25,13 @@ public class GameplayTests : FlowTest
 	[Fact]
 	public void AShotPoppingManyShowsTheComboAndABurstEachPoppedColourBubble()
 	{
-		PlayLevel();
-		Tap(new Vector3(-2f, 4f, 0f));
-		Run("wait 0.5");
+		var game = PlayLevel();
 		var count = Object.FindObjectOfType<TextEffects>().comboCountText;
+		for (int shot = 0; shot < 10 && !count.gameObject.activeInHierarchy; shot++)
+		{
+			Run("wait 1"); // the last shot's bursts are over
+			Shoot(game, 0.5f);
+		}
 		Assert.True(count.gameObject.activeInHierarchy);
 		Assert.Equal(int.Parse(count.text), BubblePfxSpawner.Instance.GetComponentsInChildren<ParticleSystem>().Count(p => p.isPlaying));
 		Assert.True(int.Parse(count.text) >= 6);
