@@ -48,6 +48,7 @@ public static partial class Scenes
 			MapWindows(popups);
 			Child<WelrinorText>(lb.friendPrefab.star, "Level", typeof(Text));
 			Child<Image>(lb.friendPrefab.star, "Message");
+			Persist(lb.friendPrefab, lb.friendPrefab, nameof(MogasLBFriendUI.FriendClicked));
 			var shop = Place<ShopUI>();
 			shop.hostSkeletons = new[] { Child<Spine.Unity.SkeletonGraphic>(shop, "Host1"), Child<Spine.Unity.SkeletonGraphic>(shop, "Host2") };
 			var social = Place<SocialRewardsUI>();
