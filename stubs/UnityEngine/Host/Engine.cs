@@ -107,11 +107,11 @@ namespace UnityEngine.Host
 			for (int i = 0; i < frames && !QuitRequested; i++) Step();
 		}
 
-		public static void Pause(bool paused)
+		public static void Pause(bool paused) => OnMain(() =>
 		{
 			foreach (var mb in Behaviours()) if (!mb.isDestroyed && mb.gameObject.activeInHierarchy) Loop.Call(mb, "OnApplicationPause", paused);
 			PlayerPrefs.Save();
-		}
+		});
 
 		// The app in the background for that long (between Pause(true) and Pause(false)): no frame runs; the engine's real-time
 		// clock (and the trusted time that follows it) moves on by the whole span at once, so hours-long cooldowns pass, while the
