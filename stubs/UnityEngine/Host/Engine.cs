@@ -55,7 +55,8 @@ namespace UnityEngine.Host
 		});
 
 		// Runs host work (a command, a frame) as the main thread: a task the game continues from there (Firebase's ContinueWith)
-		// runs at the start of the next frame, as a device's worker thread finishes within a frame while game time here runs fast.
+		// runs at the start of the next frame (with the tasks it continues in turn), as a device's worker thread finishes within a frame
+		// while game time here runs fast.
 		public static void OnMain(Action action)
 		{
 			if (TaskScheduler.Current == main) { action(); return; }
@@ -73,7 +74,7 @@ namespace UnityEngine.Host
 			protected override void QueueTask(Task task) => queued.Enqueue(task);
 			protected override bool TryExecuteTaskInline(Task task, bool wasQueued) => !wasQueued && Thread.CurrentThread == owner && TryExecuteTask(task);
 			protected override IEnumerable<Task> GetScheduledTasks() => queued.ToArray();
-			internal void RunQueued() { for (int n = queued.Count; n > 0 && queued.TryDequeue(out var t); n--) TryExecuteTask(t); }
+			internal void RunQueued() { while (queued.TryDequeue(out var t)) TryExecuteTask(t); }
 			internal void Clear() => queued.Clear();
 		}
 		static bool inFrame, quitPending;
