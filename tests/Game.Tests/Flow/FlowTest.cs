@@ -48,11 +48,12 @@ public abstract class FlowTest : GameTest
 		Assert.Equal(2, Scene);
 	}
 
-	/// <summary>The app goes to the background (singletons save), is killed and started again.</summary>
-	protected void Restart()
+	/// <summary>The app goes to the background (singletons save), is killed (whileKilled runs) and started again.</summary>
+	protected void Restart(Action whileKilled = null)
 	{
 		Engine.Pause(true);
 		Engine.Reset();
+		whileKilled?.Invoke();
 		FreshStatics();
 		StartGame();
 	}

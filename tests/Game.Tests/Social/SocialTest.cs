@@ -27,17 +27,14 @@ public abstract class SocialTest : Flow.FlowTest
 
 	/// <summary>The app is killed and another install starts on the same game server: the data folder NAME under this
 	/// test's (null: this test's own), signing in as the local test profile PROFILE (null: the default one).</summary>
-	protected void OtherInstall(string name, string profile)
+	protected void OtherInstall(string name, string profile) => Restart(() =>
 	{
-		Engine.Pause(true);
-		Engine.Reset();
 		DropStaleHandlers();
 		string dir = name == null ? DataDir : Directory.CreateDirectory(Path.Combine(DataDir, name)).FullName;
 		if (!File.Exists(Path.Combine(dir, "server.json"))) File.CreateSymbolicLink(Path.Combine(dir, "server.json"), Path.Combine(DataDir, "server.json"));
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
 		Environment.SetEnvironmentVariable("GAME_PROFILE", profile);
-		Restart();
-	}
+	});
 
 	/// <summary>Runs frames until done: Firebase answers on worker threads, in real time, while game time runs fast.</summary>
 	internal static bool Until(Func<bool> done)
