@@ -54,7 +54,7 @@ namespace UnityEngine.Host
 			if (quitPending) Quit();
 		});
 
-		// Runs host work (a command, a frame) as the main thread: a task the game continues from there (Firebase's ContinueWith)
+		// Runs host work (a command, a frame, a pause) as the main thread: a task the game continues from there (Firebase's ContinueWith)
 		// runs at the start of the next frame (with the tasks it continues in turn), as a device's worker thread finishes within a frame
 		// while game time here runs fast.
 		public static void OnMain(Action action)

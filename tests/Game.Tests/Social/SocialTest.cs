@@ -36,7 +36,7 @@ public abstract class SocialTest : Flow.FlowTest
 		Environment.SetEnvironmentVariable("GAME_PROFILE", profile);
 	});
 
-	/// <summary>Runs frames until done: Firebase answers on worker threads, in real time, while game time runs fast.</summary>
+	/// <summary>Runs frames until done: a task the game continued outside a frame (a test's direct call) finishes on a worker thread, in real time.</summary>
 	internal static bool Until(Func<bool> done)
 	{
 		for (int i = 0; i < 300 && !done(); i++)
