@@ -17,7 +17,8 @@ public static partial class Scenes
 		boosts.transform.SetParent(Get<TweenMe>(scene, "bottomPanel").transform, false);
 		var bar = Child<HorizontalLayoutGroup>(boosts, "boosterBar");
 		Link(scene, "boosterBar", bar);
-		foreach (var b in new[] { BoostType.PeekUp, BoostType.Bomb, BoostType.Magic, BoostType.Fireball, BoostType.Snake })
+		var barBoosts = new[] { BoostType.PeekUp, BoostType.Bomb, BoostType.Magic, BoostType.Fireball, BoostType.Snake };
+		foreach (var b in barBoosts)
 			Child<BoostButton>(Child<Image>(bar, "Slot" + b), b.ToString(), typeof(Image)).myBoost = b;
 		// A boost's tutorial (from Resources) points at its button by its first child, a button that opens the boost's dialog.
 		foreach (var (name, boost) in new[] { (NewBallHelper.PrefabNames.BOMB, BoostType.Bomb), (NewBallHelper.PrefabNames.MAGIC, BoostType.Magic),
@@ -29,7 +30,7 @@ public static partial class Scenes
 		// The side toggle opens its own boost panel (its close button closes it): a row a boost, its info or its lock.
 		var side = Child<VerticalBoostButton>(boosts);
 		Wire(side.closeButton, side.FireClick);
-		foreach (var b in new[] { BoostType.PeekUp, BoostType.Bomb, BoostType.Magic, BoostType.Fireball, BoostType.Snake })
+		foreach (var b in barBoosts)
 		{
 			var info = Child<BoosterInfoUI>(side.myTweener, "Info" + b);
 			Set(info, "myBoost", b);
