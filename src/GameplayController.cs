@@ -9,8 +9,9 @@
  * combo praise (TextEffects). Each shot costs a ball and scores by MapData/config_high_score_rules (row = number of
  * bubbles - 1; columns: count, points per popped bubble, points per dropped bubble, bonus).
  * A level is won when its birds are all freed (a level without birds: when its map is cleared);
- * the balls left add a bonus, the score, stars and next level are saved, the win is reported (goals,
- * quests, Crown Rush, tourney, game services) and the win menu shows.
+ * the balls left fly off as bonus bubbles (BonusBubbleEffect), each adding its points on arrival; the score, stars
+ * and next level are saved, the win is reported (goals, quests, Crown Rush, tourney, game services) and the win
+ * menu shows.
  * With no ball left the continue menu opens; declining it loses the level. Neverland has no balls:
  * it is lost when the rows reach the danger line, and then shows its results.
  */
@@ -33,6 +34,7 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
 	const int COMBO_COUNT = 6;
 	const int BIRD_SCORE = 250;
 	const int BALL_BONUS = 100;
+	const float BONUS_TIME = 0.5f;
 	const int NEVERLAND_KEY_COUNT = 5;
 	const int SPLASH_COUNT = 8;
 	const float PEEK_TIME = 3f;
@@ -49,6 +51,8 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
 	TextEffects textEffects;
 	[SerializeField]
 	PaintPowerupDrop paintDrop;
+	[SerializeField]
+	BonusBubbleEffect bonusBubbles;
 
 	public bool gameStarted;
 	public bool gameEnded;
@@ -927,7 +931,10 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
 		{
 			FlyingBird.Instance.GameOver();
 		}
-		AddScore(remainBubbles * BALL_BONUS);
+		// Each ball left flies off as a bonus bubble and adds its points when it arrives.
+		bool bonusDone = false;
+		bonusBubbles.ShowEffect(false, remainBubbles, BONUS_TIME, () => AddScore(BALL_BONUS), () => bonusDone = true);
+		yield return new WaitUntil(() => bonusDone);
 		currentScore = Mathf.Max(currentScore, LevelPlayerPrefs.GetScoreForStar(level, 1));
 		int oldStars = LevelPlayerPrefs.GetStar(level);
 		bool topLevel = level == WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked;

@@ -246,7 +246,7 @@ public static partial class Scenes
 		Child<Image>(reward, "Icon");
 	}
 
-	// The level's effects: a popped colour bubble's burst, the combo praise and Splash's paint drop.
+	// The level's effects: a popped colour bubble's burst, the combo praise, Splash's paint drop and the win's bonus bubbles.
 	static void Effects(GameplayController game)
 	{
 		// The burst: a particle prefab (its pooled copies start off and switch off after a second), a colour and gradient a bubble colour (BubbleColor 1..7).
@@ -280,6 +280,21 @@ public static partial class Scenes
 		foreach (var f in new[] { "dropSprites", "splashSprites", "slpashDropSprites" })
 			Set(drop, f, Enumerable.Range(1, 7).Select(i => Resources.Load<Texture2D>(f + i)).ToArray());
 		Link(game, "paintDrop", drop);
+		// The win's bonus: a bubble prefab (a sprite child, its own path and lifetime) a ball left flies from the cannon to the
+		// board's top, 0.05 s apart, with a burst there on each arrival.
+		var bonus = Get<BonusBubbleEffect>(game, "bonusBubbles");
+		Set(bonus, "min_delay", 0.05f);
+		Link(bonus, "startPosition", game.canon.transform);
+		Get<Transform>(bonus, "endPosition").position = new Vector3(0f, GameplayController.TopWall, 0f);
+		var ball = Engine.CreatePrefab("BonusBubble");
+		ball.AddComponent<_TweenPosition>();
+		ball.AddComponent<SelfDestroy>();
+		Part<SpriteRenderer>(ball, "Sprite");
+		Link(bonus, "bubblePrefab", ball);
+		var arrival = Engine.CreatePrefab("BonusBurst");
+		arrival.AddComponent<ParticleSystem>();
+		arrival.AddComponent<SelfDestroy>().life = 1f;
+		Link(bonus, "particleEffect", arrival);
 	}
 
 	// A level button as the map spawns it: a root holding the SelectLevel object (stars, label, background).

@@ -38,7 +38,7 @@ public class GameplayTests : FlowTest
 	}
 
 	[Fact]
-	public void FreeingEveryBirdWinsWithBubblesLeft()
+	public void FreeingEveryBirdWinsAndTheBallsLeftFlyOffAsBonus()
 	{
 		StartGame(2);
 		Run("click Play", "wait 3", "click SelectLevel 2", "wait 1", "click PlayGame", "wait 3");
@@ -46,9 +46,19 @@ public class GameplayTests : FlowTest
 		CloseLevelHelp();
 		var game = GameplayController.Instance;
 
-		WinWithOneShot();
+		// Played as WinWithOneShot plays, looking at the end as it comes: the balls left fly off, and each adds its points on arrival.
+		for (int shot = 0; shot < 60 && !game.gameEnded; shot++)
+		{
+			Shoot(game, 0);
+			for (int t = 0; t < 10 && !game.gameEnded; t++) Run("wait 0.1");
+		}
+		int score = game.currentScore;
+		Assert.True(game.remainBubbleShoot > 2);
+		Assert.Contains(Object.FindObjectsOfType<_TweenPosition>(), b => b.name.StartsWith("BonusBubble"));
+		Run("wait 5");
+		Assert.True(GameSceneController.Instance.WinMenu.activeSelf);
 		Assert.Equal(0, game._bubbleBoard.Grid.Count(BubbleIds.BIRD));
 		Assert.True(game._bubbleBoard.Grid.ClearableCount() > 0);
-		Assert.True(LevelPlayerPrefs.GetScore(2) > 0);
+		Assert.True(LevelPlayerPrefs.GetScore(2) > score);
 	}
 }
