@@ -17,11 +17,13 @@ public static partial class Scenes
 		{
 			Place<AppManager>();
 			Place<BgMusicManager>().winClips = new[] { Resources.Load<AudioClip>("WinClip") };
-			Roots(typeof(BaseManager), typeof(WelrinorDialog), typeof(WelrinorToast),
+			Roots(typeof(BaseManager), typeof(WelrinorToast),
 				typeof(SpineLoader), typeof(CharactersUI), typeof(FBConnectUI), typeof(GameUpdateUIV2),
 				typeof(GlobalCoinsUI), typeof(HelpScreenUI), typeof(LanguagePopup), typeof(PhotoUI),
 				typeof(RateDialog), typeof(UpdateUI), typeof(WelrinorTesterTool),
 				typeof(BubbleHolder), typeof(GameSceneLoader), typeof(TutorialOverlay));
+			// A pack's buy dialog: a background whose sprite the pack's theme picks (blank placeholders for the art).
+			Link(Place<WelrinorDialog>(), "packParts", Engine.CreatePrefab("PackBackground").GetComponent<PackThemeItem>().gameObject);
 			Place<HowToPlayHelp>().howToPlay.rowId = "ID_HOW_TO_PLAY";
 			Place<UnlockUI>().titleText.rowId = "ID_UNLOCKED";
 			BuyBoostItems(Place<BoostDialogUI>());

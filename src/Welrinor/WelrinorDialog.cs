@@ -2,8 +2,8 @@
  * Opens the game's dialogs. It sits in the first scene; every Show builds a new WelrinorDialogUI
  * under it, so dialogs can stack, and returns that view for its Closed event. A caller that keeps
  * the result as a WelrinorDialog gets this object, whose Closed belongs to the dialog shown last.
- * The exit and buy dialogs are message dialogs with their own buttons; a pack's buy dialog themes
- * the view's pack-themed parts. Options that only style the view (opening corner, stacking, life
+ * The exit and buy dialogs are message dialogs with their own buttons; a pack's buy dialog holds a
+ * copy of packParts (the scene's pack-themed parts) and themes it. Options that only style the view (opening corner, stacking, life
  * and streak warnings, timer) draw nothing in this build.
  */
 using System;
@@ -17,6 +17,11 @@ namespace Welrinor
 	/// </summary>
 	public class WelrinorDialog : WelrinorSingletonSafe<WelrinorDialog>
 	{
+		/// <summary>
+		/// The pack dialog's themed parts (PackThemeItem, PackThemeUIController), as the scene sets them.
+		/// </summary>
+		public GameObject packParts;
+
 		private WelrinorDialogUI last;
 
 		/// <summary>
@@ -93,6 +98,7 @@ namespace Welrinor
 		public IWelrinorDialog ShowBuyPack(SeasonalPackManager.PackType theme, Sprite imageIcon, string message, BillingManager.Currency reward, string title, string buyText, WelrinorPivot eAlign)
 		{
 			WelrinorDialogUI dialog = Show(message + RewardText(reward), title, new string[] { buyText }, true, imageIcon, TweenMe.ShowEffect.Scale0to1, eAlign);
+			Instantiate(packParts, dialog.transform, false);
 			dialog.SetTheme(theme);
 			return dialog;
 		}

@@ -39,7 +39,10 @@ public class SaleTests : EconomyTest
 		StartGame();
 		StorePays();
 		OpenMap();
-		Run("add TestLevels", "gui ^", "wait 0.1", "type 3 9", "gui Complete Level", "wait 8", "gui Close", "wait 1", "click $4.99", "wait 3");
+		Run("add TestLevels", "gui ^", "wait 0.1", "type 3 9", "gui Complete Level", "wait 8", "gui Close", "wait 1");
+		// The pack's dialog wears the pack's theme.
+		Assert.Contains(UnityEngine.Object.FindObjectsOfType<PackThemeItem>(), p => p.GetComponent<UnityEngine.UI.Image>().overrideSprite?.name == "welcome");
+		Run("click $4.99", "wait 3");
 
 		Restart();
 		Assert.True(SeasonalPackManager.Instance.IsPackPurchased(PackType.WELCOME));
