@@ -36,7 +36,10 @@ public static partial class Scenes
 		var sale = Place<SaleAdButton>(typeof(Image), typeof(LayoutElement));
 		Link(sale, "backupButton", Place<IAPProductAdButton>().gameObject);
 		Child<MyPhotoImage>(map.squirrelIcon, typeof(Image));
-		Place<ShowMogasLeaderboard>().showOnlyIfFBConnected = true;
+		// The friends' board opens a second after the map (the pop-ups are shut as a scene finishes loading).
+		var board = Place<ShowMogasLeaderboard>();
+		board.showOnlyIfFBConnected = true;
+		board.addDelay = 1f;
 		// The stars of a won level fly to the tourney button.
 		var stars = Place<MoveMeToTourney>();
 		Link(stars, "Destination", tourneyButton.transform);

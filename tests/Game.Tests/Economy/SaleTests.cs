@@ -24,13 +24,17 @@ public class SaleTests : EconomyTest
 	}
 
 	[Fact]
-	public void FromNovember21ToJanuary4TheMenuOffersTheChristmasPack()
+	public void AtChristmasTheMenusGiftOffersTheChristmasPack()
 	{
-		StartGame();
-		var today = DateTime.Now.Date;
-		int year = today.Month == 1 ? today.Year - 1 : today.Year;
-		Run("wait 2", "click GiftButton", "wait 2", "click $9.99", "wait 3");
-		Assert.Equal(today >= new DateTime(year, 11, 21) && today < new DateTime(year + 1, 1, 5), Log.Contains("purchase of ChristmasPack"));
+		// The game's own Christmas switch, so the test does not hang on today's date (DateTime stays real).
+		AppConfig.TEST_XMAS = true;
+		try
+		{
+			StartGame();
+			Run("wait 2", "click GiftButton", "wait 2", "click $9.99", "wait 3");
+			Assert.Contains("purchase of ChristmasPack", Log);
+		}
+		finally { AppConfig.TEST_XMAS = false; }
 	}
 
 	[Fact]

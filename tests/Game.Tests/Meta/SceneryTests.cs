@@ -7,35 +7,30 @@ using Xunit;
 namespace Meta;
 
 /// <summary>
-/// Job 59: scenery. Animals follow the saved animals setting, the weather shows one effect, the frost sits behind pop-ups.
+/// Job 59: scenery. Animals show with the animals setting on, the weather shows one effect, the frost sits behind pop-ups.
 /// Not tested: AnimalAnimator (its Show bool is not readable from outside).
 /// </summary>
 public class SceneryTests : MetaTest
 {
-	// The saved animals setting (no screen switches it), then level 1 as the menu's Play opens it for a new player.
-	void PlayLevel(bool animals)
+	// Level 1 as the menu's Play opens it for a new player. Animals are on by default; no screen in the code switches them off.
+	void PlayLevel()
 	{
 		StartGame();
-		WelrinorSetting.Instance.userSetting.animalOn = animals;
-		Restart();
 		Run("wait 1", "click Play", "wait 4");
 	}
 
 	[Fact]
-	public void AnimalSceneryShowsOnlyWhileTheAnimalsSettingIsOn()
+	public void AnimalSceneryShowsWithTheAnimalsSettingOn()
 	{
-		PlayLevel(true);
+		PlayLevel();
+		Assert.True(WelrinorSetting.Instance.userSetting.animalOn);
 		Assert.NotNull(Engine.FindActive("AnimalWalk"));
-
-		PlayLevel(false);
-		Assert.Null(Engine.FindActive("AnimalWalk"));
-		Assert.Empty(Object.FindObjectsOfType<AnimalItem>());
 	}
 
 	[Fact]
 	public void WeatherShowsOnlyTheChosenEffect()
 	{
-		PlayLevel(true);
+		PlayLevel();
 		var weather = Object.FindObjectOfType<EnvironmentEffects>();
 		Assert.DoesNotContain("[host]", Run("call EnvironmentEffects.ShowEffect SNOW"));
 		Assert.Equal(new[] { "SNOW" }, weather.effects.Where(e => e.obj.activeSelf).Select(e => e.name.ToString()));

@@ -27,8 +27,8 @@ public class FriendsTests : SocialTest
 		Assert.Equal(a, DalmelixLinkFriendsManager.Instance.GetLocalLinkFriends().Single(f => f.IsReferral).FriendId);
 		Assert.Single(Regex.Matches(Log, "Adding Gems: 10 Reason: FriendReferal_Accept"));
 
-		OtherInstall(null, null); // the referrer's link friends are fetched again 6 h after its first start
-		Run("pause", "wait 21600", "resume", "wait 3", "scene 3", "wait 3", "call PopupCanvas.ShowFBPopup Map true 99", "wait 3");
+		OtherInstall(null, null); // the referrer's link friends are fetched again 6 h after its first start; the map opens the friends board
+		Run("pause", "wait 21600", "resume", "wait 3", "scene 3", "wait 3");
 		var entry = UnityEngine.Object.FindObjectsOfType<MogasLBFriendUI>().Single(f => f.ReferalGift.activeSelf).gameObject; // the entry showing the gift
 		Run($"click {entry.name} {UnityEngine.Host.Engine.ActiveObjects().Where(o => o.name == entry.name).ToList().IndexOf(entry) + 1}", "wait 3");
 		Assert.Contains("Adding Gems: 10 Reason: FriendReferal_Invite", Log);
