@@ -3,8 +3,8 @@
  * under it, so dialogs can stack, and returns that view for its Closed event. A caller that keeps
  * the result as a WelrinorDialog gets this object, whose Closed belongs to the dialog shown last.
  * The exit and buy dialogs are message dialogs with their own buttons; a pack's buy dialog holds a
- * copy of packParts (the scene's pack-themed parts) and themes it. Options that only style the view (opening corner, stacking, life
- * and streak warnings, timer) draw nothing in this build.
+ * copy of packParts (the scene's pack-themed parts) and themes it. Options that only style the view
+ * (opening corner, stacking, life and streak warnings, timer) draw nothing in this build.
  */
 using System;
 using System.Collections.Generic;
