@@ -41,7 +41,7 @@ public static class GameHost
 				case "call": Call(parts[1], parts.Skip(2).ToArray(), output); break;
 				case "add": Add(parts[1], parts.Length > 2 ? parts[2] : null, output); break;
 				case "gui": string label = string.Join(" ", parts.Skip(1)); if (!Engine.PressGuiButton(label)) output.WriteLine("[host] no GUI button " + label); break;
-				case "type": Engine.TypeGuiText(int.Parse(parts[1]), string.Join(" ", parts.Skip(2))); break;
+				case "type": if (int.TryParse(parts[1], out int field)) Engine.TypeGuiText(field, string.Join(" ", parts.Skip(2))); else Type(parts[1], string.Join(" ", parts.Skip(2)), output); break;
 				case "key": Key(Enum.Parse<KeyCode>(parts[1], true)); break;
 				case "touch": InputState.SetTouch(new Vector2(Float(parts[1]), Float(parts[2])), true); Engine.Step(); break;
 				case "release": InputState.SetTouch(new Vector2(Float(parts[1]), Float(parts[2])), false); Engine.Step(); InputState.Clear(); break;
@@ -91,6 +91,15 @@ public static class GameHost
 		AndroidNotificationManager.LaunchNotificationId = id;
 		try { Resume(); }
 		finally { AndroidNotificationManager.LaunchNotificationId = -1; }
+	}
+
+	// The player types TEXT into the active UI input field of that name.
+	static void Type(string name, string text, TextWriter output)
+	{
+		var field = Engine.ActiveObjects().Where(g => g.name == name).SelectMany(g => g.GetComponents<Component>()).FirstOrDefault(c => c is TMPro.TMP_InputField || c is InputField);
+		if (field == null) { output.WriteLine("[host] no active input field " + name); return; }
+		if (field is InputField ui) ui.text = text; else ((TMPro.TMP_InputField)field).text = text;
+		Engine.Step();
 	}
 
 	// A click as the EventSystem would send it on the nth active object of that name: the Button's onClick, else the pointer handlers, else OnMouseDown.

@@ -19,12 +19,14 @@ public static partial class Scenes
 			Place<BgMusicManager>().winClips = new[] { Resources.Load<AudioClip>("WinClip") };
 			Roots(typeof(BaseManager), typeof(WelrinorToast),
 				typeof(SpineLoader), typeof(CharactersUI), typeof(FBConnectUI), typeof(GameUpdateUIV2),
-				typeof(GlobalCoinsUI), typeof(HelpScreenUI), typeof(LanguagePopup), typeof(PhotoUI),
+				typeof(GlobalCoinsUI), typeof(LanguagePopup), typeof(PhotoUI),
 				typeof(RateDialog), typeof(UpdateUI), typeof(WelrinorTesterTool),
 				typeof(BubbleHolder), typeof(GameSceneLoader), typeof(TutorialOverlay));
 			// A pack's buy dialog: a background whose sprite the pack's theme picks (blank placeholders for the art).
 			Link(Place<WelrinorDialog>(), "packParts", Engine.CreatePrefab("PackBackground").GetComponent<PackThemeItem>().gameObject);
-			Place<HowToPlayHelp>().howToPlay.rowId = "ID_HOW_TO_PLAY";
+			var howToPlay = Place<HowToPlayHelp>();
+			howToPlay.howToPlay.rowId = "ID_HOW_TO_PLAY";
+			Wire(Child<Button>(howToPlay.myTweener, "CloseHowToPlay"), howToPlay.Close);
 			Place<UnlockUI>().titleText.rowId = "ID_UNLOCKED";
 			BuyBoostItems(Place<BoostDialogUI>());
 			// The theme screen's character stands on a panel that tweens in.
@@ -156,6 +158,7 @@ public static partial class Scenes
 			// Its pop-ups start hidden.
 			foreach (var hidden in new[] { tourneyButton.NoNetworkPopup, tourneyButton.NoParticipationPopup, tourney.TourneyPopupContent, tourney.GlobalParent })
 				hidden.SetActive(false);
+			TourneyButtons(tourney, tourneyButton, welcome);
 			// What's next: one floats over the next level's button while the tourney is open, one stands in the tourney button's place while it is locked.
 			var next = Child<WhatsNextButton>(new GameObject("WhatsNext"));
 			Link(next, "parentObj", next.transform.parent);
@@ -240,6 +243,7 @@ public static partial class Scenes
 			var help = Place<NewBallHelper>();
 			foreach (var f in new[] { "icon", "title", "description" }) Get<Component>(help, f).transform.SetParent(help.content.transform, false);
 			Wire(Child<Button>(help.content, "Close"), help.Close);
+			Place<HowToPlayHelpButton>();
 			return;
 		}
 		// The key fly-in: an effect and the key's icon.

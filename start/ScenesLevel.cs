@@ -76,7 +76,10 @@ public static partial class Scenes
 		weather.effects = ((EnvironmentEffects.EffectName[])System.Enum.GetValues(typeof(EnvironmentEffects.EffectName))).Skip(1)
 			.Select(n => new EnvironmentEffects.Effect { name = n, obj = Child<Transform>(weather, n.ToString()).gameObject }).ToArray();
 		foreach (var e in weather.effects) e.obj.SetActive(false);
-		var walk = Child<SWS.splineMove>(Place<AnimalWalk>(typeof(AnimalSettingVisibility)));
+		// The walker picks its animal, so the scene leaves that field unset.
+		var walker = Place<AnimalWalk>(typeof(AnimalSettingVisibility));
+		Link(walker, "animal", null);
+		var walk = Child<SWS.splineMove>(walker);
 		foreach (Animals a in System.Enum.GetValues(typeof(Animals))) if (!a.IsFlyBird()) Child<AnimalAnimator>(walk, a.ToString(), typeof(Animator)).me = a;
 		Link(Place<FbFriend>(), "gameSceneController", scene);
 	}

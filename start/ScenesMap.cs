@@ -57,4 +57,39 @@ public static partial class Scenes
 		avatars.AvtaarViewReference.gameObject.AddComponent<Image>();
 		avatars.AvtaarViewReference.gameObject.SetActive(false);
 	}
+
+	// The tourney's buttons: the map's button opens the window, its notices close. In the window's content: the tabs
+	// (TourneyUITransitions' tab images), the name edit, the info (its close inside it), the avatar edit and the close.
+	// The welcome's enter; the name pop-up holds its field, the suggestion and the confirm; the avatar list holds the
+	// avatars (each one's click hands its own view) and its close. The pop-ups start hidden.
+	static void TourneyButtons(TourneyPopup tourney, TourneyButton tourneyButton, TourneyWelcomPopupView welcome)
+	{
+		Wire(tourneyButton, tourneyButton.Open);
+		foreach (var notice in new[] { tourneyButton.NoNetworkPopup, tourneyButton.NoParticipationPopup })
+			Wire(Child<Button>(notice, "Close" + notice.name), () => notice.SetActive(false));
+		var content = tourney.TourneyPopupContent;
+		var tabs = tourney.TourneyUITransitions;
+		foreach (var (tab, click) in new (Image, UnityEngine.Events.UnityAction)[] { (tabs.LeagueButton, tourney.OnLeagueButtonClick),
+			(tabs.GlobalButton, tourney.OnGlobalButtonClick), (tabs.CountryButton, tourney.OnCountryButtonClick), (tabs.PremiumButton, tourney.OnPremiumButtonClick),
+			(tabs.ProfileButton, tourney.OnPlayerProfileClick), (tabs.LastSeasonButton, tourney.OnLastSeasonClick) })
+		{
+			tab.transform.SetParent(content.transform, false);
+			Wire(tab, click);
+		}
+		Wire(Child<Button>(content, "OnPlayerNameEditClick"), tourney.OnPlayerNameEditClick);
+		Wire(Child<Button>(content, "OnInfoClick"), tourney.OnInfoClick);
+		Wire(Child<Button>(tourney.TourneyInfoUI, "OnInfoClose"), tourney.OnInfoClose);
+		Wire(Child<Button>(content, "CloseTourney"), tourney.Hide);
+		Wire(Child<Button>(welcome.PopupContent, "OnEnterClick"), welcome.OnEnterClick);
+		var name = tourney.PlayerNameChangePopup;
+		name.InputField.transform.SetParent(name.PopupContent.transform, false);
+		Wire(Child<Button>(name.PopupContent, "OnRefreshNameClick"), name.OnRefreshNameClick);
+		Wire(Child<Button>(name.PopupContent, "OnConfirmClick"), name.OnConfirmClick);
+		var avatars = tourney.PlayerAvtaarPopup;
+		Wire(Child<Button>(content, "OnPlayerAvtarEditClick"), avatars.OnPlayerAvtarEditClick);
+		avatars.Holder.SetParent(avatars.AvtaarSelectionPopup.transform, false);
+		Wire(Child<Button>(avatars.AvtaarSelectionPopup, "OnAvtarSelectionClose"), avatars.OnAvtarSelectionClose);
+		Persist(avatars.AvtaarViewReference.gameObject.AddComponent<Button>(), avatars, nameof(ProfileChangeView.OnAvtaarClick), avatars.AvtaarViewReference);
+		foreach (var hidden in new[] { tourney.TourneyInfoUI, name.PopupContent, avatars.AvtaarSelectionPopup }) hidden.SetActive(false);
+	}
 }

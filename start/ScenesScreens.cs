@@ -30,9 +30,18 @@ public static partial class Scenes
 		var exit = setting.ExitButton.AddComponent<SettingExitButton>();
 		Set(exit, "icons", new[] { Child<Image>(exit, "QuitIcon").gameObject, Child<Image>(exit, "BackIcon").gameObject });
 		setting.GameRestartButton.AddComponent<RestartLevelButton>();
-		// The aiming panel opens on the popups' canvas, so it stays when the settings close.
+		// The aiming panel opens on the popups' canvas, so it stays when the settings close; its options pick a mode.
 		Link(setting.aimSettingBtn.AddComponent<AimSettingButton>(), "parent", popups.transform);
+		var aim = Resources.Load<GameObject>("Aim-Selection[Off]").AddComponent<AimingController>();
+		Persist(Part<Button>(aim, "TapToShoot"), aim, nameof(AimingController.OnClick), true);
+		Persist(Part<Button>(aim, "TapAndShoot"), aim, nameof(AimingController.OnClick), false);
+		Persist(Part<Button>(aim, "CloseAiming"), aim, nameof(AimingController.Close));
 		setting.helpButton.AddComponent<HelpScreenUIButton>().tab = HelpScreenUI.TabType.Boost;
+		// The help screen comes from Resources on each open (its close destroys it).
+		Link(Place<HelpScreenUI>(), "content", null);
+		var help = Resources.Load<GameObject>("HelpScreenContent").AddComponent<HelpScreenUIContent>();
+		Persist(Part<Button>(help, "CloseHelp"), help, nameof(HelpScreenUIContent.Close));
+		setting.ContactUs.AddComponent<ContactUsButton>();
 		Link(Child<SettingCloseButton>(setting), "myTweener", setting.GetComponent<PlaneTweener>());
 		Child<IosRecordingToggle>(setting);
 		Child<RestoreButtonIos>(setting);
@@ -46,15 +55,28 @@ public static partial class Scenes
 		Wire(Child<Button>(home, "ShowUpdateUI"), home.ShowUpdateUI);
 	}
 
-	// 3: the map's settings button, the HUD that hides while scrolling, the sections scaled with the map; the Crown Rush
-	// intro, its overlay and the tourney welcome wait hidden for ShowAdPopup.
+	// 3: the map's settings button, the HUD that fades out while scrolling (its top the settings button and the lives, its
+	// bottom the quest, tourney and theme buttons), the sections scaled with the map; the Crown Rush intro (its close),
+	// its overlay (its info button, the info's close) and the tourney welcome wait hidden for ShowAdPopup.
 	static void ScreensMap(LevelSelectController map, ShowAdPopup popups)
 	{
-		SettingButton(Place<Button>());
-		Place<HideMapUIOnScroll>();
+		var settings = Place<Button>();
+		SettingButton(settings);
+		var hud = Place<HideMapUIOnScroll>();
+		var top = Get<TweenMe>(hud, "TopHUD");
+		var bottom = Get<TweenMe>(hud, "BottomHUD");
+		top.showEffect = bottom.showEffect = TweenMe.ShowEffect.Alpha;
+		foreach (var t in new[] { settings.transform, GameObject.Find("Lives").transform }) t.SetParent(top.transform, false);
+		foreach (var c in new Component[] { Found<QuestButton>(), Found<TourneyButton>(), Found<ThemeButton>() }) c.transform.SetParent(bottom.transform, false);
 		Link(map, "MapCanvas", map.worldManager.transform);
-		Get<CrownRushIntroPopup>(popups, "CrownRushEventPopup").gameObject.SetActive(false);
-		Get<GameObject>(popups, "CrownrushOverlay").SetActive(false);
+		var intro = Get<CrownRushIntroPopup>(popups, "CrownRushEventPopup").gameObject;
+		Wire(Child<Button>(intro, "CloseCrownRushIntro"), () => intro.SetActive(false));
+		intro.SetActive(false);
+		var overlay = Get<GameObject>(popups, "CrownrushOverlay").GetComponent<CrownrushOverlay>();
+		Wire(Child<Button>(overlay, "OnCrownRushInfoClick"), overlay.OnCrownRushInfoClick);
+		Wire(Child<Button>(overlay.CrownrushInfo, "CloseCrownRushInfo"), () => overlay.CrownrushInfo.SetActive(false));
+		overlay.CrownrushInfo.SetActive(false);
+		overlay.gameObject.SetActive(false);
 		Get<TourneyWelcomPopupView>(popups, "TourneyWelcomPopupView").PopupContent.SetActive(false);
 	}
 

@@ -23,6 +23,7 @@ public static partial class Scenes
 		shop.saleFooter.gameObject.AddComponent<SaleFooter>();
 		shop.saleFooter.gameObject.SetActive(false);
 		shop.saleObjs = new[] { Child<SaleRemainingTimeText>(shop.myTweener, typeof(Text)).gameObject };
+		Wire(Child<Button>(shop.myTweener, "CloseShop"), shop.Close);
 
 		// The spin wheel screen the map loads from Resources: a plane that tweens in, its timer text on a panel of its own,
 		// the buy and close buttons and the free-spin notification toggle.
@@ -97,11 +98,12 @@ public static partial class Scenes
 		return go.GetComponent<T>();
 	}
 
-	// A prefab's button wired to a method of the prefab's own component: the copy's button calls it on the copy.
-	static void Persist(Component button, Component target, string method)
+	// A prefab's button wired to a method of the prefab's own component (with an argument, if any): the copy's button calls it on the copy.
+	static void Persist(Component button, Component target, string method, object argument = null)
 	{
 		var click = button.GetComponent<Button>().gameObject.AddComponent<PersistentClick>();
 		click.target = target;
 		click.method = method;
+		click.argument = argument;
 	}
 }

@@ -21,6 +21,9 @@ public class StoreTests : EconomyTest
 		Assert.False(BillingManager.Instance.IsProcessing);
 		Assert.Contains(TextStrings.Get(rowIds.ID_NO_CHARGE), Run("show"));
 		Assert.Contains("Dialog: Purchase failed : ", Log);
+
+		Run("click CloseShop", "wait 1");
+		Assert.False(ShopUI.Instance.myTweener.gameObject.activeSelf);
 	}
 
 	[Fact]

@@ -100,7 +100,12 @@ public abstract class FlowTest : GameTest
 	protected void WinWithOneShot()
 	{
 		var game = GameplayController.Instance;
-		for (int shot = 0; shot < 60 && !game.gameEnded; shot++) Shoot(game);
+		for (int shot = 0; shot < 60 && !game.gameEnded; shot++)
+		{
+			Shoot(game);
+			// Out of balls, the player takes the continue offer's balls for a video.
+			if (game.gameEnded && game.remainBubbleShoot == 0) Run("wait 3", "click RewardedVideoPressed", "wait 2");
+		}
 		Run("wait 5");
 		Assert.True(GameSceneController.Instance.WinMenu.activeSelf, "the level was not won");
 	}
@@ -114,10 +119,12 @@ public abstract class FlowTest : GameTest
 		var all = game._bubbleBoard.getBubbleList().Where(b => b != null).ToList();
 		var birds = all.Where(b => b.originalId == BubbleIds.BIRD).Select(b => b.transform.position).ToList();
 		int nextId = Object.FindObjectsOfType<Bubble>().Where(b => (b.transform.position - next).magnitude < 0.1f).Select(b => b.originalId).FirstOrDefault();
-		var target = all.Where(b => (b.originalId == game._loadedBubble.originalId || b.originalId == nextId) && Reachable(all, cannon, b))
+		// A tap must be above the cannon to aim (a chain of bubbles may hang down beside it).
+		var aimable = all.Where(b => b.transform.position.y > cannon.y + 0.5f).ToList();
+		var target = aimable.Where(b => (b.originalId == game._loadedBubble.originalId || b.originalId == nextId) && Reachable(all, cannon, b))
 			.OrderBy(b => (birds.Count > 0 ? birds.Min(p => (p - b.transform.position).magnitude) : b.transform.position.y)
 				- (all.Count(o => o != b && o.originalId == b.originalId && (o.transform.position - b.transform.position).magnitude < 0.6f) > 0 ? 2 : 0))
-			.FirstOrDefault() ?? all.OrderBy(b => b.transform.position.y).First();
+			.FirstOrDefault() ?? aimable.OrderBy(b => b.transform.position.y).First();
 		if (target.originalId != game._loadedBubble.originalId && target.originalId == nextId) Tap(next);
 		Tap(target.transform.position);
 		Run(FormattableString.Invariant($"wait {wait}"));

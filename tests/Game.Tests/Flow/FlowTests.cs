@@ -78,6 +78,13 @@ public class FlowTests : FlowTest
 		Run(Click(5), "wait 1");
 		Assert.True(PlayDialogShown);
 		Assert.Equal(5, LevelSelectController.QueuedLevel);
+
+		// A finger held on the map scrolls it: the HUD (its buttons) fades out until the finger lifts.
+		var hud = GameObject.Find("TopHUD").GetComponent<CanvasGroup>();
+		Run("click ClosePlayDialog", "wait 1", "touch 540 900", "wait 1");
+		Assert.Equal(0f, hud.alpha);
+		Run("release 540 900", "wait 1");
+		Assert.Equal(1f, hud.alpha);
 	}
 
 	[Fact]

@@ -1,6 +1,7 @@
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Host;
 using Welrinor;
 using Flow;
 using Xunit;
@@ -26,8 +27,10 @@ public class GameSceneTests : FlowTest
 		Run(Touch("touch", aim), Touch("release", aim), "wait 2");
 		Assert.Equal(balls - 1, game.remainBubbleShoot);
 
-		Run("call AimingController.OnClick false");
+		// The settings' aiming button opens its panel once the settings close; its option switches the mode.
+		Run("click settingButton", "wait 1", "click aimSettingBtn", "click SettingCloseButton", "wait 1", "click TapAndShoot", "click CloseAiming", "wait 1");
 		Assert.False(WelrinorSetting.Instance.userSetting.tapToShoot);
+		Assert.Null(Engine.FindActive("Aim-Selection[Off]"));
 		Run(Touch("touch", aim), Touch("touch", aim), Touch("release", aim));
 		Assert.Equal(balls - 1, game.remainBubbleShoot);
 		Run(Touch("touch", Vector3.zero), Touch("release", Vector3.zero));

@@ -1,5 +1,6 @@
 using System.IO;
 using UnityEngine;
+using UnityEngine.Host;
 using Xunit;
 
 namespace Meta;
@@ -39,6 +40,12 @@ public class CrownRushTests : Social.SocialTest
 		File.WriteAllText(Path.Combine(DataDir, "remoteconfig.json"), "{\"enable_icerush\": true}");
 		UnlockTill(311);
 		Assert.True(Rush.IsCrownRushLive());
+		// The map shows the rush's intro (it closes) and its overlay, whose info opens and closes.
+		Run("click CloseCrownRushIntro", "click OnCrownRushInfoClick");
+		Assert.Null(Engine.FindActive("CrownRushIntroPopup"));
+		Assert.NotNull(Engine.FindActive("CrownrushInfo"));
+		Run("click CloseCrownRushInfo");
+		Assert.Null(Engine.FindActive("CrownrushInfo"));
 		Assert.InRange(Rush.GetCrownRemainingTime().TotalHours, 23.9, 24);
 		Assert.Equal(GameType.Classic, PlayTop().GameType);
 		Win();

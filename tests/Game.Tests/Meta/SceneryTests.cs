@@ -20,11 +20,14 @@ public class SceneryTests : MetaTest
 	}
 
 	[Fact]
-	public void AnimalSceneryShowsWithTheAnimalsSettingOn()
+	public void AnUnlockedAnimalWalksWithTheAnimalsSettingOn()
 	{
 		PlayLevel();
 		Assert.True(WelrinorSetting.Instance.userSetting.animalOn);
-		Assert.NotNull(Engine.FindActive("AnimalWalk"));
+		Run("wait 13");
+		var shown = Object.FindObjectOfType<AnimalWalk>().GetComponentsInChildren<AnimalAnimator>(true).Where(a => a.gameObject.activeSelf).ToList();
+		Assert.Single(shown);
+		Assert.True(UnlockManager.Instance.IsUnlocked(shown[0].me));
 	}
 
 	[Fact]

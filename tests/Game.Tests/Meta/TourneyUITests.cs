@@ -1,6 +1,7 @@
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine.Host;
 using Welrinor.Dalmelix.API;
+using UnityEngine;
 using Xunit;
 
 namespace Meta;
@@ -27,34 +28,56 @@ public class TourneyUITests : MetaTest
 			tourney.SendScore(tourney.GetPlayerId(), new ScoreFormat().AddScore(level.ToString(), 3), level);
 			Run("wait 2");
 		}
-		// The first tap finds no boards yet: it fetches them and says so; the next tap opens the pop-up.
-		Run("call TourneyButton.Open", "wait 2");
+		// The first tap finds no boards yet: it fetches them and says so (the notice closes); the next tap opens the pop-up.
+		Run("click TourneyButton", "wait 2");
 		Assert.True(button.NoParticipationPopup.activeSelf);
 		Assert.False(button.TourneyPopup.TourneyPopupContent.activeSelf);
+		Run("click CloseNoParticipationPopup");
+		Assert.False(button.NoParticipationPopup.activeSelf);
 
-		string output = Run("call TourneyButton.Open", "wait 1", "call TourneyPopup.OnGlobalButtonClick", "wait 1");
+		string output = Run("click TourneyButton", "wait 1", "click GlobalButton", "wait 1", "click OnInfoClick", "wait 1");
 		Assert.False(output.Contains("[host]"), output);
 		Assert.True(button.TourneyPopup.TourneyPopupContent.activeSelf);
 		Assert.True(button.TourneyPopup.GlobalParent.activeSelf);
+		Assert.True(button.TourneyPopup.TourneyInfoUI.activeSelf);
+		Run("click OnInfoClose", "wait 1", "click CloseTourney", "wait 1");
+		Assert.False(button.TourneyPopup.TourneyInfoUI.activeSelf);
+		Assert.False(button.TourneyPopup.TourneyPopupContent.activeSelf);
 	}
 
 	[Fact]
-	public void WithTheTourneyOpenTheMapStillOpensAPlayDialogAndTheProfileHasItsAvatar()
+	public void TheWelcomeTakesATypedNameAndTheProfileAClickedAvatar()
 	{
-		var button = OpenMap();
+		StartGame();
+		Run("add TestLevels", "gui ^", "wait 0.1", "type 1 42", "gui Unlock Till", "wait 14");
+		var data = DalmelixTourneyManager.Instance.LocalTourneyData;
+		string output = Run("click OnEnterClick", "wait 1", "type InputField Bobby", "click OnConfirmClick", "wait 1",
+			"click ProfileButton", "wait 1", "click OnPlayerAvtarEditClick", "wait 1", "click AvtaarViewReference(Clone) 10", "wait 1");
+		Assert.False(output.Contains("[host]"), output);
+		Assert.Equal("Bobby", data.PlayerName);
+		Assert.Equal(9, data.PlayerProfileId);
+		var tourney = Object.FindObjectOfType<TourneyPopup>();
+		Assert.False(tourney.PlayerAvtaarPopup.AvtaarSelectionPopup.activeSelf);
+		Assert.DoesNotContain("catched error in set profile", Log);
+		Assert.Same(tourney.PlayerAvtaarPopup.PlayerProfileAvtaars[9].Sprite, tourney.PlayerAvtaarImage.sprite);
+	}
+
+	[Fact]
+	public void WithTheTourneyOpenTheMapStillOpensAPlayDialog()
+	{
+		OpenMap();
 		Run("call LevelSelectController.ShowPlayDialog 2", "wait 2");
 		Assert.True(LevelSelectController.Instance.preLevelPopup.gameObject.activeInHierarchy);
-		Run("call TourneyPopup.OnPlayerProfileClick", "wait 1");
-		Assert.DoesNotContain("catched error in set profile", Log);
-		Assert.NotNull(button.TourneyPopup.PlayerAvtaarImage.sprite);
 	}
 
 	[Fact]
 	public void OfflineTheButtonShowsTheNoNetworkNotice()
 	{
 		var button = OpenMap();
-		Run("call TourneyButton.OnNetworkDisable", "call TourneyButton.Open", "wait 1");
+		Run("call TourneyButton.OnNetworkDisable", "click TourneyButton", "wait 1");
 		Assert.True(button.NoNetworkPopup.activeSelf);
 		Assert.False(button.TourneyPopup.TourneyPopupContent.activeSelf);
+		Run("click CloseNoNetworkPopup");
+		Assert.False(button.NoNetworkPopup.activeSelf);
 	}
 }

@@ -9,7 +9,7 @@ public class ContactTests : SocialTest
 	public void ContactButtonMailsAnEncryptedSnapshotToSupport()
 	{
 		Boot();
-		var said = Run("wait 3", "click ContactUsButton", "wait 1");
+		var said = Run("wait 3", "click settingButton", "wait 1", "click ContactUs", "wait 1");
 		int at = said.IndexOf("Java com.welrinor.socialshare.SocialShareManager.SendMail(");
 		Assert.True(at >= 0, "no mail reached the Java bridge");
 		var mail = said.Substring(at);
