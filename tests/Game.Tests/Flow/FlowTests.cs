@@ -88,6 +88,30 @@ public class FlowTests : FlowTest
 	}
 
 	[Fact]
+	public void WinningTheTopLevelAtASectionsEndFliesItsStarsToTheTourneyAndTheNextLevelStillPlays()
+	{
+		CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetBool(Welrinor.Dalmelix.API.DalmelixTourneyManager.TOURNEY_UNLOCK_KEY, true);
+		StartGame(200);
+		// The level's own button (it records the map's last visit, where the moves after the win start).
+		Run("click Play", "wait 3");
+		Run(Click(200), "wait 1", "click PlayGame", "wait 3");
+		Assert.Equal(200, GlobalData.GetCurrentLevel());
+		CloseLevelHelp();
+		WinWithOneShot();
+		int from = Log.Length, flown = 0;
+		System.Action star = () => flown++;
+		MoveMeToTourney.AnimationFinish += star;
+		try { Run("click CloseWinMenu", "wait 12"); }
+		finally { MoveMeToTourney.AnimationFinish -= star; }
+		Assert.DoesNotContain("Exception", Log.Substring(from));
+		Assert.Equal(LevelPlayerPrefs.GetStar(200), flown);
+
+		Run(Click(201), "wait 1", "click PlayGame", "wait 3");
+		Assert.Equal(4, Scene);
+		Assert.Equal(201, GlobalData.GetCurrentLevel());
+	}
+
+	[Fact]
 	public void PlayDialogSpendsALifeAndStartsTheLevelOrOpensTheLifeShopWithoutLives()
 	{
 		StartGame(5);
