@@ -32,6 +32,9 @@ public abstract class FlowTest : GameTest
 		LevelSelectController.QueuedLevel = 0;
 		LevelSelectController.NeedShowPlayDialog = LevelSelectController.NeedUpdateMoveSquirrelIcon = LevelSelectController.FinishedSetup = LevelSelectController.UsingLevelUp = false;
 		LevelSelectController.FinishedMoveSquirrelIcon = LevelSelectController.NewLevelRewardRecieved = LevelSelectController.HasAnyExtraWorldToLoad = true;
+		// No won level's stars are waiting to fly to the tourney.
+		GlobalData.PreviousLevelNewStar = -1;
+		GlobalData.PreviousLevelStarPosted = false;
 		// Firebase starts uninitialised and no sale is on (the game keeps both in statics).
 		ValbeNex.ValbeNex.isInitialized = false;
 		typeof(Welrinor.DailySale).GetField("sales", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, new System.Collections.Generic.List<Welrinor.DailySale.SaleInfo>());
