@@ -37,6 +37,11 @@ public abstract class GameTest : IDisposable
 		foreach (var t in typeof(AppConfig).Assembly.GetTypes())
 			for (var b = t; b != null && !b.ContainsGenericParameters; b = b.BaseType)
 				b.GetField("applicationIsQuitting", BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, false);
+		// The level data loads afresh, no won level's stars wait for the tourney, prices are unadjusted until the map loads.
+		GlobalData.DataLoaded = false;
+		GlobalData.PreviousLevelNewStar = -1;
+		GlobalData.PreviousLevelStarPosted = false;
+		typeof(AppConfig).GetField("_configAdjustFactor", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 1f);
 	}
 
 	/// <summary>

@@ -32,10 +32,6 @@ public abstract class FlowTest : GameTest
 		LevelSelectController.QueuedLevel = 0;
 		LevelSelectController.NeedShowPlayDialog = LevelSelectController.NeedUpdateMoveSquirrelIcon = LevelSelectController.FinishedSetup = LevelSelectController.UsingLevelUp = false;
 		LevelSelectController.FinishedMoveSquirrelIcon = LevelSelectController.NewLevelRewardRecieved = LevelSelectController.HasAnyExtraWorldToLoad = true;
-		// No won level's stars are waiting to fly to the tourney; prices are unadjusted until the map loads.
-		GlobalData.PreviousLevelNewStar = -1;
-		GlobalData.PreviousLevelStarPosted = false;
-		typeof(AppConfig).GetField("_configAdjustFactor", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, 1f);
 		// Firebase starts uninitialised and no sale is on (the game keeps both in statics).
 		ValbeNex.ValbeNex.isInitialized = false;
 		typeof(Welrinor.DailySale).GetField("sales", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, new System.Collections.Generic.List<Welrinor.DailySale.SaleInfo>());
