@@ -55,19 +55,17 @@ public static partial class Scenes
 		Wire(Child<Button>(home, "ShowUpdateUI"), home.ShowUpdateUI);
 	}
 
-	// 3: the map's settings button, the HUD that fades out while scrolling (its top the settings button and the lives, its
-	// bottom the quest, tourney and theme buttons), the sections scaled with the map; the Crown Rush intro (its close),
-	// its overlay (its info button, the info's close) and the tourney welcome wait hidden for ShowAdPopup.
+	// 3: the HUD that fades out while scrolling (its top the settings button, its bottom the theme buttons), the sections
+	// scaled with the map; the Crown Rush intro (its close), its overlay (its info button, the info's close) and the
+	// tourney welcome wait hidden for ShowAdPopup.
 	static void ScreensMap(LevelSelectController map, ShowAdPopup popups)
 	{
-		var settings = Place<Button>();
-		SettingButton(settings);
 		var hud = Place<HideMapUIOnScroll>();
 		var top = Get<TweenMe>(hud, "TopHUD");
 		var bottom = Get<TweenMe>(hud, "BottomHUD");
 		top.showEffect = bottom.showEffect = TweenMe.ShowEffect.Alpha;
-		foreach (var t in new[] { settings.transform, GameObject.Find("Lives").transform }) t.SetParent(top.transform, false);
-		foreach (var c in new Component[] { Found<QuestButton>(), Found<TourneyButton>(), Found<ThemeButton>() }) c.transform.SetParent(bottom.transform, false);
+		SettingButton(Child<Button>(top));
+		foreach (var c in new Component[] { Found<ThemeButton>(), Found<StarThemeButton>() }) c.transform.SetParent(bottom.transform, false);
 		Link(map, "MapCanvas", map.worldManager.transform);
 		var intro = Get<CrownRushIntroPopup>(popups, "CrownRushEventPopup").gameObject;
 		Wire(Child<Button>(intro, "CloseCrownRushIntro"), () => intro.SetActive(false));
