@@ -13,8 +13,14 @@ public class PersistentClick : MonoBehaviour
 
 	void Awake()
 	{
-		var method = target.GetType().GetMethod(this.method);
-		GetComponent<Button>().onClick.AddListener(argument == null ? (UnityAction)System.Delegate.CreateDelegate(typeof(UnityAction), target, method)
-			: () => method.Invoke(target, new[] { argument }));
+		var button = GetComponent<Button>();
+		if (argument == null)
+		{
+			button.onClick.AddListener((UnityAction)System.Delegate.CreateDelegate(typeof(UnityAction), target, method));
+			return;
+		}
+		// The method that takes the argument's type (a name alone may stand for overloads).
+		var call = target.GetType().GetMethod(method, new[] { argument.GetType() });
+		button.onClick.AddListener(() => call.Invoke(target, new[] { argument }));
 	}
 }
