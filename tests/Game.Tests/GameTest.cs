@@ -58,6 +58,9 @@ public abstract class GameTest : IDisposable
 				field.SetValue(null, d.GetInvocationList().Where(h => h.Target is UnityEngine.Object o && o == null).Aggregate(d, Delegate.Remove));
 	}
 
+	/// <summary>The tester tool unlocks the levels up to n and opens the map.</summary>
+	protected void TesterUnlockTill(int n) => Run("add TestLevels", "gui ^", "wait 0.1", "type 1 " + n, "gui Unlock Till", "wait 14");
+
 	/// <summary>Registers the start's scenes and loads scene 0, as the start does.</summary>
 	protected void Boot() => GameHost.Boot();
 

@@ -11,11 +11,11 @@ public class CrownRushTests : Social.SocialTest
 	static CrownRushManager Rush => CrownRushManager.Instance;
 	static int Top => UnlockManager.Instance.MaxLevelUnlocked;
 
-	// The tester tool unlocks the levels up to n and opens the map.
+	// A new player raised to level n by the tester tool, on the map.
 	void UnlockTill(int n)
 	{
 		StartGame();
-		Run("add TestLevels", "gui ^", "wait 0.1", "type 1 " + n, "gui Unlock Till", "wait 14");
+		TesterUnlockTill(n);
 		Assert.Equal(n, Top);
 	}
 

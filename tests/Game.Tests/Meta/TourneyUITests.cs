@@ -49,7 +49,7 @@ public class TourneyUITests : MetaTest
 	public void TheWelcomeTakesATypedNameAndTheProfileAClickedAvatar()
 	{
 		StartGame();
-		Run("add TestLevels", "gui ^", "wait 0.1", "type 1 42", "gui Unlock Till", "wait 14");
+		TesterUnlockTill(42);
 		var data = DalmelixTourneyManager.Instance.LocalTourneyData;
 		string output = Run("click OnEnterClick", "wait 1", "type InputField Bobby", "click OnConfirmClick", "wait 1",
 			"click ProfileButton", "wait 1", "click OnPlayerAvtarEditClick", "wait 1", "click AvtaarViewReference(Clone) 10", "wait 1");
