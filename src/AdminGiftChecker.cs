@@ -151,10 +151,12 @@ public class AdminGiftChecker : WelrinorSingleton<AdminGiftChecker> {
 
     public bool AwardGiftIfAny() {
         if(MyGiftAvailable && InMemoryMap.Instance.Get<DateTime>(PP_KEY, DateTime.MinValue) < UnbiasedTime.Instance.UtcNow()) {
-            foreach(AdminGift gift in ConfigDownloader.Instance.config.toAward) {
-                if(IsItMine(gift) && IsValidGift(gift)) {
-                    AwardAdminGift(gift);
-                    return true;
+            if(ConfigDownloader.Instance.config.toAward != null) {
+                foreach(AdminGift gift in ConfigDownloader.Instance.config.toAward) {
+                    if(IsItMine(gift) && IsValidGift(gift)) {
+                        AwardAdminGift(gift);
+                        return true;
+                    }
                 }
             }
 
