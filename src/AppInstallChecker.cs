@@ -212,6 +212,8 @@ public class AppInstallChecker : WelrinorSingleton<AppInstallChecker>
     public void UpdatePromoApps()
     {
         AllChecked = false;
+        canPromote.Clear();
+        toPromoteNext = null;
     }
 
     public PromoApp GetAppToPromote()
@@ -303,6 +305,11 @@ public class AppInstallChecker : WelrinorSingleton<AppInstallChecker>
                 // A URL the device can open counts as installed.
                 app.status = SA.IOSNative.System.SharedApplication.CheckUrl(app.iosUrl)
                 ?PromoApp.Status.INSTALLED: PromoApp.Status.NOT_INSTALLED;
+            }
+            else
+            {
+                // Without an iOS URL the app cannot be checked or opened, so it is not promoted.
+                app.status = PromoApp.Status.INSTALLED;
             }
         }
         else
