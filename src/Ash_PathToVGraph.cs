@@ -30,6 +30,8 @@ public class Ash_PathToVGraph : Welrinor.WelrinorSingletonScene<Ash_PathToVGraph
     private Keyframe[] ky;
     private Keyframe[] kz;
 
+    private Coroutine followRoutine;
+
     public ParticleSystem[] particleSys;
 
 	public Vector3 maxVal = Vector3.one;
@@ -44,7 +46,9 @@ public class Ash_PathToVGraph : Welrinor.WelrinorSingletonScene<Ash_PathToVGraph
 		wayPoints = path;
 
 		UpdateParticleSystem();
-		StartCoroutine(FollowTransform(t, sec));
+		if (followRoutine != null)
+			StopCoroutine(followRoutine);
+		followRoutine = StartCoroutine(FollowTransform(t, sec));
     }
 
 	/// <summary>
