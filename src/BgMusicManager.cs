@@ -26,8 +26,20 @@ public class BgMusicManager : WelrinorSingletonSafe<BgMusicManager>
     public int? volDownTween = null;
     public int? delayTween = null;
 
+    // clip and volume of the latest play request, so a mute can settle them
+    AudioClip pendingClip = null;
+    float pendingVol = 1f;
+
     public void Mute()
     {
+        if (delayTween.HasValue && pendingClip != null)
+        {
+            WelrinorAudioSource current = toggle ? s1 : s2;
+            current.clip = pendingClip;
+            prevClip = pendingClip;
+            SetAudioVolume(current, pendingVol);
+        }
+        Clear();
         s1.Stop();
         s2.Stop();
     }
@@ -103,6 +115,7 @@ public class BgMusicManager : WelrinorSingletonSafe<BgMusicManager>
 		if (!WelrinorSingleton<WelrinorSetting>.Instance.userSetting.musicOn) {
 			// don't even play.
 			prevClip = clip;	// save prevClip, so next time doesn't give the same clip to play.
+			pendingClip = null;
             if (toggle)
                 s1.clip = clip;
             else
@@ -121,6 +134,8 @@ public class BgMusicManager : WelrinorSingletonSafe<BgMusicManager>
 		}
 		toggle = !toggle;
 
+        pendingClip = clip;
+        pendingVol = maxVol;
         volDownTween = TweenVol(toStop, toStop.volume, 0, 0.7f * time);
         delayTween = LeanTween.delayedCall(gameObject, 0.25f * time, delegate() {
             toPlay.clip = clip;
