@@ -104,6 +104,11 @@ public class BranchPairSetup : MonoBehaviour
         // the map to create that button.
         yield return new WaitUntil(() => { return FindSpawnedLevelButton(level) != null; });
 
+        if (spawnedBoxes.ContainsKey(level))
+        {
+            yield break;
+        }
+
         GameObject myBox = GameObject.Instantiate(MapAchievementBoxPrefab) as GameObject;
         myBox.transform.SetParent(this.transform, true);
         myBox.transform.position = FindSpawnedLevelButton(level).transform.position + new Vector3(0.0f, 0.0f, 0.0f);
