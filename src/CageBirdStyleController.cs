@@ -34,12 +34,12 @@ public class CageBirdStyleController : MonoBehaviour
         colorId = bubbleColorId;
         animController.Play(animationName[GlobalData.IsDragonLevel(0) ? animationName.Length - 1 : bubbleColorId ]);
         animController.enabled = true;
-        // The animator runs for 0.05 seconds so the first frame is applied, then stops.
+        // The animator runs for 0.05 seconds so the first frame is applied, then stops unless StartAnimation has already run.
         // StartAnimation re-enables it after a random 0–3 seconds, so birds do not animate in
         // step.
         LeanTween.delayedCall(0.05f, () =>
         {
-            if (animController != null)
+            if (animController != null && IsInvoking("StartAnimation"))
             {
                 animController.enabled = false;
             }
