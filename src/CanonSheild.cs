@@ -20,6 +20,11 @@ public class CanonSheild : MonoBehaviour
         dummyCanon.SetActive(false);
         transform.localScale = Vector3.zero;
         gameObject.SetActive(true);
+        for (int i = 0; i < sheildParts.Length; i++)
+        {
+            LeanTween.cancel(sheildParts[i]);
+            LeanTween.color(sheildParts[i], Color.white, 0.25f);
+        }
         LeanTween.scale(gameObject, Vector3.one, 0.25f)
                  .setEaseOutBack()
                  .setOnComplete(() =>
