@@ -13,8 +13,8 @@ public static class CanvasWorldUtility
         float camOrthoSizeCorrection = camera.orthographicSize * 2;
         Vector2 canvasPosition = new Vector2();
 
-        // Example: reference 1080x1920 with orthographicSize 5 maps world x 2 to 2*1080/10 = 216.
-        canvasPosition.x = worldPosition.x * canvasScaler.referenceResolution.x / camOrthoSizeCorrection;
+        // Example: reference 1080x1920 with orthographicSize 5 maps world x 2 to 2*1920/10 = 384.
+        canvasPosition.x = worldPosition.x * canvasScaler.referenceResolution.y / camOrthoSizeCorrection;
         canvasPosition.y = worldPosition.y * canvasScaler.referenceResolution.y / camOrthoSizeCorrection;
 
         return canvasPosition;
@@ -25,7 +25,7 @@ public static class CanvasWorldUtility
         float camOrthoSizeCorrection = camera.orthographicSize * 2;
         Vector3 world = new Vector3();
 
-        world.x = screenPoint.x * camOrthoSizeCorrection / canvasScaler.referenceResolution.x;
+        world.x = screenPoint.x * camOrthoSizeCorrection / canvasScaler.referenceResolution.y;
         world.y = screenPoint.y * camOrthoSizeCorrection / canvasScaler.referenceResolution.y;
         world.z = camera.transform.position.z;
 
