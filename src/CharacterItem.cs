@@ -139,7 +139,14 @@ public class CharacterItem : MonoBehaviour, IGameplayAnim
 
 	void IGameplayAnim.Throw()
 	{
+		if (this.isWin)
+		{
+			return;
+		}
 		this.throwTime = 0f;
+		this.isThrow = true;
+		this.audioSource.Stop();
+		this.PlayAnim("Throw", false, 1f);
 	}
 
 	void IGameplayAnim.BirdLanded(bool final)
