@@ -65,7 +65,7 @@ public class CoinManager : BaseCoinManager
 
     public void OnDestroy()
     {
-        if (!applicationIsQuitting)
+        if (!applicationIsQuitting && _instance == this)
         {
             AppIsQuiting();
             applicationIsQuitting = true;
