@@ -64,6 +64,10 @@ public class ComicStripsManager : MonoBehaviour
 
     void OnComplete()
     {
+        if (waitator != null)
+        {
+            StopCoroutine(waitator);
+        }
         waitator = StartCoroutine(DelayCall(()=> { ShowNextFrame(); }));
     }
 
