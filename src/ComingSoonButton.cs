@@ -21,7 +21,7 @@ public class ComingSoonButton : WelrinorButtonInteractable
         if (nlt > DateTime.UtcNow)
             ss += nlt.Subtract(DateTime.UtcNow).ToWelrinorString();
 
-        WelrinorSingletonSafe<WelrinorDialog>.Instance.Show(TextStrings.Get(Localization.rowIds.ID_ALL_LEVELS_COMPLETED),
+        WelrinorSingletonSafe<WelrinorDialog>.Instance.Show(TextStrings.Get(Localization.rowIds.ID_ALL_LEVELS_COMPLETED) + ss,
             TextStrings.Get(Localization.rowIds.ID_THANK_YOU) + "!", null, true,
             WelrinorSingletonSafe<SpriteLoader>.Instance.others.comingSoon);
     }
