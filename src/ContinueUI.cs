@@ -398,6 +398,7 @@ public class ContinueUI : MonoBehaviour
         if (!controller.IsContinueBoosterPackActive || CanShowRewardedVideo())
         {
             bubblePackObj.SetActive(false);
+            onlyBubbleObj.SetActive(true);
             return;
         }
         Pack[] packObj = AppConfig.ContinueBoosterPacks[Mathf.Clamp(controller.ContinueCount, 0,
