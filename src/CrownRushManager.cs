@@ -80,7 +80,7 @@ public class CrownRushManager : WelrinorSingleton<CrownRushManager>
     {
 		if (CrownRushData == null)
 			Initialize();
-		return CrownRushData.IsIntroShown;
+		return CrownRushData == null || CrownRushData.IsIntroShown;
 	}
     public void SetIntroShowTrue()
     {
