@@ -99,6 +99,19 @@ public class CrownRushView : MonoBehaviour
 
         NormalHeader.SetActive(!isCrownRushActive);
         CrownRushHeader.SetActive(isCrownRushActive);
+		ResetBoost(ThunderPowerUpButton, ThunderPowerUpSelectionImage);
+		ResetBoost(SplashPowerupButton, SplashPowerupSelectionImage);
+		ResetBoost(ArrowPowerupButton, ArrowPowerupSelectionImage);
+		foreach (CrownRushPowerupUI boostUI in CrownRushPowerups)
+		{
+			boostUI.LeftPipe.SetActive(false);
+			if (boostUI.RightPipe != null)
+			{
+				boostUI.RightPipe.SetActive(false);
+			}
+			boostUI.CentreFill.SetActive(false);
+			boostUI.Check.SetActive(false);
+		}
 		if(!isCrownRushActive)
         {
 			ThunderPowerUpSelectionImage.sprite = Tick;
@@ -106,6 +119,17 @@ public class CrownRushView : MonoBehaviour
 			ArrowPowerupSelectionImage.sprite = Tick;
 		}
     }
+
+	private void ResetBoost(BoostButton button, Image selectionImage)
+	{
+		if (!button.AwardedThroughCrownRush)
+			return;
+		button.IsInteractable = true;
+		button.AwardedThroughCrownRush = false;
+		button.greenBG.enabled = false;
+		button.counterObj.SetActive(true);
+		selectionImage.transform.parent.gameObject.SetActive(false);
+	}
 
 	private void SetLevel1()
     {

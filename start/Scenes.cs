@@ -113,6 +113,14 @@ public static partial class Scenes
 			// A boost button is an image inside an image.
 			foreach (var button in play.GetComponentsInChildren<BoostButton>(true))
 				foreach (var t in new[] { button.transform, button.transform.parent }) if (!t.GetComponent<Image>()) t.gameObject.AddComponent<Image>();
+			// Crown Rush awards its power-ups on the dialog's own boost buttons; a power-up's selection image is its button's tick.
+			var crown = Get<CrownRushView>(play, "CrownRushView");
+			foreach (var (part, boost) in new[] { ("ThunderPowerUp", BoostType.ThunderBubble), ("SplashPowerup", BoostType.Splash), ("ArrowPowerup", BoostType.Arrow) })
+			{
+				var button = play.GetComponentsInChildren<BoostButton>(true).Single(b => b.myBoost == boost);
+				Link(crown, part + "Button", button);
+				Get<Image>(crown, part + "SelectionImage").transform.SetParent(button.selectedObj.transform, false);
+			}
 			// The map's buttons and pop-ups that ShowAdPopup drives; the Neverland dialog comes from Resources on click.
 			var popups = new GameObject("ShowAdPopup", typeof(ShowAdPopup)).GetComponent<ShowAdPopup>();
 			var neverland = Place<NeverlandButton>();

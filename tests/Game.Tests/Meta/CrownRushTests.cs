@@ -51,6 +51,14 @@ public class CrownRushTests : Social.SocialTest
 		Win();
 		Assert.Equal(1, Rush.GetCurrentLevel());
 
+		// The streak's boost is given on the top level's dialog; an older level's dialog leaves it to pick.
+		Run("call LevelSelectController.ShowPlayDialog " + Top, "wait 2");
+		var thunder = Engine.FindActive("ThunderBubble").GetComponent<BoostButton>();
+		Assert.False(thunder.IsInteractable);
+		Run("click ClosePlayDialog", "wait 1", "call LevelSelectController.ShowPlayDialog " + (Top - 1), "wait 2");
+		Assert.True(thunder.IsInteractable);
+		Run("click ClosePlayDialog", "wait 1");
+
 		// The streak-1 level is a Crown level: its free boost is thrown into the cannon, then it plays.
 		int from = Log.Length;
 		var game = PlayTop();
