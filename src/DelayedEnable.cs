@@ -74,7 +74,7 @@ public class DelayedEnable : MonoBehaviour
 
 	private IEnumerator DelayCall(float delay, System.Action onComplete)
 	{
-		yield return new WaitForSeconds(delay);
+		yield return useUnscaledTime ? (object)new WaitForSecondsRealtime(delay) : new WaitForSeconds(delay);
 		onComplete();
 	}
 }
