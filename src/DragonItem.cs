@@ -100,6 +100,7 @@ public class DragonItem : MonoBehaviour,IGameplayAnim
 			enemyAnimation = new AnimName.MinionAnimation();
 			enemyAudio = WelrinorSingletonSafe<BaseManager>.Instance.sfxMinions;
 		}
+		totalMoveTime = AnimCtrl.GetAnimationDuration(spineAnimation, enemyAnimation.Entry) - error;
 	}
 
     private void Start()
