@@ -10,6 +10,11 @@ public class FixAllYPosition : MonoBehaviour {
     private const float YSTART = 0f;
     private const float YGAP = 7.68f;
 
+    private void Update() {
+        if(toSetYpos) { toSetYpos = false; SetY(); }
+        if(toSetSprites) { toSetSprites = false; SetSprites(); }
+    }
+
     private void SetY() {
         for(int i = 0; i < transform.childCount; i++) {
             Transform child = transform.GetChild(i);
