@@ -103,6 +103,7 @@ public class FrostOverlay : WelrinorSingleton<FrostOverlay>
     {
         isActive = true;
         gameObject.SetActive(true);
+        CancelTween();
 
         canvasGroup.alpha = 0f;
         // Show fades from fully clear to maxBGAlpha while the frost panel scales from 1.5 down to
