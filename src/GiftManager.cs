@@ -275,6 +275,10 @@ public class GiftManager : WelrinorSingleton<GiftManager>
         {
             foreach (GiftReward myGift in myGiftsList)
                 AwardGiftImmediately(myGift);
+            if (onAwarded != null)
+            {
+                onAwarded();
+            }
         }
     }
 
@@ -285,6 +289,8 @@ public class GiftManager : WelrinorSingleton<GiftManager>
         } else {
             foreach(GiftReward myGift in myGiftsList)
                 AwardGiftImmediately(myGift);
+            if(onAwarded != null)
+                onAwarded();
         }
     }
 
