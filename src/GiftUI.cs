@@ -177,7 +177,7 @@ public class GiftUI : WelrinorSingletonScene<GiftUI>
         {
             if (i_temp >= rows1)
             {
-                rows1 = count - rows1 > rows1 ? rows1 : count - rows1;
+                rows1 = Mathf.Min(rows1, count - i);
                 yPos = -(rows1 / 2) + (rows1 % 2 == 0 ? 0.5f : 0f);
                 xPos += increaseLoop;
                 i_temp = 0;
@@ -263,10 +263,12 @@ public class GiftUI : WelrinorSingletonScene<GiftUI>
         bool highLight, float? delayInSeq, Action onAwarded)
     {
         var index = 0;
+        var completed = 0;
 
         Action<bool> onSeqComplete = delayed =>
         {
-            if ((delayed && index == myGiftsList.Count) || (!delayed && index == myGiftsList.Count - 1))
+            completed++;
+            if (completed == myGiftsList.Count)
             {
                 isAwardingGift = false;
                 layover.SetActive(false);
@@ -502,6 +504,7 @@ public class GiftUI : WelrinorSingletonScene<GiftUI>
         var shouldCloseBoosterUI = false;
 
         bottomUI = giftBoostUI;
+        topUI = giftTopBar;
 
         switch (mygift.type)
         {
@@ -587,8 +590,6 @@ public class GiftUI : WelrinorSingletonScene<GiftUI>
                 return;
         }
 
-        toSpawn.GetComponent<WelrinorAudioSource>().enabled = giftSound;
-
         if (shouldCloseTopGiftUI)
         {
             topUI.ShowGift();
@@ -633,6 +634,7 @@ public class GiftUI : WelrinorSingletonScene<GiftUI>
         }
 
         var spawned = Instantiate(toSpawn);
+        spawned.GetComponent<WelrinorAudioSource>().enabled = giftSound;
         var mover = spawned.GetComponent<MoveMe>();
         mover.destination = finalDestination;
         mover.transform.SetParent(this.transform, false);
