@@ -16,7 +16,10 @@ public class GooglePlayGamesButton : WelrinorButtonInteractable {
 	void Awake () {
         base.Awake();
         // The menu starts hidden, matching isShowing false, so the first connected tap shows it.
-        googleGamesMenu.gameObject.SetActive(false);
+        if (googleGamesMenu != null)
+        {
+            googleGamesMenu.gameObject.SetActive(false);
+        }
         isShowing = false;
 	}
 	
