@@ -7,7 +7,6 @@ public class HelpScreenUI : WelrinorSingletonSafe<HelpScreenUI>
 	public enum TabType
 	{
 		BALLS,
-		Boost,
 	}
 	
 	public HelpScreenUIContent content;

@@ -113,7 +113,7 @@ public class HelpScreenUIContent : MonoBehaviour {
 		Initialize();
 
 		switch (tab) {
-			case HelpScreenUI.TabType.Boost: {
+			case HelpScreenUI.TabType.BALLS: {
 				manager._Show(bubbleItems);
 				break;
 			}

@@ -36,7 +36,7 @@ public static partial class Scenes
 		Persist(Part<Button>(aim, "TapToShoot"), aim, nameof(AimingController.OnClick), true);
 		Persist(Part<Button>(aim, "TapAndShoot"), aim, nameof(AimingController.OnClick), false);
 		Persist(Part<Button>(aim, "CloseAiming"), aim, nameof(AimingController.Close));
-		setting.helpButton.AddComponent<HelpScreenUIButton>().tab = HelpScreenUI.TabType.Boost;
+		setting.helpButton.AddComponent<HelpScreenUIButton>().tab = HelpScreenUI.TabType.BALLS;
 		// The help screen comes from Resources on each open (its close destroys it).
 		Link(Place<HelpScreenUI>(), "content", null);
 		var help = Resources.Load<GameObject>("HelpScreenContent").AddComponent<HelpScreenUIContent>();
