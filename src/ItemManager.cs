@@ -337,6 +337,7 @@ public class ItemManager : WelrinorSingleton<ItemManager>
         if (Lifes >= 3)
         {
             CancelLifeNotification();
+            lastFullTime = DateTime.MinValue;
             return;
         }
         double seconds = (CapOfLife - Lifes) * LIFE_TIMER_SEC;
