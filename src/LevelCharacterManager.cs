@@ -149,7 +149,7 @@ public class LevelCharacterManager : WelrinorSingletonScene<LevelCharacterManage
                 selectedCharacter = character.Spawn();
             }
             else
-                character.Free();
+                if (character != null) character.Free();
         }
 
         if (selectedCharacter == null)
@@ -204,7 +204,7 @@ public class LevelCharacterManager : WelrinorSingletonScene<LevelCharacterManage
                 dragonPath = item.dragonPath;
             }
             else
-                item.Free();
+                if (item != null) item.Free();
 
         }
         if (selectedDragon == null)
