@@ -101,9 +101,12 @@ public class LevelUpBoostVisibility : WelrinorUpdater
         levelUpIconImage.material = matUnlocked;
         levelupUnlocked.enabled = true;
 
-        LeanTween.delayedCall(1f, () =>
+        LeanTween.delayedCall(gameObject, 1f, () =>
         {
-            particlesLevelup.gameObject.SetActive(true);
+            if (content.gameObject.activeSelf)
+            {
+                particlesLevelup.gameObject.SetActive(true);
+            }
         });
 
         content.gameObject.SetActive(true);
