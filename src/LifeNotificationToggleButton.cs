@@ -47,7 +47,9 @@ public class LifeNotificationToggleButton : WelrinorButtonInteractable
 		
 		SetSprite();
 		
-		WelrinorSetting.Instance.userSetting.lifeNotificationOn = isOn;
+		if ( WelrinorSetting.HasUserSetting ) {
+			WelrinorSetting.Instance.userSetting.lifeNotificationOn = isOn;
+		}
 	}
 	
 	private void SetSprite()
