@@ -30,6 +30,7 @@ public class MapWorldManager : Welrinor.WelrinorSingletonScene<MapWorldManager>
     /// </summary>
     private void OnDisable() {
         StopAllCoroutines();
+        loadingWorlds.Clear();
         return;
     }
     
