@@ -76,6 +76,7 @@ public class MogasLBCanvas : WelrinorSingletonSafe<MogasLBCanvas>
     WelrinorSPFacebook.OnInvitableFriendsLoaded -= ActivateFb;
     SPFacebook.OnUserDataRequestCompleteAction -= ActivateFbRes;
     UM_GameServiceManager.OnPlayerConnected -= DownloadMyImage;
+    Dalmelix.OnDataLoaded -= Activate;
   }
   void DownloadMyImage()
   {
