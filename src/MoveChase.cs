@@ -18,12 +18,12 @@ public class MoveChase : MonoBehaviour
     {
         float startTime = Time.unscaledTime;
         float lerpFactor = 0;
-		while (lerpFactor <= 1)
+		while (lerpFactor < 1)
         {
             float prevTime = Time.unscaledTime;
 			Vector2 prevPos = transform.position;
 			yield return null;
-            lerpFactor = (Time.unscaledTime - prevTime) / (totalTime + startTime - Time.unscaledTime);
+            lerpFactor = Time.unscaledTime >= totalTime + startTime ? 1 : (Time.unscaledTime - prevTime) / (totalTime + startTime - Time.unscaledTime);
 			transform.position = Vector2.Lerp (prevPos, dest.position, lerpFactor);
 		}
         if (onComplete != null)
