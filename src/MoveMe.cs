@@ -30,7 +30,9 @@ public class MoveMe : MonoBehaviour {
 		particleEffect = transform.GetChild(0).gameObject;
 		particleEffect.SetActive(false);
 		transform.localScale = Vector3.one * minSize;
-		Show (1);
+		if (autoShow) {
+			Show (1);
+		}
 	}
 	
 	void OnEnable () {
