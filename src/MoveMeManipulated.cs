@@ -81,6 +81,7 @@ public class MoveMeManipulated: MonoBehaviour {
 		LeanTween.cancel (gameObject);
 		if(OnReachDestination!=null){
 			OnReachDestination();
+			OnReachDestination = null;
 		}
 	}
 }
