@@ -40,6 +40,8 @@ public class NeverlandManager : WelrinorSingleton<NeverlandManager>
     {
         if (!IsAvailable() && WelrinorEventManager.Instance.IsReady(EVENT_KEY, true))
         {
+            ResetEventTime();
+
             NItemManager.Instance.AddTicket(1, true);
         }
     }

@@ -36,6 +36,14 @@ public class NeverlandTests : MetaTest
 		Assert.Equal(1, NItemManager.Ticket);
 		NItemManager.Instance.AddTicket();
 		Assert.Equal(1, NItemManager.Ticket);
+
+		// Spent, and 6 h played on: one ticket comes back, and the next is 6 h away again.
+		NItemManager.Instance.SpendTicket(1);
+		Run("wait 21600");
+		Assert.Equal(1, NItemManager.Ticket);
+		NItemManager.Instance.SpendTicket(1);
+		Run("wait 2");
+		Assert.Equal(0, NItemManager.Ticket);
 	}
 
 	[Fact]
