@@ -12,6 +12,8 @@ public class PlayAudioOnStart : MonoBehaviour
     public float delay;
     public float fadeTime;
     AudioSource source;
+    float fadeTarget;
+    int activeFades;
     /// <summary>
     /// When true, the delay runs on real time, so it still elapses while Time.timeScale is zero.
     /// </summary>
@@ -30,6 +32,11 @@ public class PlayAudioOnStart : MonoBehaviour
     void OnDisable()
     {
         LeanTween.cancel(gameObject);
+        if (activeFades > 0)
+        {
+            source.volume = fadeTarget;
+            activeFades = 0;
+        }
     }
 
     public void Play(AudioClip clip)
@@ -63,9 +70,14 @@ public class PlayAudioOnStart : MonoBehaviour
 
     public void FadeVol()
     {
-        // Ramps the volume from 0.2 up to the value it had when the fade began. For example,
+        // Ramps the volume from 0.2 up to the value it had when the first running fade began. For example,
         // volume 1 with fadeTime 0.5 goes from 0.2 to 1 in half a second.
-        var originalVol = source.volume;
-        LeanTween.value(gameObject, (float val) => { source.volume = val; }, 0.2f, originalVol, fadeTime);
+        if (activeFades == 0)
+        {
+            fadeTarget = source.volume;
+        }
+        var originalVol = fadeTarget;
+        activeFades++;
+        LeanTween.value(gameObject, (float val) => { source.volume = val; }, 0.2f, originalVol, fadeTime).setOnComplete(() => { activeFades--; });
     }
 }
