@@ -66,7 +66,7 @@ public class RewardedVideoPreRoll : MonoBehaviour
         content.Show();
     }
 
-	bool tick;
+	bool tick = true;
 
 	public void DontShowPreRoll(bool check)
     {
