@@ -65,6 +65,11 @@ public class ScrollableItemsManager : MonoBehaviour
     {
         Spawn(items.Count - spawnedItems.Count);
 
+        for (int i = items.Count; i < spawnedItems.Count; ++i)
+        {
+            spawnedItems[i].gameObject.SetActive(false);
+        }
+
         for (int i = 0; i < items.Count; ++i)
         {
             spawnedItems[i].Set(items[i]);
@@ -76,13 +81,19 @@ public class ScrollableItemsManager : MonoBehaviour
 
     public void _Show(List<ScrollableItem> items)
     {
+        foreach (var old in spawnedItems)
+        {
+            Destroy(old.gameObject);
+        }
+        spawnedItems.Clear();
+
         for (int i = 0; i < items.Count; ++i)
         {
             ScrollableItemUI spawnedItem = Instantiate(items[i].isHeader ? headerItemPrefab : itemPrefab ) as ScrollableItemUI;
             spawnedItem.transform.SetParent(itemPrefab.transform.parent, false);
             spawnedItems.Add(spawnedItem);
-            spawnedItems[i].Set(items[i]);
-            spawnedItems[i].gameObject.SetActive(true);
+            spawnedItem.Set(items[i]);
+            spawnedItem.gameObject.SetActive(true);
         }
 
         myScrollBar.normalizedPosition = Vector2.up;
