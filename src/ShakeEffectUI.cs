@@ -6,6 +6,7 @@ public class ShakeEffectUI : MonoBehaviour
     public bool shake;
     [SerializeField] private float factor;
     private Vector3 startPosition;
+    private bool wasShaking;
 
     private RectTransform rectTransform;
 
@@ -20,5 +21,8 @@ public class ShakeEffectUI : MonoBehaviour
     {
         if (shake)
             rectTransform.anchoredPosition3D = startPosition + UnityEngine.Random.insideUnitSphere * factor;
+        else if (wasShaking)
+            rectTransform.anchoredPosition3D = startPosition;
+        wasShaking = shake;
     }
 }
