@@ -21,7 +21,7 @@ namespace SoftMasking.Samples
         {
             DestroyChildren();
 
-            int i = Random.Range(0, colors.Length - 1);
+            int i = Random.Range(0, colors.Length);
 
             for (int k = 0; k < count; ++k)
             {
