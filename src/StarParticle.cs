@@ -28,6 +28,7 @@ public class StarParticle : MonoBehaviour {
         // Depth 0 gives mass 0.5 and size 0; depth 1 gives mass 0 and size 50.
         float distanceZ = Random.Range(0f, 1f);
         rtransform.GetComponent<Rigidbody2D>().mass = (1 - distanceZ) * 0.5f;
+        rtransform.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
         rtransform.anchoredPosition = new Vector2(0, Random.Range(200, 300));
         rtransform.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-80, 80), 0));
 

@@ -22,6 +22,7 @@ namespace UnityEngine
 	public class Rigidbody2D : Component
 	{
 		public float mass { get; set; } = 1f;
+		public Vector2 velocity { get; set; }
 		public void AddForce(Vector2 force) { }
 	}
 
