@@ -31,7 +31,7 @@ public class ToggleObjects : MonoBehaviour
             {
                 if (item != null)
                 {
-                    if (item.GetComponent<TweenMe>() != null)
+                    if (value && item.GetComponent<TweenMe>() != null)
                     {
                         item.GetComponent<TweenMe>().Close(() =>
                         {
@@ -40,6 +40,10 @@ public class ToggleObjects : MonoBehaviour
                                 item.SetActive(false);
                             }
                         });
+                    }
+                    else if (!value && item.GetComponent<TweenMe>() != null)
+                    {
+                        item.GetComponent<TweenMe>().Show();
                     }
                     else
                     {
