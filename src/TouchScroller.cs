@@ -24,7 +24,7 @@ public class TouchScroller : MonoBehaviour {
     private float timeTouchPhaseEnded;
     private float prevTime;
     private bool moved;
-    private bool prevEnabled;
+    private bool prevEnabled = Enabled;
 
     Vector2 preScrollPosition = Vector2.zero;
     Vector2 preFrameScrollPosition = Vector2.zero;
@@ -40,13 +40,13 @@ public class TouchScroller : MonoBehaviour {
 
     // Update is called once per frame
     void Update () {
+        if (prevEnabled != Enabled)
+        {
+            WelrinorLog.Info(" Touch Scroller activated : " + Enabled);
+            prevEnabled = Enabled;
+        }
         if (!Enabled)
         {
-            if (prevEnabled != Enabled)
-            {
-                WelrinorLog.Info(" Touch Scroller activated : " + Enabled);
-                prevEnabled = Enabled;
-            }
             return;
         }
 
