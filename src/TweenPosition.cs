@@ -44,6 +44,7 @@ public class TweenPosition:MonoBehaviour
         }
 
 
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.A))
         {
             Tween();
@@ -52,6 +53,7 @@ public class TweenPosition:MonoBehaviour
         {
             Tween(true);
         }
+#endif
     }
 
     public void Tween(List<Vector3> points, float duration, System.Action callback = null)
@@ -81,7 +83,7 @@ public class TweenPosition:MonoBehaviour
         endIndex = (reverse) ? points.Count - 2 : 1;
         direction = (reverse) ? -1 : 1;
 
-        singlePointDuration = duration / (points.Count / 2);
+        singlePointDuration = duration / (points.Count - 1);
         transform.localPosition = points[startIndex];
 
         onTweenComplete = callback;
