@@ -147,6 +147,11 @@ public class TweenSize : MonoBehaviour
 	{
 		LeanTween.cancel(gameObject);
 
+		if (rt == null)
+		{
+			Awake();
+		}
+
 		if (animate)
 		{
 			LeanTween.value(gameObject, (float val) => 
