@@ -107,7 +107,7 @@ public class UnlockUI : WelrinorSingletonSafe<UnlockUI> {
                          this.minionScale) * (Vector3.right * -1f + Vector3.up);
         this.SetSpineObject(scale, WelrinorSingletonSafe<SpineLoader>.Instance.GetSkeletonData(toShow), false);
 
-        this.Show(null, pivot, false, false);
+        this.Show(null, pivot, false, autoHide);
     }
 
     public void UnlockDragonTheme(EnemyTheme toUnlock, WelrinorPivot pivot = WelrinorPivot.None, bool autoHide = false) {
