@@ -69,12 +69,13 @@ public class UpdateCoinsUI : MonoBehaviour
     {
         if (uiText != null)
         {
+            LeanTween.cancel(uiText.gameObject);
+            uiText.Set(WelrinorStringLib.getNumberString(currentCoins));
+
             LeanTween
                 .value(uiText.gameObject, val => uiText.Set(WelrinorStringLib.getNumberString((long)val)), currentCoins, value, SCORE_ANIM_TIME)
                 .setEase(LeanTweenType.linear);
             currentCoins = value;
-
-            uiText.Set(WelrinorStringLib.getNumberString(value));
         }
     }
 }
