@@ -21,6 +21,7 @@ namespace ValbeNex
         string appVersion = string.Empty;
         string buildTime = string.Empty;
         string buildVersion = string.Empty;
+        Coroutine advIdRoutine;
 
         public void Initialize()
         {
@@ -33,7 +34,7 @@ namespace ValbeNex
 
             Welrinor.ConfigDownloader.ConfigUpdated += SetTester;
 
-            StartCoroutine(WaitForAdvId());
+            advIdRoutine = StartCoroutine(WaitForAdvId());
         }
 
         protected override void RefreshPause()
@@ -56,7 +57,11 @@ namespace ValbeNex
 
             Welrinor.ConfigDownloader.ConfigUpdated -= SetTester;
 
-            StopCoroutine(WaitForAdvId());
+            if (advIdRoutine != null)
+            {
+                StopCoroutine(advIdRoutine);
+                advIdRoutine = null;
+            }
         }
 
         IEnumerator WaitForAdvId()
