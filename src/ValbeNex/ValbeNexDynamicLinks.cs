@@ -6,6 +6,7 @@ using Welrinor.Dalmelix;
 using Welrinor.Dalmelix.API;
 using Firebase;
 using Firebase.DynamicLinks;
+using Firebase.Extensions;
 
 namespace ValbeNex
 {
@@ -113,7 +114,7 @@ namespace ValbeNex
                 {
                     string fbName = FacebookManager.GetMyName();
                     string dp = WelrinorSingleton<DalmelixTourneyManager>.Instance.TryToGetAvtar().ToString();
-                    baseLink = string.Format(BASE_LINK_FORMAT, UserId, fbName, dp);
+                    baseLink = string.Format(BASE_LINK_FORMAT, UserId, Uri.EscapeDataString(fbName ?? string.Empty), dp);
                     Debug.Log("~~~~Generated base link : " + baseLink);
                 }
                 Firebase.DynamicLinks.DynamicLinkComponents components = new Firebase.DynamicLinks.DynamicLinkComponents(baseLink.CovertToURI(), DYNAMIC_LINK_DOMAIN)
@@ -152,7 +153,7 @@ namespace ValbeNex
                             PathLength = Firebase.DynamicLinks.DynamicLinkPathLength.Short,
                         };
 
-                        Firebase.DynamicLinks.DynamicLinks.GetShortLinkAsync(components, options).ContinueWith(task =>
+                        Firebase.DynamicLinks.DynamicLinks.GetShortLinkAsync(components, options).ContinueWithOnMainThread(task =>
                         {
                             if (task.IsCanceled)
                             {

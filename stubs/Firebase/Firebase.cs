@@ -14,3 +14,12 @@ namespace Firebase
 		public static Task<DependencyStatus> CheckDependenciesAsync() => Task.FromResult(DependencyStatus.Available);
 	}
 }
+
+namespace Firebase.Extensions
+{
+	// The SDK's main-thread continuation: game code runs on the host's main scheduler, which a plain continuation keeps.
+	public static class TaskExtension
+	{
+		public static Task ContinueWithOnMainThread<T>(this Task<T> task, System.Action<Task<T>> continuation) => task.ContinueWith(continuation, TaskScheduler.Current);
+	}
+}
