@@ -32,7 +32,7 @@ namespace Welrinor
             }
 
             ++txtIndex;
-            if (txtIndex < txtArray.Length - 1)
+            if (txtIndex < txtArray.Length)
             {
                 string txt = txtArray[txtIndex];
                 welrinorText.Set(string.Empty);
