@@ -34,6 +34,8 @@ namespace Welrinor.Dalmelix.API
 
         public bool CanCollectReferalReward(string id)
         {
+            if(LocalLinkFriendData.CurrentSuccessFulReferals == null)
+                return SceneManager.GetActiveScene().name != "Game";
             if(LocalLinkFriendData.CurrentSuccessFulReferals != null)
             {
                 if (!LocalLinkFriendData.CurrentSuccessFulReferals.Contains(id) && LocalLinkFriendData.CurrentSuccessFulReferals.Count < MAX_REFERAL_CAP)
