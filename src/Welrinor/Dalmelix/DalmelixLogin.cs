@@ -83,7 +83,7 @@ namespace Welrinor.Dalmelix
           }
           
           WelrinorLog.Error(result.Exception.GetType()+" : Cognito GetIdentityIdAsync: " + result.Exception.Message);
-          getCognitoTween = LeanTween.delayedCall( gameObject, delay, () => { GetCognitoId(Mathf.Max(30.0f, 2.0f*delay)); } ).id;
+          getCognitoTween = LeanTween.delayedCall( gameObject, delay, () => { GetCognitoId(Mathf.Min(30.0f, 2.0f*delay)); } ).id;
         } else {
           CognitoId = result.Response;
           WelrinorLog.Warn("Cogo User Id: " + CognitoId);
@@ -150,6 +150,7 @@ namespace Welrinor.Dalmelix
       if (reLoginCnt >= 3) return;
       switch (myLogin) {
         case MyLoginStyle.ANONYMOUS:
+          LoginAnonymous();
           break;
         case MyLoginStyle.FACEBOOK:
           LoginFacebook();
