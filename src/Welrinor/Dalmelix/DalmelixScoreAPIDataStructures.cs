@@ -100,7 +100,8 @@ namespace Welrinor.Dalmelix
     public bool HasDataToSave()
     {
       return (SocialMaps != null && SocialMaps.Count > 0 ||
-              Scores != null && Scores.Count > 0);
+              Scores != null && Scores.Count > 0 ||
+              MyData != null);
     }
 
     public void CleanUp()
