@@ -18,8 +18,9 @@ namespace Welrinor {
             WelrinorLog.Dbg( "Downloading text file  at: " + url );
             using( var textDownloaded = new WWW( url ) ) {
                 yield return textDownloaded;
-                if( !string.IsNullOrEmpty( textDownloaded.error ) && WelrinorSingleton<WelrinorReachability>.Instance.IsReachable ) {
-                    WelrinorLog.Error( url.RemoveParams() + " Failed to download text: " + textDownloaded.error );
+                if( !string.IsNullOrEmpty( textDownloaded.error ) ) {
+                    if( WelrinorSingleton<WelrinorReachability>.Instance.IsReachable )
+                        WelrinorLog.Error( url.RemoveParams() + " Failed to download text: " + textDownloaded.error );
                 } else if( textDownloaded.isDone ) {
                     callback( textDownloaded.text );
                 }
