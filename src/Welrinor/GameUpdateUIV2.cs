@@ -44,7 +44,7 @@ namespace Welrinor
             infoSprites = itemSprite;
             tweenMe.Show(() =>
             {
-                currentInfoIndex = 0;
+                currentInfoIndex = -1;
                 iconSprite.gameObject.SetActive(true);
                 UpdateInfoPanel();
             });
