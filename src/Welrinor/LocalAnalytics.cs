@@ -191,7 +191,7 @@ namespace Welrinor {
 		}
 
 		public float GetAverageSessionTime() {
-			return ( float )( GetTotalTimePlayed() / GetAppSessionCount() );
+			return GetAppSessionCount() == 0 ? 0f : ( float )( GetTotalTimePlayed() / GetAppSessionCount() );
 		}
 
 		public long GetDollarsInAppPurchase() {
