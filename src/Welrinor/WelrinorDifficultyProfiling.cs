@@ -106,13 +106,13 @@ namespace Welrinor
 		{
 			// Percentage above the average: an average of 20 with 21 balls used gives 5.
 			float num = ((float)ballsUsed - (float)avgBalls) / (float)avgBalls * 100f;
-			int result = int.MaxValue;
-			// Picks the smallest key whose threshold is at least that percentage: 5 meets the
+			int result = -2;
+			// Picks the largest key whose threshold is at least that percentage: 5 meets the
 			// thresholds for keys -2 and -1, so the result is -1. A percentage above 10 meets
-			// none, and int.MaxValue is returned.
+			// none, and -2 is returned.
 			foreach (KeyValuePair<int, float> item in SkillToBallPercentage)
 			{
-				if (num <= item.Value && result > item.Key)
+				if (num <= item.Value && result < item.Key)
 				{
 					result = item.Key;
 				}
