@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 using SA.Common.Pattern;
 
@@ -227,7 +228,7 @@ namespace Welrinor
             }
 		
             float parsedVersion = 0;
-            if( float.TryParse(iosMajor+"."+iosMinor, out parsedVersion  )) {
+            if( float.TryParse(iosMajor+"."+iosMinor, NumberStyles.Float, CultureInfo.InvariantCulture, out parsedVersion  )) {
                 Debug.Log ("--Ios version == "+parsedVersion);
                 _iosVersion = parsedVersion;
             } else {
