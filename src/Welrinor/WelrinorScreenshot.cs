@@ -61,6 +61,7 @@ namespace Welrinor
 
 			if ( System.IO.File.Exists(getScreenShotFilePath()) ) {
 				WelrinorLog.Dbg("Deleting the file at: " + getScreenShotFilePath());
+				System.IO.File.Delete(getScreenShotFilePath());
 			} else {
 				WelrinorLog.Dbg("[not deleting] File does not exists at:  " + getScreenShotFilePath());
 			}
@@ -78,6 +79,10 @@ namespace Welrinor
 			WelrinorLog.Dbg("CaptureCoroutine screen is getting called.");
 
 			Application.CaptureScreenshot(fileName);
+
+			while ( !System.IO.File.Exists(getScreenShotFilePath()) ) {
+				yield return null;
+			}
 
 			yield return null;
 
