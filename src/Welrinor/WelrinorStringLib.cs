@@ -120,7 +120,10 @@ namespace Welrinor
 			{
 				val *= multi;
 				int intVal = (int) System.Math.Round(val, 0);
-				val = (float) intVal - 0.01f;
+				if (intVal >= 1)
+				{
+					val = (float) intVal - 0.01f;
+				}
 				ret = start.ToString() + val.ToString("n2") + end.ToString();
 			}
 			return ret;
