@@ -15,6 +15,8 @@ namespace Welrinor
 {
 	public class WelrinorTween : WelrinorSingleton< WelrinorTween >
 	{
+		private Coroutine fadeCoroutine;
+
 		/// <summary>
 		/// Button the interactable.
 		/// </summary>
@@ -97,12 +99,13 @@ namespace Welrinor
 			// 0 over 2 seconds gives 0.5 after one second.
 			float start = Time.time;
 			float startingAlpha = cg.alpha;
+			float normalisedTime;
 			do
 			{
-				// Clamping to 1 makes the last step set exactly targetAlpha, which is what ends
-				// the loop's equality test; the body always runs at least once and then yields a
+				// Clamping to 1 makes the last step set targetAlpha, and reaching 1 is what ends
+				// the loop; the body always runs at least once and then yields a
 				// frame.
-				float normalisedTime = Mathf.Clamp((Time.time - start) / time, 0, 1);
+				normalisedTime = Mathf.Clamp((Time.time - start) / time, 0, 1);
 
 				if (cg != null)
 				{
@@ -110,7 +113,7 @@ namespace Welrinor
 				}
 				yield return null;
 			}
-			while (cg != null && cg.alpha != targetAlpha);
+			while (cg != null && normalisedTime < 1);
 		}
 		/// <summary>
 		/// Crosses the fade alpha.
@@ -123,7 +126,7 @@ namespace Welrinor
 			if (cg != null)
 			{
 				Stop();
-				StartCoroutine(CrossFadeAlphaCoroutine(cg, target, time));
+				fadeCoroutine = StartCoroutine(CrossFadeAlphaCoroutine(cg, target, time));
 			}
 		}
 		/// <summary>
@@ -169,6 +172,11 @@ namespace Welrinor
 		public void Stop()
 		{
 			StopCoroutine("CrossFadeAlphaCoroutine");
+			if (fadeCoroutine != null)
+			{
+				StopCoroutine(fadeCoroutine);
+				fadeCoroutine = null;
+			}
 		}
 		/// <summary>
 		/// Delays the frame.
