@@ -158,6 +158,6 @@ public class WelrinorAudioSource : MonoBehaviour {
                 return Welrinor.WelrinorSetting.Instance.userSetting.soundOn;
             }
         }
-        return false;
+        return true;
     }
 }
