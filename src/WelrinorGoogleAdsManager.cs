@@ -67,6 +67,7 @@ public class WelrinorGoogleAdsManager : MonoBehaviour
         WelrinorGoogleAdUnitManager.OnRewardedVideoAdFailedToLoad -= OnRewardedVideoAdFailedToLoad;
         WelrinorGoogleAdUnitManager.OnRewardedVideoAdOpened -= OnRewardedVideoAdOpened;
         WelrinorGoogleAdUnitManager.OnRewardedVideoAdClosed -= OnRewardedVideoAdClosed;
+        WelrinorGoogleAdUnitManager.OnRewarded -= OnRewarded;
     }
 
     public void CacheInterstitial()
