@@ -26,7 +26,7 @@ public class WelrinorQuestTaskUI : MonoBehaviour
         SetTaskData(task);
 
         fill.MaxRange = task.endCounter;
-        fill.CurValue = (float)task.counter / task.endCounter;
+        fill.CurValue = task.counter;
         if (task.IsCompleted())
         {
             progress.Set(TextStrings.Get(rowIds.ID_COMPLETED));
