@@ -79,7 +79,7 @@ public class WelrinorQuestUI : WelrinorUpdater
             else
             {
                 rewardButton.interactable = false;
-                winText = TextStrings.Get(Google2u.Localization.rowIds.ID_COLLECT);
+                winText = TextStrings.Get(Google2u.Localization.rowIds.ID_WIN);
                 preFixFooter = TextStrings.Get(Google2u.Localization.rowIds.ID_ENDING_IN);
             }
         }
