@@ -17,7 +17,7 @@ public class WelrinorSPFacebook : WelrinorSingleton<WelrinorSPFacebook>
     private Dictionary <string, FB_UserInfo> _welrinorInvitableFriends = new Dictionary<string, FB_UserInfo>();
     public Dictionary <string, FB_UserInfo> WelrinorInvitableFriends { get { return _welrinorInvitableFriends; } }
 
-    private List <FB_UserInfo> _welrinorInvitableFriendsList = new List<FB_UserInfo>();
+    private List <FB_UserInfo> _welrinorInvitableFriendsList = null;
 
     public List<FB_UserInfo> WelrinorInvitableFriendsList { get {
             if (_welrinorInvitableFriendsList == null)
