@@ -120,9 +120,9 @@ public class WhatsNextButton : CancelAutoPlayButton
             }
         }
 
-        // Once i has reached 6000, the floating parent is hidden and a click shows the coming-soon
+        // Once i has passed 6000, the floating parent is hidden and a click shows the coming-soon
         // dialog instead.
-        if (i >= 6000)
+        if (i > 6000)
         {
             if (this.parentObj != null && isFloatingButton)
                 this.parentObj.gameObject.SetActive(false);
@@ -142,7 +142,10 @@ public class WhatsNextButton : CancelAutoPlayButton
             var selectLevel = WelrinorSingletonScene<MapWorldManager>.Instance.GetLevelButton(unlockedLevel.Value);
             // If the map has no button for that level, the floating parent is hidden instead.
             if (selectLevel != null)
+            {
                 parentObj.position = selectLevel.transform.position;
+                parentObj.gameObject.SetActive(true);
+            }
             else
                 parentObj.gameObject.SetActive(false);
         }
