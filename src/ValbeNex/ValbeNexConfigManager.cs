@@ -1,6 +1,7 @@
 using System;
 using Firebase.Analytics;
 using Firebase.RemoteConfig;
+using Firebase.Extensions;
 using Welrinor;
 using SA.Analytics.Google;
 using UnityEngine;
@@ -41,7 +42,7 @@ namespace ValbeNex
 
             // If you want to disable developer mode in your production environment, make sure to call FetchAsync with a zero TimeSpan.
             var fetchTask = FirebaseRemoteConfig.FetchAsync(TimeSpan.Zero);
-            fetchTask.ContinueWith(FetchComplete);
+            fetchTask.ContinueWithOnMainThread(FetchComplete);
         }
 
         void FetchComplete(global::System.Threading.Tasks.Task fetchTask)

@@ -21,5 +21,6 @@ namespace Firebase.Extensions
 	public static class TaskExtension
 	{
 		public static Task ContinueWithOnMainThread<T>(this Task<T> task, System.Action<Task<T>> continuation) => task.ContinueWith(continuation, TaskScheduler.Current);
+		public static Task ContinueWithOnMainThread(this Task task, System.Action<Task> continuation) => task.ContinueWith(continuation, TaskScheduler.Current);
 	}
 }
