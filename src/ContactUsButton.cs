@@ -73,7 +73,7 @@ public class ContactUsButton : WelrinorButtonInteractable {
         return string.Format("[{0}{1}] {2} : {3}", beta, iapInfo, platform, Application.systemLanguage);
     }
 
-    //Issue 2050: Fix the format of the email to leave a lot of empty space at the top
+    //Fix the format of the email to leave a lot of empty space at the top
     private string GetBodyNew()
     {
         StringBuilder sb = new StringBuilder();

@@ -9,7 +9,7 @@ using Welrinor.Dalmelix.API;
 using Xunit;
 
 /// <summary>
-/// Issue 10: the backend jobs through the game's own managers against the in-process game server, from the start.
+/// The backend jobs through the game's own managers against the in-process game server, from the start.
 /// </summary>
 public class BackendTests : Social.SocialTest
 {

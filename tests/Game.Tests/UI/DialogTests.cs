@@ -6,7 +6,7 @@ using Xunit;
 
 namespace UI;
 
-/// <summary>Dialogs, toasts, panel tweens and local notifications (issue 7), and the back key's exit dialog (job 60).</summary>
+/// <summary>Dialogs, toasts, panel tweens and local notifications, and the back key's exit dialog (job 60).</summary>
 public class DialogTests : GameTest
 {
 	void Back() => Run("key Escape", "wait 1");

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace UI;
 
-/// <summary>The tween and anti-cheat prefs libraries (issue 4) as the gem wallet uses them (job 17).</summary>
+/// <summary>The tween and anti-cheat prefs libraries as the gem wallet uses them (job 17).</summary>
 public class LibraryTests : GameTest
 {
 	[Fact]

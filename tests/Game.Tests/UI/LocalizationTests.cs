@@ -4,7 +4,7 @@ using rowIds = Google2u.Localization.rowIds;
 
 namespace UI;
 
-/// <summary>Texts read for the chosen language and the language screen (issue 11, job 47).</summary>
+/// <summary>Texts read for the chosen language and the language screen (job 47).</summary>
 public class LocalizationTests : Flow.FlowTest
 {
 	[Fact]

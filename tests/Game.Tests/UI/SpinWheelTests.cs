@@ -5,7 +5,7 @@ using Xunit;
 
 namespace UI;
 
-/// <summary>The daily lucky wheel on the map (issue 9, job 22).</summary>
+/// <summary>The daily lucky wheel on the map (job 22).</summary>
 public class SpinWheelTests : GameTest
 {
 	// A returning player past the wheel's unlock level (bomb and colourful boosts unlocked), on the map.
