@@ -114,8 +114,8 @@ namespace Welrinor
 			string ret = price;
 
 			// Multiplies, rounds to a whole value and subtracts 0.01: "$4.99 USD" with multi 2
-			// gives 9.98, then 10, then "$9.99 USD". If the number does not parse, the input is
-			// returned unchanged.
+			// gives 9.98, then 10, then "$9.99 USD"; a value that rounds below 1 is kept as multiplied.
+			// If the number does not parse, the input is returned unchanged.
 			if (float.TryParse(num.ToString(), out val))
 			{
 				val *= multi;

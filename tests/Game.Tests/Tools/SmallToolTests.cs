@@ -10,7 +10,7 @@ namespace Tools;
 
 /// <summary>
 /// The small test harnesses, dropped into the game with the start's `add` (on a named object where they work on
-/// its components). LTTest is left out: the MoveMe items it shows already show themselves on Awake. TestAnimations
+/// its components). LTTest is left out: it only calls Show(1) on its MoveMe children, as the gift fly-in LibraryTests covers does. TestAnimations
 /// is left out: the engine's Animator keeps its state for no reader.
 /// </summary>
 public class SmallToolTests : Meta.MetaTest
@@ -72,7 +72,7 @@ public class SmallToolTests : Meta.MetaTest
 		StartGame();
 		Run("wait 3");
 		Run("add TestTourney");
-		// The link is made once Firebase is up, on its own thread as on a device.
+		// The link is made once Firebase is up.
 		var links = WelrinorSingleton<ValbeNex.ValbeNexDynamicLinks>.Instance;
 		Assert.True(Social.SocialTest.Until(() => links.GetDynamicLink().StartsWith("https://")));
 		string link = links.GetDynamicLink();

@@ -11,7 +11,7 @@ namespace Tools;
 /// Skipped: DebugConsoleManager, TestMogasAPI, TestLinkFriends and DalmelixScoreTest (empty).
 /// Editor tools skipped: EditorLoader, EditoVerifyBirdCounting, EditoThemeTester, EditoLevelsDifficultyFixer, EditoErrorCheck,
 /// EditoValidateLevelDuplicates, SpriteLoaderEditor, VerifyData, VerifyLocalization (empty); EditorSpawnSprites (runs only
-/// in edit mode); FixAllYPosition (its methods are private and uncalled); HideInEditor (hides only in the editor);
+/// in edit mode); FixAllYPosition (lays out its children only when a flag is ticked in the inspector); HideInEditor (hides only in the editor);
 /// EditorLevelShuffle (reads levels 2201-2400, which the shipped data lacks, from the editor's project folder under
 /// Application.dataPath, and rewrites them there).
 /// </summary>
