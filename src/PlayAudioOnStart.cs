@@ -76,8 +76,7 @@ public class PlayAudioOnStart : MonoBehaviour
         {
             fadeTarget = source.volume;
         }
-        var originalVol = fadeTarget;
         activeFades++;
-        LeanTween.value(gameObject, (float val) => { source.volume = val; }, 0.2f, originalVol, fadeTime).setOnComplete(() => { activeFades--; });
+        LeanTween.value(gameObject, (float val) => { source.volume = val; }, 0.2f, fadeTarget, fadeTime).setOnComplete(() => { activeFades--; });
     }
 }
