@@ -41,7 +41,7 @@ public class WhatsNextButton : CancelAutoPlayButton
         // Levels are scanned upward to 6000, and the first match wins. The else-if chain sets the
         // priority: character theme, baby bird theme, dragon theme, animal, boost, then dragon
         // encounter.
-        for (; i <= 6000; i++)
+        for (; i <= LevelSelectController.MAXLEVEL; i++)
         {
             unlockedLevel = i;
 
@@ -122,7 +122,7 @@ public class WhatsNextButton : CancelAutoPlayButton
 
         // Once i has passed 6000, the floating parent is hidden and a click shows the coming-soon
         // dialog instead.
-        if (i > 6000)
+        if (i > LevelSelectController.MAXLEVEL)
         {
             if (this.parentObj != null && isFloatingButton)
                 this.parentObj.gameObject.SetActive(false);
