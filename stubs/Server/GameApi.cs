@@ -57,8 +57,7 @@ namespace ServerStandIn
 		// Keeps the store and writes the answer.
 		private static string Answer(JObject body)
 		{
-			string data = JsonConvert.SerializeObject(Store);
-			File.WriteAllText(storeFile, data);
+			File.WriteAllText(storeFile, JsonConvert.SerializeObject(Store));
 			return body == null ? "" : body.ToString(Formatting.None);
 		}
 

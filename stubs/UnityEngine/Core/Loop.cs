@@ -161,7 +161,7 @@ namespace UnityEngine
 			var m = FindMethod(mb.GetType(), name, -1);
 			if (m == null) return false;
 			try { m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { value }); }
-			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e, mb as Object); }
+			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e, mb); }
 			return true;
 		}
 
@@ -176,7 +176,7 @@ namespace UnityEngine
 		static void Run(MonoBehaviour mb, Action a)
 		{
 			try { a(); }
-			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e, mb as Object); }
+			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e, mb); }
 			catch (Exception e) { Debug.LogException(e, mb); }
 		}
 

@@ -1,10 +1,10 @@
-// Stand-in for Unity's 2D physics (no simulation): colliders answer point tests, Rigidbody2D keeps its mass.
+// Stand-in for Unity's 2D physics (no simulation): colliders answer point tests, Rigidbody2D keeps its mass and velocity.
 namespace UnityEngine
 {
 	public class Collider2D : Behaviour
 	{
 		internal virtual bool Contains(Vector2 local) { return false; }
-		internal bool OverlapPoint(Vector2 point) { return Contains((Vector2)transform.InverseTransformPoint(point)); }
+		internal bool OverlapPoint(Vector2 point) { return Contains(transform.InverseTransformPoint(point)); }
 	}
 
 	public class BoxCollider2D : Collider2D

@@ -125,8 +125,7 @@ namespace UnityEngine.SceneManagement
 			try { r.build?.Invoke(); }
 			catch (Exception e) { Debug.LogException(e); }
 			finally { Loop.buildingScene = prevBuilding; Loop.EndDefer(prev); }
-			var s = new Scene(scene.handle);
-			sceneLoaded?.Invoke(s, mode);
+			sceneLoaded?.Invoke(new Scene(scene.handle), mode);
 			if (old.Handle != ActiveHandle) activeSceneChanged?.Invoke(old, GetActiveScene());
 		}
 
