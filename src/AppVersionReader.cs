@@ -125,20 +125,20 @@ public class AppVersionReader : WelrinorSingleton<AppVersionReader>
             for (int i = 0; i < size; i++)
             {
                 string currRow = rows[i + from];
-                string[] da = currRow.Split(new[] { '\t', ',', ' ' });
-                for (int j = 0; j < da.Length; j++)
-                    da[j] = da[j].Trim(new char[] { '"' });
+                string[] fields = currRow.Split(new[] { '\t', ',', ' ' });
+                for (int j = 0; j < fields.Length; j++)
+                    fields[j] = fields[j].Trim(new char[] { '"' });
 
                 string currGameId = string.Empty;
                 string currPlatform = string.Empty;
 
-                if (!string.IsNullOrEmpty(da[(int)AppVersionFields.GameId]))
+                if (!string.IsNullOrEmpty(fields[(int)AppVersionFields.GameId]))
                 {
-                    currGameId = da[(int)AppVersionFields.GameId];
+                    currGameId = fields[(int)AppVersionFields.GameId];
                 }
-                if (!string.IsNullOrEmpty(da[(int)AppVersionFields.Platform]))
+                if (!string.IsNullOrEmpty(fields[(int)AppVersionFields.Platform]))
                 {
-                    currPlatform = da[(int)AppVersionFields.Platform];
+                    currPlatform = fields[(int)AppVersionFields.Platform];
                 }
                 
 				if (!string.IsNullOrEmpty(currGameId) && !string.IsNullOrEmpty(currPlatform) && 
@@ -147,8 +147,8 @@ public class AppVersionReader : WelrinorSingleton<AppVersionReader>
                 {
                     return new AppVersionInfo()
                     {
-                        MinimumVersionRequired = da[(int)AppVersionFields.MinimumVersion],
-                        LatestGameVersion = da[(int)AppVersionFields.LatestVersion]
+                        MinimumVersionRequired = fields[(int)AppVersionFields.MinimumVersion],
+                        LatestGameVersion = fields[(int)AppVersionFields.LatestVersion]
                     };
                 }
             }

@@ -63,7 +63,7 @@ public class Communicator
     public const string MOGAS_IDENTITY = "YOUR_COGNITO_IDENTITY_POOL_ID";
     public const string GAME_NAME = "Frozen Pop";
     public const string WEBSITE_LINK = "frozenpop.calvolin.example";
-    public const string OOGA_LINK = "short.example/fp";
+    public const string SHORT_LINK = "short.example/fp";
     public const string WEBSITE_URI = "http://frozenpop.calvolin.example";
     public const string PACKAGE_NAME = "com.calvolin.FrozenPop";
     public const string PACKAGE_NAME_AMAZON = "com.calvolin.FrozenPop";
@@ -82,7 +82,7 @@ public class Communicator
     public const string CROSS_PROMO_FOLDER_PATH = "https://data.calvolin.example/frozenpop/crosspromo/";
     const string SHARE_IMAGE_PATH = CROSS_PROMO_FOLDER_PATH + "landscape/";
 
-    const string GAME_LINK = OOGA_LINK;
+    const string GAME_LINK = SHORT_LINK;
     public const string MY_GOOGLE_DEV_URL = "market://search?q=pub:CalvoLin";
     public static bool HAS_TWO_AMAZON_APPS = false;
     public static string[] DYNAMIC_LINKS_URL_PREFIXES = new string[0];

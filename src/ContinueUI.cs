@@ -306,17 +306,17 @@ public class ContinueUI : MonoBehaviour
     {
         if (!isTimeOut && controller.GameType != GameType.Infinte)
         {
-            bool b1;
+            bool showCrownRushWarning;
             if (WelrinorSingleton<CrownRushManager>.HasInstance && WelrinorSingleton<CrownRushManager>.Instance.GetCurrentLevel() < 3)
             {
-                b1 = UnityEngine.Random.Range(0, 9) > 5;
+                showCrownRushWarning = UnityEngine.Random.Range(0, 9) > 5;
             }
             else
             {
-                b1 = true;
+                showCrownRushWarning = true;
             }
 
-            if (IsCrownRushActive && CurrentActiveUI != UI.CrownRushWarningUI && b1)
+            if (IsCrownRushActive && CurrentActiveUI != UI.CrownRushWarningUI && showCrownRushWarning)
             {
                 ShowUI(UI.CrownRushWarningUI);
             }

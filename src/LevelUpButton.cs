@@ -25,11 +25,11 @@ public class LevelUpButton : WelrinorButtonInteractable {
 		}
 		if (!LevelSelectController.UsingLevelUp &&
 			this.controller.IsGameActive()) {
-			IWelrinorDialog ccd = WelrinorSingleton<BuyDialog>.Instance.BuyItem(levelUpSku, null, null, true, "LevelUpButton");
-			if (ccd != null) {
+			IWelrinorDialog dialog = WelrinorSingleton<BuyDialog>.Instance.BuyItem(levelUpSku, null, null, true, "LevelUpButton");
+			if (dialog != null) {
 				this.controller.IsGameTouchActive = false;
 				this.controller.RefreshLevelUpMinBalls();
-				ccd.SubscribeClosed((string buttonText) => {
+				dialog.SubscribeClosed((string buttonText) => {
 					StartCoroutine(ActivateScreen());
 				});
 			}

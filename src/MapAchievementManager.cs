@@ -37,18 +37,18 @@ public class WelrinorMapAchievementManager : WelrinorSingleton<WelrinorMapAchiev
 	}
 	
 	WelrinorMapAchievement ParseLine (string line) {
-		string[] richieve = line.Split (new char[]{ ',', ' '}, System.StringSplitOptions.RemoveEmptyEntries);
-		if (richieve.Length != 7) {
+		string[] fields = line.Split (new char[]{ ',', ' '}, System.StringSplitOptions.RemoveEmptyEntries);
+		if (fields.Length != 7) {
 			WelrinorLog.Error ("Achievement must have 8 values in order: " + line);
 			return null;
 		}
 		
 		return new WelrinorMapAchievement () {
-			Level = int.Parse (richieve [0]),
-			LockedAnim = richieve[1],
-			UnlockedAnim = richieve[3],
-			OpeningAnim = richieve[2],
-			RewardGems = new int[] { int.Parse(richieve[4]), int.Parse(richieve[5]), int.Parse(richieve[6])}
+			Level = int.Parse (fields [0]),
+			LockedAnim = fields[1],
+			UnlockedAnim = fields[3],
+			OpeningAnim = fields[2],
+			RewardGems = new int[] { int.Parse(fields[4]), int.Parse(fields[5]), int.Parse(fields[6])}
 		};
 	}
 	
