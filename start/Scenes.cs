@@ -108,8 +108,9 @@ public static partial class Scenes
 			Wire(Child<Button>(play, "PlayGame"), play.PlayGame);
 			Wire(Child<Button>(play, "ClosePlayDialog"), play.ClosePlayDialog);
 			CrownRushMap(play);
-			Set(play, "preLevelBoostsBtn", Enum.GetValues(typeof(BoostType)).Cast<BoostType>().Where(b => b.IsPreLevelBoost() && !b.IsNeverlandBoost())
-				.Select(b => { var button = Child<BoostButton>(Child<Image>(play, "Slot" + b), b.ToString()); button.myBoost = b; return button; }).ToArray());
+			var boostButtons = Enum.GetValues(typeof(BoostType)).Cast<BoostType>().Where(b => b.IsPreLevelBoost() && !b.IsNeverlandBoost())
+				.Select(b => { var button = Child<BoostButton>(Child<Image>(play, "Slot" + b), b.ToString()); button.myBoost = b; return button; }).ToArray();
+			Set(play, "preLevelBoostsBtn", boostButtons);
 			// A boost button is an image inside an image.
 			foreach (var button in play.GetComponentsInChildren<BoostButton>(true))
 				foreach (var t in new[] { button.transform, button.transform.parent }) if (!t.GetComponent<Image>()) t.gameObject.AddComponent<Image>();
@@ -117,7 +118,7 @@ public static partial class Scenes
 			var crown = Get<CrownRushView>(play, "CrownRushView");
 			foreach (var (part, boost) in new[] { ("ThunderPowerUp", BoostType.ThunderBubble), ("SplashPowerup", BoostType.Splash), ("ArrowPowerup", BoostType.Arrow) })
 			{
-				var button = play.GetComponentsInChildren<BoostButton>(true).Single(b => b.myBoost == boost);
+				var button = boostButtons.Single(b => b.myBoost == boost);
 				Link(crown, part + "Button", button);
 				Get<Image>(crown, part + "SelectionImage").transform.SetParent(button.selectedObj.transform, false);
 			}
