@@ -79,5 +79,9 @@ public class TourneyUITests : MetaTest
 		Assert.False(button.TourneyPopup.TourneyPopupContent.activeSelf);
 		Run("click CloseNoNetworkPopup");
 		Assert.False(button.NoNetworkPopup.activeSelf);
+		// Back online the boards are fetched each time the network returns, once the last fetch is 90 s old.
+		Run("call TourneyButton.OnNetworkEnable", "wait 2");
+		DalmelixTourneyManager.Instance.LocalTourneyData.LastActiveTourneyRequestTime = System.DateTime.MinValue;
+		Assert.Contains("tourney request ::", Run("call TourneyButton.OnNetworkEnable", "wait 2"));
 	}
 }

@@ -217,6 +217,7 @@ namespace Welrinor.Dalmelix.API
                 else if (IsTourneyEnable)
                 {
                     Debug.Log("tourney request ::=======>" + tourneyRequest.ToJson());
+                    IsRefreshing = true;
                     StartCoroutine(WelrinorSingleton<DalmelixAPI>.Instance.CallLambda("tourney", tourneyRequest.ToJson(), (success, message) =>
                     {
                         OnTourneyResponse(success, message);
@@ -259,7 +260,6 @@ namespace Welrinor.Dalmelix.API
             {
                 Save();
                 Initialize();
-                IsRefreshing = true;
             }
         }
 
