@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using UnityEngine;
 using Welrinor;
 using Welrinor.Dalmelix;
 using Xunit;
@@ -38,5 +40,24 @@ public class FriendsLeaderboardTests : SocialTest
 		Assert.Equal("Local Friend Ann", Assert.Single(MogasFriendsMap.Instance.GetMapFriends(7)).Name);
 		var marker = Assert.Single(UnityEngine.Object.FindObjectsOfType<SelectLevel>().Single(l => l.ID == 7).GetComponentsInChildren<MogasLBFriendUI>());
 		Assert.Equal("7", marker.star.GetComponentInChildren<WelrinorText>().Get());
+	}
+
+	[Fact]
+	public void AFriendsPhotoCachedOverFiveDaysAgoShowsAndIsDownloadedAnew()
+	{
+		Boot();
+		var images = WelrinorSingleton<DownloadImage>.Instance;
+		Run("wait 1");
+		const string url = "https://photos.example/ann/picture";
+		ServerStandIn.GameServer.Route("/ann/picture", req => new ServerStandIn.ServerResponse(200, new Texture2D(40, 40).EncodeToPNG(), "image/png"));
+		string cached = Path.Combine(Application.persistentDataPath, DownloadImage.FOLDER_NAME, WWW.EscapeURL("photos.example/ann/picture"));
+		File.WriteAllBytes(cached, new Texture2D(64, 64).EncodeToPNG());
+		File.SetLastWriteTimeUtc(cached, System.DateTime.UtcNow.AddDays(-6));
+
+		var shown = new List<int>();
+		images.Download(url, photo => shown.Add(photo.width), true);
+		Run("wait 2");
+		Assert.Equal(64, shown[0]);
+		Assert.Equal(40, shown[^1]);
 	}
 }
