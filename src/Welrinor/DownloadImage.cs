@@ -78,10 +78,10 @@ namespace Welrinor {
 						var tex2D = new Texture2D( 2, 2, FORMAT, false );
 						tex2D.LoadImage( File.ReadAllBytes( cachePath ) );
 						if( IsValidTex2D( tex2D ) ) {
-							if( memory && DateTime.UtcNow.Subtract( File.GetLastWriteTimeUtc( cachePath ) ).TotalHours < MAX_CACHE_HOURS ) AddToMemory( url, tex2D );
+							var fresh = DateTime.UtcNow.Subtract( File.GetLastWriteTimeUtc( cachePath ) ).TotalHours < MAX_CACHE_HOURS;
+							if( memory && fresh ) AddToMemory( url, tex2D );
 							downloaded( tex2D );
-							if( DateTime.UtcNow.Subtract( File.GetLastWriteTimeUtc( cachePath ) ).TotalHours <
-							    MAX_CACHE_HOURS ) return true;
+							if( fresh ) return true;
 						}
 					}
 				} catch( Exception ex ) {
